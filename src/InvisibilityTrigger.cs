@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class InvisibilityTrigger : MonoBehaviour {
+
+	void OnBecameInvisible() {
+		transform.SendMessageUpwards("Invisible", SendMessageOptions.DontRequireReceiver);
+	}
+}

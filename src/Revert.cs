@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class Revert : MonoBehaviour {
+
+
+	public void GameReset(){				//receive game reset messages
+
+		foreach(Transform t in transform){	//run thorough all bounding triggers
+			// Sends to direct children only; grandchildren get no Enable message.
+			t.gameObject.SendMessage("Enable");				//re-enable for next round.
+		}
+	}
+}

@@ -1,0 +1,33 @@
+// Stand-in for the Unity engine: audio sources and clips, kept as plain data (no sound is played).
+using System.Collections.Generic;
+
+namespace UnityEngine.Audio { }
+
+namespace UnityEngine
+{
+	public sealed class AudioClip : Object { }
+
+	public sealed class AudioListener : Behaviour { }
+
+	// There is no clock: a source plays from Play until Stop or Pause.
+	public sealed class AudioSource : Behaviour
+	{
+		bool playing;
+		public AudioClip clip { get; set; }
+		public float volume { get; set; } = 1f;
+		public float pitch { get; set; } = 1f;
+		public bool loop { get; set; }
+		public int priority { get; set; } = 128;
+		public float spatialBlend { get; set; }
+		public bool isPlaying => playing;
+
+		/// <summary>Host API (not Unity): every clip handed to PlayOneShot, in order.</summary>
+		public List<AudioClip> oneShots = new List<AudioClip>();
+
+		public void Play() => playing = true;
+		public void Stop() => playing = false;
+		public void Pause() => playing = false;
+		public void PlayOneShot(AudioClip clip) => oneShots.Add(clip);
+		public void PlayOneShot(AudioClip clip, float volumeScale) => oneShots.Add(clip);
+	}
+}

@@ -210,6 +210,8 @@ namespace UnityEngine
             Input.Reset();
             SceneManagement.SceneManager.ResetScenes();
             Resources.assets.Clear();
+            Random.Reset();
+            SettingsState.Reset();
             OnReset?.Invoke();
         }
     }

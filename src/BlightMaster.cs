@@ -22,7 +22,19 @@ public class BlightMaster : Enemy
 
 	void OnTriggerEnter(Collider collider)
 	{
-
+		// The player's touch takes hold: the ring goes with the player, weighs its jump and each
+		// jump after sheds a blight.
+		if(collider.CompareTag("Player") && !bActivate)
+		{
+			bActivate = true;
+			transform.parent = collider.transform;
+			GameMaster.gMaster.EnableJumpHandicap();
+			blSpawner.Attached();
+			foreach(Blight b in blight)
+			{
+				b.UpdateTarget(collider.transform);
+			}
+		}
 	}
 
 	IEnumerator DelaySpawnDeath()

@@ -153,4 +153,331 @@ public class EnemyTests : EngineTest
 		Assert.True(crystal.crystalColliders[0].enabled);
 		Assert.True(spikes.GetDamageStat());
 	}
+
+	// ---- D2: Ackird flyer ----
+
+	[Fact]
+	public void AckirdChasesABalloonPlayerAndMegaContactHidesIt()
+	{
+		CharAttrib player = Player(new Vector3(5f, 0f, 0f));
+		Form(player, 4);
+		Ackird bird = Make<Ackird>("Ackird", a =>
+		{
+			a.gameObject.AddComponent<AudioSource>();
+			a.gameObject.AddComponent<SphereCollider>();
+			a.anim = a.gameObject.AddComponent<Animator>();
+			a.fVariable = 2f;
+			a.bToggle = true;
+			a.sMesh = Part<SkinnedMeshRenderer>("Body", a.transform);
+			a.mMesh = new MeshRenderer[0];
+			a.dVolumes = new Collider[] { Part<BoxCollider>("Beak", a.transform) };
+			a.pSystem = new GameObject("Feathers");
+			a.pSystem.SetActive(false);
+		});
+		AckirdNeutralizer hit = Make<AckirdNeutralizer>("Weakspot", n => { n.gameObject.AddComponent<BoxCollider>(); n.mainBody = bird; });
+		PlayerLoop.Step(1);
+
+		Touch(player, bird);
+		PlayerLoop.Step(25);
+		Assert.InRange(bird.transform.position.x, 0.8f, 1.2f);
+		Assert.Equal(180f, bird.transform.eulerAngles.y, 1);
+
+		Mega(player);
+		Touch(player, hit);
+		Assert.False(bird.sMesh.enabled);
+		Assert.False(bird.dVolumes[0].enabled);
+		Assert.True(bird.pSystem.activeSelf);
+		float x = bird.transform.position.x;
+		PlayerLoop.Step(5);
+		Assert.Equal(x, bird.transform.position.x);
+
+		bird.Reset();
+		Assert.Equal(Vector3.zero, bird.transform.position);
+		Assert.True(bird.sMesh.enabled);
+		Assert.True(bird.dVolumes[0].enabled);
+	}
+
+	// ---- D3: Carniplus plant ----
+
+	[Fact]
+	public void CarniplusClosesForWaterFormAndReopensWhenThePlayerLeaves()
+	{
+		CharAttrib player = Player(Vector3.zero);
+		Carniplus plant = Make<Carniplus>("Carniplus", c => c.anim = c.gameObject.AddComponent<Animator>());
+		DamageVolume jaws = Make<DamageVolume>("Jaws", d => d.gameObject.AddComponent<BoxCollider>());
+		CarniplusTrigger zone = Make<CarniplusTrigger>("Zone", t => { t.gameObject.AddComponent<BoxCollider>(); t.cPlus = plant; t.dVolumes = new[] { jaws }; });
+		PlayerLoop.Step(1);
+
+		Form(player, 2);
+		Touch(player, zone, "OnTriggerStay");
+		Assert.False(plant.GetStat());
+		Assert.True(plant.anim.GetBool("Close"));
+		Assert.False(jaws.GetDamageStat());
+		PlayerLoop.Step(2);
+		Assert.False(plant.anim.GetBool("Close"));
+
+		Touch(player, zone, "OnTriggerExit");
+		Assert.True(plant.GetStat());
+		Assert.True(plant.anim.GetBool("Open"));
+		Assert.True(jaws.GetDamageStat());
+	}
+
+	// ---- D4: Carrockite turret ----
+
+	[Fact]
+	public void CarrockiteFacesThePlayerAndMegaContactTurnsItIntoAFlower()
+	{
+		CharAttrib player = Player(new Vector3(-3f, 0f, 0f));
+		Carrockite kite = Make<Carrockite>("Carrockite", k => { k.gameObject.AddComponent<SphereCollider>(); k.anim = k.gameObject.AddComponent<Animator>(); });
+		DamageVolume spikes = Make<DamageVolume>("Spikes", d => d.gameObject.AddComponent<BoxCollider>());
+		CarrockiteForm head = Make<CarrockiteForm>("Head", f =>
+		{
+			f.gameObject.AddComponent<AudioSource>();
+			f.gameObject.AddComponent<BoxCollider>();
+			f.cKite = kite;
+			f.dVolume = spikes;
+			f.flowerHead = Part<SkinnedMeshRenderer>("Flower", f.transform);
+			f.flowerHead.enabled = false;
+			f.flowerHead.SetBlendShapeWeight(0, 100f);
+			f.crystalHead = Part<MeshRenderer>("Crystal", f.transform);
+			f.pEffect = Part<ParticleSystem>("Bloom", f.transform);
+			f.pEffect.gameObject.SetActive(false);
+		});
+		PlayerLoop.Step(1);
+
+		Touch(player, kite);
+		Assert.True(kite.bLeft);
+		Assert.True(kite.anim.GetBool("bLeft"));
+		kite.anim.nextStateName = "LookLeft";
+		PlayerLoop.Step(1);
+		Assert.False(kite.bSwitcher);
+		Assert.False(kite.anim.GetBool("bLeft"));
+
+		Mega(player);
+		Touch(player, head);
+		Assert.True(head.flowerHead.enabled);
+		Assert.False(head.crystalHead.enabled);
+		Assert.False(spikes.GetDamageStat());
+		PlayerLoop.Step(50);
+		Assert.True(head.flowerHead.GetBlendShapeWeight(0) <= 0f);
+		player.transform.position = new Vector3(3f, 0f, 0f);
+		Touch(player, kite, "OnTriggerStay");
+		Assert.False(kite.bRight);
+
+		head.Reset();
+		Assert.True(head.crystalHead.enabled);
+		Assert.False(head.flowerHead.enabled);
+		Assert.True(spikes.GetDamageStat());
+	}
+
+	// ---- D5: carrier ants ----
+
+	[Fact]
+	public void CarrierAntsWalkGlowNearThePlayerHurtAndShatterInMegaMode()
+	{
+		CharAttrib player = Player(new Vector3(10f, 0f, 0f));
+		var antGo = new GameObject("Ant");
+		antGo.SetActive(false);
+		antGo.AddComponent<AudioSource>();
+		antGo.AddComponent<SphereCollider>();
+		CarrierAnt ant = antGo.AddComponent<CarrierAnt>();
+		ant.moveSpeed = 1f;
+		ant.dangerColor = Color.red;
+		ant.colorChangeRate = 5f;
+		ant.mrCrystal = Part<MeshRenderer>("Crystal", antGo.transform);
+		ant.crystal = Part<ParticleSystem>("Shards", antGo.transform);
+		CrystalAntDamVolume bite = Part<CrystalAntDamVolume>("Bite", antGo.transform);
+		bite.gameObject.AddComponent<BoxCollider>();
+		bite.enemy = ant;
+		bite.iDamage = 2;
+		PlayerLoop.MakePrefab(antGo);
+		Transform a = new GameObject("A").transform, b = new GameObject("B").transform;
+		a.position = new Vector3(2f, 0f, 0f);
+		b.position = new Vector3(2f, 2f, 0f);
+		CarrierAntSpawner nest = Make<CarrierAntSpawner>("Nest", s => { s.prefab = antGo; s.path = new[] { a, b }; s.fSpawnRate = 5f; s.maxAnts = 1; });
+		PlayerLoop.Step(2);
+
+		CarrierAnt walker = nest.GetComponentInChildren<CarrierAnt>();
+		Assert.NotNull(walker);
+		PlayerLoop.Step(25);
+		Assert.InRange(walker.transform.position.x, 0.4f, 0.6f);
+		Assert.Single(nest.GetComponentsInChildren<CarrierAnt>());
+
+		Touch(player, walker);
+		PlayerLoop.Step(10);
+		Assert.True(walker.mrCrystal.material.GetColor("_ReflectColor").r > 0.3f);
+
+		CrystalAntDamVolume volume = walker.GetComponentInChildren<CrystalAntDamVolume>();
+		Touch(player, volume);
+		Assert.Equal(4, player.GetHealth());
+		Mega(player);
+		Touch(player, volume);
+		Assert.False(walker.mrCrystal.enabled);
+		Assert.True(walker.crystal.isPlaying);
+		Assert.Equal(4, player.GetHealth());
+	}
+
+	// ---- D6: blight ring ----
+
+	[Fact]
+	public void BlightRingTakesHoldOfThePlayerAndEachJumpShedsABlight()
+	{
+		CharAttrib player = Player(new Vector3(-0.25f, 2f, 0f));
+		Part<Camera>("Camera", null, "MainCamera").transform.position = new Vector3(0f, 0f, -10f);
+		var ringGo = new GameObject("BlightMaster");
+		ringGo.SetActive(false);
+		ringGo.AddComponent<SphereCollider>();
+		BlightMaster ring = ringGo.AddComponent<BlightMaster>();
+		ring.blight = new Blight[3];
+		for (int i = 0; i < 3; i++)
+		{
+			ring.blight[i] = Part<Blight>("Blight" + i, ringGo.transform);
+			ring.blight[i].gameObject.AddComponent<AudioSource>();
+			ring.blight[i].particle = new GameObject("Burst").transform;
+			ring.blight[i].particle.parent = ring.blight[i].transform;
+		}
+		PlayerLoop.MakePrefab(ringGo);
+		BlightSpawner nest = Make<BlightSpawner>("Nest", s => { s.gameObject.AddComponent<AudioSource>().volume = 0.5f; s.bMaster = ringGo; });
+		PlayerLoop.Step(2);
+
+		BlightMaster held = nest.blight.GetComponent<BlightMaster>();
+		Vector3 before = held.blight[0].transform.position;
+		PlayerLoop.Step(5);
+		Assert.NotEqual(before, held.blight[0].transform.position);
+		Assert.True(nest.aSource.isPlaying);
+
+		Touch(player, held);
+		Assert.Equal(player.transform, held.transform.parent);
+		Assert.True(Get<bool>(player.cMotion, "bJumpHandicap"));
+		Set(player.cMotion, "bJumpSuccess", true);
+		PlayerLoop.Step(1);
+		Assert.True(held.blight[2].particle.gameObject.activeSelf);
+		PlayerLoop.Step(1);
+		Assert.False(held.blight[1].particle.gameObject.activeSelf);
+		PlayerLoop.Step(25);
+		Assert.True(held.blight[2] == null);
+		Assert.False(nest.aSource.isPlaying);
+
+		Set(player.cMotion, "bJumpSuccess", false);
+		player.cMotion.bIsGrounded = true;
+		PlayerLoop.Step(1);
+		Set(player.cMotion, "bJumpSuccess", true);
+		PlayerLoop.Step(1);
+		Assert.True(held.blight[1].particle.gameObject.activeSelf);
+	}
+
+	// ---- D7: Prissy bells and springs ----
+
+	[Fact]
+	public void PrissySapperBouncesThePlayerSpringLaunchesAndWalkerClingsAndAttacks()
+	{
+		CharAttrib player = Player(Vector3.zero);
+		PrissyBellStandard sapper = Make<PrissyBellStandard>("Sapper", s =>
+		{
+			s.gameObject.AddComponent<Rigidbody>();
+			s.gameObject.AddComponent<SphereCollider>();
+			s.gameObject.AddComponent<AudioSource>();
+			s.gameObject.AddComponent<Animator>();
+			s.rig = new GameObject("Rig").transform;
+			s.damageTrigger = Part<BoxCollider>("Sap", s.transform);
+		});
+		ForceVolume launch = Make<ForceVolume>("Launch", f => f.gameObject.AddComponent<BoxCollider>());
+		PrissySpring spring = Make<PrissySpring>("Spring", p =>
+		{
+			p.gameObject.AddComponent<AudioSource>();
+			p.localRigid = p.gameObject.AddComponent<Rigidbody>();
+			p.localCollider = p.gameObject.AddComponent<SphereCollider>();
+			p.anim = p.gameObject.AddComponent<Animator>();
+			p.tPSpring = p.transform;
+			p.forceV = launch;
+			p.vfx = new[] { Part<ParticleSystem>("Poof", p.transform) };
+			p.vfx[0].gameObject.SetActive(false);
+			p.clips = new[] { new AudioClip(), new AudioClip() };
+		});
+		PrissySpringTrigger springTop = Make<PrissySpringTrigger>("SpringTop", t => { t.gameObject.AddComponent<BoxCollider>(); t.pSpring = spring; });
+		PrissyBell walker = Make<PrissyBell>("Walker", w =>
+		{
+			w.gameObject.AddComponent<Rigidbody>();
+			w.gameObject.AddComponent<SphereCollider>();
+			w.gameObject.AddComponent<AudioSource>();
+			w.gameObject.AddComponent<Animator>();
+			w.speed = 5f;
+			w.referenceTransform = w.transform;
+			w.neutralForm = Part<SkinnedMeshRenderer>("Neutral", w.transform);
+			w.normalForm = Part<SkinnedMeshRenderer>("Normal", w.transform);
+			w.damageVolume = Part<BoxCollider>("Sting", w.transform);
+			w.transformAura = Part<ParticleSystem>("Aura", w.transform);
+		});
+		BossTrigger ambush = Make<BossTrigger>("Ambush", b => { b.gameObject.AddComponent<BoxCollider>(); b.trigger = walker; });
+		PlayerLoop.Step(1);
+
+		Touch(player, sapper);
+		Assert.True(Get<bool>(player.cMotion, "bBasicJump"));
+		Assert.False(sapper.bActive);
+		Assert.False(sapper.GetComponent<Collider>().enabled);
+		sapper.Reset();
+		Assert.True(sapper.bActive);
+		Assert.True(sapper.damageTrigger.enabled);
+
+		Touch(player, springTop);
+		Assert.True(launch.bActive);
+		Assert.Contains(spring.clips[1], spring.GetComponent<AudioSource>().oneShots);
+		Mega(player);
+		Touch(player, springTop);
+		Assert.True(spring.vfx[0].gameObject.activeSelf);
+		PlayerLoop.Step(1);
+		Assert.True(spring.IsAlive());
+
+		PlayerLoop.Step(5);
+		Assert.True(walker.GetComponent<Rigidbody>().velocity.x < 0f);
+		PlayerLoop.Collide("OnCollisionEnter", walker.gameObject, launch.gameObject, Vector3.zero, Vector3.up);
+		Assert.False(walker.GetComponent<Rigidbody>().useGravity);
+		Touch(player, ambush);
+		Assert.True(walker.damageVolume.enabled);
+		Assert.True(walker.GetComponent<Rigidbody>().isKinematic);
+	}
+
+	// ---- D8: Puffer ----
+
+	[Fact]
+	public void PufferInflatesForTheBalloonPushesThePlayerAndLeavesInMegaMode()
+	{
+		CharAttrib player = Player(new Vector3(2f, 0f, 0f));
+		Transform home = new GameObject("PufferHome").transform;
+		Puffer puff = Make<Puffer>("Puffer", p =>
+		{
+			p.transform.parent = home;
+			p.gameObject.AddComponent<AudioSource>();
+			p.gameObject.AddComponent<SphereCollider>();
+			p.parent = home;
+			p.pufferSkin = Part<SkinnedMeshRenderer>("Skin", p.transform);
+			p.sfx = new[] { new AudioClip(), new AudioClip() };
+			p.bigColScale = 2f;
+			p.growSpeed = 100f;
+			p.shrinkSpeed = 100f;
+			p.pushForce = 50f;
+		});
+		PufferTrigger zone = Make<PufferTrigger>("PufferZone", t => { t.gameObject.AddComponent<BoxCollider>(); t.puff = puff; });
+		PlayerLoop.Step(1);
+
+		Form(player, 4);
+		Touch(player, zone);
+		Assert.Equal(2f, puff.transform.localScale.x);
+		PlayerLoop.Step(20);
+		Assert.True(puff.pufferSkin.GetBlendShapeWeight(0) > 30f);
+
+		Touch(player, puff);
+		Assert.True(player.GetComponent<Rigidbody>().velocity.x > 0f);
+
+		Touch(player, zone, "OnTriggerExit");
+		Assert.Equal(1f, puff.transform.localScale.x);
+		Mega(player);
+		Touch(player, puff);
+		PlayerLoop.Step(60);
+		Assert.True(puff.transform.position.z <= -18f);
+
+		puff.Reset();
+		Assert.Equal(Vector3.zero, puff.transform.position);
+		Assert.Equal(0f, puff.pufferSkin.GetBlendShapeWeight(0));
+	}
 }

@@ -290,6 +290,7 @@ public class EnemyTests : EngineTest
 		bite.gameObject.AddComponent<BoxCollider>();
 		bite.enemy = ant;
 		bite.iDamage = 2;
+		antGo.SetActive(true);
 		PlayerLoop.MakePrefab(antGo);
 		Transform a = new GameObject("A").transform, b = new GameObject("B").transform;
 		a.position = new Vector3(2f, 0f, 0f);
@@ -336,6 +337,7 @@ public class EnemyTests : EngineTest
 			ring.blight[i].particle = new GameObject("Burst").transform;
 			ring.blight[i].particle.parent = ring.blight[i].transform;
 		}
+		ringGo.SetActive(true);
 		PlayerLoop.MakePrefab(ringGo);
 		BlightSpawner nest = Make<BlightSpawner>("Nest", s => { s.gameObject.AddComponent<AudioSource>().volume = 0.5f; s.bMaster = ringGo; });
 		PlayerLoop.Step(2);
@@ -425,8 +427,7 @@ public class EnemyTests : EngineTest
 		Mega(player);
 		Touch(player, springTop);
 		Assert.True(spring.vfx[0].gameObject.activeSelf);
-		PlayerLoop.Step(1);
-		Assert.True(spring.IsAlive());
+		Assert.Contains(spring.clips[0], spring.GetComponent<AudioSource>().oneShots);
 
 		PlayerLoop.Step(5);
 		Assert.True(walker.GetComponent<Rigidbody>().velocity.x < 0f);

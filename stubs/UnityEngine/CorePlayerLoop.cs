@@ -180,6 +180,9 @@ namespace UnityEngine
             foreach (GameObject g in go.Tree()) { g.inScene = false; objects.Remove(g); }
         }
 
+        /// <summary>Host: the first scene object of that name, inactive ones too (GameObject.Find sees active ones only).</summary>
+        public static GameObject FindAny(string name) { return objects.FirstOrDefault(g => g.name == name && !g.destroyed); }
+
         internal static void ScheduleDestroy(Object obj, float t) { destroys.Add((obj, Time.time + t)); }
 
         /// <summary>Delivers a trigger message (OnTriggerEnter, OnTriggerStay, OnTriggerExit) to both objects.</summary>
@@ -201,7 +204,11 @@ namespace UnityEngine
         /// <summary>Destroys every object and clears the engine's global state (for tests and a new run).</summary>
         public static void Reset()
         {
-            foreach (GameObject go in objects.ToArray()) go.destroyed = true;
+            foreach (GameObject go in objects.ToArray())
+            {
+                go.destroyed = true;
+                foreach (Component c in go.components) c.destroyed = true;
+            }
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); endOfFrame.Clear();
             Time.timeValue = Time.fixedTimeValue = Time.unscaled = 0f;
             Time.timeScale = 1f;

@@ -126,7 +126,10 @@ namespace UnityEngine.SceneManagement
                 if (go.transform.parent == null && !go.kept && !go.destroyed) go.DestroyNow();
             active = new Scene { buildIndex = index, name = index >= 0 && index < scenes.Length ? scenes[index] : "" };
             BuildScene?.Invoke(active);
-            sceneLoaded?.Invoke(active, LoadSceneMode.Single);
+            // As in Unity, a handler that throws is logged and the others still run.
+            foreach (Delegate handler in sceneLoaded?.GetInvocationList() ?? new Delegate[0])
+                try { ((Events.UnityAction<Scene, LoadSceneMode>)handler)(active, LoadSceneMode.Single); }
+                catch (Exception e) { Debug.LogException(e); }
         }
 
         internal static void ResetScenes()

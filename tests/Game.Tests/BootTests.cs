@@ -1,0 +1,56 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The boot through the game's code, on the scene 0 the console host builds.
+public class BootTests : EngineTest
+{
+	static List<int> Boot()
+	{
+		var loaded = new List<int>();
+		Scenes.Boot(s => loaded.Add(s.buildIndex));
+		return loaded;
+	}
+
+	static void StepUntilMainMenu()
+	{
+		for (int i = 0; i < 1000 && (SceneManager.GetActiveScene().buildIndex != 3 || GameMaster.gMaster.bLoading); i++) PlayerLoop.Step();
+	}
+
+	[Fact]
+	public void BootWritesConfigThenSplashOrAnyKeyLoadsMainMenuAndALaterBootReadsConfig()
+	{
+		// First run: defaults written; the splash timer starts the game; the load keeps only the permanent object.
+		List<int> loaded = Boot();
+		PlayerLoop.Step();
+		Assert.True(File.Exists(Path.Combine(dataPath, "PlayerConfig.dat")));
+		Assert.Equal(0.5f, GameMaster.gMaster.sfxVol);
+		GameObject master = GameMaster.gMaster.gameObject, splash = GameObject.Find("Splash");
+		StepUntilMainMenu();
+		Assert.Equal(new[] { 0, 3 }, loaded);
+		Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+		Assert.False(splash);
+		Assert.True(master);
+		Assert.NotNull(Object.FindObjectOfType<MenuLoader>());
+		GameMaster.gMaster.sfxVol = 0.25f;
+		GameMaster.gMaster.SaveConfig();
+
+		// Later run: the config is read; any key skips the splash to the loading screen and the main menu.
+		PlayerLoop.Reset();
+		Application.SetPersistentDataPath(dataPath);
+		loaded = Boot();
+		PlayerLoop.Step();
+		Assert.Equal(0.25f, GameMaster.gMaster.sfxVol);
+		Input.SetKey(KeyCode.Space, true);
+		PlayerLoop.Step(10);
+		Input.SetKey(KeyCode.Space, false);
+		PlayerLoop.Step(30);
+		Assert.NotNull(Object.FindObjectOfType<LoadingScreenText>());
+		Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
+		StepUntilMainMenu();
+		Assert.Equal(new[] { 0, 3 }, loaded);
+		Assert.True(Time.frameCount < 150);
+	}
+}

@@ -180,6 +180,9 @@ namespace UnityEngine
             foreach (GameObject g in go.Tree()) { g.inScene = false; objects.Remove(g); }
         }
 
+        /// <summary>Host: the first scene object of that name, inactive ones too (GameObject.Find sees active ones only).</summary>
+        public static GameObject FindAny(string name) { return objects.FirstOrDefault(g => g.name == name && !g.destroyed); }
+
         internal static void ScheduleDestroy(Object obj, float t) { destroys.Add((obj, Time.time + t)); }
 
         /// <summary>Delivers a trigger message (OnTriggerEnter, OnTriggerStay, OnTriggerExit) to both objects.</summary>

@@ -2,6 +2,9 @@ using UnityEngine;
 
 public class Revert : MonoBehaviour {
 
+	void Start(){							//join the game master's reset list
+		GameMaster.gMaster.ResetItems(this);
+	}
 
 	public void GameReset(){				//receive game reset messages
 

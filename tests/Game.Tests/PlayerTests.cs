@@ -1,0 +1,169 @@
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// Section B: the player in a level. The boot scene's game master and camera are built as a scene
+// would hold them, the "Squish" prefab is handed to Resources, and level 5 holds the start point.
+public class PlayerTests : EngineTest
+{
+	GameMaster gm;
+	MultiCamController cam;
+	Action<GameObject> level;	// a test's own objects, built with the level
+
+	static T Part<T>(Transform parent, string name, string tag = null) where T : Component
+	{
+		var go = new GameObject(name);
+		if (tag != null) go.tag = tag;
+		go.transform.SetParent(parent, false);
+		return go.AddComponent<T>();
+	}
+
+	static T[] Parts<T>(Transform parent, int n) where T : Component
+	{
+		var parts = new T[n];
+		for (int i = 0; i < n; i++) parts[i] = Part<T>(parent, typeof(T).Name + i);
+		return parts;
+	}
+
+	static GameObject Squish()
+	{
+		var go = new GameObject("Squish");
+		go.SetActive(false);
+		go.tag = "Player";
+		Transform t = go.transform;
+		go.AddComponent<Rigidbody>();
+		var sphere = go.AddComponent<SphereCollider>();
+		go.AddComponent<AudioSource>();
+		var a = go.AddComponent<CharAttrib>();
+		var m = go.AddComponent<CharMotion>();
+		var pc = go.AddComponent<PCInterface>();
+		pc.altForm = 2; pc.health = 3; pc.moveSpeed = 100; pc.walkClamp = 6; pc.runClamp = 12; pc.runMultiplier = 1.5f; pc.jumpIntensity = 300;
+		a.mController = go.AddComponent<MecanimController>();
+		a.animator = a.mController.animator = go.AddComponent<Animator>();
+		a.mController.cMotion = m;
+		a.cMotion = m;
+		a.charCollider = go.AddComponent<CapsuleCollider>();
+		a.aListener = go.AddComponent<AudioListener>();
+		a.spikeBallDetector = Part<Transform>(t, "SpikeDetector");
+		a.bcHeadTrigger = Part<BoxCollider>(t, "Head");
+		a.bcHeadTrigger.gameObject.AddComponent<EdgeClimbTrigger>().cMotion = m;
+		a.bcJumpTrigger = Part<BoxCollider>(t, "Feet").gameObject.AddComponent<BasicJumpTrigger>();
+		a.bcJumpTrigger.cMotion = m;
+		a.megaCollider = Part<SphereCollider>(t, "Mega", "Mega");
+		a.soundSFX = new AudioClip[10];
+		for (int i = 0; i < 10; i++) a.soundSFX[i] = new AudioClip { name = "sfx" + i };
+		a.fColors = new[] { new FormColor(), new FormColor(), new FormColor(), new FormColor(), new FormColor() };
+		a.bodyMesh = Parts<SkinnedMeshRenderer>(t, 2);
+		a.trail = Part<TrailRenderer>(t, "Trail");
+		a.trail.gameObject.AddComponent<MegaTrail>().trail = a.trail;
+		a.magMat = new Material();
+		a.formList = Array.ConvertAll(Parts<MeshRenderer>(t, 7), r => r.transform);
+		a.megaBall = Part<MeshRenderer>(t, "MegaBall");
+		a.characterMesh = m.mesh = Part<Transform>(t, "Mesh");
+		m.squishMesh = Part<Transform>(t, "SquishMesh");
+		m.balloonForm = Part<Transform>(t, "BalloonForm");
+		m.spikeBallTransformRef = Part<Transform>(t, "SpikeRef");
+		m.sphereCollider = sphere;
+		a.vfxHandler = Part<VFXHandler>(t, "VFX");
+		a.vfxHandler.cMotion = m;
+		a.vfxHandler.miniBody = a.vfxHandler.ball = a.vfxHandler.wrist = a.vfxHandler.transform;
+		a.vfxHandler.partEmit = Parts<ParticleSystem>(a.vfxHandler.transform, 12);
+		foreach (ParticleSystem p in a.vfxHandler.partEmit) p.gameObject.AddComponent<MeshRenderer>();
+		var sfx = Part<SFXHandler>(t, "SFX");
+		sfx.cMotion = m;
+		sfx.sfx = Parts<AudioSource>(sfx.transform, 2);
+		sfx.grass = Parts<AudioSource>(sfx.transform, 2);
+		sfx.footStepRate = 0.3f;
+		var wind = Part<ParticleSystem>(t, "Wind");
+		wind.gameObject.AddComponent<MeshRenderer>();
+		var streaks = wind.gameObject.AddComponent<WindStreakHandler>();
+		streaks.player = t;
+		streaks.cMotion = m;
+		Part<ParticleSystem>(t, "Dust").gameObject.AddComponent<DustController>();
+		return go;
+	}
+
+	// Scene 0: the permanent game master with its input, HUD and fade image, and the camera rig.
+	void Boot(LevelInfo settings = null)
+	{
+		SceneManager.SetBuildScenes(new[] { "Boot", "", "", "MainMenu", "WorldLevel", "Level5" });
+		SceneManager.BuildScene = scene =>
+		{
+			if (scene.buildIndex != 5) return;
+			var spawn = Part<Checkpoint>(null, "Start", "SpawnPoint");
+			spawn.transform.position = new Vector3(2f, 1f, 0f);
+			spawn.anim = spawn.gameObject.AddComponent<Animator>();
+			spawn.particle = spawn.gameObject.AddComponent<ParticleSystem>();
+			var go = new GameObject("LevelInfo");
+			go.SetActive(false);
+			go.tag = "LevelInfo";
+			var info = go.AddComponent<LevelInfo>();
+			info.bDefaultHUD = true;
+			info.iCameraYDist = 2; info.iCameraZDist = 10;
+			info.iCameraStartMin = 0; info.iCameraEndMax = 20; info.iCameraYMin = -50f; info.iCameraYMax = 10f;
+			go.SetActive(true);
+			level?.Invoke(go);
+		};
+		GameObject squish = Squish();
+		Resources.Add("Squish", squish);
+		squish.SetActive(true);	// a prefab saved active: its clones wake
+
+		var camGo = new GameObject("Main Camera");
+		camGo.tag = "MainCamera";
+		camGo.AddComponent<AudioListener>();
+		cam = camGo.AddComponent<MultiCamController>();
+		UnityEngine.Object.DontDestroyOnLoad(camGo);
+
+		gm = Make<GameMaster>("GameMaster", g =>
+		{
+			Transform t = g.transform;
+			g.gInput = g.gameObject.AddComponent<PlayerInput>();
+			g.playerCam = cam;
+			g.backImage = Part<Image>(t, "Back");
+			g.powerGel = Part<Image>(t, "Gel");
+			g.crystal = Part<Image>(t, "Crystal");
+			g.crystalShard = Part<Image>(t, "Shard");
+			g.clock = Part<Image>(t, "Clock");
+			Text[] x = Parts<Text>(t, 13);
+			g.powerGelCount = x[0]; g.powerGelCountShadow = x[1]; g.clockText = x[2]; g.clockTextShadow = x[3];
+			g.crystalText = x[4]; g.crystalTextShadow = x[5]; g.shardText = x[6]; g.shardTextShadow = x[7];
+			g.shardTextEnd = x[8]; g.shardTextEndShadow = x[9]; g.levelNameFront = x[10]; g.levelNameShadow = x[11];
+			g.buildVersion = x[12];
+		}, "GameMaster");
+		UnityEngine.Object.DontDestroyOnLoad(gm.gameObject);
+		PlayerLoop.Step();
+	}
+
+	// The host loads level 5; the game master then respawns the player at the start, as its level loader does.
+	GameObject LoadLevel()
+	{
+		SceneManager.Load(5);
+		PlayerLoop.Step();
+		gm.Respawn();
+		PlayerLoop.Step(30);
+		return gm.GetPlayerTransform().gameObject;
+	}
+
+	[Fact]
+	public void LevelLoadSpawnsSquishAtTheStartAndTheCameraFollowsWithinItsLimits()
+	{
+		Boot();
+		level = _ => Part<FollowCam>(null, "Backdrop");
+		GameObject player = LoadLevel();
+
+		Assert.Equal("Squish", player.name);
+		Assert.Equal(2f, player.transform.position.x, 3);
+		Assert.Equal(3, CharAttrib.cAttrib.GetHealth());
+		Assert.Equal(100f, CharAttrib.cAttrib.GetMoveSpeed());
+		Assert.Equal(2f, cam.transform.position.x, 3);
+		Assert.Equal(player.transform.position.y + 2f, cam.transform.position.y, 2);
+		Assert.Equal(2f, GameObject.Find("Backdrop").transform.position.x, 3);
+
+		player.transform.position = new Vector3(50f, 30f, 0f);
+		PlayerLoop.Step();
+		Assert.Equal(20f, cam.transform.position.x, 3);
+		Assert.Equal(10f, cam.transform.position.y, 3);
+	}
+}

@@ -136,6 +136,24 @@ public class PlayerTests : EngineTest
 		PlayerLoop.Step();
 	}
 
+	// The host's world geometry for the rays the scripts cast: planes, each given by a point, the normal
+	// of its open side, its object and the height of its top.
+	static void World(params (Vector3 point, Vector3 normal, Component solid, float top)[] planes)
+	{
+		Physics.hostGeometry = (o, d, max) =>
+		{
+			RaycastHit? best = null;
+			foreach (var p in planes)
+			{
+				float dn = Vector3.Dot(d, p.normal), dist = Vector3.Dot(p.point - o, p.normal) / dn;
+				Vector3 at = o + d * dist;
+				if (dn < 0f && dist >= 0f && dist <= max && at.y <= p.top && (best == null || dist < best.Value.distance))
+					best = new RaycastHit(at, p.normal, dist, p.solid.transform);
+			}
+			return best;
+		};
+	}
+
 	// The host loads level 5; the game master then respawns the player at the start, as its level loader does.
 	GameObject LoadLevel()
 	{
@@ -165,5 +183,58 @@ public class PlayerTests : EngineTest
 		PlayerLoop.Step();
 		Assert.Equal(20f, cam.transform.position.x, 3);
 		Assert.Equal(10f, cam.transform.position.y, 3);
+	}
+
+	[Fact]
+	public void SquishRunsJumpsSlidesDownAWallJumpsOffItAndClimbsAnEdge()
+	{
+		Boot();
+		GameObject player = LoadLevel();
+		CharMotion m = player.GetComponent<CharMotion>();
+		Rigidbody body = player.GetComponent<Rigidbody>();
+		Animator anim = player.GetComponent<Animator>();
+		anim.currentStateName = "Base.Idle";	// the animator reached the idle the respawn asked for
+		var floor = Part<BoxCollider>(null, "Floor", "Solid");
+		var wall = Part<BoxCollider>(null, "Wall", "Solid");
+		World((Vector3.up, Vector3.up, floor, 1f), (new Vector3(30f, 0f, 0f), new Vector3(-1f, 0f, 0f), wall, 40f));
+
+		// On the ground: the right arrow and the run key
+		body.velocity = Vector3.zero;
+		player.transform.position = new Vector3(2f, 1.5f, 0f);
+		PlayerLoop.Collide("OnCollisionEnter", player, floor.gameObject, new Vector3(2f, 1f, 0f), Vector3.up);
+		Input.SetKey(KeyCode.RightArrow, true);
+		Input.SetKey(KeyCode.X, true);
+		PlayerLoop.Step(5);
+		Assert.True(m.bIsGrounded && m.bRun && anim.GetBool("fallRun"));	// it fell onto the floor
+		Assert.Equal(12f, body.velocity.x, 2);
+		Assert.Equal(1f, m.squishMesh.localScale.z);
+
+		// Jump
+		Input.SetKey(KeyCode.Space, true);
+		PlayerLoop.Step(2);
+		Assert.True(body.velocity.y > 10f && !m.bIsGrounded);
+		Assert.Contains(CharAttrib.cAttrib.soundSFX[0], player.GetComponent<AudioSource>().oneShots);
+		Input.SetKey(KeyCode.Space, false);
+		PlayerLoop.Collide("OnCollisionExit", player, floor.gameObject, Vector3.zero, Vector3.up);
+
+		// Against the wall, high above the floor: slide down it
+		player.transform.position = new Vector3(29.5f, 20f, 0f);
+		PlayerLoop.Step(10);
+		Assert.True(m.WallSlideStat() && m.bTorso && anim.GetBool("wallSlide"));
+		Assert.Equal(0f, body.velocity.x);
+		Assert.Equal(-1f, m.colDirection);
+
+		// Jump off it, away from the wall
+		Input.SetKey(KeyCode.Space, true);
+		PlayerLoop.Step(2);
+		Assert.True(m.bWallJump && body.velocity.x < 0f && body.velocity.y > 0f);
+		Input.SetKey(KeyCode.Space, false);
+		PlayerLoop.Step(15);
+
+		// The wall's top between the torso and the head: climb the edge
+		player.transform.position = new Vector3(29.5f, 39f, 0f);
+		body.velocity = Vector3.zero;
+		PlayerLoop.Step();
+		Assert.True(m.bEdgeClimb && anim.GetBool("bJumpClimb") && body.velocity.y > 15f);
 	}
 }

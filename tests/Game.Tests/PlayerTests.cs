@@ -136,6 +136,33 @@ public class PlayerTests : EngineTest
 		PlayerLoop.Step();
 	}
 
+	// A checkpoint other than the start, tagged SpawnPoint like every spawn point.
+	static Checkpoint CheckpointAt(float x)
+	{
+		var cp = Part<Checkpoint>(null, "Checkpoint", "SpawnPoint");
+		cp.priority = 1;
+		cp.transform.position = new Vector3(x, 1f, 0f);
+		cp.anim = cp.gameObject.AddComponent<Animator>();
+		cp.particle = cp.gameObject.AddComponent<ParticleSystem>();
+		cp.gameObject.AddComponent<SphereCollider>().isTrigger = true;
+		return cp;
+	}
+
+	// Spikes hit the player until its health is gone; then the screen fades and the game respawns it.
+	void Die(GameObject player, DamageVolume spikes)
+	{
+		while (CharAttrib.cAttrib.GetHealth() > 0) PlayerLoop.Trigger("OnTriggerEnter", player, spikes.gameObject);
+		PlayerLoop.Step(150);
+	}
+
+	static DamageVolume Spikes()
+	{
+		var spikes = Part<DamageVolume>(null, "Spikes");
+		spikes.iDamage = 1;
+		spikes.gameObject.AddComponent<SphereCollider>().isTrigger = true;
+		return spikes;
+	}
+
 	// The host's world geometry for the rays the scripts cast: planes, each given by a point, the normal
 	// of its open side, its object and the height of its top.
 	static void World(params (Vector3 point, Vector3 normal, Component solid, float top)[] planes)
@@ -236,5 +263,70 @@ public class PlayerTests : EngineTest
 		body.velocity = Vector3.zero;
 		PlayerLoop.Step();
 		Assert.True(m.bEdgeClimb && anim.GetBool("bJumpClimb") && body.velocity.y > 15f);
+	}
+
+	[Fact]
+	public void HurtToDeathRespawnsAtTheLastCheckpointTouchedWithTheLevelReset()
+	{
+		Boot();
+		Checkpoint second = null;
+		DamageVolume spikes = null, trap = null;
+		PowerGelStealer stealer = null;
+		level = _ =>
+		{
+			second = CheckpointAt(10f);
+			spikes = Spikes();
+			trap = Part<DamageVolume>(Part<Revert>(null, "Props").transform, "Trap");
+			trap.gameObject.AddComponent<BoxCollider>();
+			stealer = Part<PowerGelStealer>(Part<Broadcaster>(null, "Enemies").transform, "Stealer");
+			stealer.gameObject.AddComponent<BoxCollider>();
+		};
+		GameObject player = LoadLevel();
+
+		PlayerLoop.Trigger("OnTriggerEnter", player, second.gameObject);
+		Assert.True(second.anim.GetBool("bOpen"));
+		PlayerLoop.Trigger("OnTriggerEnter", player, spikes.gameObject);
+		Assert.Equal(2, CharAttrib.cAttrib.GetHealth());
+		trap.Disable();
+		stealer.Disable();
+
+		Die(player, spikes);
+		Assert.Equal(3, CharAttrib.cAttrib.GetHealth());
+		Assert.Equal(10f, player.transform.position.x, 3);
+		Assert.True(gm.bInputActive);
+		Assert.True(trap.GetDamageStat() && trap.GetComponent<Collider>().enabled);
+		Assert.True(stealer.GetComponent<Collider>().enabled);
+	}
+
+	[Fact]
+	public void ACheckpointKeepsTheCollectiblesGatheredSoFar()
+	{
+		Boot();
+		Checkpoint second = null;
+		DamageVolume spikes = null;
+		PowerG crystal = null;
+		level = _ =>
+		{
+			second = CheckpointAt(10f);
+			spikes = Spikes();
+			GameObject go = Part<AudioSource>(Part<CollectibleCounter>(null, "Crystals").transform, "Crystal").gameObject;
+			go.AddComponent<SphereCollider>().isTrigger = true;
+			crystal = go.AddComponent<PowerG>();
+			crystal.bCollectible = true;
+		};
+		GameObject player = LoadLevel();
+
+		crystal.transform.position = player.transform.position;
+		PlayerLoop.Trigger("OnTriggerEnter", player, crystal.gameObject);
+		CharAttrib.cAttrib.AddCollectible();	// as a collectible that reaches the player counts itself
+		PlayerLoop.Step(2);
+		PlayerLoop.Trigger("OnTriggerEnter", player, second.gameObject);
+		Assert.True(crystal.bCheckpoint);
+		CharAttrib.cAttrib.AddCollectible();
+		Assert.Equal("2/50", gm.crystalText.text);
+
+		Die(player, spikes);
+		Assert.Equal(1, CharAttrib.cAttrib.GetCollectibeCount());
+		Assert.Equal("1/50", gm.crystalText.text);
 	}
 }

@@ -227,7 +227,7 @@ public class PlayerInput : MonoBehaviour {
 			cAttrib.SwitchForm();
 		}
 		
-		else if(Input.GetKeyUp (GameMaster.gMaster.kcTransform) || Input.GetKeyUp (GameMaster.gMaster.kcTransform2) && GameMaster.gMaster.GetRightTriggerStat() && !bKBTrans)
+		else if((Input.GetKeyUp (GameMaster.gMaster.kcTransform) || Input.GetKeyUp (GameMaster.gMaster.kcTransform2)) && bKBTrans)
 		{
 			bKBTrans = false;
 			GameMaster.gMaster.SetRightTrigger(false);

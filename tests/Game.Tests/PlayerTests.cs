@@ -54,7 +54,8 @@ public class PlayerTests : EngineTest
 		a.megaCollider = Part<SphereCollider>(t, "Mega", "Mega");
 		a.soundSFX = new AudioClip[10];
 		for (int i = 0; i < 10; i++) a.soundSFX[i] = new AudioClip { name = "sfx" + i };
-		a.fColors = new[] { new FormColor(), new FormColor(), new FormColor(), new FormColor(), new FormColor() };
+		a.fColors = new FormColor[5];
+		for (int i = 0; i < 5; i++) a.fColors[i] = new FormColor { outerBodyPrimary = new Color(0.2f * i, 0f, 0f, 1f) };
 		a.bodyMesh = Parts<SkinnedMeshRenderer>(t, 2);
 		a.trail = Part<TrailRenderer>(t, "Trail");
 		a.trail.gameObject.AddComponent<MegaTrail>().trail = a.trail;
@@ -179,6 +180,26 @@ public class PlayerTests : EngineTest
 			}
 			return best;
 		};
+	}
+
+	// A floor under the player, which it stands on.
+	static BoxCollider Floor(GameObject player)
+	{
+		var floor = Part<BoxCollider>(null, "Floor", "Solid");
+		World((Vector3.up, Vector3.up, floor, 1f));
+		player.GetComponent<Rigidbody>().velocity = Vector3.zero;
+		player.transform.position = new Vector3(2f, 1.5f, 0f);
+		PlayerLoop.Collide("OnCollisionEnter", player, floor.gameObject, new Vector3(2f, 1f, 0f), Vector3.up);
+		return floor;
+	}
+
+	static PowerG Gel(bool mega)
+	{
+		GameObject go = Part<AudioSource>(null, mega ? "MegaGel" : "Gel").gameObject;
+		go.AddComponent<SphereCollider>().isTrigger = true;
+		PowerG gel = go.AddComponent<PowerG>();
+		gel.bMegaGel = mega;
+		return gel;
 	}
 
 	// The host loads level 5; the game master then respawns the player at the start, as its level loader does.
@@ -328,5 +349,134 @@ public class PlayerTests : EngineTest
 		Die(player, spikes);
 		Assert.Equal(1, CharAttrib.cAttrib.GetCollectibeCount());
 		Assert.Equal("1/50", gm.crystalText.text);
+	}
+
+	[Fact]
+	public void TheTransformKeyChangesFormAndBackAndASeedGivesItsForm()
+	{
+		Boot();
+		SpowerPower seed = null;
+		level = _ =>
+		{
+			var go = new GameObject("SpikeSeed");
+			go.SetActive(false);
+			go.AddComponent<MeshRenderer>();
+			go.AddComponent<SphereCollider>().isTrigger = true;
+			seed = go.AddComponent<SpowerPower>();
+			seed.bStandalone = seed.bAlive = seed.bSpike = true;
+			seed.mrSeeds = Array.ConvertAll(Parts<MeshRenderer>(go.transform, 5), r => r.transform);
+			seed.mrSeeds[4].gameObject.AddComponent<Animation>();
+			seed.auraMesh = Part<MeshRenderer>(go.transform, "Aura");
+			seed.aura = Part<ParticleSystem>(go.transform, "AuraParticles");
+			go.SetActive(true);
+		};
+		GameObject player = LoadLevel();
+		CharAttrib a = CharAttrib.cAttrib;
+		CharMotion m = a.cMotion;
+
+		PlayerLoop.Trigger("OnTriggerEnter", player, seed.gameObject);
+		Assert.Equal(3, a.GetForm());
+		Assert.Contains(a.soundSFX[3], player.GetComponent<AudioSource>().oneShots);
+		Assert.Equal(a.fColors[2].outerBodyPrimary, a.bodyMesh[0].material.GetColor("_PrimColor"));
+
+		Input.SetKey(KeyCode.LeftShift, true);
+		PlayerLoop.Step();
+		Assert.True(a.AltControllerIsOn() && !a.GetBNormal() && a.formList[3].gameObject.activeSelf);
+		Assert.False(a.charCollider.enabled);
+		Assert.Equal(0.9f, m.GetColliderRadius());
+
+		Input.SetKey(KeyCode.LeftShift, false);
+		PlayerLoop.Step();
+		Assert.True(a.GetBNormal() && a.charCollider.enabled && !a.formList[3].gameObject.activeSelf);
+		Assert.Equal(0.5f, m.GetColliderRadius());
+	}
+
+	[Fact]
+	public void GelsCountAndDrainAndAMegaGelGivesMegaModeForAWhile()
+	{
+		Boot();
+		PowerG gel = null, mega = null;
+		level = _ => { gel = Gel(false); mega = Gel(true); };
+		GameObject player = LoadLevel();
+		CharAttrib a = CharAttrib.cAttrib;
+		SFXHandler sfx = player.GetComponentInChildren<SFXHandler>();
+
+		gel.transform.position = player.transform.position;
+		PlayerLoop.Trigger("OnTriggerEnter", player, gel.gameObject);
+		Assert.Equal(1, a.GetPowerGels());
+		Assert.Equal("1", gm.powerGelCount.text);
+		Assert.False(gel.GetComponent<Collider>().enabled);
+		PlayerLoop.Step(50);
+		Assert.Equal("0", gm.powerGelCount.text);
+
+		PlayerLoop.Trigger("OnTriggerEnter", player, mega.gameObject);
+		PlayerLoop.Step();
+		Assert.True(a.GetMegaMode() && a.megaCollider.enabled && a.megaBall.enabled && a.trail.enabled);
+		Assert.Contains(a.soundSFX[1], player.GetComponent<AudioSource>().oneShots);
+		Assert.True(a.vfxHandler.partEmit[0].isPlaying && sfx.sfx[1].isPlaying);
+		Assert.True(player.GetComponent<Rigidbody>().velocity.x > 0f);	// driven forward
+
+		PlayerLoop.Step(150);
+		Assert.False(a.GetMegaMode() || a.megaCollider.enabled || a.megaBall.enabled);
+	}
+
+	[Fact]
+	public void AGelStealerTakesGelsThatFlyToIt()
+	{
+		Boot();
+		var dummy = new GameObject("StolenGel");
+		dummy.AddComponent<DummyPowerGel>();
+		PlayerLoop.MakePrefab(dummy);
+		dummy.SetActive(true);
+		PowerGelStealer stealer = null;
+		PowerG[] gels = null;
+		level = _ =>
+		{
+			stealer = Part<PowerGelStealer>(null, "Stealer");
+			stealer.gameObject.AddComponent<SphereCollider>().isTrigger = true;
+			stealer.pGel = dummy.transform;
+			stealer.transform.position = new Vector3(8f, 0f, 0f);
+			gels = new[] { Gel(false), Gel(false), Gel(false) };
+		};
+		GameObject player = LoadLevel();
+		foreach (PowerG g in gels)
+		{
+			g.transform.position = player.transform.position;
+			PlayerLoop.Trigger("OnTriggerEnter", player, g.gameObject);
+		}
+		int count = CharAttrib.cAttrib.GetPowerGels();
+
+		PlayerLoop.Trigger("OnTriggerEnter", player, stealer.gameObject);
+		Assert.Equal(count - 1, CharAttrib.cAttrib.GetPowerGels());
+		GameObject stolen = GameObject.Find("StolenGel(Clone)");
+		float from = Vector3.Distance(stolen.transform.position, stealer.transform.position);
+		PlayerLoop.Step(3);
+		Assert.True(Vector3.Distance(stolen.transform.position, stealer.transform.position) < from);
+		PlayerLoop.Step(30);
+		Assert.True(stolen == null);
+	}
+
+	[Fact]
+	public void RunningRaisesDustAndStepsAndAJumpSoundsAndAFallFromDeathPlaysItsBurst()
+	{
+		Boot();
+		GameObject player = LoadLevel();
+		CharAttrib a = CharAttrib.cAttrib;
+		SFXHandler sfx = player.GetComponentInChildren<SFXHandler>();
+		Floor(player);
+
+		Input.SetKey(KeyCode.RightArrow, true);
+		PlayerLoop.Step(10);
+		Assert.True(a.vfxHandler.partEmit[6].emission.rateOverTime.constant > 1f);
+		Assert.Contains(sfx.grass, s => s.isPlaying);
+		Assert.False(sfx.sfx[0].isPlaying);
+
+		Input.SetKey(KeyCode.Space, true);
+		PlayerLoop.Step();
+		Assert.True(sfx.sfx[0].isPlaying);
+
+		a.KillInPlace();
+		PlayerLoop.Step();
+		Assert.True(a.vfxHandler.partEmit[1].isPlaying);
 	}
 }

@@ -366,6 +366,7 @@ public class GameMaster : MonoBehaviour
         if (!bLevelTesting)
         {
             ResetCheckpointCount();
+            iItemSize = 0;  // the level's Revert objects register anew
             controllerCount = Input.GetJoystickNames().Length;
 
             levelIndex = SceneManager.GetActiveScene().buildIndex;

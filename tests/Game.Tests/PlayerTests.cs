@@ -479,4 +479,27 @@ public class PlayerTests : EngineTest
 		PlayerLoop.Step();
 		Assert.True(a.vfxHandler.partEmit[1].isPlaying);
 	}
+
+	[Fact]
+	public void LevelPropsStillComeBackAfterManyLevelLoads()
+	{
+		Boot();
+		DamageVolume spikes = null, trap = null;
+		level = _ =>
+		{
+			spikes = Spikes();
+			trap = Part<DamageVolume>(Part<Revert>(null, "Props").transform, "Trap");
+			trap.gameObject.AddComponent<BoxCollider>();
+		};
+		for (int i = 0; i < 12; i++)
+		{
+			SceneManager.Load(5);
+			PlayerLoop.Step();
+		}
+		GameObject player = LoadLevel();
+		trap.Disable();
+
+		Die(player, spikes);
+		Assert.True(trap.GetComponent<Collider>().enabled);
+	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -10,7 +11,7 @@ public class PlayerTests : EngineTest
 {
 	GameMaster gm;
 	MultiCamController cam;
-	Action<GameObject> level;	// a test's own objects, built with the level
+	Action level;	// a test's own objects, built with the level
 
 	static T Part<T>(Transform parent, string name, string tag = null) where T : Component
 	{
@@ -87,7 +88,7 @@ public class PlayerTests : EngineTest
 	}
 
 	// Scene 0: the permanent game master with its input, HUD and fade image, and the camera rig.
-	void Boot(LevelInfo settings = null)
+	void Boot()
 	{
 		SceneManager.SetBuildScenes(new[] { "Boot", "", "", "MainMenu", "WorldLevel", "Level5" });
 		SceneManager.BuildScene = scene =>
@@ -105,7 +106,7 @@ public class PlayerTests : EngineTest
 			info.iCameraYDist = 2; info.iCameraZDist = 10;
 			info.iCameraStartMin = 0; info.iCameraEndMax = 20; info.iCameraYMin = -50f; info.iCameraYMax = 10f;
 			go.SetActive(true);
-			level?.Invoke(go);
+			level?.Invoke();
 		};
 		GameObject squish = Squish();
 		Resources.Add("Squish", squish);
@@ -182,11 +183,11 @@ public class PlayerTests : EngineTest
 		};
 	}
 
-	// A floor under the player, which it stands on.
-	static BoxCollider Floor(GameObject player)
+	// A floor under the player, which it stands on, and the rest of the world.
+	static BoxCollider Floor(GameObject player, params (Vector3, Vector3, Component, float)[] more)
 	{
 		var floor = Part<BoxCollider>(null, "Floor", "Solid");
-		World((Vector3.up, Vector3.up, floor, 1f));
+		World(more.Prepend((Vector3.up, Vector3.up, floor, 1f)).ToArray());
 		player.GetComponent<Rigidbody>().velocity = Vector3.zero;
 		player.transform.position = new Vector3(2f, 1.5f, 0f);
 		PlayerLoop.Collide("OnCollisionEnter", player, floor.gameObject, new Vector3(2f, 1f, 0f), Vector3.up);
@@ -216,7 +217,7 @@ public class PlayerTests : EngineTest
 	public void LevelLoadSpawnsSquishAtTheStartAndTheCameraFollowsWithinItsLimits()
 	{
 		Boot();
-		level = _ => Part<FollowCam>(null, "Backdrop");
+		level = () => Part<FollowCam>(null, "Backdrop");
 		GameObject player = LoadLevel();
 
 		Assert.Equal("Squish", player.name);
@@ -242,14 +243,10 @@ public class PlayerTests : EngineTest
 		Rigidbody body = player.GetComponent<Rigidbody>();
 		Animator anim = player.GetComponent<Animator>();
 		anim.currentStateName = "Base.Idle";	// the animator reached the idle the respawn asked for
-		var floor = Part<BoxCollider>(null, "Floor", "Solid");
 		var wall = Part<BoxCollider>(null, "Wall", "Solid");
-		World((Vector3.up, Vector3.up, floor, 1f), (new Vector3(30f, 0f, 0f), new Vector3(-1f, 0f, 0f), wall, 40f));
+		BoxCollider floor = Floor(player, (new Vector3(30f, 0f, 0f), new Vector3(-1f, 0f, 0f), wall, 40f));
 
 		// On the ground: the right arrow and the run key
-		body.velocity = Vector3.zero;
-		player.transform.position = new Vector3(2f, 1.5f, 0f);
-		PlayerLoop.Collide("OnCollisionEnter", player, floor.gameObject, new Vector3(2f, 1f, 0f), Vector3.up);
 		Input.SetKey(KeyCode.RightArrow, true);
 		Input.SetKey(KeyCode.X, true);
 		PlayerLoop.Step(5);
@@ -293,7 +290,7 @@ public class PlayerTests : EngineTest
 		Checkpoint second = null;
 		DamageVolume spikes = null, trap = null;
 		PowerGelStealer stealer = null;
-		level = _ =>
+		level = () =>
 		{
 			second = CheckpointAt(10f);
 			spikes = Spikes();
@@ -326,7 +323,7 @@ public class PlayerTests : EngineTest
 		Checkpoint second = null;
 		DamageVolume spikes = null;
 		PowerG crystal = null;
-		level = _ =>
+		level = () =>
 		{
 			second = CheckpointAt(10f);
 			spikes = Spikes();
@@ -356,7 +353,7 @@ public class PlayerTests : EngineTest
 	{
 		Boot();
 		SpowerPower seed = null;
-		level = _ =>
+		level = () =>
 		{
 			var go = new GameObject("SpikeSeed");
 			go.SetActive(false);
@@ -396,7 +393,7 @@ public class PlayerTests : EngineTest
 	{
 		Boot();
 		PowerG gel = null, mega = null;
-		level = _ => { gel = Gel(false); mega = Gel(true); };
+		level = () => { gel = Gel(false); mega = Gel(true); };
 		GameObject player = LoadLevel();
 		CharAttrib a = CharAttrib.cAttrib;
 		SFXHandler sfx = player.GetComponentInChildren<SFXHandler>();
@@ -430,7 +427,7 @@ public class PlayerTests : EngineTest
 		dummy.SetActive(true);
 		PowerGelStealer stealer = null;
 		PowerG[] gels = null;
-		level = _ =>
+		level = () =>
 		{
 			stealer = Part<PowerGelStealer>(null, "Stealer");
 			stealer.gameObject.AddComponent<SphereCollider>().isTrigger = true;
@@ -457,7 +454,7 @@ public class PlayerTests : EngineTest
 	}
 
 	[Fact]
-	public void RunningRaisesDustAndStepsAndAJumpSoundsAndAFallFromDeathPlaysItsBurst()
+	public void RunningRaisesDustAndStepsAJumpSoundsAndDeathPlaysItsBurst()
 	{
 		Boot();
 		GameObject player = LoadLevel();
@@ -485,7 +482,7 @@ public class PlayerTests : EngineTest
 	{
 		Boot();
 		DamageVolume spikes = null, trap = null;
-		level = _ =>
+		level = () =>
 		{
 			spikes = Spikes();
 			trap = Part<DamageVolume>(Part<Revert>(null, "Props").transform, "Trap");

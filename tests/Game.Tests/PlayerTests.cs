@@ -1,0 +1,502 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// Section B: the player in a level. The boot scene's game master and camera are built as a scene
+// would hold them, the "Squish" prefab is handed to Resources, and level 5 holds the start point.
+public class PlayerTests : EngineTest
+{
+	GameMaster gm;
+	MultiCamController cam;
+	Action level;	// a test's own objects, built with the level
+
+	static T Part<T>(Transform parent, string name, string tag = null) where T : Component
+	{
+		var go = new GameObject(name);
+		if (tag != null) go.tag = tag;
+		go.transform.SetParent(parent, false);
+		return go.AddComponent<T>();
+	}
+
+	static T[] Parts<T>(Transform parent, int n) where T : Component
+	{
+		var parts = new T[n];
+		for (int i = 0; i < n; i++) parts[i] = Part<T>(parent, typeof(T).Name + i);
+		return parts;
+	}
+
+	static GameObject Squish()
+	{
+		var go = new GameObject("Squish");
+		go.SetActive(false);
+		go.tag = "Player";
+		Transform t = go.transform;
+		go.AddComponent<Rigidbody>();
+		var sphere = go.AddComponent<SphereCollider>();
+		go.AddComponent<AudioSource>();
+		var a = go.AddComponent<CharAttrib>();
+		var m = go.AddComponent<CharMotion>();
+		var pc = go.AddComponent<PCInterface>();
+		pc.altForm = 2; pc.health = 3; pc.moveSpeed = 100; pc.walkClamp = 6; pc.runClamp = 12; pc.runMultiplier = 1.5f; pc.jumpIntensity = 300;
+		a.mController = go.AddComponent<MecanimController>();
+		a.animator = a.mController.animator = go.AddComponent<Animator>();
+		a.mController.cMotion = m;
+		a.cMotion = m;
+		a.charCollider = go.AddComponent<CapsuleCollider>();
+		a.aListener = go.AddComponent<AudioListener>();
+		a.spikeBallDetector = Part<Transform>(t, "SpikeDetector");
+		a.bcHeadTrigger = Part<BoxCollider>(t, "Head");
+		a.bcHeadTrigger.gameObject.AddComponent<EdgeClimbTrigger>().cMotion = m;
+		a.bcJumpTrigger = Part<BoxCollider>(t, "Feet").gameObject.AddComponent<BasicJumpTrigger>();
+		a.bcJumpTrigger.cMotion = m;
+		a.megaCollider = Part<SphereCollider>(t, "Mega", "Mega");
+		a.soundSFX = new AudioClip[10];
+		for (int i = 0; i < 10; i++) a.soundSFX[i] = new AudioClip { name = "sfx" + i };
+		a.fColors = new FormColor[5];
+		for (int i = 0; i < 5; i++) a.fColors[i] = new FormColor { outerBodyPrimary = new Color(0.2f * i, 0f, 0f, 1f) };
+		a.bodyMesh = Parts<SkinnedMeshRenderer>(t, 2);
+		a.trail = Part<TrailRenderer>(t, "Trail");
+		a.trail.gameObject.AddComponent<MegaTrail>().trail = a.trail;
+		a.magMat = new Material();
+		a.formList = Array.ConvertAll(Parts<MeshRenderer>(t, 7), r => r.transform);
+		a.megaBall = Part<MeshRenderer>(t, "MegaBall");
+		a.characterMesh = m.mesh = Part<Transform>(t, "Mesh");
+		m.squishMesh = Part<Transform>(t, "SquishMesh");
+		m.balloonForm = Part<Transform>(t, "BalloonForm");
+		m.spikeBallTransformRef = Part<Transform>(t, "SpikeRef");
+		m.sphereCollider = sphere;
+		a.vfxHandler = Part<VFXHandler>(t, "VFX");
+		a.vfxHandler.cMotion = m;
+		a.vfxHandler.miniBody = a.vfxHandler.ball = a.vfxHandler.wrist = a.vfxHandler.transform;
+		a.vfxHandler.partEmit = Parts<ParticleSystem>(a.vfxHandler.transform, 12);
+		foreach (ParticleSystem p in a.vfxHandler.partEmit) p.gameObject.AddComponent<MeshRenderer>();
+		var sfx = Part<SFXHandler>(t, "SFX");
+		sfx.cMotion = m;
+		sfx.sfx = Parts<AudioSource>(sfx.transform, 2);
+		sfx.grass = Parts<AudioSource>(sfx.transform, 2);
+		sfx.footStepRate = 0.3f;
+		var wind = Part<ParticleSystem>(t, "Wind");
+		wind.gameObject.AddComponent<MeshRenderer>();
+		var streaks = wind.gameObject.AddComponent<WindStreakHandler>();
+		streaks.player = t;
+		streaks.cMotion = m;
+		Part<ParticleSystem>(t, "Dust").gameObject.AddComponent<DustController>();
+		return go;
+	}
+
+	// Scene 0: the permanent game master with its input, HUD and fade image, and the camera rig.
+	void Boot()
+	{
+		SceneManager.SetBuildScenes(new[] { "Boot", "", "", "MainMenu", "WorldLevel", "Level5" });
+		SceneManager.BuildScene = scene =>
+		{
+			if (scene.buildIndex != 5) return;
+			var spawn = Part<Checkpoint>(null, "Start", "SpawnPoint");
+			spawn.transform.position = new Vector3(2f, 1f, 0f);
+			spawn.anim = spawn.gameObject.AddComponent<Animator>();
+			spawn.particle = spawn.gameObject.AddComponent<ParticleSystem>();
+			var go = new GameObject("LevelInfo");
+			go.SetActive(false);
+			go.tag = "LevelInfo";
+			var info = go.AddComponent<LevelInfo>();
+			info.bDefaultHUD = true;
+			info.iCameraYDist = 2; info.iCameraZDist = 10;
+			info.iCameraStartMin = 0; info.iCameraEndMax = 20; info.iCameraYMin = -50f; info.iCameraYMax = 10f;
+			go.SetActive(true);
+			level?.Invoke();
+		};
+		GameObject squish = Squish();
+		Resources.Add("Squish", squish);
+		squish.SetActive(true);	// a prefab saved active: its clones wake
+
+		var camGo = new GameObject("Main Camera");
+		camGo.tag = "MainCamera";
+		camGo.AddComponent<AudioListener>();
+		cam = camGo.AddComponent<MultiCamController>();
+		UnityEngine.Object.DontDestroyOnLoad(camGo);
+
+		gm = Make<GameMaster>("GameMaster", g =>
+		{
+			Transform t = g.transform;
+			g.gInput = g.gameObject.AddComponent<PlayerInput>();
+			g.playerCam = cam;
+			g.backImage = Part<Image>(t, "Back");
+			g.powerGel = Part<Image>(t, "Gel");
+			g.crystal = Part<Image>(t, "Crystal");
+			g.crystalShard = Part<Image>(t, "Shard");
+			g.clock = Part<Image>(t, "Clock");
+			Text[] x = Parts<Text>(t, 13);
+			g.powerGelCount = x[0]; g.powerGelCountShadow = x[1]; g.clockText = x[2]; g.clockTextShadow = x[3];
+			g.crystalText = x[4]; g.crystalTextShadow = x[5]; g.shardText = x[6]; g.shardTextShadow = x[7];
+			g.shardTextEnd = x[8]; g.shardTextEndShadow = x[9]; g.levelNameFront = x[10]; g.levelNameShadow = x[11];
+			g.buildVersion = x[12];
+		}, "GameMaster");
+		UnityEngine.Object.DontDestroyOnLoad(gm.gameObject);
+		PlayerLoop.Step();
+	}
+
+	// A checkpoint other than the start, tagged SpawnPoint like every spawn point.
+	static Checkpoint CheckpointAt(float x)
+	{
+		var cp = Part<Checkpoint>(null, "Checkpoint", "SpawnPoint");
+		cp.priority = 1;
+		cp.transform.position = new Vector3(x, 1f, 0f);
+		cp.anim = cp.gameObject.AddComponent<Animator>();
+		cp.particle = cp.gameObject.AddComponent<ParticleSystem>();
+		cp.gameObject.AddComponent<SphereCollider>().isTrigger = true;
+		return cp;
+	}
+
+	// Spikes hit the player until its health is gone; then the screen fades and the game respawns it.
+	void Die(GameObject player, DamageVolume spikes)
+	{
+		while (CharAttrib.cAttrib.GetHealth() > 0) PlayerLoop.Trigger("OnTriggerEnter", player, spikes.gameObject);
+		PlayerLoop.Step(150);
+	}
+
+	static DamageVolume Spikes()
+	{
+		var spikes = Part<DamageVolume>(null, "Spikes");
+		spikes.iDamage = 1;
+		spikes.gameObject.AddComponent<SphereCollider>().isTrigger = true;
+		return spikes;
+	}
+
+	// The host's world geometry for the rays the scripts cast: planes, each given by a point, the normal
+	// of its open side, its object and the height of its top.
+	static void World(params (Vector3 point, Vector3 normal, Component solid, float top)[] planes)
+	{
+		Physics.hostGeometry = (o, d, max) =>
+		{
+			RaycastHit? best = null;
+			foreach (var p in planes)
+			{
+				float dn = Vector3.Dot(d, p.normal), dist = Vector3.Dot(p.point - o, p.normal) / dn;
+				Vector3 at = o + d * dist;
+				if (dn < 0f && dist >= 0f && dist <= max && at.y <= p.top && (best == null || dist < best.Value.distance))
+					best = new RaycastHit(at, p.normal, dist, p.solid.transform);
+			}
+			return best;
+		};
+	}
+
+	// A floor under the player, which it stands on, and the rest of the world.
+	static BoxCollider Floor(GameObject player, params (Vector3, Vector3, Component, float)[] more)
+	{
+		var floor = Part<BoxCollider>(null, "Floor", "Solid");
+		World(more.Prepend((Vector3.up, Vector3.up, floor, 1f)).ToArray());
+		player.GetComponent<Rigidbody>().velocity = Vector3.zero;
+		player.transform.position = new Vector3(2f, 1.5f, 0f);
+		PlayerLoop.Collide("OnCollisionEnter", player, floor.gameObject, new Vector3(2f, 1f, 0f), Vector3.up);
+		return floor;
+	}
+
+	static PowerG Gel(bool mega)
+	{
+		GameObject go = Part<AudioSource>(null, mega ? "MegaGel" : "Gel").gameObject;
+		go.AddComponent<SphereCollider>().isTrigger = true;
+		PowerG gel = go.AddComponent<PowerG>();
+		gel.bMegaGel = mega;
+		return gel;
+	}
+
+	// The host loads level 5; the game master then respawns the player at the start, as its level loader does.
+	GameObject LoadLevel()
+	{
+		SceneManager.Load(5);
+		PlayerLoop.Step();
+		gm.Respawn();
+		PlayerLoop.Step(30);
+		return gm.GetPlayerTransform().gameObject;
+	}
+
+	[Fact]
+	public void LevelLoadSpawnsSquishAtTheStartAndTheCameraFollowsWithinItsLimits()
+	{
+		Boot();
+		level = () => Part<FollowCam>(null, "Backdrop");
+		GameObject player = LoadLevel();
+
+		Assert.Equal("Squish", player.name);
+		Assert.Equal(2f, player.transform.position.x, 3);
+		Assert.Equal(3, CharAttrib.cAttrib.GetHealth());
+		Assert.Equal(100f, CharAttrib.cAttrib.GetMoveSpeed());
+		Assert.Equal(2f, cam.transform.position.x, 3);
+		Assert.Equal(player.transform.position.y + 2f, cam.transform.position.y, 2);
+		Assert.Equal(2f, GameObject.Find("Backdrop").transform.position.x, 3);
+
+		player.transform.position = new Vector3(50f, 30f, 0f);
+		PlayerLoop.Step();
+		Assert.Equal(20f, cam.transform.position.x, 3);
+		Assert.Equal(10f, cam.transform.position.y, 3);
+	}
+
+	[Fact]
+	public void SquishRunsJumpsSlidesDownAWallJumpsOffItAndClimbsAnEdge()
+	{
+		Boot();
+		GameObject player = LoadLevel();
+		CharMotion m = player.GetComponent<CharMotion>();
+		Rigidbody body = player.GetComponent<Rigidbody>();
+		Animator anim = player.GetComponent<Animator>();
+		anim.currentStateName = "Base.Idle";	// the animator reached the idle the respawn asked for
+		var wall = Part<BoxCollider>(null, "Wall", "Solid");
+		BoxCollider floor = Floor(player, (new Vector3(30f, 0f, 0f), new Vector3(-1f, 0f, 0f), wall, 40f));
+
+		// On the ground: the right arrow and the run key
+		Input.SetKey(KeyCode.RightArrow, true);
+		Input.SetKey(KeyCode.X, true);
+		PlayerLoop.Step(5);
+		Assert.True(m.bIsGrounded && m.bRun && anim.GetBool("fallRun"));	// it fell onto the floor
+		Assert.Equal(12f, body.velocity.x, 2);
+		Assert.Equal(1f, m.squishMesh.localScale.z);
+
+		// Jump
+		Input.SetKey(KeyCode.Space, true);
+		PlayerLoop.Step(2);
+		Assert.True(body.velocity.y > 10f && !m.bIsGrounded);
+		Assert.Contains(CharAttrib.cAttrib.soundSFX[0], player.GetComponent<AudioSource>().oneShots);
+		Input.SetKey(KeyCode.Space, false);
+		PlayerLoop.Collide("OnCollisionExit", player, floor.gameObject, Vector3.zero, Vector3.up);
+
+		// Against the wall, high above the floor: slide down it
+		player.transform.position = new Vector3(29.5f, 20f, 0f);
+		PlayerLoop.Step(10);
+		Assert.True(m.WallSlideStat() && m.bTorso && anim.GetBool("wallSlide"));
+		Assert.Equal(0f, body.velocity.x);
+		Assert.Equal(-1f, m.colDirection);
+
+		// Jump off it, away from the wall
+		Input.SetKey(KeyCode.Space, true);
+		PlayerLoop.Step(2);
+		Assert.True(m.bWallJump && body.velocity.x < 0f && body.velocity.y > 0f);
+		Input.SetKey(KeyCode.Space, false);
+		PlayerLoop.Step(15);
+
+		// The wall's top between the torso and the head: climb the edge
+		player.transform.position = new Vector3(29.5f, 39f, 0f);
+		body.velocity = Vector3.zero;
+		PlayerLoop.Step();
+		Assert.True(m.bEdgeClimb && anim.GetBool("bJumpClimb") && body.velocity.y > 15f);
+	}
+
+	[Fact]
+	public void HurtToDeathRespawnsAtTheLastCheckpointTouchedWithTheLevelReset()
+	{
+		Boot();
+		Checkpoint second = null;
+		DamageVolume spikes = null, trap = null;
+		PowerGelStealer stealer = null;
+		level = () =>
+		{
+			second = CheckpointAt(10f);
+			spikes = Spikes();
+			trap = Part<DamageVolume>(Part<Revert>(null, "Props").transform, "Trap");
+			trap.gameObject.AddComponent<BoxCollider>();
+			stealer = Part<PowerGelStealer>(Part<Broadcaster>(null, "Enemies").transform, "Stealer");
+			stealer.gameObject.AddComponent<BoxCollider>();
+		};
+		GameObject player = LoadLevel();
+
+		PlayerLoop.Trigger("OnTriggerEnter", player, second.gameObject);
+		Assert.True(second.anim.GetBool("bOpen"));
+		PlayerLoop.Trigger("OnTriggerEnter", player, spikes.gameObject);
+		Assert.Equal(2, CharAttrib.cAttrib.GetHealth());
+		trap.Disable();
+		stealer.Disable();
+
+		Die(player, spikes);
+		Assert.Equal(3, CharAttrib.cAttrib.GetHealth());
+		Assert.Equal(10f, player.transform.position.x, 3);
+		Assert.True(gm.bInputActive);
+		Assert.True(trap.GetDamageStat() && trap.GetComponent<Collider>().enabled);
+		Assert.True(stealer.GetComponent<Collider>().enabled);
+	}
+
+	[Fact]
+	public void ACheckpointKeepsTheCollectiblesGatheredSoFar()
+	{
+		Boot();
+		Checkpoint second = null;
+		DamageVolume spikes = null;
+		PowerG crystal = null;
+		level = () =>
+		{
+			second = CheckpointAt(10f);
+			spikes = Spikes();
+			GameObject go = Part<AudioSource>(Part<CollectibleCounter>(null, "Crystals").transform, "Crystal").gameObject;
+			go.AddComponent<SphereCollider>().isTrigger = true;
+			crystal = go.AddComponent<PowerG>();
+			crystal.bCollectible = true;
+		};
+		GameObject player = LoadLevel();
+
+		crystal.transform.position = player.transform.position;
+		PlayerLoop.Trigger("OnTriggerEnter", player, crystal.gameObject);
+		CharAttrib.cAttrib.AddCollectible();	// as a collectible that reaches the player counts itself
+		PlayerLoop.Step(2);
+		PlayerLoop.Trigger("OnTriggerEnter", player, second.gameObject);
+		Assert.True(crystal.bCheckpoint);
+		CharAttrib.cAttrib.AddCollectible();
+		Assert.Equal("2/50", gm.crystalText.text);
+
+		Die(player, spikes);
+		Assert.Equal(1, CharAttrib.cAttrib.GetCollectibeCount());
+		Assert.Equal("1/50", gm.crystalText.text);
+	}
+
+	[Fact]
+	public void TheTransformKeyChangesFormAndBackAndASeedGivesItsForm()
+	{
+		Boot();
+		SpowerPower seed = null;
+		level = () =>
+		{
+			var go = new GameObject("SpikeSeed");
+			go.SetActive(false);
+			go.AddComponent<MeshRenderer>();
+			go.AddComponent<SphereCollider>().isTrigger = true;
+			seed = go.AddComponent<SpowerPower>();
+			seed.bStandalone = seed.bAlive = seed.bSpike = true;
+			seed.mrSeeds = Array.ConvertAll(Parts<MeshRenderer>(go.transform, 5), r => r.transform);
+			seed.mrSeeds[4].gameObject.AddComponent<Animation>();
+			seed.auraMesh = Part<MeshRenderer>(go.transform, "Aura");
+			seed.aura = Part<ParticleSystem>(go.transform, "AuraParticles");
+			go.SetActive(true);
+		};
+		GameObject player = LoadLevel();
+		CharAttrib a = CharAttrib.cAttrib;
+		CharMotion m = a.cMotion;
+
+		PlayerLoop.Trigger("OnTriggerEnter", player, seed.gameObject);
+		Assert.Equal(3, a.GetForm());
+		Assert.Contains(a.soundSFX[3], player.GetComponent<AudioSource>().oneShots);
+		Assert.Equal(a.fColors[2].outerBodyPrimary, a.bodyMesh[0].material.GetColor("_PrimColor"));
+
+		Input.SetKey(KeyCode.LeftShift, true);
+		PlayerLoop.Step();
+		Assert.True(a.AltControllerIsOn() && !a.GetBNormal() && a.formList[3].gameObject.activeSelf);
+		Assert.False(a.charCollider.enabled);
+		Assert.Equal(0.9f, m.GetColliderRadius());
+
+		Input.SetKey(KeyCode.LeftShift, false);
+		PlayerLoop.Step();
+		Assert.True(a.GetBNormal() && a.charCollider.enabled && !a.formList[3].gameObject.activeSelf);
+		Assert.Equal(0.5f, m.GetColliderRadius());
+	}
+
+	[Fact]
+	public void GelsCountAndDrainAndAMegaGelGivesMegaModeForAWhile()
+	{
+		Boot();
+		PowerG gel = null, mega = null;
+		level = () => { gel = Gel(false); mega = Gel(true); };
+		GameObject player = LoadLevel();
+		CharAttrib a = CharAttrib.cAttrib;
+		SFXHandler sfx = player.GetComponentInChildren<SFXHandler>();
+
+		gel.transform.position = player.transform.position;
+		PlayerLoop.Trigger("OnTriggerEnter", player, gel.gameObject);
+		Assert.Equal(1, a.GetPowerGels());
+		Assert.Equal("1", gm.powerGelCount.text);
+		Assert.False(gel.GetComponent<Collider>().enabled);
+		PlayerLoop.Step(50);
+		Assert.Equal("0", gm.powerGelCount.text);
+
+		PlayerLoop.Trigger("OnTriggerEnter", player, mega.gameObject);
+		PlayerLoop.Step();
+		Assert.True(a.GetMegaMode() && a.megaCollider.enabled && a.megaBall.enabled && a.trail.enabled);
+		Assert.Contains(a.soundSFX[1], player.GetComponent<AudioSource>().oneShots);
+		Assert.True(a.vfxHandler.partEmit[0].isPlaying && sfx.sfx[1].isPlaying);
+		Assert.True(player.GetComponent<Rigidbody>().velocity.x > 0f);	// driven forward
+
+		PlayerLoop.Step(150);
+		Assert.False(a.GetMegaMode() || a.megaCollider.enabled || a.megaBall.enabled);
+	}
+
+	[Fact]
+	public void AGelStealerTakesGelsThatFlyToIt()
+	{
+		Boot();
+		var dummy = new GameObject("StolenGel");
+		dummy.AddComponent<DummyPowerGel>();
+		PlayerLoop.MakePrefab(dummy);
+		dummy.SetActive(true);
+		PowerGelStealer stealer = null;
+		PowerG[] gels = null;
+		level = () =>
+		{
+			stealer = Part<PowerGelStealer>(null, "Stealer");
+			stealer.gameObject.AddComponent<SphereCollider>().isTrigger = true;
+			stealer.pGel = dummy.transform;
+			stealer.transform.position = new Vector3(8f, 0f, 0f);
+			gels = new[] { Gel(false), Gel(false), Gel(false) };
+		};
+		GameObject player = LoadLevel();
+		foreach (PowerG g in gels)
+		{
+			g.transform.position = player.transform.position;
+			PlayerLoop.Trigger("OnTriggerEnter", player, g.gameObject);
+		}
+		int count = CharAttrib.cAttrib.GetPowerGels();
+
+		PlayerLoop.Trigger("OnTriggerEnter", player, stealer.gameObject);
+		Assert.Equal(count - 1, CharAttrib.cAttrib.GetPowerGels());
+		GameObject stolen = GameObject.Find("StolenGel(Clone)");
+		float from = Vector3.Distance(stolen.transform.position, stealer.transform.position);
+		PlayerLoop.Step(3);
+		Assert.True(Vector3.Distance(stolen.transform.position, stealer.transform.position) < from);
+		PlayerLoop.Step(30);
+		Assert.True(stolen == null);
+	}
+
+	[Fact]
+	public void RunningRaisesDustAndStepsAJumpSoundsAndDeathPlaysItsBurst()
+	{
+		Boot();
+		GameObject player = LoadLevel();
+		CharAttrib a = CharAttrib.cAttrib;
+		SFXHandler sfx = player.GetComponentInChildren<SFXHandler>();
+		Floor(player);
+
+		Input.SetKey(KeyCode.RightArrow, true);
+		PlayerLoop.Step(10);
+		Assert.True(a.vfxHandler.partEmit[6].emission.rateOverTime.constant > 1f);
+		Assert.Contains(sfx.grass, s => s.isPlaying);
+		Assert.False(sfx.sfx[0].isPlaying);
+
+		Input.SetKey(KeyCode.Space, true);
+		PlayerLoop.Step();
+		Assert.True(sfx.sfx[0].isPlaying);
+
+		a.KillInPlace();
+		PlayerLoop.Step();
+		Assert.True(a.vfxHandler.partEmit[1].isPlaying);
+	}
+
+	[Fact]
+	public void LevelPropsStillComeBackAfterManyLevelLoads()
+	{
+		Boot();
+		DamageVolume spikes = null, trap = null;
+		level = () =>
+		{
+			spikes = Spikes();
+			trap = Part<DamageVolume>(Part<Revert>(null, "Props").transform, "Trap");
+			trap.gameObject.AddComponent<BoxCollider>();
+		};
+		for (int i = 0; i < 12; i++)
+		{
+			SceneManager.Load(5);
+			PlayerLoop.Step();
+		}
+		GameObject player = LoadLevel();
+		trap.Disable();
+
+		Die(player, spikes);
+		Assert.True(trap.GetComponent<Collider>().enabled);
+	}
+}

@@ -172,6 +172,10 @@ public class PowerG : MonoBehaviour
 
 	public virtual void UpdateCharAttrib()
 	{
+		if (bCollectible) 
+		{
+			CharAttrib.cAttrib.AddCollectible ();
+		}
 		CharAttrib.cAttrib.SetPowerGels (1);
 	}
 

@@ -54,7 +54,7 @@ public class CharAttrib : MonoBehaviour
 	private int 	charHealth,
 					charPowerGels,
 					charCollectibles,
-					charCollectibleCap,
+					charCollectibleCap = 50,	//a level holds 50 (HUD "/50", ScoreCard, GameData)
 					charTriCore;
 
 	// character motion effects

@@ -182,7 +182,7 @@ public class ScoreCounter : MonoBehaviour {
                 GameMaster.gMaster.SteamEvent("CompletedFirstLevel");
             }
 
-            if (GameMaster.gMaster.gameSave.NumberOfTokens() > 1)
+            if (GameMaster.gMaster.gameSave.NumberOfTokens() > 0)
             {
                 GameMaster.gMaster.SteamEvent("TokenFirst");
             }

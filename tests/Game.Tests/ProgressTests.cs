@@ -1,3 +1,4 @@
+using System;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -22,11 +23,12 @@ public class ProgressTests : EngineTest
 		SceneManager.Load(index);
 		gm = Make<GameMaster>("GameMaster", g =>
 		{
+			g.gameObject.AddComponent<MakePermanent>().bPermanent = true;
 			g.gInput = g.gameObject.AddComponent<PlayerInput>();
-			g.playerCam = Make<MultiCamController>("Main Camera", c => c.gameObject.AddComponent<Camera>(), "MainCamera");
-			foreach (FieldInfo f in typeof(GameMaster).GetFields())
-				if (f.FieldType == typeof(Text) || f.FieldType == typeof(Image))
-					f.SetValue(g, new GameObject(f.Name).AddComponent(f.FieldType));
+			g.playerCam = Child<MultiCamController>(g, "Main Camera");
+			g.playerCam.gameObject.AddComponent<Camera>();
+			g.playerCam.tag = "MainCamera";
+			Fill(g, 1);
 		}, "GameMaster");
 		PlayerLoop.Step(1);
 		gm.gameSave.name = "Slot1";
@@ -50,6 +52,36 @@ public class ProgressTests : EngineTest
 	static T Child<T>(Component parent, string name, Vector3 position = default) where T : Component
 	{
 		return Point(parent, name, position).gameObject.AddComponent<T>();
+	}
+
+	// Gives every empty engine-typed public field a blank placeholder, as the host's `new` does:
+	// components and objects on children of c (objects inactive), assets new, arrays n long.
+	static void Fill(Component c, int n)
+	{
+		foreach (FieldInfo f in c.GetType().GetFields())
+		{
+			Type t = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+			if (f.GetValue(c) != null || t.Assembly != typeof(GameObject).Assembly || t.IsAbstract || !typeof(UnityEngine.Object).IsAssignableFrom(t)) continue;
+			if (!f.FieldType.IsArray)
+			{
+				f.SetValue(c, Blank(c, t, f.Name));
+				continue;
+			}
+			Array a = Array.CreateInstance(t, n);
+			for (int i = 0; i < n; i++) a.SetValue(Blank(c, t, f.Name + i), i);
+			f.SetValue(c, a);
+		}
+	}
+
+	static UnityEngine.Object Blank(Component c, Type t, string name)
+	{
+		Transform p = Point(c, name, c.transform.position);
+		if (t == typeof(GameObject)) p.gameObject.SetActive(false);
+		if (t == typeof(GameObject)) return p.gameObject;
+		if (t == typeof(Transform)) return p;
+		if (typeof(Component).IsAssignableFrom(t)) return p.gameObject.AddComponent(t);
+		UnityEngine.Object.DestroyImmediate(p.gameObject);
+		return (UnityEngine.Object)Activator.CreateInstance(t, true);
 	}
 
 	static Transform Point(Component parent, string name, Vector3 position)
@@ -176,5 +208,141 @@ public class ProgressTests : EngineTest
 			Assert.True(Vector3.Distance(merger.slots[i].position, shards[i].transform.position) <= 0.05f);
 			Assert.False(shards[i].GetComponent<MeshRenderer>().enabled);
 		}
+	}
+
+	// C2: the HUD clock counts seconds and its sprite steps from gold to silver to bronze to none;
+	// the level's countdown timer runs from the level's limit.
+	[Fact]
+	public void ClockRunsAndShowsTheMedalTime()
+	{
+		Level(5);
+		LevelInfo info = Make<LevelInfo>("LevelInfo", l =>
+		{
+			l.bDefaultHUD = true;
+			l.goldTime = 1;
+			l.silverTime = 2;
+			l.bronzeTime = 3;
+			l.iTimeLimit = 60;
+		}, "LevelInfo");
+		gm.levInfo = info;	// found by LoadLevelDefaults on a level load
+		Timer timer = Make<Timer>("Timer");
+		Assert.True(gm.clock.enabled);
+
+		PlayerLoop.Step(51);
+		Assert.Equal("1", gm.clockText.text);
+		Assert.Same(gm.goldClock, gm.clock.sprite);
+		PlayerLoop.Step(50);
+		Assert.Same(gm.silverClock, gm.clock.sprite);
+		PlayerLoop.Step(50);
+		Assert.Same(gm.bronzeClock, gm.clock.sprite);
+		PlayerLoop.Step(50);
+		Assert.Equal("4", gm.clockTextShadow.text);
+		Assert.Same(gm.defaultClock, gm.clock.sprite);
+		Assert.Equal(4, gm.GetLevelTime());
+		Assert.Equal(56, timer.GetTime());
+	}
+
+	// C3: at the goal the run goes into the slot file, the score card counts the time up and gives
+	// the gold medal, then the world map loads.
+	[Fact]
+	public void FinishingALevelSavesItShowsTheScoreCardAndLoadsTheWorldMap()
+	{
+		Level(5);
+		gm.circleFade = Make<CircleIn>("Circle", c => Fill(c, 0));
+		gm.lsPrefab = Prefab<LoadingScreenText>("LoadingScreen", 0);
+		gm.levInfo = Make<LevelInfo>("LevelInfo", l =>
+		{
+			l.bDefaultHUD = true;
+			l.goldTime = 30;
+			l.silverTime = 60;
+			l.bronzeTime = 90;
+		}, "LevelInfo");
+		ScoreCounter goal = Goal(s => s.scoreCard = Prefab<ScoreCard>("ScoreCard", 5, c => c.mainClock = Child<MeshRenderer>(c, "Clock").transform));
+		gm.bTokens = true;	// the level's token was taken
+		PlayerLoop.Step(1000);	// 20 s
+
+		Touch(goal, player);
+		PlayerLoop.Step(250);
+		Assert.True(goal.bScoreCardComplete);
+		ScoreCard card = UnityEngine.Object.FindObjectOfType<ScoreCard>();
+		Assert.Equal("20", card.scoreText.text);
+		Assert.True(card.confetti[2].activeSelf);	// gold
+		Assert.True(card.auras[0].activeSelf);		// token
+		Assert.True(gm.gameSave.gameInfo[5].bGold);
+		LevelData saved = gm.ReadFile("Slot1").gameInfo[5];
+		Assert.True(saved.bComplete && saved.bToken && saved.bTime);
+		Assert.Equal(20, saved.time);
+		Assert.Equal(9 + 1 + 0, saved.score);
+
+		for (int i = 0; i < 250 && SceneManager.GetActiveScene().buildIndex != 4; i++) PlayerLoop.Step(1);
+		Assert.Equal(4, SceneManager.GetActiveScene().buildIndex);
+	}
+
+	// C3: the final pad saves the level and its crystal transformation loads the ending scene.
+	[Fact]
+	public void FinalPadLoadsTheEndScene()
+	{
+		Level(55);
+		CrystalTransformation crystal = Make<CrystalTransformation>("Crystal", c => c.fDelay = 2f);
+		ScoreCounter pad = Goal(s =>
+		{
+			s.bEndGame = true;
+			s.cTransform = crystal;
+		});
+
+		Touch(pad, player);
+		Assert.True(gm.EndGame());
+		Assert.True(gm.ReadFile("Slot1").gameInfo[55].bComplete);
+		PlayerLoop.Step(100);
+		Assert.Equal(55, SceneManager.GetActiveScene().buildIndex);
+		PlayerLoop.Step(200);
+		Assert.Equal(56, SceneManager.GetActiveScene().buildIndex);
+	}
+
+	// Issue 11: finishing the level of the game's first token earns "TokenFirst".
+	[Fact]
+	public void FirstTokenEarnsItsAchievement()
+	{
+		SteamManager.Initialized = true;
+		try
+		{
+			Level(5);
+			gm.levInfo = Make<LevelInfo>("LevelInfo", null, "LevelInfo");
+			ScoreCounter goal = Goal(s => { });
+			gm.bTokens = true;
+			Touch(goal, player);
+			Steamworks.SteamUserStats.GetAchievement("TokenFirst", out bool achieved);
+			Assert.True(achieved);
+		}
+		finally
+		{
+			SteamManager.ResetStandIn();
+		}
+	}
+
+	// The level's goal pad (a ScoreCounter with its effects).
+	static ScoreCounter Goal(Action<ScoreCounter> setup)
+	{
+		return Make<ScoreCounter>("Goal", s =>
+		{
+			s.gameObject.AddComponent<AudioSource>();
+			s.gameObject.AddComponent<BoxCollider>();
+			setup(s);
+			Fill(s, 2);
+		});
+	}
+
+	// A prefab as the game's assets hold it: T and an AudioSource, engine fields filled.
+	static GameObject Prefab<T>(string name, int n, Action<T> setup = null) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		go.AddComponent<AudioSource>();
+		T c = go.AddComponent<T>();
+		setup?.Invoke(c);
+		Fill(c, n);
+		PlayerLoop.MakePrefab(go);
+		go.SetActive(true);	// an asset: stays out of the scene, its clones come active
+		return go;
 	}
 }

@@ -299,6 +299,108 @@ public class ProgressTests : EngineTest
 		Assert.Equal(56, SceneManager.GetActiveScene().buildIndex);
 	}
 
+	// C4: a locked portal shows its requirement; with enough crystals the run key unlocks it (in
+	// the save), the unlocker's animation opens it, and the player inside raises its stones.
+	[Fact]
+	public void RunKeyUnlocksAPortalWithEnoughCrystals()
+	{
+		Level(4);
+		gm.gameSave.collectTotal = 12;
+		Portal portal = Make<Portal>("Level7", p =>
+		{
+			p.levelIndex = 7;
+			p.levelCrystalsRequirement = 10;
+			p.speed = 5f;
+			p.gameObject.AddComponent<AudioSource>();
+			p.gameObject.AddComponent<BoxCollider>();
+			p.stoneMeshes = new MeshRenderer[4];
+			p.stones = new Transform[4];
+			for (int i = 0; i < 4; i++) p.stones[i] = (p.stoneMeshes[i] = Child<MeshRenderer>(p, "Stone" + i)).transform;
+			p.window = Child<MeshRenderer>(p, "Window").transform;
+			p.crystalReq = Child<TextMesh>(p, "Requirement");
+			p.crystalReq.gameObject.AddComponent<MeshRenderer>();
+			p.tmCollectible = Child<TextMesh>(p, "Collected");
+			p.tmCollectible.gameObject.AddComponent<MeshRenderer>();
+			p.tPorter = Child<Teleporter>(p, "Teleporter");
+			p.tPorter.portal = p;
+			p.tPorter.levelName = "Seven";
+			p.tPorter.gameObject.AddComponent<AudioSource>();
+			p.tPorter.gameObject.AddComponent<SphereCollider>();
+			Fill(p, 2);
+			PortalUnlocker u = p.unlocker.AddComponent<PortalUnlocker>();
+			u.pPortal = p;
+			u.crystalLock = p.levelLock;
+			p.unlocker.AddComponent<AudioSource>();
+			Fill(u, 0);
+		});
+		PlayerLoop.Step(1);
+		Assert.False(portal.GetStat());
+		Touch(portal, player);
+		Touch(portal.tPorter, player);
+		PlayerLoop.Step(1);
+		Assert.True(portal.crystalReq.GetComponent<Renderer>().enabled);
+		Assert.Equal("10", portal.crystalReq.text);
+
+		Input.SetKey(KeyCode.X, true);	// run
+		PlayerLoop.Step(2);
+		Assert.True(gm.gameSave.gameInfo[7].bLevelUnlocked);
+		Assert.True(portal.unlocker.activeSelf);
+		portal.unlocker.SendMessage("Activate");	// the unlocker's animation event
+		PlayerLoop.Step(60);
+		Assert.True(portal.GetStat());
+		Assert.False(portal.levelLock.enabled);
+		Assert.Equal("Seven", gm.levelNameFront.text);
+
+		PlayerLoop.Trigger("OnTriggerStay", portal.gameObject, player.gameObject);
+		PlayerLoop.Step(100);
+		Assert.InRange(portal.stones[0].position.y, 4.8f, 5.01f);
+		Assert.True(portal.tmCollectible.GetComponent<MeshRenderer>().enabled);
+	}
+
+	// C6: a hub speaker plays the story line of the furthest milestone, its lines one after the
+	// other; on leaving it stops, and the next visit plays a random game line.
+	[Fact]
+	public void HubDialoguePlaysTheStoryThenGameLines()
+	{
+		Level(4);
+		gm.gameSave.gameInfo[22].bComplete = true;
+		WorldDialogue speaker = Make<WorldDialogue>("Speaker", w =>
+		{
+			w.gameObject.AddComponent<SphereCollider>();
+			w.storyDialogue = new Dialogue[4];
+			w.gameDialogue = new Dialogue[4];
+			for (int i = 0; i < 4; i++)
+			{
+				w.storyDialogue[i] = Speech(w, "Story" + i);
+				w.gameDialogue[i] = Speech(w, "Game" + i);
+			}
+		});
+		Dialogue story = speaker.storyDialogue[1];
+
+		Touch(speaker, player);
+		Assert.True(story.gameObject.activeSelf && story.bSpeaking);
+		Assert.True(story.lines[0].activeSelf);
+		PlayerLoop.Step(50);
+		Assert.False(story.lines[0].activeSelf);
+		Assert.True(story.lines[1].activeSelf);
+		PlayerLoop.Trigger("OnTriggerExit", speaker.gameObject, player.gameObject);
+		Assert.False(story.gameObject.activeSelf);
+
+		Touch(speaker, player);
+		Assert.Single(speaker.gameDialogue, d => d.gameObject.activeSelf && d.bSpeaking);
+		Assert.False(story.gameObject.activeSelf);
+	}
+
+	// A speech: two lines of one second each, shown by Dialogue, inactive until played.
+	static Dialogue Speech(Component parent, string name)
+	{
+		Dialogue d = Child<Dialogue>(parent, name);
+		d.lineTime = 1f;
+		d.lines = new[] { Point(d, "Line0", Vector3.zero).gameObject, Point(d, "Line1", Vector3.zero).gameObject };
+		d.gameObject.SetActive(false);
+		return d;
+	}
+
 	// Issue 11: finishing the level of the game's first token earns "TokenFirst".
 	[Fact]
 	public void FirstTokenEarnsItsAchievement()

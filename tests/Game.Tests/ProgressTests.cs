@@ -357,6 +357,27 @@ public class ProgressTests : EngineTest
 		Assert.True(portal.tmCollectible.GetComponent<MeshRenderer>().enabled);
 	}
 
+	// C5: a secret orb found but not yet shown starts its reveal and the save marks it shown; an
+	// orb not found hides.
+	[Fact]
+	public void FoundSecretOrbIsRevealedOnceAndAHiddenOneStaysAway()
+	{
+		Level(4);
+		gm.gameSave.gameInfo[9].bSecret = true;
+		Portal Orb(int index) => Make<Portal>("Orb", p =>
+		{
+			p.bBonus = true;
+			p.levelIndex = index;
+			p.tPorter = Child<Teleporter>(p, "Teleporter");
+		});
+		Portal found = Orb(9), hidden = Orb(15);
+		Assert.True(gm.gameSave.gameInfo[9].bShown);
+		Assert.True(gm.GetPortalShowingStat());
+		Assert.True(found.gameObject.activeSelf);
+		Assert.False(hidden.gameObject.activeSelf);
+		Assert.False(gm.gameSave.gameInfo[15].bShown);
+	}
+
 	// C6: a hub speaker plays the story line of the furthest milestone, its lines one after the
 	// other; on leaving it stops, and the next visit plays a random game line.
 	[Fact]

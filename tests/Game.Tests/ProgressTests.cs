@@ -1,0 +1,471 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// Section C: collecting, the level clock, finishing a level, portals, the secret orb and the hub.
+public class ProgressTests : EngineTest
+{
+	GameMaster gm;
+	CharAttrib player;
+
+	// The boot scene's game master (input, camera rig, HUD texts and images) in scene `index`, its
+	// save named Slot1, and the level's player tagged Player.
+	void Level(int index)
+	{
+		string[] names = new string[57];
+		for (int i = 0; i < names.Length; i++) names[i] = "Level" + i;
+		names[3] = "MainMenu";
+		names[4] = "WorldLevel";
+		SceneManager.SetBuildScenes(names);
+		SceneManager.Load(index);
+		gm = Make<GameMaster>("GameMaster", g =>
+		{
+			g.gameObject.AddComponent<MakePermanent>().bPermanent = true;
+			g.gInput = g.gameObject.AddComponent<PlayerInput>();
+			g.playerCam = Child<MultiCamController>(g, "Main Camera");
+			g.playerCam.gameObject.AddComponent<Camera>();
+			g.playerCam.tag = "MainCamera";
+			Fill(g, 1);
+		}, "GameMaster");
+		PlayerLoop.Step(1);
+		gm.gameSave.name = "Slot1";
+		player = Make<CharAttrib>("Squish", a =>
+		{
+			a.gameObject.AddComponent<SphereCollider>();
+			a.gameObject.AddComponent<Rigidbody>();
+			a.gameObject.AddComponent<AudioSource>();
+			a.cMotion = a.gameObject.AddComponent<CharMotion>();
+			a.aListener = a.gameObject.AddComponent<AudioListener>();
+			a.megaCollider = a.gameObject.AddComponent<SphereCollider>();
+			a.trail = a.gameObject.AddComponent<TrailRenderer>();
+			a.megaBall = Child<MeshRenderer>(a, "MegaBall");
+			a.formList = new[] { Child<MeshRenderer>(a, "Ball").transform };
+			a.soundSFX = new AudioClip[6];
+		}, "Player");
+		player.SetHealth(3);
+		PlayerLoop.Step(1);
+	}
+
+	static T Child<T>(Component parent, string name, Vector3 position = default) where T : Component
+	{
+		return Point(parent, name, position).gameObject.AddComponent<T>();
+	}
+
+	// Gives every empty engine-typed public field a blank placeholder, as the host's `new` does:
+	// components and objects on children of c (objects inactive), assets new, arrays n long.
+	static void Fill(Component c, int n)
+	{
+		foreach (FieldInfo f in c.GetType().GetFields())
+		{
+			Type t = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+			if (f.GetValue(c) != null || t.Assembly != typeof(GameObject).Assembly || t.IsAbstract || !typeof(UnityEngine.Object).IsAssignableFrom(t)) continue;
+			if (!f.FieldType.IsArray)
+			{
+				f.SetValue(c, Blank(c, t, f.Name));
+				continue;
+			}
+			Array a = Array.CreateInstance(t, n);
+			for (int i = 0; i < n; i++) a.SetValue(Blank(c, t, f.Name + i), i);
+			f.SetValue(c, a);
+		}
+	}
+
+	static UnityEngine.Object Blank(Component c, Type t, string name)
+	{
+		Transform p = Point(c, name, c.transform.position);
+		if (t == typeof(GameObject)) p.gameObject.SetActive(false);
+		if (t == typeof(GameObject)) return p.gameObject;
+		if (t == typeof(Transform)) return p;
+		if (typeof(Component).IsAssignableFrom(t)) return p.gameObject.AddComponent(t);
+		UnityEngine.Object.DestroyImmediate(p.gameObject);
+		return (UnityEngine.Object)Activator.CreateInstance(t, true);
+	}
+
+	static Transform Point(Component parent, string name, Vector3 position)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent.transform);
+		go.transform.position = position;
+		return go.transform;
+	}
+
+	void Touch(Component a, Component b)
+	{
+		PlayerLoop.Trigger("OnTriggerEnter", a.gameObject, b.gameObject);
+	}
+
+	// C1: a token flies to the player, hides and sets the token flag; a respawn leaves it taken,
+	// a restart (flag cleared) puts it back.
+	[Fact]
+	public void TokenIsCollectedAndComesBackOnRestart()
+	{
+		Level(5);
+		Broadcaster level = Make<Broadcaster>("Level");
+		Token token = Make<Token>("Token", t =>
+		{
+			t.transform.SetParent(level.transform);
+			t.transform.position = new Vector3(6f, 0f, 0f);
+			t.gameObject.AddComponent<SphereCollider>();
+			t.gameObject.AddComponent<AudioSource>();
+			t.aura = t.gameObject.AddComponent<ParticleSystem>();
+			t.tokenMesh = t.gameObject.AddComponent<MeshFilter>();
+			t.tokens = new[] { new Mesh(), new Mesh(), new Mesh(), new Mesh() };
+			t.anim = Child<Animation>(t, "Body", t.transform.position);
+			t.anim.gameObject.AddComponent<MeshRenderer>();
+			t.sfx = new AudioClip();
+		});
+		Assert.Same(token.tokens[0], token.tokenMesh.mesh);
+
+		Touch(token, player);
+		PlayerLoop.Step(10);
+		Assert.True(gm.bTokens);
+		Assert.False(token.GetComponent<Collider>().enabled);
+		Assert.False(token.anim.gameObject.activeSelf);
+		Assert.Contains(token.sfx, token.GetComponent<AudioSource>().oneShots);
+
+		level.Broadcast();	// respawn at a checkpoint
+		Assert.False(token.GetComponent<Collider>().enabled);
+
+		gm.bTokens = false;	// a restart clears the flag while the save holds no token
+		level.Broadcast();
+		Assert.True(token.GetComponent<Collider>().enabled);
+		Assert.True(token.anim.gameObject.activeSelf);
+		Assert.Equal(new Vector3(6f, 0f, 0f), token.transform.position);
+	}
+
+	// C1: a crystal flies to the player and adds a power gel, a level crystal also counts toward
+	// the level's 50, both on the HUD.
+	[Fact]
+	public void CrystalsCountOnTheHud()
+	{
+		Level(5);
+		PowerG Crystal(string name, bool collectible) => Make<PowerG>(name, p =>
+		{
+			p.transform.position = new Vector3(4f, 0f, 0f);
+			p.gameObject.AddComponent<SphereCollider>();
+			p.gameObject.AddComponent<AudioSource>();
+			p.bCollectible = collectible;
+			Child<MeshRenderer>(p, "Mesh");
+		});
+		PowerG gel = Crystal("Crystal", false), levelCrystal = Crystal("LevelCrystal", true);
+		PlayerLoop.Step(1);
+
+		Touch(gel, player);
+		Touch(levelCrystal, player);
+		PlayerLoop.Step(10);
+		Assert.Equal(2, player.GetPowerGels());
+		Assert.Equal("2", gm.powerGelCount.text);
+		Assert.Equal(1, player.GetCollectibeCount());
+		Assert.Equal("1/50", gm.crystalText.text);
+		Assert.False(levelCrystal.GetComponent<Collider>().enabled);
+	}
+
+	// C1: five shards orbit the player, count on the HUD, then settle into the merger's slots and
+	// merge into one crystal.
+	[Fact]
+	public void ShardsOrbitThenMerge()
+	{
+		Level(20);
+		CrystalMerger merger = Make<CrystalMerger>("Merger", m =>
+		{
+			m.transform.position = new Vector3(20f, 0f, 0f);
+			m.gameObject.AddComponent<BoxCollider>();
+			m.slots = new Transform[5];
+			for (int i = 0; i < 5; i++) m.slots[i] = Point(m, "Slot" + i, new Vector3(20f + i, 2f, 0f));
+			m.mergedCrystal = new GameObject("Merged");
+			m.mergedCrystal.SetActive(false);
+		}, "Merger");
+		CrystalShard[] shards = new CrystalShard[5];
+		for (int i = 0; i < 5; i++)
+		{
+			int n = i + 1;
+			shards[i] = Make<CrystalShard>("CrystalShard", s =>
+			{
+				s.iVariable = n;
+				s.transform.position = new Vector3(n * 3f, 0f, 0f);
+				s.gameObject.AddComponent<SphereCollider>();
+				s.gameObject.AddComponent<AudioSource>();
+				s.gameObject.AddComponent<MeshRenderer>();
+				s.aura = new GameObject("Aura");
+				s.sfx = new AudioClip[2];
+			});
+		}
+
+		foreach (CrystalShard s in shards) Touch(s, player);
+		PlayerLoop.Step(5);
+		Assert.Equal("5", gm.shardText.text);
+		Assert.All(shards, s => Assert.Same(player.transform, s.transform.parent));
+
+		foreach (CrystalShard s in shards) Touch(s, merger);
+		PlayerLoop.Step(200);
+		Assert.True(merger.mergedCrystal.activeSelf);
+		for (int i = 0; i < 5; i++)
+		{
+			Assert.Null(shards[i].transform.parent);
+			Assert.True(Vector3.Distance(merger.slots[i].position, shards[i].transform.position) <= 0.05f);
+			Assert.False(shards[i].GetComponent<MeshRenderer>().enabled);
+		}
+	}
+
+	// C2: the HUD clock counts seconds and its sprite steps from gold to silver to bronze to none;
+	// the level's countdown timer runs from the level's limit.
+	[Fact]
+	public void ClockRunsAndShowsTheMedalTime()
+	{
+		Level(5);
+		LevelInfo info = Make<LevelInfo>("LevelInfo", l =>
+		{
+			l.bDefaultHUD = true;
+			l.goldTime = 1;
+			l.silverTime = 2;
+			l.bronzeTime = 3;
+			l.iTimeLimit = 60;
+		}, "LevelInfo");
+		gm.levInfo = info;	// found by LoadLevelDefaults on a level load
+		Timer timer = Make<Timer>("Timer");
+		Assert.True(gm.clock.enabled);
+
+		PlayerLoop.Step(51);
+		Assert.Equal("1", gm.clockText.text);
+		Assert.Same(gm.goldClock, gm.clock.sprite);
+		PlayerLoop.Step(50);
+		Assert.Same(gm.silverClock, gm.clock.sprite);
+		PlayerLoop.Step(50);
+		Assert.Same(gm.bronzeClock, gm.clock.sprite);
+		PlayerLoop.Step(50);
+		Assert.Equal("4", gm.clockTextShadow.text);
+		Assert.Same(gm.defaultClock, gm.clock.sprite);
+		Assert.Equal(4, gm.GetLevelTime());
+		Assert.Equal(56, timer.GetTime());
+	}
+
+	// C3: at the goal the run goes into the slot file, the score card counts the time up and gives
+	// the gold medal, then the world map loads.
+	[Fact]
+	public void FinishingALevelSavesItShowsTheScoreCardAndLoadsTheWorldMap()
+	{
+		Level(5);
+		gm.circleFade = Make<CircleIn>("Circle", c => Fill(c, 0));
+		gm.lsPrefab = Prefab<LoadingScreenText>("LoadingScreen", 0);
+		gm.levInfo = Make<LevelInfo>("LevelInfo", l =>
+		{
+			l.bDefaultHUD = true;
+			l.goldTime = 30;
+			l.silverTime = 60;
+			l.bronzeTime = 90;
+		}, "LevelInfo");
+		ScoreCounter goal = Goal(s => s.scoreCard = Prefab<ScoreCard>("ScoreCard", 5, c => c.mainClock = Child<MeshRenderer>(c, "Clock").transform));
+		gm.bTokens = true;	// the level's token was taken
+		PlayerLoop.Step(1000);	// 20 s
+
+		Touch(goal, player);
+		PlayerLoop.Step(250);
+		Assert.True(goal.bScoreCardComplete);
+		ScoreCard card = UnityEngine.Object.FindObjectOfType<ScoreCard>();
+		Assert.Equal("20", card.scoreText.text);
+		Assert.True(card.confetti[2].activeSelf);	// gold
+		Assert.True(card.auras[0].activeSelf);		// token
+		Assert.True(gm.gameSave.gameInfo[5].bGold);
+		LevelData saved = gm.ReadFile("Slot1").gameInfo[5];
+		Assert.True(saved.bComplete && saved.bToken && saved.bTime);
+		Assert.Equal(20, saved.time);
+		Assert.Equal(9 + 1 + 0, saved.score);
+
+		for (int i = 0; i < 250 && SceneManager.GetActiveScene().buildIndex != 4; i++) PlayerLoop.Step(1);
+		Assert.Equal(4, SceneManager.GetActiveScene().buildIndex);
+	}
+
+	// C3: the final pad saves the level and its crystal transformation loads the ending scene.
+	[Fact]
+	public void FinalPadLoadsTheEndScene()
+	{
+		Level(55);
+		CrystalTransformation crystal = Make<CrystalTransformation>("Crystal", c => c.fDelay = 2f);
+		ScoreCounter pad = Goal(s =>
+		{
+			s.bEndGame = true;
+			s.cTransform = crystal;
+		});
+
+		Touch(pad, player);
+		Assert.True(gm.EndGame());
+		Assert.True(gm.ReadFile("Slot1").gameInfo[55].bComplete);
+		PlayerLoop.Step(100);
+		Assert.Equal(55, SceneManager.GetActiveScene().buildIndex);
+		PlayerLoop.Step(200);
+		Assert.Equal(56, SceneManager.GetActiveScene().buildIndex);
+	}
+
+	// C4: a locked portal shows its requirement; with enough crystals the run key unlocks it (in
+	// the save), the unlocker's animation opens it, and the player inside raises its stones.
+	[Fact]
+	public void RunKeyUnlocksAPortalWithEnoughCrystals()
+	{
+		Level(4);
+		gm.gameSave.collectTotal = 12;
+		Portal portal = Make<Portal>("Level7", p =>
+		{
+			p.levelIndex = 7;
+			p.levelCrystalsRequirement = 10;
+			p.speed = 5f;
+			p.gameObject.AddComponent<AudioSource>();
+			p.gameObject.AddComponent<BoxCollider>();
+			p.stoneMeshes = new MeshRenderer[4];
+			p.stones = new Transform[4];
+			for (int i = 0; i < 4; i++) p.stones[i] = (p.stoneMeshes[i] = Child<MeshRenderer>(p, "Stone" + i)).transform;
+			p.window = Child<MeshRenderer>(p, "Window").transform;
+			p.crystalReq = Child<TextMesh>(p, "Requirement");
+			p.crystalReq.gameObject.AddComponent<MeshRenderer>();
+			p.tmCollectible = Child<TextMesh>(p, "Collected");
+			p.tmCollectible.gameObject.AddComponent<MeshRenderer>();
+			p.tPorter = Child<Teleporter>(p, "Teleporter");
+			p.tPorter.portal = p;
+			p.tPorter.levelName = "Seven";
+			p.tPorter.gameObject.AddComponent<AudioSource>();
+			p.tPorter.gameObject.AddComponent<SphereCollider>();
+			Fill(p, 2);
+			PortalUnlocker u = p.unlocker.AddComponent<PortalUnlocker>();
+			u.pPortal = p;
+			u.crystalLock = p.levelLock;
+			p.unlocker.AddComponent<AudioSource>();
+			Fill(u, 0);
+		});
+		PlayerLoop.Step(1);
+		Assert.False(portal.GetStat());
+		Touch(portal, player);
+		Touch(portal.tPorter, player);
+		PlayerLoop.Step(1);
+		Assert.True(portal.crystalReq.GetComponent<Renderer>().enabled);
+		Assert.Equal("10", portal.crystalReq.text);
+
+		Input.SetKey(KeyCode.X, true);	// run
+		PlayerLoop.Step(2);
+		Assert.True(gm.gameSave.gameInfo[7].bLevelUnlocked);
+		Assert.True(portal.unlocker.activeSelf);
+		portal.unlocker.SendMessage("Activate");	// the unlocker's animation event
+		PlayerLoop.Step(60);
+		Assert.True(portal.GetStat());
+		Assert.False(portal.levelLock.enabled);
+		Assert.Equal("Seven", gm.levelNameFront.text);
+
+		PlayerLoop.Trigger("OnTriggerStay", portal.gameObject, player.gameObject);
+		PlayerLoop.Step(100);
+		Assert.InRange(portal.stones[0].position.y, 4.8f, 5.01f);
+		Assert.True(portal.tmCollectible.GetComponent<MeshRenderer>().enabled);
+	}
+
+	// C5: a secret orb found but not yet shown starts its reveal and the save marks it shown; an
+	// orb not found hides.
+	[Fact]
+	public void FoundSecretOrbIsRevealedOnceAndAHiddenOneStaysAway()
+	{
+		Level(4);
+		gm.gameSave.gameInfo[9].bSecret = true;
+		Portal Orb(int index) => Make<Portal>("Orb", p =>
+		{
+			p.bBonus = true;
+			p.levelIndex = index;
+			p.tPorter = Child<Teleporter>(p, "Teleporter");
+		});
+		Portal found = Orb(9), hidden = Orb(15);
+		Assert.True(gm.gameSave.gameInfo[9].bShown);
+		Assert.True(gm.GetPortalShowingStat());
+		Assert.True(found.gameObject.activeSelf);
+		Assert.False(hidden.gameObject.activeSelf);
+		Assert.False(gm.gameSave.gameInfo[15].bShown);
+	}
+
+	// C6: a hub speaker plays the story line of the furthest milestone, its lines one after the
+	// other; on leaving it stops, and the next visit plays a random game line.
+	[Fact]
+	public void HubDialoguePlaysTheStoryThenGameLines()
+	{
+		Level(4);
+		gm.gameSave.gameInfo[22].bComplete = true;
+		WorldDialogue speaker = Make<WorldDialogue>("Speaker", w =>
+		{
+			w.gameObject.AddComponent<SphereCollider>();
+			w.storyDialogue = new Dialogue[4];
+			w.gameDialogue = new Dialogue[4];
+			for (int i = 0; i < 4; i++)
+			{
+				w.storyDialogue[i] = Speech(w, "Story" + i);
+				w.gameDialogue[i] = Speech(w, "Game" + i);
+			}
+		});
+		Dialogue story = speaker.storyDialogue[1];
+
+		Touch(speaker, player);
+		Assert.True(story.gameObject.activeSelf && story.bSpeaking);
+		Assert.True(story.lines[0].activeSelf);
+		PlayerLoop.Step(50);
+		Assert.False(story.lines[0].activeSelf);
+		Assert.True(story.lines[1].activeSelf);
+		PlayerLoop.Trigger("OnTriggerExit", speaker.gameObject, player.gameObject);
+		Assert.False(story.gameObject.activeSelf);
+
+		Touch(speaker, player);
+		Assert.Single(speaker.gameDialogue, d => d.gameObject.activeSelf && d.bSpeaking);
+		Assert.False(story.gameObject.activeSelf);
+	}
+
+	// A speech: two lines of one second each, shown by Dialogue, inactive until played.
+	static Dialogue Speech(Component parent, string name)
+	{
+		Dialogue d = Child<Dialogue>(parent, name);
+		d.lineTime = 1f;
+		d.lines = new[] { Point(d, "Line0", Vector3.zero).gameObject, Point(d, "Line1", Vector3.zero).gameObject };
+		d.gameObject.SetActive(false);
+		return d;
+	}
+
+	// Issue 11: finishing the level of the game's first token earns "TokenFirst".
+	[Fact]
+	public void FirstTokenEarnsItsAchievement()
+	{
+		SteamManager.Initialized = true;
+		try
+		{
+			Level(5);
+			gm.levInfo = Make<LevelInfo>("LevelInfo", null, "LevelInfo");
+			ScoreCounter goal = Goal(s => { });
+			gm.bTokens = true;
+			Touch(goal, player);
+			Steamworks.SteamUserStats.GetAchievement("TokenFirst", out bool achieved);
+			Assert.True(achieved);
+		}
+		finally
+		{
+			SteamManager.ResetStandIn();
+		}
+	}
+
+	// The level's goal pad (a ScoreCounter with its effects).
+	static ScoreCounter Goal(Action<ScoreCounter> setup)
+	{
+		return Make<ScoreCounter>("Goal", s =>
+		{
+			s.gameObject.AddComponent<AudioSource>();
+			s.gameObject.AddComponent<BoxCollider>();
+			setup(s);
+			Fill(s, 2);
+		});
+	}
+
+	// A prefab as the game's assets hold it: T and an AudioSource, engine fields filled.
+	static GameObject Prefab<T>(string name, int n, Action<T> setup = null) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		go.AddComponent<AudioSource>();
+		T c = go.AddComponent<T>();
+		setup?.Invoke(c);
+		Fill(c, n);
+		PlayerLoop.MakePrefab(go);
+		go.SetActive(true);	// an asset: stays out of the scene, its clones come active
+		return go;
+	}
+}

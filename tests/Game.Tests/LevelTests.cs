@@ -1,0 +1,81 @@
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// Section F: level mechanics and scenery, each run from its start (trigger, Update) to its result.
+public class LevelTests : EngineTest
+{
+	// The player as a level holds it (tag, body, collider, CharMotion) and the game master that drives it;
+	// the master's own Start (config, input) is left out, and its player link set as CreatePlayer sets it.
+	static CharMotion Player()
+	{
+		var go = new GameObject("Squish");
+		go.SetActive(false);
+		go.tag = "Player";
+		go.AddComponent<Rigidbody>();
+		go.AddComponent<SphereCollider>();
+		CharMotion m = go.AddComponent<CharMotion>();
+		m.enabled = false;
+		go.SetActive(true);
+		GameMaster gm = Make<GameMaster>("GameMaster", g => g.enabled = false, "GameMaster");
+		typeof(GameMaster).GetField("cMotion", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(gm, m);
+		return m;
+	}
+
+	static T Volume<T>(string name, System.Action<T> setup = null) where T : Component
+	{
+		return Make<T>(name, x => { x.gameObject.AddComponent<BoxCollider>().isTrigger = true; setup?.Invoke(x); });
+	}
+
+	static void Touch(Component a, Component b, string message = "OnTriggerEnter")
+	{
+		PlayerLoop.Trigger(message, a.gameObject, b.gameObject);
+	}
+
+	[Fact]
+	public void VolumesPushPullKnockBackToggleGravityAndTurnGatesSolid()
+	{
+		CharMotion player = Player();
+		Rigidbody rb = player.GetComponent<Rigidbody>();
+		rb.useGravity = false;
+		ForceVolume force = Volume<ForceVolume>("Updraft", v => { v.bActive = true; v.bAllForms = true; v.forceDirection = Vector3.up; v.fForceStrength = 50f; });
+		var windDir = new GameObject("WindDir");
+		WindEffect wind = Volume<WindEffect>("Wind", w => { w.bX = true; w.maxForce = 50f; w.startPos = new GameObject("Start").transform; w.windDirection = windDir.transform; });
+		player.transform.position = new Vector3(1f, 0f, 0f);
+		PlayerLoop.Step(1);
+
+		Touch(force, player, "OnTriggerStay");
+		Assert.True(rb.velocity.y > 0f);
+		rb.velocity = Vector3.zero;
+		Touch(wind, player);
+		Assert.True(rb.velocity.z > 0f);
+
+		MoveTowards pull = Volume<MoveTowards>("Pull", p => { p.target = new GameObject("Hole").transform; p.speed = 10f; });
+		pull.target.position = new Vector3(-5f, 0f, 0f);
+		rb.velocity = Vector3.zero;
+		Touch(pull, player, "OnTriggerStay");
+		Assert.True(rb.velocity.x < 0f);
+
+		Rigidbody body = new GameObject("Body").AddComponent<Rigidbody>();
+		body.velocity = Vector3.one;
+		Stopper stop = Volume<Stopper>("Stopper", s => { s.mainBody = body.transform; s.vImpact = new Vector3(0f, 0f, -100f); });
+		Touch(stop, player);
+		Assert.Equal(Vector3.zero, body.velocity);
+		Assert.True(rb.velocity.z < 0f && rb.velocity.x == 0f);
+
+		GravityVolume grav = Volume<GravityVolume>("Gravity");
+		player.bIsGrounded = true;
+		rb.useGravity = true;
+		Touch(grav, player);
+		Assert.False(rb.useGravity);
+		player.bJump = true;
+		Touch(grav, player, "OnTriggerStay");
+		Assert.True(rb.useGravity);
+
+		Collider other = new GameObject("OtherGate").AddComponent<BoxCollider>();
+		ActivateBlocker gate = Volume<ActivateBlocker>("Gate", g => { g.blockCollider = g.GetComponent<Collider>(); g.otherBlock = other; });
+		Touch(gate, player);
+		Assert.False(gate.blockCollider.isTrigger);
+		Assert.False(other.enabled);
+	}
+}

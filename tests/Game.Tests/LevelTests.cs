@@ -27,6 +27,22 @@ public class LevelTests : EngineTest
 		return Make<T>(name, x => { x.gameObject.AddComponent<BoxCollider>().isTrigger = true; setup?.Invoke(x); });
 	}
 
+	static void Set(object o, string field, object value)
+	{
+		o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).SetValue(o, value);
+	}
+
+	// CharAttrib on the player, in the given form with its second control layer held (form 5: magnet).
+	static CharAttrib Form(CharMotion player, int form)
+	{
+		CharAttrib a = player.GetComponent<CharAttrib>() ?? player.gameObject.AddComponent<CharAttrib>();
+		a.enabled = false;
+		Set(a, "formType", form);
+		a.bNormal = false;
+		a.ActivateAltController();
+		return a;
+	}
+
 	static void Touch(Component a, Component b, string message = "OnTriggerEnter")
 	{
 		PlayerLoop.Trigger(message, a.gameObject, b.gameObject);
@@ -77,5 +93,43 @@ public class LevelTests : EngineTest
 		Touch(gate, player);
 		Assert.False(gate.blockCollider.isTrigger);
 		Assert.False(other.enabled);
+	}
+	[Fact]
+	public void MagnetFormRidesRailsPullsAndPushesShardsAndOpensDoors()
+	{
+		CharMotion player = Player();
+		Form(player, 5);
+		Rigidbody rb = player.GetComponent<Rigidbody>();
+		MagTrack rail = Volume<MagTrack>("Rail", t => { t.forceIntensity = 5f; t.aSource = t.gameObject.AddComponent<AudioSource>(); });
+		rail.GetComponent<BoxCollider>().size = new Vector3(10f, 10f, 1f);
+		MagTarget point = Volume<MagTarget>("Point", t => t.gameObject.AddComponent<MeshRenderer>());
+		MagShard shard = Volume<MagShard>("Shard", m => { m.gameObject.AddComponent<Rigidbody>().isKinematic = true; m.fVariable = 10f; });
+		shard.transform.position = new Vector3(0f, 0f, 5f);
+		var door = new GameObject("Door");
+		MagPlatforms doors = Volume<MagPlatforms>("Doors", d => { d.gameObject.AddComponent<AudioSource>(); d.mesh = d.gameObject.AddComponent<MeshRenderer>(); d.mesh.materials = new[] { new Material(), new Material() }; d.doorTrans = door.transform; d.eulerRot = new Vector3(0f, 0f, 90f); d.rotSpeed = 180f; });
+		PlayerLoop.Step(1);
+
+		Touch(rail, player, "OnTriggerStay");
+		Assert.Equal(Vector3.right * 5f, rb.velocity);
+		Assert.True(GameMaster.gMaster.GetMagVolume());
+		GameMaster.gMaster.bLeftTrigger = true;
+		Touch(rail, player, "OnTriggerStay");
+		Assert.Equal(Vector3.right * -5f, rb.velocity);
+
+		Touch(point, player);
+		Assert.Same(point.transform, GameMaster.gMaster.GetMagLocation());
+
+		Touch(shard, player);
+		PlayerLoop.Step(5);
+		Rigidbody shardBody = shard.GetComponent<Rigidbody>();
+		Assert.True(shardBody.velocity.z < 0f);
+		GameMaster.gMaster.bLeftTrigger = false;
+		PlayerLoop.Step(20);
+		Assert.True(shardBody.velocity.z > 0f);
+
+		Touch(doors, player, "OnTriggerStay");
+		PlayerLoop.Step(40);
+		Assert.True(doors.bOpened);
+		Assert.InRange(door.transform.eulerAngles.z, 89.9f, 90.1f);
 	}
 }

@@ -12,7 +12,7 @@ public class LevelTests : EngineTest
 		var go = new GameObject("Squish");
 		go.SetActive(false);
 		go.tag = "Player";
-		go.AddComponent<Rigidbody>();
+		go.AddComponent<Rigidbody>().useGravity = false;	// no ground to stand on here
 		go.AddComponent<SphereCollider>();
 		CharMotion m = go.AddComponent<CharMotion>();
 		m.enabled = false;
@@ -53,7 +53,6 @@ public class LevelTests : EngineTest
 	{
 		CharMotion player = Player();
 		Rigidbody rb = player.GetComponent<Rigidbody>();
-		rb.useGravity = false;
 		ForceVolume force = Volume<ForceVolume>("Updraft", v => { v.bActive = true; v.bAllForms = true; v.forceDirection = Vector3.up; v.fForceStrength = 50f; });
 		var windDir = new GameObject("WindDir");
 		WindEffect wind = Volume<WindEffect>("Wind", w => { w.bX = true; w.maxForce = 50f; w.startPos = new GameObject("Start").transform; w.windDirection = windDir.transform; });
@@ -131,5 +130,77 @@ public class LevelTests : EngineTest
 		PlayerLoop.Step(40);
 		Assert.True(doors.bOpened);
 		Assert.InRange(door.transform.eulerAngles.z, 89.9f, 90.1f);
+	}
+	[Fact]
+	public void LightRunCarriesTheOrbFadesLightsInAndOutAndTheAnglerAppearsAndAttacks()
+	{
+		CharMotion player = Player();
+		Form(player, 1);
+		GameMaster.gMaster.bInvincible = true;
+		Light world = new GameObject("World").AddComponent<Light>();
+		Light runLight = Make<Light>("RunLight", l => l.gameObject.AddComponent<LightRunFader>(), "Light");
+		LightRnLightMill mill = Make<LightRnLightMill>("Mill", m => { m.pSystem = m.gameObject.AddComponent<ParticleSystem>(); m.meshes = new[] { m.gameObject.AddComponent<MeshRenderer>() }; m.worldLight = world; m.intensity = 2f; });
+		DarkAngler angler = Make<DarkAngler>("Angler", a => { a.body = new GameObject("Body"); a.transform.position = new Vector3(0f, 0f, -20f); });
+		MatPropFade prop = Make<MatPropFade>("Prop", m => { m.matProperty = "_Fade"; m.gameObject.AddComponent<MeshRenderer>().material.SetFloat("_Fade", 2f); });
+		ShadowDestroyer shadow = Volume<ShadowDestroyer>("Shadow", d => { d.speed = 50f; d.maxSize = 10; });
+		LightAttach orb = Volume<LightAttach>("Orb", o =>
+		{
+			o.gameObject.AddComponent<ParticleSystem>();
+			o.gameObject.AddComponent<MeshRenderer>().material.SetColor("_TintColor", Color.white);
+			o.gameObject.AddComponent<AudioSource>();
+			o.worldLight = world; o.wlOrigIntensity = 1f; o.pulse = new GameObject("Pulse").transform; o.pulse.gameObject.SetActive(false);
+			o.dAngler = angler; o.seconds = 1f; o.aura = new GameObject("Aura").AddComponent<Light>(); o.aura.intensity = 2f;
+			o.prop = prop; o.sDestroyer = shadow;
+		});
+		orb.transform.position = new Vector3(0f, 0f, 10f);
+		PlayerLoop.Step(1);
+
+		Touch(orb, player);
+		Assert.Same(player.transform, orb.transform.parent);
+		Assert.False(angler.body.activeSelf);
+		PlayerLoop.Step(20);
+		Assert.True(world.intensity >= 1f);
+		Assert.Equal(1f, runLight.intensity);
+		Assert.Equal(2f, mill.meshes[0].material.GetFloat("_ReflInten"));
+		PlayerLoop.Step(25);
+		Assert.True(angler.body.activeSelf);
+		Assert.Equal(0f, prop.GetComponent<Renderer>().material.GetFloat("_Fade"));
+		Assert.NotEqual(orb.transform.position, angler.transform.position);
+		PlayerLoop.Step(30);
+		Assert.True(world.intensity <= 0f);
+		Assert.True(runLight.intensity <= 0f);
+		Assert.Equal(0f, mill.meshes[0].material.GetFloat("_ReflInten"));
+		Assert.Equal(orb.transform.position, angler.transform.position);
+		Assert.False(shadow.GetComponent<Collider>().enabled);
+
+		KillAngler kill = Volume<KillAngler>("Safe", k => k.dAngler = angler);
+		Touch(kill, player);
+		Assert.False(angler.body.activeSelf);
+	}
+
+	[Fact]
+	public void MagFaderLightsTheMagnetAreaHoldsThenFadesAndTurnsTheTracksOff()
+	{
+		Player();
+		Light main = new GameObject("Main").AddComponent<Light>();
+		MagTrack track = Make<MagTrack>("Track", t => t.aSource = t.gameObject.AddComponent<AudioSource>());
+		MagFader fader = Make<MagFader>("Fader", f =>
+		{
+			f.energyMesh = new GameObject("Energy").AddComponent<MeshRenderer>(); f.energyMesh.material.SetFloat("_Range", 1f);
+			f.crystalMesh = new GameObject("Crystal").AddComponent<MeshRenderer>();
+			f.crystalLight = f.gameObject.AddComponent<Light>(); f.mainLight = main; f.magMat = new Material();
+			f.magTracks = new[] { track };
+		});
+		track.gameObject.SetActive(false);
+
+		fader.Activate(1f);
+		Assert.True(track.gameObject.activeSelf);
+		PlayerLoop.Step(15);
+		Assert.True(main.enabled);
+		Assert.True(fader.magMat.GetFloat("_ColorIntensity") >= 1f);
+		PlayerLoop.Step(130);
+		Assert.True(fader.magMat.GetFloat("_ColorIntensity") <= 0f);
+		Assert.False(main.enabled);
+		Assert.False(track.gameObject.activeSelf);
 	}
 }

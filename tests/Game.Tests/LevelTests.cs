@@ -6,7 +6,7 @@ using Xunit;
 public class LevelTests : EngineTest
 {
 	// The player as a level holds it (tag, body, collider, CharMotion) and the game master that drives it;
-	// the master's own Start (config, input) is left out, and its player link set as CreatePlayer sets it.
+	// the master's own Start (config, input) is left out, and its player links set as CreatePlayer sets them.
 	static CharMotion Player()
 	{
 		var go = new GameObject("Squish");
@@ -18,7 +18,9 @@ public class LevelTests : EngineTest
 		m.enabled = false;
 		go.SetActive(true);
 		GameMaster gm = Make<GameMaster>("GameMaster", g => g.enabled = false, "GameMaster");
-		typeof(GameMaster).GetField("cMotion", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(gm, m);
+		Set(gm, "cMotion", m);
+		Set(gm, "player", go.transform);
+		Set(gm, "goPlayer", go);
 		return m;
 	}
 
@@ -202,5 +204,58 @@ public class LevelTests : EngineTest
 		Assert.True(fader.magMat.GetFloat("_ColorIntensity") <= 0f);
 		Assert.False(main.enabled);
 		Assert.False(track.gameObject.activeSelf);
+	}
+	[Fact]
+	public void PlatformsSlideFromACheckpointFollowTheFormAndPorousWallsLetWaterPass()
+	{
+		CharMotion player = Player();
+		CharAttrib attrib = Form(player, 1);
+		attrib.bNormal = true;
+		var platform = new GameObject("Platform");
+		MoveTo slide = Make<MoveTo>("Slide", m =>
+		{
+			m.transform.SetParent(platform.transform);
+			m.boxC = m.gameObject.AddComponent<BoxCollider>(); m.magT = new GameObject("MagT");
+			m.meshes = new[] { m.gameObject.AddComponent<MeshRenderer>() }; m.parentTrans = platform.transform;
+			m.endPos = new Vector3(10f, 0f, 0f); m.fVariable = 5f;
+		});
+		Assert.True(slide.boxC.isTrigger);
+		Assert.False(slide.meshes[0].enabled);
+		Touch(slide, player);
+		PlayerLoop.Step(10);
+		Assert.Equal(Vector3.zero, platform.transform.position);
+		slide.Trigger();
+		slide.Reset();
+		Assert.False(slide.boxC.isTrigger);
+		Assert.True(slide.meshes[0].enabled && slide.magT.activeSelf);
+		Touch(slide, player);
+		PlayerLoop.Step(150);
+		Assert.InRange(platform.transform.position.x, 9.4f, 9.6f);
+
+		Transform home = new GameObject("Home").transform, away = new GameObject("Away").transform, root = new GameObject("Root").transform;
+		away.position = new Vector3(0f, 4f, 0f);
+		TogglePlatform lift = Make<TogglePlatform>("Lift", t => { t.speed = 10f; t.root = root; t.connectors = new[] { new GameObject("Node").transform, new GameObject("Node").transform }; t.defaultPosition = home; t.altPosition = away; });
+		var wall = new GameObject("Wall");
+		wall.tag = "Porus";
+		wall.AddComponent<BoxCollider>();
+		Make<PorusHandler>("Porus");
+		TirggerInfo info = Volume<TirggerInfo>("Info");
+		PlusCollider plane = Make<PlusCollider>("Plane", c => c.gameObject.AddComponent<BoxCollider>());
+		PlayerLoop.Step(3);
+		Assert.False(wall.GetComponent<Collider>().isTrigger);
+		Assert.Equal(0.9f, plane.GetComponent<BoxCollider>().size.x, 3);
+
+		Form(player, 2);
+		PlayerLoop.Step(100);
+		Assert.InRange(lift.transform.position.y, 3.98f, 4f);
+		Assert.InRange(lift.connectors[1].position.y, 1.99f, 2f);
+		Assert.True(wall.GetComponent<Collider>().isTrigger);
+		Form(player, 1).bNormal = true;
+		PlayerLoop.Step(100);
+		Assert.InRange(lift.transform.position.y, 0f, 0.02f);
+		Assert.False(wall.GetComponent<Collider>().isTrigger);
+
+		Touch(info, player);
+		Assert.Equal("Player", info.Enter());
 	}
 }

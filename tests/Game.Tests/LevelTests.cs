@@ -39,6 +39,7 @@ public class LevelTests : EngineTest
 	{
 		CharAttrib a = player.GetComponent<CharAttrib>() ?? player.gameObject.AddComponent<CharAttrib>();
 		a.enabled = false;
+		a.cMotion = player;
 		Set(a, "formType", form);
 		a.bNormal = false;
 		a.ActivateAltController();
@@ -257,5 +258,61 @@ public class LevelTests : EngineTest
 
 		Touch(info, player);
 		Assert.Equal("Player", info.Enter());
+	}
+	[Fact]
+	public void SpringPlantGrowsThenLaunchesVinesGrowAndGrindersChangeSpeed()
+	{
+		CharMotion player = Player();
+		Form(player, 2);
+		Rigidbody rb = player.GetComponent<Rigidbody>();
+		Transform stalk = new GameObject("Stalk").transform;
+		SpringPlant plant = Volume<SpringPlant>("Plant", p =>
+		{
+			p.activatePart = new GameObject("Buds"); p.fGrowSize = 2f; p.bGrowable = true;
+			p.anim = p.gameObject.AddComponent<Animation>(); p.sfx = new AudioClip[2]; p.gameObject.AddComponent<AudioSource>();
+			p.plantParts = new[] { stalk, stalk, stalk };
+			p.forceV = p.gameObject.AddComponent<ForceVolume>(); p.forceV.bBallOnly = true; p.forceV.bSpringPlant = true; p.forceV.forceDirection = Vector3.up; p.forceV.fForceStrength = 500f;
+		});
+		PlayerLoop.Step(1);
+		Assert.Equal(0.1f, stalk.localScale.x, 3);
+
+		Touch(plant, player);
+		PlayerLoop.Step(150);
+		Assert.True(stalk.localScale.x > 2f);
+		Assert.False(plant.forceV.bActive);
+		rb.velocity = Vector3.one;
+		Touch(plant, player);
+		Assert.True(plant.forceV.bActive && plant.anim.isPlaying);
+		Assert.Equal(Vector3.zero, rb.velocity);
+		Touch(plant, player, "OnTriggerStay");
+		Assert.True(rb.velocity.y > 0f);
+
+		Animator bulbAnim = new GameObject("BulbAnim").AddComponent<Animator>();
+		var extraCollider = new GameObject("Hitbox");
+		extraCollider.SetActive(false);
+		VineGrowStarter bulb = Volume<VineGrowStarter>("Bulb", b =>
+		{
+			b.gameObject.AddComponent<AudioSource>(); b.anim = bulbAnim; b.bulb = new GameObject("Head").transform; b.bulb.localScale = Vector3.zero;
+			b.sMesh = b.gameObject.AddComponent<SkinnedMeshRenderer>(); b.colliders = new Collider[] { extraCollider.AddComponent<BoxCollider>() };
+		});
+		VineGrow tip = Make<VineGrow>("Tip", v => { v.transform.position = new Vector3(0f, 6f, 0f); v.origPos = new Vector3(0f, 2f, 0f); v.fVariable = 4f; });
+		VineGrow vine = Make<VineGrow>("Vine", v => { v.transform.position = new Vector3(0f, 4f, 0f); v.origPos = new Vector3(0f, 1f, 0f); v.fVariable = 4f; v.follower = tip; });
+		Grinder grinder = Make<Grinder>("Grinder", g => g.rotation = new Vector3(0f, 10f, 0f));
+		GrinderTrigger fast = Volume<GrinderTrigger>("Fast", g => { g.gGrinder = grinder; g.speedModifier = 3f; });
+		PlayerLoop.Step(1);
+		Assert.Equal(1f, vine.transform.position.y, 3);
+		Assert.False(bulb.sMesh.enabled);
+
+		Touch(bulb, player);
+		Touch(fast, player);
+		vine.Activate();
+		PlayerLoop.Step(50);
+		Assert.Equal(0.75f, bulb.bulb.localScale.x, 1);
+		Assert.True(bulb.sMesh.enabled && extraCollider.activeSelf);
+		Assert.True(bulb.sMesh.material.GetFloat("_CutOff") >= 1f);
+		Assert.True(bulbAnim.GetBool("bOpen"));
+		Assert.InRange(vine.transform.position.y, 3.9f, 4f);
+		Assert.InRange(tip.transform.position.y, 5.9f, 6f);
+		Assert.InRange(grinder.transform.eulerAngles.y, 29f, 31.5f);
 	}
 }

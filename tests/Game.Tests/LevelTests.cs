@@ -315,4 +315,21 @@ public class LevelTests : EngineTest
 		Assert.InRange(tip.transform.position.y, 5.9f, 6f);
 		Assert.InRange(grinder.transform.eulerAngles.y, 29f, 31.5f);
 	}
+	[Fact]
+	public void CameraZoneChangesTheCameraLimitsAndGivesThemBackOnExit()
+	{
+		CharMotion player = Player();
+		Make<LevelInfo>("LevelInfo", l => { l.iCameraYMin = 0f; l.iCameraYMax = 10f; l.iCameraEndMax = 100; }, "LevelInfo");
+		MultiCamController cam = Make<MultiCamController>("Camera");
+		GameMaster.gMaster.playerCam = cam;
+		GameMaster.gMaster.LoadLevelDefaults();
+		cam.LoadLevelSettings();
+		CameraConstaint zone = Volume<CameraConstaint>("Zone", z => { z.cameraYPosMin = 5f; z.cameraYPosMax = 20f; z.cameraXPosMin = 30f; z.cameraXPosMax = 40f; z.bEnableXConstraint = true; z.bUpdateOnExit = true; });
+		PlayerLoop.Step(1);
+
+		Touch(zone, player);
+		Assert.Equal((5f, 20f, 30f, 40f), (cam.yMin, cam.yMax, cam.xMin, cam.xMax));
+		Touch(zone, player, "OnTriggerExit");
+		Assert.Equal((0f, 10f, 0f, 100f), (cam.yMin, cam.yMax, cam.xMin, cam.xMax));
+	}
 }

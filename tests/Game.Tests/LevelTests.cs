@@ -332,4 +332,43 @@ public class LevelTests : EngineTest
 		Touch(zone, player, "OnTriggerExit");
 		Assert.Equal((0f, 10f, 0f, 100f), (cam.yMin, cam.yMax, cam.xMin, cam.xMax));
 	}
+	[Fact]
+	public void ZonesSwapAmbientLightMeshesAndColliders()
+	{
+		CharMotion player = Player();
+		RenderSettings.ambientLight = Color.white;
+		RenderVolume dark = Volume<RenderVolume>("Dark", r => r.cAltColor = Color.black);
+		MeshRenderer wall = new GameObject("Wall").AddComponent<MeshRenderer>();
+		ToggleVisibility cutaway = Volume<ToggleVisibility>("Cutaway", t => { t.orig = new[] { wall }; t.replacement = new GameObject("Cut").AddComponent<MeshRenderer>(); });
+		Collider block = new GameObject("Block").AddComponent<BoxCollider>();
+		block.isTrigger = true;
+		ToggleCollision solid = Volume<ToggleCollision>("Solid", t => t.colliders = new[] { block });
+		PrissySpring prissy = Make<PrissySpring>("Prissy", p => { p.localRigid = p.gameObject.AddComponent<Rigidbody>(); p.anim = p.gameObject.AddComponent<Animator>(); p.localCollider = p.gameObject.AddComponent<SphereCollider>(); });
+		VisibilityActivator seen = Make<VisibilityActivator>("Seen", v => v.tActivator = prissy.transform);
+		PlayerLoop.Step(1);
+
+		Touch(dark, player);
+		Touch(cutaway, player, "OnTriggerStay");
+		Touch(solid, player);
+		Assert.Equal(Color.black, RenderSettings.ambientLight);
+		Assert.True(!wall.enabled && cutaway.replacement.enabled);
+		Assert.False(block.isTrigger);
+		Touch(dark, player, "OnTriggerExit");
+		Touch(cutaway, player, "OnTriggerExit");
+		solid.Reset();
+		Assert.Equal(Color.white, RenderSettings.ambientLight);
+		Assert.True(wall.enabled && !cutaway.replacement.enabled);
+		Assert.True(block.isTrigger);
+
+		RenderToggle ball = Make<RenderToggle>("Ball", r => { r.children = new Renderer[] { r.gameObject.AddComponent<MeshRenderer>() }; r.hideOther = new Renderer[0]; });
+		PlayerLoop.Step(1);
+		Assert.True(ball.Visible());
+		ball.Hide();
+		Assert.False(ball.Visible() || ball.children[0].enabled);
+		ball.UnHide();
+		Assert.True(ball.Visible() && ball.children[0].enabled);
+
+		seen.gameObject.SendMessage("OnBecameInvisible");
+		Assert.True(prissy.bMove);
+	}
 }

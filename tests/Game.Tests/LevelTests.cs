@@ -343,7 +343,7 @@ public class LevelTests : EngineTest
 		Collider block = new GameObject("Block").AddComponent<BoxCollider>();
 		block.isTrigger = true;
 		ToggleCollision solid = Volume<ToggleCollision>("Solid", t => t.colliders = new[] { block });
-		PrissySpring prissy = Make<PrissySpring>("Prissy", p => { p.localRigid = p.gameObject.AddComponent<Rigidbody>(); p.anim = p.gameObject.AddComponent<Animator>(); p.localCollider = p.gameObject.AddComponent<SphereCollider>(); });
+		PrissySpring prissy = Make<PrissySpring>("Prissy", p => { p.localRigid = p.gameObject.AddComponent<Rigidbody>(); p.anim = p.gameObject.AddComponent<Animator>(); p.localCollider = p.gameObject.AddComponent<SphereCollider>(); p.forceV = p.gameObject.AddComponent<ForceVolume>(); });
 		VisibilityActivator seen = Make<VisibilityActivator>("Seen", v => v.tActivator = prissy.transform);
 		PlayerLoop.Step(1);
 
@@ -370,5 +370,56 @@ public class LevelTests : EngineTest
 
 		seen.gameObject.SendMessage("OnBecameInvisible");
 		Assert.True(prissy.bMove);
+	}
+	[Fact]
+	public void DoorsOpenOnceGuideTrailsRunAndSpawnersOpenAndSpawn()
+	{
+		CharMotion player = Player();
+		Animation doorAnim = new GameObject("DoorAnim").AddComponent<Animation>();
+		TriggerAnim door = Volume<TriggerAnim>("Door", d => d.anim = new[] { doorAnim });
+		var trail = new GameObject("Trail");
+		trail.AddComponent<ParticleSystem>();
+		PlayerLoop.MakePrefab(trail);
+		Transform goal = new GameObject("Goal").transform;
+		goal.position = new Vector3(20f, 0f, 0f);
+		PathMaker path = Volume<PathMaker>("Path", p => { p.speed = 10f; p.targets = new[] { goal }; p.particleTrail = trail; });
+		Make<Camera>("Camera", null, "MainCamera");
+		var squishy = new GameObject("Squishy");
+		squishy.tag = "Enemy";
+		PlayerLoop.MakePrefab(squishy);
+		Spawner spawner = Make<Spawner>("Spawner", s => { s.prefab = squishy; s.anim = s.gameObject.AddComponent<Animation>(); s.spawnCount = 2; s.spawnRate = 0.5f; s.triggerDistance = 10f; });
+		var body = new GameObject("Body");
+		body.tag = "PlayerBody";
+		body.AddComponent<SphereCollider>();
+		CutsceneSpawnTrigger cutscene = Volume<CutsceneSpawnTrigger>("Cutscene", c => { c.pfx = new GameObject("Pfx"); c.pfx.SetActive(false); c.aSource = c.gameObject.AddComponent<AudioSource>(); c.sfx = new AudioClip(); });
+		PlayerLoop.Step(1);
+
+		Touch(door, player);
+		Assert.True(doorAnim.IsPlaying("open"));
+		doorAnim.Stop();
+		Touch(door, player);
+		Assert.False(doorAnim.isPlaying);
+		door.gameObject.SendMessage("Reset");
+		Touch(door, player);
+		Assert.True(doorAnim.IsPlaying("open"));
+
+		Assert.True(spawner.anim.IsPlaying("Open"));
+		Assert.Single(GameObject.FindGameObjectsWithTag("Enemy"));
+		PlayerLoop.Step(60);
+		Assert.True(path.partInst == null);
+		path.gameObject.SendMessage("Enable");
+		Touch(path, player);
+		PlayerLoop.Step(50);
+		Assert.InRange(path.partInst.position.x, 9.5f, 10.5f);
+		Assert.Equal(2, GameObject.FindGameObjectsWithTag("Enemy").Length);
+		PlayerLoop.Step(100);
+		Assert.Equal(2, GameObject.FindGameObjectsWithTag("Enemy").Length);
+		Assert.True(spawner.anim.IsPlaying("Close"));
+
+		Touch(cutscene, player);
+		Assert.False(cutscene.pfx.activeSelf);
+		PlayerLoop.Trigger("OnTriggerEnter", cutscene.gameObject, body);
+		Assert.True(cutscene.pfx.activeSelf);
+		Assert.Equal(new[] { cutscene.sfx }, cutscene.aSource.oneShots);
 	}
 }

@@ -1,4 +1,5 @@
 using System.Reflection;
+using Steamworks;
 using UnityEngine;
 using Xunit;
 
@@ -421,5 +422,84 @@ public class LevelTests : EngineTest
 		PlayerLoop.Trigger("OnTriggerEnter", cutscene.gameObject, body);
 		Assert.True(cutscene.pfx.activeSelf);
 		Assert.Equal(new[] { cutscene.sfx }, cutscene.aSource.oneShots);
+	}
+	[Fact]
+	public void SceneryTurnsFadesGlowsTimesOutAndTheTopUnlocks()
+	{
+		CharMotion player = Player();
+		Rigidbody rb = player.GetComponent<Rigidbody>();
+		rb.velocity = new Vector3(5f, 0f, 0f);
+		Rotator wheel = Make<Rotator>("Wheel", x => { x.speed = 10f; x.rotation = Vector3.up; });
+		RotateObject top = Make<RotateObject>("Top");
+		LevelInfo info = Make<LevelInfo>("LevelInfo", l => { l.iCameraEndMax = 100; l.iTimeLimit = 10; });
+		MoveDirectionalLight sun = Make<MoveDirectionalLight>("Sun", m => m.lInfo = info);
+		Transform petal = new GameObject("Petal").transform;
+		FlowerScript flower = Volume<FlowerScript>("Flower", f => { f.rotation = Vector3.up; f.localTrans = new[] { petal }; });
+		AudioClip[] rustle = { new AudioClip(), new AudioClip(), new AudioClip() };
+		GrassSFX grass = Volume<GrassSFX>("Grass", g => { g.grassSFX = rustle; g.aSource = g.gameObject.AddComponent<AudioSource>(); });
+		EnergyRibbon ribbon = Make<EnergyRibbon>("Ribbon", r => { r.mesh = r.gameObject; r.gameObject.AddComponent<MeshRenderer>(); r.scrollSpeed = 0.5f; });
+		MeshRenderer crystal = new GameObject("Crystal").AddComponent<MeshRenderer>();
+		crystal.material.color = Color.red;
+		Light glow = Make<Light>("Glow", l => l.gameObject.AddComponent<GetColor>().target = crystal);
+		AuraAdjust aura = Make<AuraAdjust>("Aura", a => { a.col = a.gameObject.AddComponent<BoxCollider>(); a.col.size = new Vector3(4.6f, 1f, 6.6f); });
+		var guluck = new GameObject("Guluck");
+		PlayerLoop.MakePrefab(guluck);
+		DistresGuluckSwitcher nest = Make<DistresGuluckSwitcher>("Nest", d => { d.gulucks = new[] { guluck }; d.guluckPos = d.transform; });
+		LifeTime spark = Make<LifeTime>("Spark", l => l.lifeSpan = 0.5f);
+		SelfDestruct debris = Make<SelfDestruct>("Debris", d => d.fLife = 0.5f);
+		SelfDestruct trap = Volume<SelfDestruct>("Trap", d => d.bPlayerKill = true);
+		TurnOff flash = Make<TurnOff>("Flash");
+		FadeMaterial sign = Make<FadeMaterial>("Sign", f => { f.shaderProperty = "_Emission"; f.gameObject.AddComponent<MeshRenderer>(); });
+		GlitchTop glitch = Volume<GlitchTop>("Glitch");
+		DustController dust = Make<DustController>("Dust", d => d.gameObject.AddComponent<ParticleSystem>());
+		Form(player, 1);
+		var wall = new GameObject("Wall");
+		wall.tag = "Solid";
+		wall.AddComponent<BoxCollider>();
+		MakeKinematic dart = Volume<MakeKinematic>("Dart", m => { m.rBody = m.gameObject.AddComponent<Rigidbody>(); m.aSource = m.gameObject.AddComponent<AudioSource>(); });
+		Camera cam = Make<Camera>("Camera", c => { c.gameObject.AddComponent<EnableCameraDepthInForward>(); c.gameObject.AddComponent<TurnOnDepthBuffer>(); });
+		SnapToGround rock = Make<SnapToGround>("Rock");
+		var body = new GameObject("Body");
+		body.tag = "PlayerBody";
+		body.AddComponent<SphereCollider>();
+		SteamManager.Initialized = true;
+		PlayerLoop.Step(1);
+
+		Touch(flower, player);
+		PlayerLoop.Trigger("OnTriggerEnter", grass.gameObject, body);
+		Touch(trap, player);
+		Touch(glitch, player);
+		PlayerLoop.Trigger("OnTriggerEnter", dart.gameObject, wall);
+		sign.Activate(1f);
+		player.bIsGrounded = true;
+		PlayerLoop.Step(49);
+		Assert.InRange(wheel.transform.eulerAngles.y, 9.9f, 10.3f);
+		Assert.InRange(top.transform.eulerAngles.y, 14.9f, 15.3f);
+		Assert.InRange(sun.transform.position.x, 19.9f, 20.5f);
+		Assert.NotEqual(0f, petal.eulerAngles.y);
+		Assert.Equal(new[] { rustle[1] }, grass.aSource.oneShots);
+		Assert.InRange(ribbon.GetComponent<Renderer>().material.GetTextureOffset("_MainTex").x, 0.49f, 0.51f);
+		Assert.Equal(Color.red, glow.color);
+		Assert.Equal(new Vector3(2f, 2f, 1f), aura.transform.localScale);
+		Assert.Equal(new Vector3(2f, 2f, 2f), nest.transform.GetChild(0).localScale);
+		Assert.True(spark == null && debris == null && trap == null);
+		Assert.Equal(Vector3.zero, rb.velocity);
+		Assert.False(flash.gameObject.activeSelf);
+		Assert.True(sign.GetComponent<Renderer>().material.GetFloat("_Emission") >= 1f);
+		SteamUserStats.GetAchievement("TheTop", out bool theTop);
+		SteamManager.ResetStandIn();
+		Assert.True(theTop);
+		Assert.True(dust.GetComponent<ParticleSystem>().emission.enabled);
+		Assert.True(dart.rBody.isKinematic && dart.aSource.isPlaying);
+		Assert.Equal(DepthTextureMode.Depth, cam.depthTextureMode);
+		Assert.True(rock != null);
+
+		GameMaster.gMaster.bLeftTrigger = true;
+		player.bIsGrounded = false;
+		PlayerLoop.Step(200);
+		Assert.True(ribbon.GetComponent<Renderer>().material.GetTextureScale("_MainTex").x < 0f);
+		Assert.False(flower.bActive);
+		Assert.True(sign.GetComponent<Renderer>().material.GetFloat("_Emission") <= 0f);
+		Assert.False(dust.GetComponent<ParticleSystem>().emission.enabled);
 	}
 }

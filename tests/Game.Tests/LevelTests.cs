@@ -1,6 +1,10 @@
+using System;
+using System.IO;
 using System.Reflection;
 using Steamworks;
+using TFHC_Shader_Samples;
 using UnityEngine;
+using UnityEngine.PostProcessing;
 using Xunit;
 
 // Section F: level mechanics and scenery, each run from its start (trigger, Update) to its result.
@@ -28,6 +32,11 @@ public class LevelTests : EngineTest
 	static T Volume<T>(string name, System.Action<T> setup = null) where T : Component
 	{
 		return Make<T>(name, x => { x.gameObject.AddComponent<BoxCollider>().isTrigger = true; setup?.Invoke(x); });
+	}
+
+	static object Get(object o, string field)
+	{
+		return o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
 	}
 
 	static void Set(object o, string field, object value)
@@ -501,5 +510,52 @@ public class LevelTests : EngineTest
 		Assert.False(flower.bActive);
 		Assert.True(sign.GetComponent<Renderer>().material.GetFloat("_Emission") <= 0f);
 		Assert.False(dust.GetComponent<ParticleSystem>().emission.enabled);
+	}
+	[Fact]
+	public void SampleScriptsDoTheirSmallThings()
+	{
+		var log = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(log);
+		Make<TestScript>("Test");
+		YieldTest yields = Make<YieldTest>("Yield");
+		ExampleWheelController wheel = Make<ExampleWheelController>("Wheel", w => { w.gameObject.AddComponent<Rigidbody>(); w.acceleration = 10f; w.motionVectorRenderer = w.gameObject.AddComponent<MeshRenderer>(); });
+		SimpleMoveExample mover = Make<SimpleMoveExample>("Mover");
+		Transform target = new GameObject("Target").transform;
+		target.position = new Vector3(-5f, 0f, 5f);
+		LookAtDemo looker = Make<LookAtDemo>("Looker", l => l.target = target);
+		highlightAnimated box = Make<highlightAnimated>("Box", h => h.gameObject.AddComponent<MeshRenderer>());
+		MessengerHelper helper = Make<MessengerHelper>("Messenger");
+		Messenger.eventTable["Jump"] = (Callback)(() => { });
+		Input.SetKey(KeyCode.UpArrow, true);
+		PlayerLoop.Step(60);
+		Console.SetOut(console);
+
+		Assert.Contains("1.0", log.ToString());
+		Assert.InRange((int)Get(yields, "counter"), 49, 51);
+		Assert.Equal(0.12f, wheel.motionVectorRenderer.material.GetFloat("_MotionAmount"), 3);
+		Assert.NotEqual(Vector3.zero, mover.transform.position);
+		Assert.True(mover.transform.position.magnitude <= mover.BoundingVolume.magnitude);
+		Assert.Equal(-1f, looker.transform.forward.x, 3);
+		box.gameObject.SendMessage("OnMouseEnter");
+		Assert.Equal(1f, box.GetComponent<Renderer>().material.GetFloat("_Highlighted"));
+		box.gameObject.SendMessage("OnMouseExit");
+		Assert.Equal(0f, box.GetComponent<Renderer>().material.GetFloat("_Highlighted"));
+		helper.gameObject.SetActive(false);
+		Assert.Empty(Messenger.eventTable);
+	}
+
+	[Fact]
+	public void MaterialFactoryKeepsOneMaterialPerShaderAndThrowsForAMissingShader()
+	{
+		Shader.Register("Hidden/Post FX/Bloom");
+		var factory = new MaterialFactory();
+		Material m = factory.Get("Hidden/Post FX/Bloom");
+		Assert.Same(m, factory.Get("Hidden/Post FX/Bloom"));
+		Assert.Equal("PostFX - Bloom", m.name);
+		Assert.Throws<ArgumentException>(() => factory.Get("Hidden/Post FX/Missing"));
+		factory.Dispose();
+		Assert.True(m == null);
+		Assert.NotSame(m, factory.Get("Hidden/Post FX/Bloom"));
 	}
 }

@@ -29,7 +29,7 @@ public class LevelTests : EngineTest
 		return m;
 	}
 
-	static T Volume<T>(string name, System.Action<T> setup = null) where T : Component
+	static T Volume<T>(string name, Action<T> setup = null) where T : Component
 	{
 		return Make<T>(name, x => { x.gameObject.AddComponent<BoxCollider>().isTrigger = true; setup?.Invoke(x); });
 	}
@@ -392,7 +392,8 @@ public class LevelTests : EngineTest
 		PlayerLoop.MakePrefab(trail);
 		Transform goal = new GameObject("Goal").transform;
 		goal.position = new Vector3(20f, 0f, 0f);
-		PathMaker path = Volume<PathMaker>("Path", p => { p.speed = 10f; p.targets = new[] { goal }; p.particleTrail = trail; });
+		Revert round = Make<Revert>("Round");
+		PathMaker path = Volume<PathMaker>("Path", p => { p.transform.SetParent(round.transform); p.speed = 10f; p.targets = new[] { goal }; p.particleTrail = trail; });
 		Make<Camera>("Camera", null, "MainCamera");
 		var squishy = new GameObject("Squishy");
 		squishy.tag = "Enemy";
@@ -417,7 +418,7 @@ public class LevelTests : EngineTest
 		Assert.Single(GameObject.FindGameObjectsWithTag("Enemy"));
 		PlayerLoop.Step(60);
 		Assert.True(path.partInst == null);
-		path.gameObject.SendMessage("Enable");
+		round.GameReset();
 		Touch(path, player);
 		PlayerLoop.Step(50);
 		Assert.InRange(path.partInst.position.x, 9.5f, 10.5f);

@@ -137,6 +137,8 @@ namespace UnityEngine.SceneManagement
             active = new Scene { buildIndex = -1, name = "" };
             pending.Clear();
             sceneLoaded = null;
+            BuildScene = null;
+            scenes = new string[0];
         }
     }
 }

@@ -13,6 +13,7 @@ public abstract class EngineTest : IDisposable
 	protected EngineTest()
 	{
 		PlayerLoop.Reset();
+		SteamManager.ResetStandIn();
 		Application.SetPersistentDataPath(dataPath);
 	}
 

@@ -336,7 +336,6 @@ public class PlayerTests : EngineTest
 
 		crystal.transform.position = player.transform.position;
 		PlayerLoop.Trigger("OnTriggerEnter", player, crystal.gameObject);
-		CharAttrib.cAttrib.AddCollectible();	// as a collectible that reaches the player counts itself
 		PlayerLoop.Step(2);
 		PlayerLoop.Trigger("OnTriggerEnter", player, second.gameObject);
 		Assert.True(crystal.bCheckpoint);

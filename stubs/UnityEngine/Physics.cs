@@ -1,13 +1,21 @@
-// Stand-in for the Unity engine: there is no world geometry, so queries find nothing; contacts come from the host.
+// Stand-in for the Unity engine: there is no world geometry, so queries find nothing unless the host answers them; contacts come from the host.
 namespace UnityEngine
 {
 	public static class Physics
 	{
 		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
-		internal static void Reset() => gravity = new Vector3(0f, -9.81f, 0f);
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => false;
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { hitInfo = default; return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
+		/// <summary>Not Unity: the host's world geometry, answering a ray (origin, direction, range) with the point and normal it hits, or null.</summary>
+		public static System.Func<Vector3, Vector3, float, (Vector3 point, Vector3 normal)?> geometry;
+		internal static void Reset() { gravity = new Vector3(0f, -9.81f, 0f); geometry = null; }
+		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => Raycast(origin, direction, out _, maxDistance);
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) => Raycast(origin, direction, out hitInfo, float.PositiveInfinity);
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
+		{
+			hitInfo = default;
+			if (!(geometry?.Invoke(origin, direction, maxDistance) is (Vector3 point, Vector3 normal))) return false;
+			hitInfo = new RaycastHit { point = point, normal = normal, distance = Vector3.Distance(origin, point) };
+			return true;
+		}
 	}
 
 	public struct RaycastHit

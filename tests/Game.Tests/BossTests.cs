@@ -17,7 +17,7 @@ public class BossTests : EngineTest
 	void Cast()
 	{
 		master = Make<GameMaster>("GameMaster", g => { g.enabled = false; g.playerCam = Make<MultiCamController>("Camera", c => c.enabled = false); });
-		player = Make<CharAttrib>("Squish", c => { c.enabled = false; c.gameObject.AddComponent<Rigidbody>().isKinematic = true; c.gameObject.AddComponent<SphereCollider>(); c.SetHealth(3); }, "Player");
+		player = Make<CharAttrib>("Squish", c => { c.enabled = false; c.gameObject.AddComponent<Rigidbody>().isKinematic = true; c.gameObject.AddComponent<SphereCollider>(); c.SetHealth(3); c.formList = new[] { Part<MeshRenderer>("Body", c.transform).transform }; }, "Player");
 		typeof(GameMaster).GetField("player", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(master, player.transform);
 		elder = Make<Mzeendia>("Elder", m => { m.gameObject.AddComponent<AudioSource>(); m.anim = m.gameObject.AddComponent<Animator>(); m.sfx = new[] { new AudioClip() }; m.transEffect = Prefab("Cure"); m.bossSkin = Part<SkinnedMeshRenderer>("ElderSkin", m.transform); m.bPoison = true; });
 	}
@@ -116,5 +116,123 @@ public class BossTests : EngineTest
 		Run(3.1f);
 		Assert.False(skin.enabled);
 		Assert.False(aura.activeSelf);
+	}
+
+	static Transform Point(string name, float x, float y)
+	{
+		var t = new GameObject(name).transform;
+		t.position = new Vector3(x, y, 0f);
+		return t;
+	}
+
+	[Fact]
+	public void OkitaRunsItsPathRestsAndIsWornDownWhileResting()
+	{
+		Cast();
+		OkitaController okita = Make<OkitaController>("Okita", o =>
+		{
+			o.gameObject.AddComponent<SphereCollider>();
+			o.mesh = Part<SkinnedMeshRenderer>("Mesh", o.transform);
+			o.anim = o.gameObject.AddComponent<Animator>();
+			o.target = new[] { Point("Target", 10f, 0f) };
+			o.leftTentacle = Point("Left", 0f, 0f);
+			o.rightTentacle = Point("Right", 0f, 0f);
+			o.traverseSpeed = 20f; o.fVulnerableTime = 5f; o.iHealth = 3;
+		}, "Boss");
+		Transform rest = Point("Rest", 5f, -5f);
+		BossPath[] path = new[] { (10f, 0f), (10f, 10f), (0f, 10f) }.Select((p, i) => Make<BossPath>("Path" + i, b =>
+		{
+			b.gameObject.AddComponent<BoxCollider>();
+			b.transform.position = new Vector3(p.Item1, p.Item2, 0f);
+			b.okita = okita; b.speed = 20f; b.animState = "Attack";
+			b.bRestTrigger = i == 0; b.restLocation = rest; b.restAnimName = "Resting";
+		})).ToArray();
+		for (int i = 0; i < 3; i++) path[i].target = path[(i + 1) % 3];
+		EnableColliders gate = Make<EnableColliders>("Gate", g => { g.gameObject.AddComponent<BoxCollider>(); g.targetColliders = new[] { path[0] }; });
+		OkitaTrigger entry = Make<OkitaTrigger>("Entry", t => { t.gameObject.AddComponent<BoxCollider>(); t.okita = okita; t.bPlayerOnly = true; t.animState = "Idle"; t.bEnabled = true; t.bTriggerOnce = true; });
+		Action animator = Transitions(okita.anim, false, "Idle>Idle", "Landing>Landing", "Drill>DrillAttack", "Attack>Attack", "SpinAttack>SpinAttack", "WallCling>WallCling", "Resting>Resting");
+		PlayerLoop.Step(1);
+
+		PlayerLoop.Trigger("OnTriggerEnter", gate.gameObject, player.gameObject);
+		PlayerLoop.Trigger("OnTriggerEnter", entry.gameObject, player.gameObject);
+		// Three attack runs round the path, then the first point sends it to rest.
+		for (int i = 0; i < 4; i++)
+		{
+			BossPath point = path[i % 3];
+			Assert.True(Until(() => Vector3.Distance(okita.transform.position, point.transform.position) < 0.3f, 3f, animator));
+			PlayerLoop.Trigger("OnTriggerEnter", point.gameObject, okita.gameObject);
+			Assert.Equal(Math.Min(i + 1, 3), okita.GetAttackCounter());
+		}
+		Assert.True(Until(() => Vector3.Distance(okita.transform.position, rest.position) < 0.3f, 3f, animator));
+		Assert.False(okita.leftTentacle.gameObject.activeSelf);
+
+		GameObject bolt = Body("Bolt", "DamageType");
+		for (int hp = 2; hp >= 0; hp--)
+		{
+			PlayerLoop.Trigger("OnTriggerEnter", okita.gameObject, bolt);
+			Assert.Equal(hp, okita.iHealth);
+		}
+		Assert.True(okita.bResting);
+		Assert.False(okita.IsAlive());
+	}
+
+	[Fact]
+	public void JelatinousWalksItsPathAttacksAndFallsToMegaContact()
+	{
+		Cast();
+		Camera cam = Make<Camera>("MainCamera", null, "MainCamera");
+		cam.transform.position = new Vector3(15f, 5f, -10f);
+		Jelatinous jelly = Make<Jelatinous>("Jelatinous", j =>
+		{
+			j.gameObject.AddComponent<Rigidbody>().useGravity = false;
+			j.gameObject.AddComponent<AudioSource>();
+			j.trigger = j.gameObject.AddComponent<BoxCollider>();
+			j.damageImpact = Prefab("Impact"); j.sign = new GameObject("Sign"); j.sfx = Clips(2);
+			j.elderOne = elder; j.springPlants = new Transform[0];
+			j.camUpdate = new GameObject("CamUpdate").AddComponent<BoxCollider>();
+			j.skin = Part<SkinnedMeshRenderer>("Skin", j.transform);
+			j.mecanimAnimation = j.gameObject.AddComponent<Animator>();
+			j.miniMecaAnimation = Part<Animator>("Mini", j.transform);
+			j.wind = Part<ParticleSystem>("Wind", j.transform); j.power = Part<ParticleSystem>("Power", j.transform);
+			j.fSpeed = 20f; j.iHealth = 3; j.cDamage = Color.red;
+			j.pathLocations = new[] { Point("Path0", 10f, 0f), Point("Path1", 20f, 0f) };
+			j.attackPattern1 = j.attackPattern2 = j.attackPattern3 = new[] { Point("Attack0", 20f, 8f), Point("Attack1", 10f, 8f) };
+		});
+		jelly.camUpdate.enabled = false;
+		elder.transform.parent = jelly.transform;
+		BossTrigger lair = Make<BossTrigger>("Lair", b => { b.gameObject.AddComponent<BoxCollider>(); b.trigger = jelly; });
+		Action animator = Transitions(jelly.mecanimAnimation, true, "Damage>Damage", "Moving>JellyPush");
+		Action mini = Transitions(jelly.miniMecaAnimation, true, "bDamage>Damage", "bMoving>Moving");
+		Rigidbody rb = jelly.GetComponent<Rigidbody>();
+		PlayerLoop.Step(1);
+
+		// Each entry of the player moves it one leg, the last leg closes its trigger.
+		foreach (Transform leg in jelly.pathLocations)
+		{
+			PlayerLoop.Trigger("OnTriggerEnter", jelly.gameObject, player.gameObject);
+			Run(0.2f, animator, mini);
+			Assert.True(Until(() => rb.velocity == Vector3.zero, 5f, animator, mini));
+			Assert.InRange(Vector3.Distance(jelly.transform.position, leg.position), 0f, 5f);
+		}
+		Assert.False(jelly.trigger.enabled);
+
+		PlayerLoop.Trigger("OnTriggerEnter", lair.gameObject, player.gameObject);
+		Run(0.5f, animator, mini);
+		Assert.True(rb.velocity.y > 0f);
+		PlayerLoop.Trigger("OnTriggerEnter", jelly.gameObject, player.gameObject);
+		Assert.Equal(2, player.GetHealth());
+
+		typeof(CharAttrib).GetField("bMegaMode", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(player, true);
+		for (int hp = 2; hp >= 0; hp--)
+		{
+			PlayerLoop.Trigger("OnTriggerEnter", jelly.gameObject, player.gameObject);
+			Assert.Equal(hp, jelly.iHealth);
+			Run(2.1f, animator, mini);
+		}
+		Assert.True(Until(() => !elder.bPoison, 5f, animator, mini));
+		Assert.Null(elder.transform.parent);
+		Run(9.1f);
+		Assert.True(jelly.sign.activeSelf);
+		Assert.True(jelly.camUpdate.enabled);
 	}
 }

@@ -235,4 +235,162 @@ public class BossTests : EngineTest
 		Assert.True(jelly.sign.activeSelf);
 		Assert.True(jelly.camUpdate.enabled);
 	}
+
+	[Fact]
+	public void NonandoChargesFiresSpikesAndIsCuredAfterThreePhases()
+	{
+		Cast();
+		player.ActivateAltController();
+		// The wall behind the player, 3 units on, is where each charge is aimed.
+		Vector3 wall = Vector3.zero;
+		Physics.geometry = (origin, dir, range) => { wall = origin + dir * 3f; return (wall, -dir); };
+		GameObject solid = Body("Wall", "Solid");
+		ShatterCrystals crystals = Make<ShatterCrystals>("Crystals", c =>
+		{
+			c.gameObject.AddComponent<AudioSource>(); c.sfx = new AudioClip();
+			c.crystals1 = new[] { Part<MeshRenderer>("Crystal1", c.transform) }; c.crystals2 = new[] { Part<MeshRenderer>("Crystal2", c.transform) };
+			c.damage1 = new[] { Part<BoxCollider>("Edge1", c.transform) }; c.damage2 = new[] { Part<BoxCollider>("Edge2", c.transform) };
+			c.particles1 = new[] { new GameObject("Shards1") }; c.particles2 = new[] { new GameObject("Shards2") };
+		});
+		ProjectileSpawner spawner = Make<ProjectileSpawner>("Spawner", s => s.spawn = new[] { Prefab("Spike") });
+		Nonando boss = Make<Nonando>("Nonando", n =>
+		{
+			n.sCollider = n.gameObject.AddComponent<SphereCollider>(); n.sCollider.radius = 1f;
+			n.gameObject.AddComponent<Rigidbody>(); n.gameObject.AddComponent<AudioSource>();
+			n.damageImpact = Prefab("Impact"); n.targetParticle = Prefab("Target"); n.sfx = Clips(5);
+			n.cameraConstraint = new GameObject("Constraint"); n.cameraConstraint2 = new GameObject("Constraint2");
+			n.phase2CamConst = Part<BoxCollider>("Cam2", null); n.phase3CamConst = Part<BoxCollider>("Cam3", null);
+			n.phase1Door = Part<Animation>("Door1", null); n.phase2Door = Part<Animation>("Door2", null);
+			n.mzee = elder; n.sCrystals = crystals; n.spikeSpawners = new[] { spawner }; n.bridgePulse = new GameObject("Bridge");
+			n.anim = n.gameObject.AddComponent<Animator>(); n.miniBody = Part<Animator>("Rider", n.transform); n.miniBodyTrans = n.miniBody.transform;
+			n.boss = Part<SkinnedMeshRenderer>("Skin", n.transform); n.speed = 4f;
+			n.locations = new[] { Point("Den", 0f, -5f), Point("Stage", 0f, 0f), Point("Area1", 2f, 0f), Point("Area2", 20f, 0f), Point("Area3", 40f, 0f) };
+		});
+		elder.transform.parent = boss.transform;
+		RockBossTrigger arena = Make<RockBossTrigger>("Arena", r => { r.gameObject.AddComponent<BoxCollider>(); r.boss = boss; r.anim = r.gameObject.AddComponent<Animation>(); r.bToggle = true; });
+		TailSoundTrigger tail = Make<TailSoundTrigger>("Tail", t => { t.gameObject.AddComponent<AudioSource>(); t.gameObject.AddComponent<BoxCollider>(); t.anim = boss.anim; t.boss = boss; t.sfx = new AudioClip(); });
+		Action animator = Transitions(boss.anim, false, "bAttack>Attack", "bDamage>Damage", "bVulnerable>Vulnerable", "bSpikeAttack>SpikeAttack", "bNeutral>ExitingTurn", "bEntrance>Entrance", "bMoving>Moving", "bIdle>Idle");
+		PlayerLoop.Step(1);
+
+		// A charge ends on the wall; half a second later the player's hit counts.
+		void Round(int health, Vector3 next)
+		{
+			Assert.True(Until(() => wall != Vector3.zero && Vector3.Distance(boss.transform.position, wall) < 1f, 12f, animator));
+			PlayerLoop.Trigger("OnTriggerEnter", boss.gameObject, solid);
+			Run(0.6f, animator);
+			PlayerLoop.Trigger("OnTriggerEnter", boss.gameObject, player.gameObject);
+			Assert.Equal(health, boss.iHealth);
+			player.transform.position = next;
+			wall = Vector3.zero;
+		}
+
+		player.transform.position = new Vector3(2f, 4f, 0f);
+		PlayerLoop.Trigger("OnTriggerEnter", arena.gameObject, player.gameObject);
+		Assert.True(arena.anim.isPlaying);
+		boss.anim.currentStateName = "Moving";
+		PlayerLoop.Trigger("OnTriggerEnter", tail.gameObject, Body("Rider", "Avatar"));
+		Assert.Single(tail.GetComponent<AudioSource>().oneShots);
+
+		Round(2, new Vector3(20f, 4f, 0f));
+		Assert.True(Until(() => boss.phase1Door.IsPlaying("PhaseDoorOpen"), 5f, animator));
+		Round(1, new Vector3(40f, 4f, 0f));
+		Assert.NotNull(GameObject.Find("Spike(Clone)"));
+		Assert.True(Until(() => !crystals.crystals1[0].enabled, 5f, animator));
+		Round(0, new Vector3(40f, 4f, 0f));
+		Assert.True(Until(() => !elder.bPoison, 5f, animator));
+		Assert.False(crystals.crystals2[0].enabled);
+		Assert.True(boss.bridgePulse.activeSelf);
+		Assert.True(Until(() => !boss.boss.enabled, 10f));
+	}
+
+	static TornsGrower Grower(string name, bool on) => Make<TornsGrower>(name, g => { g.gameObject.AddComponent<AudioSource>(); g.aura = Part<MeshRenderer>("Aura", g.transform); g.bEnable = on; g.torns = new Torns[0]; });
+
+	static T Sound<T>(string name, Transform parent) where T : Component
+	{
+		T c = Part<T>(name, parent);
+		c.gameObject.AddComponent<AudioSource>();
+		return c;
+	}
+
+	[Fact]
+	public void FarookIsStunnedOnThornsHitInItsWindowAndFallsInThreePhases()
+	{
+		Cast();
+		TornsGrower early = Grower("Grower12", true), late = Grower("Grower3", false);
+		Torns thorn = Make<Torns>("Thorn", t =>
+		{
+			t.gameObject.AddComponent<AudioSource>(); t.gameObject.AddComponent<MeshRenderer>(); t.gameObject.AddComponent<BoxCollider>();
+			t.skin = Part<SkinnedMeshRenderer>("ThornMesh", t.transform); t.tg = early;
+		}, "Enemy");
+		early.torns = new[] { thorn };
+		var impact = new GameObject("Impact");
+		impact.AddComponent<BossTransformEffect>().selfDestruct = 1f;
+		PlayerLoop.MakePrefab(impact);
+
+		var ball = new GameObject("Farook");
+		ball.SetActive(false);
+		ball.tag = "Boss";
+		ball.transform.position = new Vector3(0f, 2f, 0f);
+		ball.AddComponent<Rigidbody>(); ball.AddComponent<AudioSource>();
+		Farook boss = ball.AddComponent<Farook>();
+		boss.sCollider = ball.AddComponent<SphereCollider>();
+		boss.anim = ball.AddComponent<Animator>();
+		boss.damageImpact = impact; boss.dVolume = Make<DamageVolume>("Thorns", d => d.gameObject.AddComponent<BoxCollider>());
+		boss.reference = Point("Reference", 0f, 2f); boss.torsoJnt = Point("Torso", 0f, 3f);
+		boss.torsoJnt.parent = ball.transform;
+		boss.spike = Part<MeshRenderer>("Spike", ball.transform).transform; boss.stars = Part<MeshRenderer>("Stars", ball.transform).transform;
+		boss.bossSkin = Part<SkinnedMeshRenderer>("Skin", ball.transform); boss.detector = Part<SphereCollider>("Detector", ball.transform);
+		boss.dustCloud = Part<ParticleSystem>("Dust", ball.transform); boss.pulse = Part<ParticleSystem>("Pulse", ball.transform);
+		boss.bodyCol = new Collider[] { Part<BoxCollider>("Body", ball.transform) };
+		boss.trans = new Material(); boss.opaque = new Material(); boss.sfx = Clips(5); boss.speed = 20f; boss.angleRot = 10f;
+		boss.tgPhase12 = new[] { early }; boss.tgPhase3 = new[] { late }; boss.mzee = elder;
+		MwibaRolling rolling = Sound<MwibaRolling>("Shell", ball.transform);
+		rolling.boss = boss; rolling.sfx = Clips(3);
+		BossThumps feet = Sound<BossThumps>("Feet", ball.transform);
+		feet.boss = boss; feet.thumps = Clips(2);
+		// The level loads it: Awake puts it back to its start and away until the arena wakes it.
+		ball.SetActive(true);
+		Assert.False(ball.activeSelf);
+		ActivateBoss arena = Make<ActivateBoss>("Arena", a => { a.gameObject.AddComponent<BoxCollider>(); a.boss = ball.transform; a.anim = a.gameObject.AddComponent<Animation>(); });
+		BossDoor door = Make<BossDoor>("Door", d => { d.gameObject.AddComponent<AudioSource>(); d.gameObject.AddComponent<BoxCollider>(); d.sfx = Clips(3); });
+		Action animator = Transitions(boss.anim, false, "bStatic>Static", "bIdle>Idle", "bDamage>Damage", "bConfused>Confused", "bAngry>Angry");
+		GameObject ground = Body("Ground", "Solid");
+		PlayerLoop.Step(1);
+
+		PlayerLoop.Trigger("OnTriggerEnter", arena.gameObject, player.gameObject);
+		Assert.True(ball.activeSelf);
+		Assert.True(arena.anim.isPlaying);
+		door.Close();	// the arena animation's event, then the door lands
+		PlayerLoop.Trigger("OnTriggerEnter", door.gameObject, ground);
+		Assert.Equal(2, door.GetComponent<AudioSource>().oneShots.Count);
+		Run(0.5f, animator);
+		Assert.False(boss.bNormal);
+		PlayerLoop.Trigger("OnTriggerEnter", rolling.gameObject, ground);
+		Assert.Single(rolling.GetComponent<AudioSource>().oneShots);
+		// At the arena's switcher it unrolls and idles, then rolls to attack.
+		PlayerLoop.Trigger("OnTriggerEnter", ball, Body("Switcher", "Switcher"));
+		Run(0.5f, animator);
+		Assert.True(boss.bNormal);
+		PlayerLoop.Trigger("OnTriggerEnter", feet.gameObject, ground);
+		Assert.Single(feet.GetComponent<AudioSource>().oneShots);
+		Run(1.5f, animator);
+		Assert.False(boss.bNormal);
+
+		for (int hp = 2; hp >= 0; hp--)
+		{
+			PlayerLoop.Trigger("OnTriggerEnter", thorn.gameObject, ball);	// stunned on a thorn
+			Assert.NotNull(GameObject.Find("Impact(Clone)"));
+			Assert.True(Until(() => boss.bNormal, 1f, animator));	// unrolled, confused
+			PlayerLoop.Trigger("OnTriggerEnter", thorn.gameObject, ball);	// hit inside the window
+			Assert.Equal(hp, boss.iHealth);
+			if (hp > 0) Assert.True(Until(() => !boss.bNormal, 5f, animator));	// rolls at it again
+		}
+		Assert.True(late.bEnable);
+		Assert.False(early.bEnable);
+		Assert.True(Until(() => !elder.bPoison, 3f, animator));
+		Assert.Null(elder.transform.parent);
+		Assert.Null(GameObject.Find("Impact(Clone)"));
+		Run(5f, animator);
+		Assert.False(boss.bossSkin.enabled);
+	}
 }

@@ -312,15 +312,16 @@ public class BossTests : EngineTest
 		return c;
 	}
 
-	[Fact]
-	public void FarookIsStunnedOnThornsHitInItsWindowAndFallsInThreePhases()
+	// Farook's arena: the boss asleep, its waking trigger, one thorn of the first grower.
+	Farook FarookArena(out ActivateBoss arena, out Torns thorn, out TornsGrower early, out TornsGrower late)
 	{
-		Cast();
-		TornsGrower early = Grower("Grower12", true), late = Grower("Grower3", false);
-		Torns thorn = Make<Torns>("Thorn", t =>
+		early = Grower("Grower12", true);
+		late = Grower("Grower3", false);
+		TornsGrower grower = early;
+		thorn = Make<Torns>("Thorn", t =>
 		{
 			t.gameObject.AddComponent<AudioSource>(); t.gameObject.AddComponent<MeshRenderer>(); t.gameObject.AddComponent<BoxCollider>();
-			t.skin = Part<SkinnedMeshRenderer>("ThornMesh", t.transform); t.tg = early;
+			t.skin = Part<SkinnedMeshRenderer>("ThornMesh", t.transform); t.tg = grower;
 		}, "Enemy");
 		early.torns = new[] { thorn };
 		var impact = new GameObject("Impact");
@@ -344,14 +345,23 @@ public class BossTests : EngineTest
 		boss.bodyCol = new Collider[] { Part<BoxCollider>("Body", ball.transform) };
 		boss.trans = new Material(); boss.opaque = new Material(); boss.sfx = Clips(5); boss.speed = 20f; boss.angleRot = 10f;
 		boss.tgPhase12 = new[] { early }; boss.tgPhase3 = new[] { late }; boss.mzee = elder;
+		// The level loads it: Awake puts it back to its start and away until the arena wakes it.
+		ball.SetActive(true);
+		Assert.False(ball.activeSelf);
+		arena = Make<ActivateBoss>("Arena", a => { a.gameObject.AddComponent<BoxCollider>(); a.boss = ball.transform; a.anim = a.gameObject.AddComponent<Animation>(); });
+		return boss;
+	}
+
+	[Fact]
+	public void FarookIsStunnedOnThornsHitInItsWindowAndFallsInThreePhases()
+	{
+		Cast();
+		Farook boss = FarookArena(out ActivateBoss arena, out Torns thorn, out TornsGrower early, out TornsGrower late);
+		GameObject ball = boss.gameObject;
 		MwibaRolling rolling = Sound<MwibaRolling>("Shell", ball.transform);
 		rolling.boss = boss; rolling.sfx = Clips(3);
 		BossThumps feet = Sound<BossThumps>("Feet", ball.transform);
 		feet.boss = boss; feet.thumps = Clips(2);
-		// The level loads it: Awake puts it back to its start and away until the arena wakes it.
-		ball.SetActive(true);
-		Assert.False(ball.activeSelf);
-		ActivateBoss arena = Make<ActivateBoss>("Arena", a => { a.gameObject.AddComponent<BoxCollider>(); a.boss = ball.transform; a.anim = a.gameObject.AddComponent<Animation>(); });
 		BossDoor door = Make<BossDoor>("Door", d => { d.gameObject.AddComponent<AudioSource>(); d.gameObject.AddComponent<BoxCollider>(); d.sfx = Clips(3); });
 		Action animator = Transitions(boss.anim, false, "bStatic>Static", "bIdle>Idle", "bDamage>Damage", "bConfused>Confused", "bAngry>Angry");
 		GameObject ground = Body("Ground", "Solid");
@@ -392,5 +402,34 @@ public class BossTests : EngineTest
 		Assert.Null(GameObject.Find("Impact(Clone)"));
 		Run(5f, animator);
 		Assert.False(boss.bossSkin.enabled);
+	}
+
+	[Fact]
+	public void ARespawnMidFightPutsFarookBackAsleepAtFullHealth()
+	{
+		Cast();
+		Farook boss = FarookArena(out ActivateBoss arena, out Torns thorn, out _, out _);
+		EnemyContainer enemies = Make<EnemyContainer>("Enemies", e => { e.bManual = true; e.enemyList = new Enemy[] { boss, arena }; });
+		Action animator = Transitions(boss.anim, false, "bStatic>Static", "bIdle>Idle", "bDamage>Damage", "bConfused>Confused", "bAngry>Angry");
+		PlayerLoop.Step(1);
+		PlayerLoop.Trigger("OnTriggerEnter", arena.gameObject, player.gameObject);
+		Run(0.5f, animator);
+		PlayerLoop.Trigger("OnTriggerEnter", thorn.gameObject, boss.gameObject);
+		Assert.True(Until(() => boss.bNormal, 1f, animator));
+		PlayerLoop.Trigger("OnTriggerEnter", thorn.gameObject, boss.gameObject);
+		Assert.Equal(2, boss.iHealth);
+		Run(0.5f, animator);
+
+		// The player falls: the checkpoint resets the level's enemies.
+		enemies.Reset();
+		Assert.False(boss.gameObject.activeSelf);
+		Assert.Equal(3, boss.iHealth);
+		Assert.True(elder.bPoison);
+		Assert.Equal(new Vector3(0f, 2f, 0f), boss.transform.position);
+		PlayerLoop.Trigger("OnTriggerEnter", arena.gameObject, player.gameObject);
+		Run(0.5f, animator);
+		Assert.True(boss.gameObject.activeSelf);
+		Assert.True(boss.bPhase1);
+		Assert.False(boss.bNormal);
 	}
 }

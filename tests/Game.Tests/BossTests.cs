@@ -29,12 +29,11 @@ public class BossTests : EngineTest
 		return go;
 	}
 
-	static GameObject Body(string name, string tag = null, Transform parent = null)
+	static GameObject Body(string name, string tag)
 	{
 		var go = new GameObject(name);
-		if (tag != null) go.tag = tag;
+		go.tag = tag;
 		go.AddComponent<SphereCollider>();
-		if (parent != null) go.transform.parent = parent;
 		return go;
 	}
 

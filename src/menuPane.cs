@@ -273,7 +273,7 @@ public class menuPane : MonoBehaviour
 			Navigate();
 		}
 		
-		if (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(GameMaster.gMaster.kcJump) || Input.GetKeyDown(GameMaster.gMaster.kcJump))
+		if (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(GameMaster.gMaster.kcJump) || Input.GetKeyDown(GameMaster.gMaster.kcJump2))
 		{
 
 			bActivate = true;

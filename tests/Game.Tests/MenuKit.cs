@@ -1,0 +1,81 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+// What scene 0 and the menu prefabs hold, built as a scene load would: inactive, fields set, then activated.
+static class MenuKit
+{
+	// The GameMaster object with its PlayerInput, the camera rig, the fade and blank HUD texts and images.
+	public static GameMaster GameMaster(Action<GameMaster> setup = null)
+	{
+		var go = new GameObject("GameMaster");
+		go.SetActive(false);
+		GameMaster gm = go.AddComponent<GameMaster>();
+		gm.gInput = go.AddComponent<PlayerInput>();
+		gm.playerCam = new GameObject("Camera").AddComponent<MultiCamController>();
+		gm.circleFade = new GameObject("CircleIn").AddComponent<CircleIn>();
+		foreach (FieldInfo f in typeof(GameMaster).GetFields())
+			if (f.FieldType == typeof(Text) || f.FieldType == typeof(Image))
+				f.SetValue(gm, new GameObject(f.Name).AddComponent(f.FieldType));
+		setup?.Invoke(gm);
+		go.SetActive(true);
+		PlayerLoop.Step(1);
+		return gm;
+	}
+
+	// A pane with its sounds and animator; entries are added as children with Entry.
+	public static menuPane Pane(string name, Transform parent = null, Type type = null)
+	{
+		var go = new GameObject(name);
+		go.SetActive(false);
+		if (parent != null) go.transform.SetParent(parent);
+		var pane = (menuPane)go.AddComponent(type ?? typeof(menuPane));
+		pane.sfx = new[] { new AudioClip(), new AudioClip(), new AudioClip() };
+		pane.menuAnim = go.AddComponent<Animator>();
+		pane.menuElements = new menuElement[0];
+		return pane;
+	}
+
+	public static T Entry<T>(menuPane pane, string name) where T : menuElement
+	{
+		var go = new GameObject(name);
+		go.SetActive(false);
+		go.transform.SetParent(pane.transform);
+		T e = go.AddComponent<T>();
+		e.gText = go.AddComponent<GUIText>();
+		pane.menuElements = Append(pane.menuElements, e);
+		return e;
+	}
+
+	// Activates a pane built by Pane and its entries.
+	public static void Show(menuPane pane)
+	{
+		foreach (menuElement e in pane.menuElements) e.gameObject.SetActive(true);
+		pane.gameObject.SetActive(true);
+	}
+
+	// Hands a pane built by Pane to the assets, active, as a menu prefab.
+	public static GameObject Prefab(menuPane pane)
+	{
+		PlayerLoop.MakePrefab(pane.gameObject);
+		foreach (Transform t in pane.GetComponentsInChildren<Transform>(true)) t.gameObject.SetActive(true);
+		return pane.gameObject;
+	}
+
+	public static void Press(KeyCode key)
+	{
+		Input.SetKey(key, true);
+		PlayerLoop.Step(1);
+		Input.SetKey(key, false);
+		PlayerLoop.Step(1);
+	}
+
+	static menuElement[] Append(menuElement[] a, menuElement e)
+	{
+		var r = new menuElement[a.Length + 1];
+		a.CopyTo(r, 0);
+		r[a.Length] = e;
+		return r;
+	}
+}

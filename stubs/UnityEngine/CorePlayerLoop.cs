@@ -201,7 +201,7 @@ namespace UnityEngine
         /// <summary>Destroys every object and clears the engine's global state (for tests and a new run).</summary>
         public static void Reset()
         {
-            foreach (GameObject go in objects.ToArray()) go.destroyed = true;
+            foreach (GameObject go in objects.ToArray()) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); endOfFrame.Clear();
             Time.timeValue = Time.fixedTimeValue = Time.unscaled = 0f;
             Time.timeScale = 1f;

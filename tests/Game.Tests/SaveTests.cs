@@ -1,0 +1,71 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class SaveTests : EngineTest
+{
+	MemorySlotsMenu slots;
+	LoadGameElement slotA;
+	DeleteSave yes;
+	menuPane question;
+
+	// The slot pane of the main menu with its delete question, as the menu prefab holds them.
+	GameMaster SlotScene()
+	{
+		UnityEngine.SceneManagement.SceneManager.SetBuildScenes(new[] { "Boot", "", "", "MainMenu", "WorldLevel" });
+		GameMaster gm = MenuKit.GameMaster();
+		slots = (MemorySlotsMenu)MenuKit.Pane("Slots", null, typeof(MemorySlotsMenu));
+		slotA = MenuKit.Entry<LoadGameElement>(slots, "SlotA");
+		slotA.mPane = slots;
+		question = MenuKit.Pane("Question");
+		yes = MenuKit.Entry<DeleteSave>(question, "Yes");
+		yes.mPane = slots;
+		slots.dSave = yes;
+		slots.mQuestion = question;
+		slots.question = new GameObject("QuestionText").AddComponent<GUIText>();
+		MenuKit.Show(question);
+		MenuKit.Show(slots);
+		PlayerLoop.Step(1);
+		slots.InputOn();
+		return gm;
+	}
+
+	// A3: a new slot is written on the local path, its progress read back into the label, then
+	// deleted through the prompt.
+	[Fact]
+	public void SlotIsSavedReadBackAndDeleted()
+	{
+		GameMaster gm = SlotScene();
+		string file = Path.Combine(dataPath, "SlotA.dat");
+
+		MenuKit.Press(KeyCode.Return);
+		Assert.True(File.Exists(file));
+		gm.gameSave.gameInfo[5].bComplete = true;
+		gm.Save();
+		slots.Load();
+		Assert.Equal("1.5%", slotA.gText.text);
+
+		MenuKit.Press(KeyCode.Delete);
+		Assert.Equal("Delete SlotA?", slots.question.text);
+		slots.InputOff();
+		question.InputOn();
+		MenuKit.Press(KeyCode.Return);
+		Assert.False(File.Exists(file));
+		Assert.Equal("SlotA", slotA.gText.text);
+	}
+
+	// A3: an existing slot is loaded at its saved world position and the world map is asked for.
+	[Fact]
+	public void ExistingSlotLoadsAtSavedPosition()
+	{
+		var save = new GameData { name = "SlotA" };
+		save.worldPos = new[] { 3f, 4f, 0f };
+		new GameObject("Handler").AddComponent<GameDataHandler>().Save(save);
+		GameMaster gm = SlotScene();
+
+		MenuKit.Press(KeyCode.Return);
+		Assert.Equal("SlotA", gm.memoryName);
+		Assert.Equal(new Vector3(3f, 4f, 0f), gm.vWorldLevelPOS);
+		Assert.Equal("WorldLevel", gm.GetLoadedLevel());
+	}
+}

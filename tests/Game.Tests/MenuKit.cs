@@ -12,16 +12,29 @@ static class MenuKit
 		var go = new GameObject("GameMaster");
 		go.SetActive(false);
 		GameMaster gm = go.AddComponent<GameMaster>();
+		go.AddComponent<MakePermanent>().bPermanent = true;
 		gm.gInput = go.AddComponent<PlayerInput>();
-		gm.playerCam = new GameObject("Camera").AddComponent<MultiCamController>();
-		gm.circleFade = new GameObject("CircleIn").AddComponent<CircleIn>();
+		gm.playerCam = Child<MultiCamController>(go, "Camera");
+		gm.circleFade = Child<CircleIn>(go, "CircleIn");
 		foreach (FieldInfo f in typeof(GameMaster).GetFields())
 			if (f.FieldType == typeof(Text) || f.FieldType == typeof(Image))
-				f.SetValue(gm, new GameObject(f.Name).AddComponent(f.FieldType));
+				f.SetValue(gm, Child(go, f.Name, f.FieldType));
 		setup?.Invoke(gm);
 		go.SetActive(true);
 		PlayerLoop.Step(1);
 		return gm;
+	}
+
+	static Component Child(GameObject parent, string name, Type type)
+	{
+		var go = new GameObject(name);
+		go.transform.SetParent(parent.transform);
+		return go.AddComponent(type);
+	}
+
+	static T Child<T>(GameObject parent, string name) where T : Component
+	{
+		return (T)Child(parent, name, typeof(T));
 	}
 
 	// A pane with its sounds and animator; entries are added as children with Entry.

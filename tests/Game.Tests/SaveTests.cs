@@ -1,5 +1,7 @@
 using System.IO;
+using Steamworks;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class SaveTests : EngineTest
@@ -12,8 +14,9 @@ public class SaveTests : EngineTest
 	// The slot pane of the main menu with its delete question, as the menu prefab holds them.
 	GameMaster SlotScene()
 	{
-		UnityEngine.SceneManagement.SceneManager.SetBuildScenes(new[] { "Boot", "", "", "MainMenu", "WorldLevel" });
+		SceneManager.SetBuildScenes(new[] { "Boot", "", "", "MainMenu", "WorldLevel" });
 		GameMaster gm = MenuKit.GameMaster();
+		SceneManager.Load(3);
 		slots = (MemorySlotsMenu)MenuKit.Pane("Slots", null, typeof(MemorySlotsMenu));
 		slotA = MenuKit.Entry<LoadGameElement>(slots, "SlotA");
 		slotA.mPane = slots;
@@ -67,5 +70,40 @@ public class SaveTests : EngineTest
 		Assert.Equal("SlotA", gm.memoryName);
 		Assert.Equal(new Vector3(3f, 4f, 0f), gm.vWorldLevelPOS);
 		Assert.Equal("WorldLevel", gm.GetLoadedLevel());
+	}
+
+	// A12: with Steam running, the user name shows on the main menu, a new slot goes to cloud
+	// storage and is read back into the label, and an achievement is stored.
+	[Fact]
+	public void SteamShowsUserKeepsSlotInCloudAndStoresAchievement()
+	{
+		SteamManager.ResetStandIn();
+		SteamManager.Initialized = true;
+		try
+		{
+			GameMaster gm = SlotScene();
+			Assert.Equal("Player", gm.activeUser.text);
+			Assert.True(gm.activeUser.enabled);
+
+			MenuKit.Press(KeyCode.Return);
+			Assert.True(SteamRemoteStorage.FileExists("SlotA"));
+			gm.gameSave.gameInfo[5].bComplete = true;
+			gm.Save();
+			slots.Load();
+			Assert.Equal("1.5%", slotA.gText.text);
+
+			var top = new GameObject("Top");
+			top.AddComponent<GlitchTop>();
+			top.AddComponent<BoxCollider>();
+			var player = new GameObject("Player");
+			player.AddComponent<SphereCollider>();
+			PlayerLoop.Trigger("OnTriggerEnter", top, player);
+			SteamUserStats.GetAchievement("TheTop", out bool achieved);
+			Assert.True(achieved);
+		}
+		finally
+		{
+			SteamManager.ResetStandIn();
+		}
 	}
 }

@@ -64,4 +64,49 @@ public class MenuTests : EngineTest
 		PlayerLoop.Step(20);
 		Assert.Equal(ShadowCastingMode.On, loader.title.shadowCastingMode);
 	}
+
+	static SwitchIcon Icon(string name)
+	{
+		SwitchIcon icon = new GameObject(name).AddComponent<SwitchIcon>();
+		icon.keyboardIcon = new GameObject(name + "Key");
+		icon.gamepadIcon = new GameObject(name + "Pad");
+		return icon;
+	}
+
+	// A9: a key shows the keyboard icons, the stick a second later the gamepad ones; a sign
+	// shown afterwards picks the version of the device used last.
+	[Fact]
+	public void HelpIconsFollowTheInputDevice()
+	{
+		GameMaster gm = MenuKit.GameMaster();
+		SwitchIcon help = Icon("Help");
+		Make<HelpInfoHandler>("HelpInfo", h => h.iconList = new[] { help });
+
+		Input.SetKey(KeyCode.LeftArrow, true);
+		PlayerLoop.Step(2);
+		Input.SetKey(KeyCode.LeftArrow, false);
+		Assert.True(help.keyboardIcon.activeSelf);
+		Assert.False(help.gamepadIcon.activeSelf);
+
+		Input.SetAxis("Horizontal", 0.5f);
+		PlayerLoop.Step(60);
+		Input.SetAxis("Horizontal", 0f);
+		Assert.False(help.keyboardIcon.activeSelf);
+		Assert.True(help.gamepadIcon.activeSelf);
+
+		Input.SetKey(KeyCode.Space, true);
+		PlayerLoop.Step(60);
+		Assert.True(gm.bShowKeyboard);
+		gm.gameSave.gameInfo[0].bComplete = true;
+		SwitchIcon[] alt = { Icon("Sign0"), Icon("Sign1") };
+		Make<SignToggle>("Sign", t =>
+		{
+			t.altInfo = alt;
+			t.mesh = t.gameObject.AddComponent<MeshRenderer>();
+			t.defaultMat = new Material();
+		});
+		Assert.True(alt[0].keyboardIcon.activeSelf);
+		Assert.False(alt[0].gamepadIcon.activeSelf);
+		Assert.False(alt[1].gameObject.activeSelf);
+	}
 }

@@ -109,4 +109,40 @@ public class MenuTests : EngineTest
 		Assert.False(alt[0].gamepadIcon.activeSelf);
 		Assert.False(alt[1].gameObject.activeSelf);
 	}
+
+	// A7: Escape pauses (time stops, pause menu in), Resume goes on; paused again, Main Menu saves
+	// the slot and loads the main menu.
+	[Fact]
+	public void PauseMenuResumesThenSavesToMainMenu()
+	{
+		UnityEngine.SceneManagement.SceneManager.SetBuildScenes(new[] { "Boot", "", "", "MainMenu", "WorldLevel" });
+		menuPane pause = MenuKit.Pane("Pause");
+		pause.bPauseMenu = true;
+		pause.background = pause.gameObject.AddComponent<GUITexture>();
+		MenuKit.Entry<ResumeElement>(pause, "Resume");
+		MenuKit.Entry<MainMenuElement>(pause, "MainMenu").backdrop = pause.background;
+		MenuKit.Prefab(pause);
+		GameMaster gm = MenuKit.GameMaster(g => g.pauseMenu = pause.gameObject);
+		gm.gameSave.name = "SlotA";
+		gm.ActivateInput();
+
+		MenuKit.Press(KeyCode.Escape);
+		Assert.Equal(0f, Time.timeScale);
+		menuPane shown = Object.FindObjectOfType<menuPane>();
+		shown.InputOn();
+		MenuKit.Press(KeyCode.Return);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(gm.bPause);
+
+		shown.InputOff();
+		MenuKit.Press(KeyCode.Escape);
+		Assert.Equal(0f, Time.timeScale);
+		shown = Object.FindObjectOfType<menuPane>();
+		shown.InputOn();
+		MenuKit.Press(KeyCode.DownArrow);
+		MenuKit.Press(KeyCode.Return);
+		PlayerLoop.Step(40);
+		Assert.True(System.IO.File.Exists(System.IO.Path.Combine(dataPath, "SlotA.dat")));
+		Assert.Equal("MainMenu", gm.GetLoadedLevel());
+	}
 }

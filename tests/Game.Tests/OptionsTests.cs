@@ -1,0 +1,116 @@
+using UnityEngine;
+using Xunit;
+
+public class OptionsTests : EngineTest
+{
+	menuPane options, pane;
+
+	// An options pane with a sub pane saving the config on the way back, as the menu prefab holds them.
+	GameMaster OptionsScene()
+	{
+		GameMaster gm = MenuKit.GameMaster();
+		options = MenuKit.Pane("Options");
+		MenuKit.Entry<menuElement>(options, "Back");
+		pane = MenuKit.Pane("Settings");
+		pane.menuParent = options;
+		pane.bSave = true;
+		return gm;
+	}
+
+	// Leaves the sub pane with Escape, as its last swoop-in event left its input on.
+	void Leave()
+	{
+		pane.InputOn();
+		MenuKit.Press(KeyCode.Escape);
+	}
+
+	// A6: the jump row listens, a key pressed on the secondary box becomes kcJump2 and its label,
+	// and leaving the pane writes it into PlayerConfig.dat.
+	[Fact]
+	public void RebindKeyIsSavedWithTheConfig()
+	{
+		GameMaster gm = OptionsScene();
+		InputElement jump = MenuKit.Entry<InputElement>(pane, "Jump");
+		jump.mPane = pane;
+		jump.bJump = true;
+		jump.background1 = jump.gameObject.AddComponent<GUITexture>();
+		jump.background2 = new GameObject("Box2").AddComponent<GUITexture>();
+		jump.input1 = new GameObject("Input1").AddComponent<GUIText>();
+		jump.input2 = new GameObject("Input2").AddComponent<GUIText>();
+		jump.pulseText = new GameObject("Pulse").AddComponent<GUIText>();
+		MenuKit.Show(options);
+		MenuKit.Show(pane);
+		PlayerLoop.Step(1);
+		Assert.Equal("Space", jump.input2.text);
+
+		pane.InputOn();
+		MenuKit.Press(KeyCode.Return);
+		PlayerLoop.Step(10);
+		MenuKit.Press(KeyCode.RightArrow);
+		MenuKit.Press(KeyCode.Return);
+		PlayerLoop.Step(30);
+		MenuKit.Press(KeyCode.J);
+		Assert.Equal(KeyCode.J, gm.kcJump2);
+		Assert.Equal("J", jump.input2.text);
+
+		MenuKit.Press(KeyCode.Escape);
+		Leave();
+		gm.kcJump2 = KeyCode.Space;
+		gm.LoadConfig();
+		Assert.Equal(KeyCode.J, gm.kcJump2);
+	}
+
+	T Slider<T>(string name) where T : SliderUI
+	{
+		var go = new GameObject(name);
+		go.transform.SetParent(pane.transform);
+		go.AddComponent<GUITexture>().pixelInset = new Rect(10, 10, 200, 20);
+		T s = go.AddComponent<T>();
+		s.sliderTexture = new GameObject(name + "Fill").AddComponent<GUITexture>();
+		s.sliderTexture.pixelInset = new Rect(10, 10, 200, 20);
+		s.sliderSpeed = 150f;
+		s.mPane = pane;
+		return s;
+	}
+
+	// Opens the selected slider, holds Right for 20 frames and closes it with Return.
+	void Slide()
+	{
+		pane.InputOn();
+		MenuKit.Press(KeyCode.Return);
+		Input.SetKey(KeyCode.RightArrow, true);
+		PlayerLoop.Step(20);
+		Input.SetKey(KeyCode.RightArrow, false);
+		MenuKit.Press(KeyCode.Return);
+	}
+
+	// A4: the sound slider sets sfxVol on closing, the brightness slider lights the scene as it
+	// moves; leaving the pane keeps both in PlayerConfig.dat.
+	[Fact]
+	public void SlidersSetVolumeAndBrightnessAndSaveThem()
+	{
+		GameMaster gm = OptionsScene();
+		VolumeElement sound = MenuKit.Entry<VolumeElement>(pane, "Sound");
+		sound.vSlider = Slider<VolumeSlider>("SfxSlider");
+		((VolumeSlider)sound.vSlider).bSFX = true;
+		VibranceElement light = MenuKit.Entry<VibranceElement>(pane, "Brightness");
+		light.vSlider = Slider<VibranceSlider>("BrightSlider");
+		MenuKit.Show(options);
+		MenuKit.Show(pane);
+		PlayerLoop.Step(1);
+
+		Slide();
+		Assert.InRange(gm.sfxVol, 0.65f, 0.75f);
+		MenuKit.Press(KeyCode.DownArrow);
+		Slide();
+		Assert.InRange(gm.brightness, 3.5f, 4f);
+		Assert.Equal(gm.brightness * 0.1f, RenderSettings.ambientLight.r, 4);
+
+		Leave();
+		float sfx = gm.sfxVol, bright = gm.brightness;
+		gm.sfxVol = gm.brightness = 0f;
+		gm.LoadConfig();
+		Assert.Equal(sfx, gm.sfxVol);
+		Assert.Equal(bright, gm.brightness);
+	}
+}

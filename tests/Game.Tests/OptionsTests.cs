@@ -113,4 +113,61 @@ public class OptionsTests : EngineTest
 		Assert.Equal(sfx, gm.sfxVol);
 		Assert.Equal(bright, gm.brightness);
 	}
+
+	// A display entry; the toggles show their state in gState.
+	T Toggle<T>(string name) where T : ResolutionElement
+	{
+		T e = MenuKit.Entry<T>(pane, name);
+		e.gTexts = new GUIText[0];
+		e.mPane = pane;
+		typeof(T).GetField("gState").SetValue(e, e.gameObject.AddComponent<GUIText>());
+		return e;
+	}
+
+	// A5: the resolution list moves on and applies, fullscreen, vsync and quality switch on
+	// Return; leaving the pane keeps them in PlayerConfig.dat.
+	[Fact]
+	public void DisplaySettingsApplyAndSave()
+	{
+		GameMaster gm = OptionsScene();
+		ResolutionElement rez = MenuKit.Entry<ResolutionElement>(pane, "Resolution");
+		rez.gTexts = new GUIText[0];
+		var picker = new GameObject("Picker");
+		picker.transform.SetParent(pane.transform);
+		rez.rPicker = picker.AddComponent<ResolutionPicker>();
+		rez.rPicker.mPane = pane;
+		rez.rPicker.gtResolutions = picker.AddComponent<GUIText>();
+		Toggle<FullscreenElement>("Fullscreen");
+		Toggle<VsyncElement>("Vsync");
+		QualityElement quality = Toggle<QualityElement>("Quality");
+		MenuKit.Show(options);
+		MenuKit.Show(pane);
+		PlayerLoop.Step(1);
+
+		pane.InputOn();
+		MenuKit.Press(KeyCode.Return);
+		MenuKit.Press(KeyCode.RightArrow);
+		Assert.Equal("1600x900", rez.rPicker.gtResolutions.text);
+		MenuKit.Press(KeyCode.Return);
+		Assert.Equal(1600, Screen.width);
+		MenuKit.Press(KeyCode.DownArrow);
+		MenuKit.Press(KeyCode.Return);
+		Assert.False(Screen.fullScreen);
+		MenuKit.Press(KeyCode.DownArrow);
+		MenuKit.Press(KeyCode.Return);
+		Assert.Equal(0, QualitySettings.vSyncCount);
+		MenuKit.Press(KeyCode.DownArrow);
+		MenuKit.Press(KeyCode.Return);
+		MenuKit.Press(KeyCode.LeftArrow);
+		MenuKit.Press(KeyCode.Return);
+		Assert.Equal(1, QualitySettings.GetQualityLevel());
+		Assert.Equal("Medium", quality.gState.text);
+
+		Leave();
+		Screen.fullScreen = true;
+		QualitySettings.vSyncCount = 1;
+		gm.LoadConfig();
+		Assert.False(Screen.fullScreen);
+		Assert.Equal(0, QualitySettings.vSyncCount);
+	}
 }

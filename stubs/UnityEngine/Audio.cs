@@ -13,8 +13,10 @@ namespace UnityEngine
 	public sealed class AudioSource : Behaviour
 	{
 		bool playing;
+		float vol = 1f;
 		public AudioClip clip { get; set; }
-		public float volume { get; set; } = 1f;
+		// As in Unity, the volume stays within 0 to 1.
+		public float volume { get => vol; set => vol = Mathf.Clamp01(value); }
 		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
 		public int priority { get; set; } = 128;

@@ -68,12 +68,12 @@ static class MenuKit
 		pane.gameObject.SetActive(true);
 	}
 
-	// Hands a pane built by Pane to the assets, active, as a menu prefab.
-	public static GameObject Prefab(menuPane pane)
+	// Hands an object built inactive (as Pane does) to the assets, active, as a prefab.
+	public static GameObject Prefab(GameObject go)
 	{
-		PlayerLoop.MakePrefab(pane.gameObject);
-		foreach (Transform t in pane.GetComponentsInChildren<Transform>(true)) t.gameObject.SetActive(true);
-		return pane.gameObject;
+		PlayerLoop.MakePrefab(go);
+		foreach (Transform t in go.GetComponentsInChildren<Transform>(true)) t.gameObject.SetActive(true);
+		return go;
 	}
 
 	public static void Press(KeyCode key)

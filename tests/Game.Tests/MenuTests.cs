@@ -20,7 +20,7 @@ public class MenuTests : EngineTest
 		menuElement link = MenuKit.Entry<menuElement>(main, "Options");
 		link.bMenuLinker = true;
 		link.mPane = options;
-		MenuKit.Prefab(main);
+		MenuKit.Prefab(main.gameObject);
 
 		var title = new Material();
 		title.SetFloat("_HeadVis", 1f);
@@ -121,7 +121,7 @@ public class MenuTests : EngineTest
 		pause.background = pause.gameObject.AddComponent<GUITexture>();
 		MenuKit.Entry<ResumeElement>(pause, "Resume");
 		MenuKit.Entry<MainMenuElement>(pause, "MainMenu").backdrop = pause.background;
-		MenuKit.Prefab(pause);
+		MenuKit.Prefab(pause.gameObject);
 		GameMaster gm = MenuKit.GameMaster(g => g.pauseMenu = pause.gameObject);
 		gm.gameSave.name = "SlotA";
 		gm.ActivateInput();
@@ -144,5 +144,51 @@ public class MenuTests : EngineTest
 		PlayerLoop.Step(40);
 		Assert.True(System.IO.File.Exists(System.IO.Path.Combine(dataPath, "SlotA.dat")));
 		Assert.Equal("MainMenu", gm.GetLoadedLevel());
+	}
+
+	// A8: Credits scrolls the credits with their music while the menu music pauses; a key in the
+	// first second is ignored, a later one fades out and brings the menu and its music back.
+	[Fact]
+	public void CreditsScrollAndReturnToTheMenuOnAKey()
+	{
+		MenuKit.GameMaster();
+		LevelMusic music = Make<LevelMusic>("Music", m =>
+		{
+			m.levelMusic = m.gameObject.AddComponent<AudioSource>();
+			m.levelMusic2 = m.gameObject.AddComponent<AudioSource>();
+			m.fadeRate = 1f;
+		}, "Music");
+		var roll = new GameObject("Credits");
+		roll.SetActive(false);
+		roll.AddComponent<AudioSource>();
+		CreditsScroll scroll = roll.AddComponent<CreditsScroll>();
+		scroll.credits = new GameObject("Names").transform;
+		scroll.credits.SetParent(roll.transform);
+		scroll.creditsEnd = 1000f;
+		scroll.speed = 10f;
+		MenuKit.Prefab(roll);
+		menuPane main = MenuKit.Pane("MainMenu");
+		CreditsElement credits = MenuKit.Entry<CreditsElement>(main, "Credits");
+		credits.mPane = main;
+		credits.credits = roll;
+		MenuKit.Show(main);
+		PlayerLoop.Step(1);
+		music.levelMusic.Play();
+
+		main.InputOn();
+		MenuKit.Press(KeyCode.Return);
+		CreditsScroll shown = Object.FindObjectOfType<CreditsScroll>();
+		Assert.False(music.levelMusic.isPlaying);
+		Assert.True(main.menuAnim.GetBool("SwoopOut"));
+		MenuKit.Press(KeyCode.K);
+		PlayerLoop.Step(50);
+		Assert.True(shown.credits.position.y > 0f);
+		Assert.True(shown.credits.gameObject.activeSelf);
+
+		MenuKit.Press(KeyCode.K);
+		PlayerLoop.Step(60);
+		Assert.True(shown == null);
+		Assert.True(main.menuAnim.GetBool("SwoopIn"));
+		Assert.True(music.levelMusic.isPlaying);
 	}
 }

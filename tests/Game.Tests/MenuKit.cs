@@ -37,6 +37,35 @@ static class MenuKit
 		return (T)Child(parent, name, typeof(T));
 	}
 
+	// The intro scene's cutscene object, with its music, registered with the GameMaster on Awake.
+	public static IntroHandler Intro()
+	{
+		var go = new GameObject("Intro");
+		go.SetActive(false);
+		var music = new GameObject("Music");
+		music.tag = "Music";
+		music.transform.SetParent(go.transform);
+		IntroHandler intro = go.AddComponent<IntroHandler>();
+		intro.lMusic = music.AddComponent<LevelMusic>();
+		intro.lMusic.levelMusic = music.AddComponent<AudioSource>();
+		intro.lMusic.levelMusic2 = music.AddComponent<AudioSource>();
+		intro.lMusic.fadeRate = 1f;
+		intro.acControllers = new[] { go.AddComponent<Animator>() };
+		intro.camAC = Child<Animator>(go, "Cam");
+		intro.camAC.enabled = false;
+		intro.comet = new GameObject("Comet");
+		intro.comet.SetActive(false);
+		intro.comet.transform.SetParent(go.transform);
+		intro.skipText = new GameObject("Skip");
+		intro.skipText.SetActive(false);
+		intro.skipText.transform.SetParent(go.transform);
+		intro.rays = Child<MeshRenderer>(go, "Rays");
+		intro.crystalMesh = Child<MeshRenderer>(go, "Crystal");
+		intro.sfx = new[] { new AudioClip(), new AudioClip() };
+		go.SetActive(true);
+		return intro;
+	}
+
 	// A pane with its sounds and animator; entries are added as children with Entry.
 	public static menuPane Pane(string name, Transform parent = null, Type type = null)
 	{

@@ -10,6 +10,7 @@ public class SaveTests : EngineTest
 	LoadGameElement slotA;
 	DeleteSave yes;
 	menuPane question;
+	IntroHandler intro;
 
 	// The slot pane of the main menu with its delete question, as the menu prefab holds them.
 	GameMaster SlotScene()
@@ -17,6 +18,7 @@ public class SaveTests : EngineTest
 		SceneManager.SetBuildScenes(new[] { "Boot", "", "", "MainMenu", "WorldLevel" });
 		GameMaster gm = MenuKit.GameMaster();
 		SceneManager.Load(3);
+		intro = MenuKit.Intro();
 		slots = (MemorySlotsMenu)MenuKit.Pane("Slots", null, typeof(MemorySlotsMenu));
 		slotA = MenuKit.Entry<LoadGameElement>(slots, "SlotA");
 		slotA.mPane = slots;
@@ -33,8 +35,8 @@ public class SaveTests : EngineTest
 		return gm;
 	}
 
-	// A3: a new slot is written on the local path, its progress read back into the label, then
-	// deleted through the prompt.
+	// A3: a new slot is written on the local path and starts the intro; its progress is read back
+	// into the label, then the slot is deleted through the prompt.
 	[Fact]
 	public void SlotIsSavedReadBackAndDeleted()
 	{
@@ -43,6 +45,7 @@ public class SaveTests : EngineTest
 
 		MenuKit.Press(KeyCode.Return);
 		Assert.True(File.Exists(file));
+		Assert.True(intro.comet.activeSelf);
 		gm.gameSave.gameInfo[5].bComplete = true;
 		gm.Save();
 		slots.Load();

@@ -75,6 +75,34 @@ public class SaveTests : EngineTest
 		Assert.Equal("WorldLevel", gm.GetLoadedLevel());
 	}
 
+	// Slot rules: Delete on an empty slot asks nothing; a slot pressed twice starts once.
+	[Fact]
+	public void EmptySlotAsksNoDeleteAndStartsOnce()
+	{
+		SlotScene();
+		string file = Path.Combine(dataPath, "SlotA.dat");
+		MenuKit.Press(KeyCode.Delete);
+		Assert.Equal("", slots.question.text);
+		Assert.False(question.menuAnim.GetBool("SwoopIn"));
+
+		MenuKit.Press(KeyCode.Return);
+		File.Delete(file);
+		MenuKit.Press(KeyCode.Return);
+		Assert.False(File.Exists(file));
+	}
+
+	// Save handler rules: a missing slot reads as a fresh save, a file holding another type is refused.
+	[Fact]
+	public void SaveHandlerDefaultsMissingSlotAndRefusesForeignData()
+	{
+		GameDataHandler handler = Make<GameDataHandler>("Handler");
+		Assert.Equal(60, handler.Load("SlotC").gameInfo.Length);
+
+		using (FileStream f = File.Create(Path.Combine(dataPath, "SlotC.dat")))
+			new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(f, new PlayerConfig());
+		Assert.Throws<System.Runtime.Serialization.SerializationException>(() => handler.Load("SlotC"));
+	}
+
 	// A12: with Steam running, the user name shows on the main menu, a new slot goes to cloud
 	// storage and is read back into the label, and an achievement is stored.
 	[Fact]

@@ -104,7 +104,7 @@ public class SaveTests : EngineTest
 	}
 
 	// A12: with Steam running, the user name shows on the main menu, a new slot goes to cloud
-	// storage and is read back into the label, and an achievement is stored.
+	// storage and is read back into the label, an achievement and the death count are stored.
 	[Fact]
 	public void SteamShowsUserKeepsSlotInCloudAndStoresAchievement()
 	{
@@ -131,6 +131,9 @@ public class SaveTests : EngineTest
 			PlayerLoop.Trigger("OnTriggerEnter", top, player);
 			SteamUserStats.GetAchievement("TheTop", out bool achieved);
 			Assert.True(achieved);
+			gm.KillPlayer();
+			SteamUserStats.GetStat("Deaths", out int deaths);
+			Assert.Equal(1, deaths);
 		}
 		finally
 		{

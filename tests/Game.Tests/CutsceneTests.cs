@@ -44,21 +44,13 @@ public class CutsceneTests : EngineTest
 		PlayerLoop.Step(250);
 		Assert.Equal(56, SceneManager.GetActiveScene().buildIndex);
 
-		var credits = new GameObject("Credits");
-		credits.SetActive(false);
-		credits.AddComponent<AudioSource>();
-		CreditsScroll scroll = credits.AddComponent<CreditsScroll>();
-		scroll.credits = new GameObject("Names").transform;
-		scroll.credits.SetParent(credits.transform);
-		scroll.creditsEnd = 1000f;
-		MenuKit.Prefab(credits);
 		var cutscene = new GameObject("Cutscene");
 		cutscene.SetActive(false);
 		cutscene.AddComponent<AudioSource>();
 		EndGameHandler end = cutscene.AddComponent<EndGameHandler>();
 		end.aListener = cutscene.AddComponent<AudioListener>();
 		end.theEnd = cutscene.AddComponent<GUIText>();
-		end.credits = credits;
+		end.credits = MenuKit.Credits();
 		Make<EndGameLauncher>("Launcher", l => l.go = cutscene);
 		PlayerLoop.Step(30);
 		Assert.True(cutscene.activeSelf);

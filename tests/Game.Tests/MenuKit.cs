@@ -66,6 +66,20 @@ static class MenuKit
 		return intro;
 	}
 
+	// The credits prefab: its music and the names that scroll up.
+	public static GameObject Credits()
+	{
+		var roll = new GameObject("Credits");
+		roll.SetActive(false);
+		roll.AddComponent<AudioSource>();
+		CreditsScroll scroll = roll.AddComponent<CreditsScroll>();
+		scroll.credits = new GameObject("Names").transform;
+		scroll.credits.SetParent(roll.transform);
+		scroll.creditsEnd = 1000f;
+		scroll.speed = 10f;
+		return Prefab(roll);
+	}
+
 	// A pane with its sounds and animator; entries are added as children with Entry.
 	public static menuPane Pane(string name, Transform parent = null, Type type = null)
 	{

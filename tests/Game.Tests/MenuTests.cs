@@ -1,0 +1,185 @@
+using UnityEngine;
+using UnityEngine.Rendering;
+using Xunit;
+
+public class MenuTests : EngineTest
+{
+	// A2: any key fades the title and brings in the menu prefab; arrows wrap the highlight, the
+	// second jump key opens a linked pane, Escape goes back to the parent, then to the title.
+	[Fact]
+	public void TitleOpensMenuThatNavigatesAndGoesBack()
+	{
+		MenuKit.GameMaster();
+		menuPane main = MenuKit.Pane("MainMenu");
+		main.gameObject.tag = "GUI";
+		menuPane options = MenuKit.Pane("Options", main.transform);
+		MenuKit.Entry<menuElement>(options, "Sound");
+		options.menuParent = main;
+		MenuKit.Entry<menuElement>(main, "Play");
+		MenuKit.Entry<SwitchUserElement>(main, "User");
+		menuElement link = MenuKit.Entry<menuElement>(main, "Options");
+		link.bMenuLinker = true;
+		link.mPane = options;
+		MenuKit.Prefab(main.gameObject);
+
+		var title = new Material();
+		title.SetFloat("_HeadVis", 1f);
+		MenuLoader loader = Make<MenuLoader>("Title", l =>
+		{
+			l.gameObject.AddComponent<AudioSource>();
+			l.title = l.gameObject.AddComponent<MeshRenderer>();
+			l.titleTrans = title;
+			l.titleOpaque = new Material();
+			l.mainMenu = main.gameObject;
+		});
+		PlayerLoop.Step(1);
+
+		MenuKit.Press(KeyCode.K);
+		PlayerLoop.Step(20);
+		menuPane pane = loader.mPane;
+		Assert.NotNull(pane);
+		Assert.Equal(ShadowCastingMode.Off, loader.title.shadowCastingMode);
+		menuPane sub = pane.menuElements[2].mPane;
+		pane.InputOn(); // the swoop-in animation's event
+
+		MenuKit.Press(KeyCode.UpArrow);
+		Assert.Equal(2, pane.menuIndex);
+		MenuKit.Press(KeyCode.DownArrow);
+		Assert.Equal(0, pane.menuIndex);
+		MenuKit.Press(KeyCode.UpArrow);
+		MenuKit.Press(KeyCode.Space);
+		Assert.True(pane.menuAnim.GetBool("SwoopOut"));
+		Assert.True(sub.menuAnim.GetBool("SwoopIn"));
+
+		pane.InputOff();
+		sub.InputOn();
+		MenuKit.Press(KeyCode.Escape);
+		Assert.True(sub.menuAnim.GetBool("SwoopOut"));
+		Assert.True(pane.menuAnim.GetBool("SwoopIn"));
+
+		sub.InputOff();
+		pane.InputOn();
+		MenuKit.Press(KeyCode.Escape);
+		Assert.True(pane.menuAnim.GetBool("SwoopOut"));
+		PlayerLoop.Step(20);
+		Assert.Equal(ShadowCastingMode.On, loader.title.shadowCastingMode);
+	}
+
+	static SwitchIcon Icon(string name)
+	{
+		SwitchIcon icon = new GameObject(name).AddComponent<SwitchIcon>();
+		icon.keyboardIcon = new GameObject(name + "Key");
+		icon.gamepadIcon = new GameObject(name + "Pad");
+		return icon;
+	}
+
+	// A9: a key shows the keyboard icons, the stick a second later the gamepad ones; a sign
+	// shown afterwards picks the version of the device used last.
+	[Fact]
+	public void HelpIconsFollowTheInputDevice()
+	{
+		GameMaster gm = MenuKit.GameMaster();
+		SwitchIcon help = Icon("Help");
+		Make<HelpInfoHandler>("HelpInfo", h => h.iconList = new[] { help });
+
+		Input.SetKey(KeyCode.LeftArrow, true);
+		PlayerLoop.Step(2);
+		Input.SetKey(KeyCode.LeftArrow, false);
+		Assert.True(help.keyboardIcon.activeSelf);
+		Assert.False(help.gamepadIcon.activeSelf);
+
+		Input.SetAxis("Horizontal", 0.5f);
+		PlayerLoop.Step(60);
+		Input.SetAxis("Horizontal", 0f);
+		Assert.False(help.keyboardIcon.activeSelf);
+		Assert.True(help.gamepadIcon.activeSelf);
+
+		Input.SetKey(KeyCode.Space, true);
+		PlayerLoop.Step(60);
+		Assert.True(gm.bShowKeyboard);
+		gm.gameSave.gameInfo[0].bComplete = true;
+		SwitchIcon[] alt = { Icon("Sign0"), Icon("Sign1") };
+		Make<SignToggle>("Sign", t =>
+		{
+			t.altInfo = alt;
+			t.mesh = t.gameObject.AddComponent<MeshRenderer>();
+			t.defaultMat = new Material();
+		});
+		Assert.True(alt[0].keyboardIcon.activeSelf);
+		Assert.False(alt[0].gamepadIcon.activeSelf);
+		Assert.False(alt[1].gameObject.activeSelf);
+	}
+
+	// A7: Escape pauses (time stops, pause menu in), Resume goes on; paused again, Main Menu saves
+	// the slot and loads the main menu.
+	[Fact]
+	public void PauseMenuResumesThenSavesToMainMenu()
+	{
+		UnityEngine.SceneManagement.SceneManager.SetBuildScenes(new[] { "Boot", "", "", "MainMenu", "WorldLevel" });
+		menuPane pause = MenuKit.Pane("Pause");
+		pause.bPauseMenu = true;
+		pause.background = pause.gameObject.AddComponent<GUITexture>();
+		MenuKit.Entry<ResumeElement>(pause, "Resume");
+		MenuKit.Entry<MainMenuElement>(pause, "MainMenu").backdrop = pause.background;
+		MenuKit.Prefab(pause.gameObject);
+		GameMaster gm = MenuKit.GameMaster(g => g.pauseMenu = pause.gameObject);
+		gm.gameSave.name = "SlotA";
+		gm.ActivateInput();
+
+		MenuKit.Press(KeyCode.Escape);
+		Assert.Equal(0f, Time.timeScale);
+		menuPane shown = Object.FindObjectOfType<menuPane>();
+		shown.InputOn();
+		MenuKit.Press(KeyCode.Return);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(gm.bPause);
+
+		shown.InputOff();
+		MenuKit.Press(KeyCode.Escape);
+		Assert.Equal(0f, Time.timeScale);
+		shown = Object.FindObjectOfType<menuPane>();
+		shown.InputOn();
+		MenuKit.Press(KeyCode.DownArrow);
+		MenuKit.Press(KeyCode.Return);
+		PlayerLoop.Step(40);
+		Assert.True(System.IO.File.Exists(System.IO.Path.Combine(dataPath, "SlotA.dat")));
+		Assert.Equal("MainMenu", gm.GetLoadedLevel());
+	}
+
+	// A8: Credits scrolls the credits with their music while the menu music pauses; a key in the
+	// first second is ignored, a later one fades out and brings the menu and its music back.
+	[Fact]
+	public void CreditsScrollAndReturnToTheMenuOnAKey()
+	{
+		MenuKit.GameMaster();
+		LevelMusic music = Make<LevelMusic>("Music", m =>
+		{
+			m.levelMusic = m.gameObject.AddComponent<AudioSource>();
+			m.levelMusic2 = m.gameObject.AddComponent<AudioSource>();
+			m.fadeRate = 1f;
+		}, "Music");
+		menuPane main = MenuKit.Pane("MainMenu");
+		CreditsElement credits = MenuKit.Entry<CreditsElement>(main, "Credits");
+		credits.mPane = main;
+		credits.credits = MenuKit.Credits();
+		MenuKit.Show(main);
+		PlayerLoop.Step(1);
+		music.levelMusic.Play();
+
+		main.InputOn();
+		MenuKit.Press(KeyCode.Return);
+		CreditsScroll shown = Object.FindObjectOfType<CreditsScroll>();
+		Assert.False(music.levelMusic.isPlaying);
+		Assert.True(main.menuAnim.GetBool("SwoopOut"));
+		MenuKit.Press(KeyCode.K);
+		PlayerLoop.Step(50);
+		Assert.True(shown.credits.position.y > 0f);
+		Assert.True(shown.credits.gameObject.activeSelf);
+
+		MenuKit.Press(KeyCode.K);
+		PlayerLoop.Step(60);
+		Assert.True(shown == null);
+		Assert.True(main.menuAnim.GetBool("SwoopIn"));
+		Assert.True(music.levelMusic.isPlaying);
+	}
+}

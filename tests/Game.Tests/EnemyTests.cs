@@ -129,6 +129,11 @@ public class EnemyTests : EngineTest
 		crystal.iHealth = 1;
 		crystal.Damage();
 		Assert.False(crystal.IsAlive());
+
+		DamageEnemy log = Make<DamageEnemy>("Log", d => { d.bStay = true; d.bAlwaysAlive = true; d.gameObject.AddComponent<Rigidbody>(); d.gameObject.AddComponent<SphereCollider>(); });
+		PlayerLoop.Step(1);
+		Touch(player, log);
+		Assert.Equal(4, player.GetHealth());
 	}
 
 	[Fact]
@@ -206,6 +211,8 @@ public class EnemyTests : EngineTest
 		Carniplus plant = Make<Carniplus>("Carniplus", c => c.anim = c.gameObject.AddComponent<Animator>());
 		DamageVolume jaws = Make<DamageVolume>("Jaws", d => d.gameObject.AddComponent<BoxCollider>());
 		CarniplusTrigger zone = Make<CarniplusTrigger>("Zone", t => { t.gameObject.AddComponent<BoxCollider>(); t.cPlus = plant; t.dVolumes = new[] { jaws }; });
+		Carniplus far = Make<Carniplus>("FarPlant", c => c.anim = c.gameObject.AddComponent<Animator>());
+		Make<CarniplusHandler>("Plants", h => h.carniplus = new Enemy[] { far });
 		PlayerLoop.Step(1);
 
 		Form(player, 2);
@@ -220,6 +227,11 @@ public class EnemyTests : EngineTest
 		Assert.True(plant.GetStat());
 		Assert.True(plant.anim.GetBool("Open"));
 		Assert.True(jaws.GetDamageStat());
+
+		Assert.False(far.GetStat());	// the handler closes the plants out of reach too
+		player.bNormal = true;
+		PlayerLoop.Step(1);
+		Assert.True(far.GetStat());
 	}
 
 	// ---- D4: Carrockite turret ----
@@ -282,6 +294,7 @@ public class EnemyTests : EngineTest
 		antGo.AddComponent<SphereCollider>();
 		CarrierAnt ant = antGo.AddComponent<CarrierAnt>();
 		ant.moveSpeed = 1f;
+		ant.path = new Transform[0];	// as a scene saves it: empty until a path is handed in
 		ant.dangerColor = Color.red;
 		ant.colorChangeRate = 5f;
 		ant.mrCrystal = Part<MeshRenderer>("Crystal", antGo.transform);
@@ -296,12 +309,15 @@ public class EnemyTests : EngineTest
 		a.position = new Vector3(2f, 0f, 0f);
 		b.position = new Vector3(2f, 2f, 0f);
 		CarrierAntSpawner nest = Make<CarrierAntSpawner>("Nest", s => { s.prefab = antGo; s.path = new[] { a, b }; s.fSpawnRate = 5f; s.maxAnts = 1; });
+		CarrierAnt loner = Object.Instantiate(antGo, new Vector3(2f, -1f, 0f), Quaternion.identity).GetComponent<CarrierAnt>();
+		Make<ArrayTest>("LonerPath", t => { t.test = loner; t.paths = new[] { b }; });
 		PlayerLoop.Step(2);
 
 		CarrierAnt walker = nest.GetComponentInChildren<CarrierAnt>();
 		Assert.NotNull(walker);
 		PlayerLoop.Step(25);
 		Assert.InRange(walker.transform.position.x, 0.4f, 0.6f);
+		Assert.InRange(loner.transform.position.y, -0.6f, -0.4f);	// walks the path handed in
 		Assert.Single(nest.GetComponentsInChildren<CarrierAnt>());
 
 		Touch(player, walker);
@@ -480,5 +496,45 @@ public class EnemyTests : EngineTest
 		puff.Reset();
 		Assert.Equal(Vector3.zero, puff.transform.position);
 		Assert.Equal(0f, puff.pufferSkin.GetBlendShapeWeight(0));
+	}
+
+	[Fact]
+	public void PoppingPufferTurnsTheBalloonBackToTheDefaultForm()
+	{
+		CharAttrib player = Player(new Vector3(2f, 0f, 0f));
+		// The parts of the player the return to the default form reaches.
+		Transform t = player.transform;
+		player.formList = new Transform[7];
+		for (int i = 0; i < 7; i++) player.formList[i] = Part<MeshRenderer>("Form" + i, t).transform;
+		player.vfxHandler = Part<VFXHandler>("VFX", t);
+		player.vfxHandler.enabled = false;
+		player.vfxHandler.partEmit = new ParticleSystem[12];
+		for (int i = 0; i < 12; i++) player.vfxHandler.partEmit[i] = Part<ParticleSystem>("Fx" + i, t);
+		player.spikeBallDetector = Part<Transform>("SpikeDetector", t);
+		player.charCollider = player.gameObject.AddComponent<CapsuleCollider>();
+		player.bcHeadTrigger = Part<BoxCollider>("Head", t);
+		player.bcJumpTrigger = Part<BoxCollider>("Feet", t).gameObject.AddComponent<BasicJumpTrigger>();
+		player.characterMesh = Part<Transform>("Mesh", t);
+		player.cMotion.sphereCollider = player.GetComponent<SphereCollider>();
+		player.cMotion.spikeBallTransformRef = Part<Transform>("SpikeRef", t);
+		Puffer puff = Make<Puffer>("Puffer", p =>
+		{
+			p.transform.parent = p.parent = new GameObject("PufferHome").transform;
+			p.gameObject.AddComponent<AudioSource>();
+			p.gameObject.AddComponent<SphereCollider>();
+			p.pufferSkin = Part<SkinnedMeshRenderer>("Skin", p.transform);
+			p.pufferSkin.materials = new[] { new Material(), new Material() };
+			p.sfx = new[] { new AudioClip(), new AudioClip() };
+			p.pushForce = 50f;
+			p.bToggle = true;
+		});
+		PlayerLoop.Step(1);
+
+		Form(player, 4);
+		Touch(player, puff);
+		Assert.True(player.GetComponent<Rigidbody>().velocity.x > 0f);
+		Assert.True(player.vfxHandler.partEmit[10].isPlaying);
+		Assert.False(player.AltControllerIsOn());
+		Assert.True(player.GetBNormal());
 	}
 }

@@ -235,6 +235,7 @@ public class HazardTests : EngineTest
 			f.neutralMesh = Child(f.gameObject, "Neutral").AddComponent<MeshRenderer>();
 			f.neutralMesh.enabled = false;
 			f.attackMesh = Child(f.gameObject, "Attack").AddComponent<SkinnedMeshRenderer>();
+			f.attackMesh.gameObject.AddComponent<RockFishAnim>().anim = f.creature.GetComponent<Animation>();
 			f.glowHead = Child(f.gameObject, "Glow").AddComponent<MeshRenderer>();
 			f.materials = new[] { new Material { name = "Glow" }, new Material { name = "Flower" } };
 		});
@@ -249,6 +250,10 @@ public class HazardTests : EngineTest
 		clip.Stop("JumpAttack");	// the clip ends
 		PlayerLoop.Step(2);
 		Assert.False(fish.dv.GetDamageStat());
+		Assert.True(clip.IsPlaying("e_anglarCave_idle"));
+		fish.attackMesh.gameObject.SendMessage("OnBecameInvisible");
+		Assert.False(clip.IsPlaying("e_anglarCave_idle"));	// idles only in view
+		fish.attackMesh.gameObject.SendMessage("OnBecameVisible");
 		Assert.True(clip.IsPlaying("e_anglarCave_idle"));
 
 		fish.Neutral();
@@ -369,6 +374,21 @@ public class HazardTests : EngineTest
 		Assert.True(flipper.anim.IsPlaying("UpRightFlip"));
 		PlayerLoop.Trigger("OnTriggerExit", player.gameObject, flipper.gameObject);
 		Assert.True(flipper.anim.IsPlaying("DownFlip"));
+
+		SpikeWheelRotation wheel = Make<SpikeWheelRotation>("SpikeWheel", w =>
+		{
+			w.rigidBody = w.gameObject.AddComponent<Rigidbody>();
+			w.rigidBody.useGravity = false;
+			w.rig = Child(w.gameObject, "Rig").transform;
+			w.speed = 10;
+		});
+		PlayerLoop.Step();
+		wheel.rigidBody.velocity = new Vector3(5, 0, 0);
+		PlayerLoop.Step(10);
+		Assert.Equal(10f, wheel.transform.eulerAngles.x, 1);	// turns with its speed
+		wheel.rig.localScale = new Vector3(1, 1, -1);
+		PlayerLoop.Step(5);
+		Assert.Equal(5f, wheel.transform.eulerAngles.x, 1);	// and back when facing the other way
 	}
 
 	[Fact]
@@ -466,6 +486,7 @@ public class HazardTests : EngineTest
 			b.sfx = new AudioClip();
 			b.bFallingBlock = true;
 			b.fVariable = 0.5f;
+			b.gameObject.AddComponent<DisablePhysics>();
 		});
 		GameObject stopper = new GameObject("SlabStop");
 		stopper.AddComponent<BoxCollider>().isTrigger = true;
@@ -489,6 +510,36 @@ public class HazardTests : EngineTest
 		Assert.Equal(y, block.transform.position.y);
 		block.Reset();
 		Assert.Equal(0f, block.transform.position.y);
+
+		PlayerLoop.Collide("OnCollisionEnter", player.gameObject, block.gameObject, new Vector3(0, 0.5f, 0), Vector3.up);
+		block.gameObject.SendMessage("OnBecameVisible");
+		PlayerLoop.Step(250);
+		Assert.True(rb.isKinematic);	// no stop below: held once it has fallen out of the level
+		Assert.InRange(block.transform.position.y, -10.2f, -10f);
+	}
+
+	[Fact]
+	public void D14_CloudsDriftAndFadeOnTouchAndComeBackOnReset()
+	{
+		CharAttrib player = Player(Vector3.zero);
+		Transform rain = new GameObject("Rain").transform;
+		MovingClouds clouds = Make<MovingClouds>("Clouds", c => { c.cloud = new[] { rain }; c.speed = 1; });
+		FadeCloud cloud = Make<FadeCloud>("Cloud", c =>
+		{
+			c.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+			c.mesh = c.gameObject.AddComponent<MeshRenderer>();
+			c.mesh.material.SetFloat("_Opacity", 1);
+		});
+		PlayerLoop.Step(10);
+		Assert.InRange(rain.position.x, -1.01f, -0.35f);	// 2 to 5 a second, leftwards
+		PlayerLoop.Trigger("OnTriggerEnter", player.gameObject, cloud.gameObject);
+		PlayerLoop.Step(30);
+		Assert.True(cloud.mesh.material.GetFloat("_Opacity") <= 0f);
+
+		clouds.Reset();
+		cloud.Reset();
+		Assert.Equal(Vector3.zero, rain.position);
+		Assert.Equal(1f, cloud.mesh.material.GetFloat("_Opacity"));
 	}
 
 	[Fact]

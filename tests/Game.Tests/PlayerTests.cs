@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static TestScenes;
 
 // Section B: the player in a level. The boot scene's game master and camera are built as a scene
 // would hold them, the "Squish" prefab is handed to Resources, and level 5 holds the start point.
@@ -13,80 +14,6 @@ public class PlayerTests : EngineTest
 	MultiCamController cam;
 	Action level;	// a test's own objects, built with the level
 
-	static T Part<T>(Transform parent, string name, string tag = null) where T : Component
-	{
-		var go = new GameObject(name);
-		if (tag != null) go.tag = tag;
-		go.transform.SetParent(parent, false);
-		return go.AddComponent<T>();
-	}
-
-	static T[] Parts<T>(Transform parent, int n) where T : Component
-	{
-		var parts = new T[n];
-		for (int i = 0; i < n; i++) parts[i] = Part<T>(parent, typeof(T).Name + i);
-		return parts;
-	}
-
-	static GameObject Squish()
-	{
-		var go = new GameObject("Squish");
-		go.SetActive(false);
-		go.tag = "Player";
-		Transform t = go.transform;
-		go.AddComponent<Rigidbody>();
-		var sphere = go.AddComponent<SphereCollider>();
-		go.AddComponent<AudioSource>();
-		var a = go.AddComponent<CharAttrib>();
-		var m = go.AddComponent<CharMotion>();
-		var pc = go.AddComponent<PCInterface>();
-		pc.altForm = 2; pc.health = 3; pc.moveSpeed = 100; pc.walkClamp = 6; pc.runClamp = 12; pc.runMultiplier = 1.5f; pc.jumpIntensity = 300;
-		a.mController = go.AddComponent<MecanimController>();
-		a.animator = a.mController.animator = go.AddComponent<Animator>();
-		a.mController.cMotion = m;
-		a.cMotion = m;
-		a.charCollider = go.AddComponent<CapsuleCollider>();
-		a.aListener = go.AddComponent<AudioListener>();
-		a.spikeBallDetector = Part<Transform>(t, "SpikeDetector");
-		a.bcHeadTrigger = Part<BoxCollider>(t, "Head");
-		a.bcHeadTrigger.gameObject.AddComponent<EdgeClimbTrigger>().cMotion = m;
-		a.bcJumpTrigger = Part<BoxCollider>(t, "Feet").gameObject.AddComponent<BasicJumpTrigger>();
-		a.bcJumpTrigger.cMotion = m;
-		a.megaCollider = Part<SphereCollider>(t, "Mega", "Mega");
-		a.soundSFX = new AudioClip[10];
-		for (int i = 0; i < 10; i++) a.soundSFX[i] = new AudioClip { name = "sfx" + i };
-		a.fColors = new FormColor[5];
-		for (int i = 0; i < 5; i++) a.fColors[i] = new FormColor { outerBodyPrimary = new Color(0.2f * i, 0f, 0f, 1f) };
-		a.bodyMesh = Parts<SkinnedMeshRenderer>(t, 2);
-		a.trail = Part<TrailRenderer>(t, "Trail");
-		a.trail.gameObject.AddComponent<MegaTrail>().trail = a.trail;
-		a.magMat = new Material();
-		a.formList = Array.ConvertAll(Parts<MeshRenderer>(t, 7), r => r.transform);
-		a.megaBall = Part<MeshRenderer>(t, "MegaBall");
-		a.characterMesh = m.mesh = Part<Transform>(t, "Mesh");
-		m.squishMesh = Part<Transform>(t, "SquishMesh");
-		m.balloonForm = Part<Transform>(t, "BalloonForm");
-		m.spikeBallTransformRef = Part<Transform>(t, "SpikeRef");
-		m.sphereCollider = sphere;
-		a.vfxHandler = Part<VFXHandler>(t, "VFX");
-		a.vfxHandler.cMotion = m;
-		a.vfxHandler.miniBody = a.vfxHandler.ball = a.vfxHandler.wrist = a.vfxHandler.transform;
-		a.vfxHandler.partEmit = Parts<ParticleSystem>(a.vfxHandler.transform, 12);
-		foreach (ParticleSystem p in a.vfxHandler.partEmit) p.gameObject.AddComponent<MeshRenderer>();
-		var sfx = Part<SFXHandler>(t, "SFX");
-		sfx.cMotion = m;
-		sfx.sfx = Parts<AudioSource>(sfx.transform, 2);
-		sfx.grass = Parts<AudioSource>(sfx.transform, 2);
-		sfx.footStepRate = 0.3f;
-		var wind = Part<ParticleSystem>(t, "Wind");
-		wind.gameObject.AddComponent<MeshRenderer>();
-		var streaks = wind.gameObject.AddComponent<WindStreakHandler>();
-		streaks.player = t;
-		streaks.cMotion = m;
-		Part<ParticleSystem>(t, "Dust").gameObject.AddComponent<DustController>();
-		return go;
-	}
-
 	// Scene 0: the permanent game master with its input, HUD and fade image, and the camera rig.
 	void Boot()
 	{
@@ -94,10 +21,7 @@ public class PlayerTests : EngineTest
 		SceneManager.BuildScene = scene =>
 		{
 			if (scene.buildIndex != 5) return;
-			var spawn = Part<Checkpoint>(null, "Start", "SpawnPoint");
-			spawn.transform.position = new Vector3(2f, 1f, 0f);
-			spawn.anim = spawn.gameObject.AddComponent<Animator>();
-			spawn.particle = spawn.gameObject.AddComponent<ParticleSystem>();
+			SpawnPoint("Start", new Vector3(2f, 1f, 0f));
 			var go = new GameObject("LevelInfo");
 			go.SetActive(false);
 			go.tag = "LevelInfo";
@@ -108,9 +32,7 @@ public class PlayerTests : EngineTest
 			go.SetActive(true);
 			level?.Invoke();
 		};
-		GameObject squish = Squish();
-		Resources.Add("Squish", squish);
-		squish.SetActive(true);	// a prefab saved active: its clones wake
+		Squish();
 
 		var camGo = new GameObject("Main Camera");
 		camGo.tag = "MainCamera";
@@ -141,11 +63,8 @@ public class PlayerTests : EngineTest
 	// A checkpoint other than the start, tagged SpawnPoint like every spawn point.
 	static Checkpoint CheckpointAt(float x)
 	{
-		var cp = Part<Checkpoint>(null, "Checkpoint", "SpawnPoint");
+		Checkpoint cp = SpawnPoint("Checkpoint", new Vector3(x, 1f, 0f));
 		cp.priority = 1;
-		cp.transform.position = new Vector3(x, 1f, 0f);
-		cp.anim = cp.gameObject.AddComponent<Animator>();
-		cp.particle = cp.gameObject.AddComponent<ParticleSystem>();
 		cp.gameObject.AddComponent<SphereCollider>().isTrigger = true;
 		return cp;
 	}

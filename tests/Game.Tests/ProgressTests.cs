@@ -11,8 +11,8 @@ public class ProgressTests : EngineTest
 	GameMaster gm;
 	CharAttrib player;
 
-	// The boot scene's game master (input, camera rig, HUD texts and images) in scene `index`, its
-	// save named Slot1, and the level's player tagged Player.
+	// The boot scene's game master (input, camera rig, HUD texts and images) and its save named
+	// Slot1; then scene `index` loads and the game master spawns the player at its start.
 	void Level(int index)
 	{
 		string[] names = new string[57];
@@ -20,7 +20,8 @@ public class ProgressTests : EngineTest
 		names[3] = "MainMenu";
 		names[4] = "WorldLevel";
 		SceneManager.SetBuildScenes(names);
-		SceneManager.Load(index);
+		SceneManager.BuildScene = scene => TestScenes.SpawnPoint("Start", new Vector3(0f, 1f, 0f));
+		TestScenes.Squish();
 		gm = Make<GameMaster>("GameMaster", g =>
 		{
 			g.gameObject.AddComponent<MakePermanent>().bPermanent = true;
@@ -32,21 +33,11 @@ public class ProgressTests : EngineTest
 		}, "GameMaster");
 		PlayerLoop.Step(1);
 		gm.gameSave.name = "Slot1";
-		player = Make<CharAttrib>("Squish", a =>
-		{
-			a.gameObject.AddComponent<SphereCollider>();
-			a.gameObject.AddComponent<Rigidbody>();
-			a.gameObject.AddComponent<AudioSource>();
-			a.cMotion = a.gameObject.AddComponent<CharMotion>();
-			a.aListener = a.gameObject.AddComponent<AudioListener>();
-			a.megaCollider = a.gameObject.AddComponent<SphereCollider>();
-			a.trail = a.gameObject.AddComponent<TrailRenderer>();
-			a.megaBall = Child<MeshRenderer>(a, "MegaBall");
-			a.formList = new[] { Child<MeshRenderer>(a, "Ball").transform };
-			a.soundSFX = new AudioClip[6];
-		}, "Player");
-		player.SetHealth(3);
+		SceneManager.Load(index);
 		PlayerLoop.Step(1);
+		gm.Respawn();
+		PlayerLoop.Step(1);
+		player = CharAttrib.cAttrib;
 	}
 
 	static T Child<T>(Component parent, string name, Vector3 position = default) where T : Component
@@ -300,9 +291,10 @@ public class ProgressTests : EngineTest
 	}
 
 	// C4: a locked portal shows its requirement; with enough crystals the run key unlocks it (in
-	// the save), the unlocker's animation opens it, and the player inside raises its stones.
+	// the slot file), the unlocker's animation opens it, the player inside raises its stones, and
+	// alt + jump takes the player into it and loads the level its object is named after.
 	[Fact]
-	public void RunKeyUnlocksAPortalWithEnoughCrystals()
+	public void RunKeyUnlocksAPortalWithEnoughCrystalsAndAltJumpEntersIt()
 	{
 		Level(4);
 		gm.gameSave.collectTotal = 12;
@@ -326,7 +318,9 @@ public class ProgressTests : EngineTest
 			p.tPorter.levelName = "Seven";
 			p.tPorter.gameObject.AddComponent<AudioSource>();
 			p.tPorter.gameObject.AddComponent<SphereCollider>();
+			p.tPorter.lerpLength = 1f;
 			Fill(p, 2);
+			Fill(p.tPorter, 0);
 			PortalUnlocker u = p.unlocker.AddComponent<PortalUnlocker>();
 			u.pPortal = p;
 			u.crystalLock = p.levelLock;
@@ -355,10 +349,22 @@ public class ProgressTests : EngineTest
 		PlayerLoop.Step(100);
 		Assert.InRange(portal.stones[0].position.y, 4.8f, 5.01f);
 		Assert.True(portal.tmCollectible.GetComponent<MeshRenderer>().enabled);
+		gm.Save();	// as the pause menu's elements do on leaving the world map
+		Assert.True(gm.ReadFile("Slot1").gameInfo[7].bLevelUnlocked);
+
+		gm.circleFade = Make<CircleIn>("Circle", c => Fill(c, 0));
+		gm.lsPrefab = Prefab<LoadingScreenText>("LoadingScreen", 0);
+		Input.SetKey(KeyCode.X, false);
+		Input.SetKey(KeyCode.S, true);	// alt
+		Input.SetKey(KeyCode.Space, true);	// jump
+		PlayerLoop.Step(30);
+		Assert.True(Vector3.Distance(portal.tPorter.transform.position, player.transform.position) < 0.1f);
+		for (int i = 0; i < 300 && SceneManager.GetActiveScene().buildIndex != 7; i++) PlayerLoop.Step(1);
+		Assert.Equal(7, SceneManager.GetActiveScene().buildIndex);
 	}
 
-	// C5: a secret orb found but not yet shown starts its reveal and the save marks it shown; an
-	// orb not found hides.
+	// C5: a secret orb found but not yet shown is revealed to the camera and marked shown in the
+	// slot file; an orb not found hides.
 	[Fact]
 	public void FoundSecretOrbIsRevealedOnceAndAHiddenOneStaysAway()
 	{
@@ -369,13 +375,25 @@ public class ProgressTests : EngineTest
 			p.bBonus = true;
 			p.levelIndex = index;
 			p.tPorter = Child<Teleporter>(p, "Teleporter");
+			p.window = Child<MeshRenderer>(p, "Window").transform;
+			p.crystalReq = Child<TextMesh>(p, "Requirement");
+			p.crystalReq.gameObject.AddComponent<MeshRenderer>();
+			Fill(p, 4);
 		});
 		Portal found = Orb(9), hidden = Orb(15);
-		Assert.True(gm.gameSave.gameInfo[9].bShown);
 		Assert.True(gm.GetPortalShowingStat());
 		Assert.True(found.gameObject.activeSelf);
 		Assert.False(hidden.gameObject.activeSelf);
-		Assert.False(gm.gameSave.gameInfo[15].bShown);
+		PlayerLoop.Step(10);
+		Assert.False(found.window.gameObject.activeSelf);	// the ring hidden for its reveal
+		PlayerLoop.Step(400);
+		Assert.False(gm.GetPortalShowingStat());
+		Assert.True(found.window.gameObject.activeSelf && gm.bInputActive);
+
+		gm.Save();	// as the pause menu's elements do on leaving the world map
+		GameData saved = gm.ReadFile("Slot1");
+		Assert.True(saved.gameInfo[9].bShown);
+		Assert.False(saved.gameInfo[15].bShown);
 	}
 
 	// C6: a hub speaker plays the story line of the furthest milestone, its lines one after the

@@ -1,0 +1,94 @@
+using System;
+using UnityEngine;
+
+// Parts of scenes shared by the test classes.
+internal static class TestScenes
+{
+	internal static T Part<T>(Transform parent, string name, string tag = null) where T : Component
+	{
+		var go = new GameObject(name);
+		if (tag != null) go.tag = tag;
+		go.transform.SetParent(parent, false);
+		return go.AddComponent<T>();
+	}
+
+	internal static T[] Parts<T>(Transform parent, int n) where T : Component
+	{
+		var parts = new T[n];
+		for (int i = 0; i < n; i++) parts[i] = Part<T>(parent, typeof(T).Name + i);
+		return parts;
+	}
+
+	// The player prefab "Squish" as the game's assets hold it, handed to Resources for
+	// GameMaster.LoadPlayer to spawn.
+	internal static GameObject Squish()
+	{
+		var go = new GameObject("Squish");
+		go.SetActive(false);
+		go.tag = "Player";
+		Transform t = go.transform;
+		go.AddComponent<Rigidbody>();
+		var sphere = go.AddComponent<SphereCollider>();
+		go.AddComponent<AudioSource>();
+		var a = go.AddComponent<CharAttrib>();
+		var m = go.AddComponent<CharMotion>();
+		var pc = go.AddComponent<PCInterface>();
+		pc.altForm = 2; pc.health = 3; pc.moveSpeed = 100; pc.walkClamp = 6; pc.runClamp = 12; pc.runMultiplier = 1.5f; pc.jumpIntensity = 300;
+		a.mController = go.AddComponent<MecanimController>();
+		a.animator = a.mController.animator = go.AddComponent<Animator>();
+		a.mController.cMotion = m;
+		a.cMotion = m;
+		a.charCollider = go.AddComponent<CapsuleCollider>();
+		a.aListener = go.AddComponent<AudioListener>();
+		a.spikeBallDetector = Part<Transform>(t, "SpikeDetector");
+		a.bcHeadTrigger = Part<BoxCollider>(t, "Head");
+		a.bcHeadTrigger.gameObject.AddComponent<EdgeClimbTrigger>().cMotion = m;
+		a.bcJumpTrigger = Part<BoxCollider>(t, "Feet").gameObject.AddComponent<BasicJumpTrigger>();
+		a.bcJumpTrigger.cMotion = m;
+		a.megaCollider = Part<SphereCollider>(t, "Mega", "Mega");
+		a.soundSFX = new AudioClip[10];
+		for (int i = 0; i < 10; i++) a.soundSFX[i] = new AudioClip { name = "sfx" + i };
+		a.fColors = new FormColor[5];
+		for (int i = 0; i < 5; i++) a.fColors[i] = new FormColor { outerBodyPrimary = new Color(0.2f * i, 0f, 0f, 1f) };
+		a.bodyMesh = Parts<SkinnedMeshRenderer>(t, 2);
+		a.trail = Part<TrailRenderer>(t, "Trail");
+		a.trail.gameObject.AddComponent<MegaTrail>().trail = a.trail;
+		a.magMat = new Material();
+		a.formList = Array.ConvertAll(Parts<MeshRenderer>(t, 7), r => r.transform);
+		a.megaBall = Part<MeshRenderer>(t, "MegaBall");
+		a.characterMesh = m.mesh = Part<Transform>(t, "Mesh");
+		m.squishMesh = Part<Transform>(t, "SquishMesh");
+		m.balloonForm = Part<Transform>(t, "BalloonForm");
+		m.spikeBallTransformRef = Part<Transform>(t, "SpikeRef");
+		m.sphereCollider = sphere;
+		a.vfxHandler = Part<VFXHandler>(t, "VFX");
+		a.vfxHandler.cMotion = m;
+		a.vfxHandler.miniBody = a.vfxHandler.ball = a.vfxHandler.wrist = a.vfxHandler.transform;
+		a.vfxHandler.partEmit = Parts<ParticleSystem>(a.vfxHandler.transform, 12);
+		foreach (ParticleSystem p in a.vfxHandler.partEmit) p.gameObject.AddComponent<MeshRenderer>();
+		var sfx = Part<SFXHandler>(t, "SFX");
+		sfx.cMotion = m;
+		sfx.sfx = Parts<AudioSource>(sfx.transform, 2);
+		sfx.grass = Parts<AudioSource>(sfx.transform, 2);
+		sfx.footStepRate = 0.3f;
+		var wind = Part<ParticleSystem>(t, "Wind");
+		wind.gameObject.AddComponent<MeshRenderer>();
+		var streaks = wind.gameObject.AddComponent<WindStreakHandler>();
+		streaks.player = t;
+		streaks.cMotion = m;
+		Part<ParticleSystem>(t, "Dust").gameObject.AddComponent<DustController>();
+		Resources.Add("Squish", go);
+		go.SetActive(true);	// a prefab saved active: its clones wake
+		return go;
+	}
+
+	// A spawn point (priority 0: the level's start), tagged SpawnPoint like every spawn point.
+	internal static Checkpoint SpawnPoint(string name, Vector3 position)
+	{
+		var cp = Part<Checkpoint>(null, name, "SpawnPoint");
+		cp.transform.position = position;
+		cp.anim = cp.gameObject.AddComponent<Animator>();
+		cp.particle = cp.gameObject.AddComponent<ParticleSystem>();
+		return cp;
+	}
+}

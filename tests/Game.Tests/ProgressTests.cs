@@ -430,6 +430,60 @@ public class ProgressTests : EngineTest
 		Assert.False(story.gameObject.activeSelf);
 	}
 
+	// C6: a bolt defeats Ulizini, which moves to its death spot and cures its elder: the elder
+	// turns from the poisoned skin to its own, speaks, then sends its lights to the attunement
+	// circle and the sign shows.
+	[Fact]
+	public void DefeatedBossCuresTheElderWhoSpeaksAndLightsTheCircle()
+	{
+		Level(45);
+		Dialogue speech = Prefab<Dialogue>("Speech", 2, d => { d.bPlayOnAwake = true; d.lineTime = 1f; }).GetComponent<Dialogue>();
+		LightActivator lights = Prefab<LightActivator>("Activator", 2).GetComponent<LightActivator>();
+		Mzeendia elder = Make<Mzeendia>("Elder", m =>
+		{
+			m.bUlizini = m.bPoison = true;
+			m.speech = speech.gameObject;
+			m.activator = lights;
+			m.magicLocs = new[] { Point(m, "Spot0", new Vector3(-4f, 0f, 0f)), Point(m, "Spot1", new Vector3(4f, 2f, 0f)) };
+			m.gameObject.AddComponent<AudioSource>();
+			m.elderMat = new Material[5];
+			for (int i = 0; i < 5; i++) m.elderMat[i] = new Material { name = "Elder" + i };
+			Fill(m, 5);
+		});
+		Ulizini boss = Make<Ulizini>("Ulizini", u =>
+		{
+			u.transform.position = new Vector3(10f, 0f, 0f);
+			u.gameObject.AddComponent<SphereCollider>();
+			u.mzee = elder;
+			u.deathLoc = TestScenes.Part<Transform>(null, "DeathSpot");
+			u.deathLoc.position = new Vector3(12f, 0f, 0f);
+			u.dVolume = Child<DamageVolume>(u, "Damage");
+			u.dVolume.gameObject.AddComponent<BoxCollider>();
+			Fill(u, 1);
+		});
+		elder.transform.SetParent(boss.transform);
+		PlayerLoop.Step(1);
+		Assert.Equal("Elder4 (Instance)", elder.bossSkin.material.name);	// poisoned
+
+		SphereCollider bolt = Make<SphereCollider>("Bolt", null, "Finish");
+		Touch(boss, bolt);
+		Assert.False(boss.dVolume.GetComponent<Collider>().enabled);
+		PlayerLoop.Step(300);
+		Assert.Null(elder.transform.parent);
+		Assert.Equal("Elder3 (Instance)", elder.bossSkin.material.name);	// cured
+		PlayerLoop.Step(250);
+		Dialogue spoken = UnityEngine.Object.FindObjectOfType<Dialogue>();
+		Assert.True(spoken.bSpeaking && spoken.lines[0].activeSelf);
+		Assert.Null(UnityEngine.Object.FindObjectOfType<LightActivator>());
+
+		PlayerLoop.Step(400);
+		LightActivator circle = UnityEngine.Object.FindObjectOfType<LightActivator>();
+		Assert.False(spoken.bSpeaking);
+		Assert.Equal(Color.yellow, circle.orbs[0].color);
+		Assert.Equal(elder.magicLocs[1].position, circle.orbs[1].transform.position);
+		Assert.True(elder.sign.activeSelf);
+	}
+
 	// A speech: two lines of one second each, shown by Dialogue, inactive until played.
 	static Dialogue Speech(Component parent, string name)
 	{

@@ -119,6 +119,7 @@ public class LevelTests : EngineTest
 		shard.transform.position = new Vector3(0f, 0f, 5f);
 		var door = new GameObject("Door");
 		MagPlatforms doors = Volume<MagPlatforms>("Doors", d => { d.gameObject.AddComponent<AudioSource>(); d.mesh = d.gameObject.AddComponent<MeshRenderer>(); d.mesh.materials = new[] { new Material(), new Material() }; d.doorTrans = door.transform; d.eulerRot = new Vector3(0f, 0f, 90f); d.rotSpeed = 180f; });
+		MagTextureScroller beam = Make<MagTextureScroller>("Beam", b => { b.mat = new Material(); b.altColor = Color.red; b.cacheColor = Color.blue; });
 		PlayerLoop.Step(1);
 
 		Touch(rail, player, "OnTriggerStay");
@@ -127,6 +128,9 @@ public class LevelTests : EngineTest
 		GameMaster.gMaster.bLeftTrigger = true;
 		Touch(rail, player, "OnTriggerStay");
 		Assert.Equal(Vector3.right * -5f, rb.velocity);
+		PlayerLoop.Step(1);
+		Assert.Equal(-1f, beam.mat.GetTextureScale("_MainTex").x);	// the beam flips with the polarity
+		Assert.Equal(Color.red, beam.mat.GetColor("_Color"));
 
 		Touch(point, player);
 		Assert.Same(point.transform, GameMaster.gMaster.GetMagLocation());
@@ -138,6 +142,7 @@ public class LevelTests : EngineTest
 		GameMaster.gMaster.bLeftTrigger = false;
 		PlayerLoop.Step(20);
 		Assert.True(shardBody.velocity.z > 0f);
+		Assert.Equal(Color.blue, beam.mat.GetColor("_Color"));
 
 		Touch(doors, player, "OnTriggerStay");
 		PlayerLoop.Step(40);

@@ -22,7 +22,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
         public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
         public void SendMessage(string methodName, SendMessageOptions options) { gameObject.SendMessage(methodName, options); }
@@ -53,7 +52,6 @@ namespace UnityEngine
                     mb.Call(value ? "OnEnable" : "OnDisable", null, false);
             }
         }
-        public bool isActiveAndEnabled { get { return enabledValue && gameObject != null && gameObject.activeInHierarchy; } }
     }
 
     public class Coroutine : YieldInstruction
@@ -192,8 +190,6 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) { PlayerLoop.invokes.Add(new PlayerLoop.Invocation { owner = this, method = methodName, due = Time.time + time, rate = -1 }); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { PlayerLoop.invokes.Add(new PlayerLoop.Invocation { owner = this, method = methodName, due = Time.time + time, rate = repeatRate }); }
-        public void CancelInvoke() { PlayerLoop.invokes.RemoveAll(i => i.owner == this); }
-        public void CancelInvoke(string methodName) { PlayerLoop.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-        public bool IsInvoking(string methodName) { return PlayerLoop.invokes.Any(i => i.owner == this && i.method == methodName); }
+        internal void CancelInvoke() { PlayerLoop.invokes.RemoveAll(i => i.owner == this); }
     }
 }

@@ -111,15 +111,6 @@ namespace UnityEngine
         {
             return Tree().Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.GetComponents<T>()).ToArray();
         }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = trans; t != null; t = t.parent)
-            {
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null && !(c is Object o && o == null)) return c;
-            }
-            return default(T);
-        }
 
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
@@ -166,7 +157,6 @@ namespace UnityEngine
             return null;
         }
         public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             return PlayerLoop.objects.Where(g => g.activeInHierarchy && g.tag == tag).ToArray();

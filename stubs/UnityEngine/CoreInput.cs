@@ -8,7 +8,6 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
         static readonly HashSet<string> buttons = new HashSet<string>(), buttonsDown = new HashSet<string>(), buttonsUp = new HashSet<string>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        static string[] joysticks = new string[0];
 
         public static bool GetKey(KeyCode key) { return keys.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
@@ -17,11 +16,9 @@ namespace UnityEngine
         public static bool GetButtonDown(string buttonName) { return buttonsDown.Contains(buttonName); }
         public static bool GetButtonUp(string buttonName) { return buttonsUp.Contains(buttonName); }
         public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out float v) ? v : 0f; }
-        public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
         public static bool anyKey { get { return keys.Count > 0 || buttons.Count > 0; } }
         public static bool anyKeyDown { get { return keysDown.Count > 0 || buttonsDown.Count > 0; } }
-        public static string[] GetJoystickNames() { return (string[])joysticks.Clone(); }
-        public static Vector3 mousePosition { get; set; }
+        public static string[] GetJoystickNames() { return new string[0]; }
 
         /// <summary>Host: presses or releases a key; Down and Up hold for the next frame.</summary>
         public static void SetKey(KeyCode key, bool down)
@@ -37,8 +34,6 @@ namespace UnityEngine
         }
         /// <summary>Host: sets an axis of the input manager.</summary>
         public static void SetAxis(string name, float value) { axes[name] = value; }
-        /// <summary>Host: names the connected joysticks.</summary>
-        public static void SetJoysticks(params string[] names) { joysticks = names; }
 
         internal static void EndFrame()
         {
@@ -47,8 +42,6 @@ namespace UnityEngine
         internal static void Reset()
         {
             EndFrame(); keys.Clear(); buttons.Clear(); axes.Clear();
-            joysticks = new string[0];
-            mousePosition = Vector3.zero;
         }
     }
 }

@@ -21,7 +21,6 @@ namespace UnityEngine
         internal virtual string GetName() { return objName ?? ""; }
         internal virtual void SetName(string value) { objName = value; }
         public HideFlags hideFlags { get; set; }
-        public int GetInstanceID() { return instanceId; }
 
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
         public static bool operator ==(Object x, Object y)

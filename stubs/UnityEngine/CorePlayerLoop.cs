@@ -24,18 +24,6 @@ namespace UnityEngine
         public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
         public override bool keepWaiting { get { return Time.realtimeSinceStartup < until; } }
     }
-    public class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return !predicate(); } }
-    }
-    public class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return predicate(); } }
-    }
 
     public static class Time
     {
@@ -48,7 +36,6 @@ namespace UnityEngine
         public static float smoothDeltaTime { get { return PlayerLoop.FrameTime * timeScale; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float unscaledDeltaTime { get { return PlayerLoop.FrameTime; } }
-        public static float unscaledTime { get { return unscaled; } }
         public static float realtimeSinceStartup { get { return unscaled; } }
         public static int frameCount { get; internal set; }
     }
@@ -56,7 +43,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine(message); }
         public static void LogError(object message) { Console.WriteLine(message); }
         public static void LogException(Exception exception) { Console.WriteLine(exception); }
     }

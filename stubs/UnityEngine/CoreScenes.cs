@@ -84,8 +84,6 @@ namespace UnityEngine.SceneManagement
         public static void SetBuildScenes(string[] names) { scenes = names; }
         public static Scene GetActiveScene() { return active; }
 
-        public static void LoadScene(int sceneBuildIndex) { LoadSceneAsync(sceneBuildIndex); }
-        public static void LoadScene(string sceneName) { LoadSceneAsync(sceneName); }
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             int index = Array.IndexOf(scenes, sceneName);

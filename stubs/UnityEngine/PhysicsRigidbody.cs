@@ -31,7 +31,7 @@ namespace UnityEngine
 		public void AddRelativeTorque(Vector3 torque, ForceMode mode)
 		{
 			if (isKinematic) return;
-			angularVelocity = Vector3.ClampMagnitude(angularVelocity + Change(transform.TransformDirection(torque), mode), maxAngularVelocity);
+			angularVelocity = Vector3.ClampMagnitude(angularVelocity + Change(transform.rotation * torque, mode), maxAngularVelocity);
 		}
 		public void MovePosition(Vector3 position) => transform.position = position;
 

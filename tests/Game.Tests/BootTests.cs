@@ -34,6 +34,9 @@ public class BootTests : EngineTest
 		Assert.False(splash);
 		Assert.True(master);
 		Assert.NotNull(Object.FindObjectOfType<MenuLoader>());
+		HideOnLoad guide = Make<HideOnLoad>("Guide", h => h.gameObject.AddComponent<MeshRenderer>());	// an editor-only marker
+		PlayerLoop.Step();
+		Assert.False(guide.GetComponent<MeshRenderer>());
 		GameMaster.gMaster.sfxVol = 0.25f;
 		GameMaster.gMaster.SaveConfig();
 

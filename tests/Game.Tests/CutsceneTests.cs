@@ -34,6 +34,66 @@ public class CutsceneTests : EngineTest
 		Assert.Equal("WorldLevel", gm.GetLoadedLevel());
 	}
 
+	static T Part<T>(GameObject parent, string name) where T : Component
+	{
+		return TestScenes.Part<T>(parent.transform, name);
+	}
+
+	// A10: the other intro cutscenes, run by their animation events: Play fades to their shots,
+	// listener and music; a key held 2 s once input is allowed skips both to the new game.
+	[Fact]
+	public void IntroCutscenesPlayOnTheirEventsAndSkipOnAHeldKey()
+	{
+		GameMaster gm = Scenes();
+		var go = new GameObject("Intro");
+		go.SetActive(false);
+		IntroCutscene intro = go.AddComponent<IntroCutscene>();
+		intro.aListener = go.AddComponent<AudioListener>();
+		intro.levelMusic = go.AddComponent<AudioSource>();
+		intro.cutsceneMusic = go.AddComponent<AudioSource>();
+		intro.gText = go.AddComponent<GUIText>();
+		intro.camAnim = go.AddComponent<Animation>();
+		intro.characters = new[] { new GameObject("Gulock") };
+		intro.characters[0].SetActive(false);
+		CutsceneFunctions shots = go.AddComponent<CutsceneFunctions>();
+		shots.cutsceneCam = go.AddComponent<Camera>();
+		shots.aListener = Part<AudioListener>(go, "Ears");
+		shots.rays = Part<MeshRenderer>(go, "Rays");
+		shots.crystalMesh = Part<MeshRenderer>(go, "Crystal");
+		shots.lMusic = Part<LevelMusic>(go, "Music");
+		shots.lMusic.levelMusic = shots.lMusic.gameObject.AddComponent<AudioSource>();
+		shots.lMusic.levelMusic2 = shots.lMusic.gameObject.AddComponent<AudioSource>();
+		shots.lMusic.levelMusic2.volume = 0f;
+		shots.aClip = new AudioClip();
+		shots.introGulock = new GameObject("IntroGulock");
+		shots.animatedElements = new GameObject("Elements");
+		shots.animatedElements.SetActive(false);
+		shots.animAC = go.AddComponent<Animator>();
+		shots.animAC.enabled = false;
+		shots.skipText = new GameObject("Skip");
+		shots.skipText.SetActive(false);
+		go.SetActive(true);
+		Assert.False(intro.aListener.enabled || shots.aListener.enabled);
+
+		intro.Play();
+		shots.Play();
+		PlayerLoop.Step(120);
+		Assert.True(intro.aListener.enabled && intro.characters[0].activeSelf && intro.camAnim.IsPlaying("Take01"));
+		Assert.True(shots.aListener.enabled && shots.animatedElements.activeSelf && shots.animAC.enabled);
+		Assert.Same(shots.aClip, shots.lMusic.levelMusic2.clip);
+		intro.PlayClip();
+		Assert.True(intro.camAnim.IsPlaying("Take02"));
+
+		intro.AllowInput();
+		Input.SetKey(KeyCode.K, true);
+		PlayerLoop.Step(60);
+		Assert.True(intro.gText.enabled && shots.skipText.activeSelf);
+		Assert.Null(gm.GetLoadedLevel());
+		PlayerLoop.Step(100);
+		Assert.False(intro.gText.enabled || shots.skipText.activeSelf);
+		Assert.Equal("WorldLevel", gm.GetLoadedLevel());
+	}
+
 	// A10: the crystal's transformation loads the ending; there the launcher fades in and starts
 	// the cutscene, which shows "The End", runs its camera shots and ends on the credits.
 	[Fact]
@@ -51,9 +111,17 @@ public class CutsceneTests : EngineTest
 		end.aListener = cutscene.AddComponent<AudioListener>();
 		end.theEnd = cutscene.AddComponent<GUIText>();
 		end.credits = MenuKit.Credits();
+		EndCutsceneHandler events = cutscene.AddComponent<EndCutsceneHandler>();
+		events.charactersAC = new[] { cutscene.AddComponent<Animator>() };
+		events.crystalAnim = Part<Animator>(cutscene, "Crystal");
+		events.crystalAnim.enabled = false;
+		events.credits = end.credits;
 		Make<EndGameLauncher>("Launcher", l => l.go = cutscene);
 		PlayerLoop.Step(30);
 		Assert.True(cutscene.activeSelf);
+		Assert.True(events.charactersAC[0].GetBool("bStart"));
+		events.TransformCrystal();
+		Assert.True(events.crystalAnim.enabled);
 
 		end.ShowEnd();
 		SceneHandler shots = Make<SceneHandler>("Shots", s => s.cutscene = new[]
@@ -73,5 +141,8 @@ public class CutsceneTests : EngineTest
 		end.FadeOut();
 		PlayerLoop.Step(60);
 		Assert.True(Object.FindObjectOfType<CreditsScroll>().bEnd);
+		events.Credits();
+		PlayerLoop.Step(60);
+		Assert.Equal(2, Object.FindObjectsOfType<CreditsScroll>().Length);
 	}
 }

@@ -16,6 +16,7 @@ static class MenuKit
 		gm.gInput = go.AddComponent<PlayerInput>();
 		gm.playerCam = Child<MultiCamController>(go, "Camera");
 		gm.circleFade = Child<CircleIn>(go, "CircleIn");
+		gm.circleFade.circle = gm.circleFade.gameObject.AddComponent<Image>();
 		foreach (FieldInfo f in typeof(GameMaster).GetFields())
 			if (f.FieldType == typeof(Text) || f.FieldType == typeof(Image))
 				f.SetValue(gm, Child(go, f.Name, f.FieldType));

@@ -146,6 +146,51 @@ public class MenuTests : EngineTest
 		Assert.Equal("MainMenu", gm.GetLoadedLevel());
 	}
 
+	// A7 in a level: losing focus pauses; Restart Level fades and puts the player back at the
+	// start with time running; paused again, World Map loads the world map.
+	[Fact]
+	public void PauseInALevelRestartsItThenGoesToTheWorldMap()
+	{
+		string[] names = new string[6];
+		names[3] = "MainMenu";
+		names[4] = "WorldLevel";
+		UnityEngine.SceneManagement.SceneManager.SetBuildScenes(names);
+		UnityEngine.SceneManagement.SceneManager.BuildScene = s => TestScenes.SpawnPoint("Start", new Vector3(0f, 1f, 0f));
+		TestScenes.Squish();
+		menuPane pause = MenuKit.Pane("Pause");
+		pause.background = pause.gameObject.AddComponent<GUITexture>();
+		MenuKit.Entry<RestartLevelElement>(pause, "Restart").backdrop = pause.background;
+		MenuKit.Entry<WorldMapElement>(pause, "WorldMap");
+		MenuKit.Prefab(pause.gameObject);
+		GameMaster gm = MenuKit.GameMaster(g => g.pauseMenu = pause.gameObject);
+		gm.gameSave.name = "SlotA";
+		UnityEngine.SceneManagement.SceneManager.Load(5);
+		PlayerLoop.Step(1);
+		gm.Respawn();
+		PlayerLoop.Step(1);
+		Transform player = CharAttrib.cAttrib.transform;
+		player.position = new Vector3(8f, 1f, 0f);
+
+		gm.OnApplicationFocus(false);
+		Assert.Equal(0f, Time.timeScale);
+		menuPane shown = Object.FindObjectOfType<menuPane>();
+		shown.InputOn();
+		MenuKit.Press(KeyCode.Return);
+		PlayerLoop.Step(150);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(0f, player.position.x, 3);
+
+		gm.OnApplicationFocus(false);
+		PlayerLoop.Step(1);	// the first pause menu, unloaded, goes at the frame's end
+		shown = Object.FindObjectOfType<menuPane>();
+		shown.InputOn();
+		MenuKit.Press(KeyCode.DownArrow);
+		MenuKit.Press(KeyCode.Return);
+		PlayerLoop.Step(40);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal("WorldLevel", gm.GetLoadedLevel());
+	}
+
 	// A8: Credits scrolls the credits with their music while the menu music pauses; a key in the
 	// first second is ignored, a later one fades out and brings the menu and its music back.
 	[Fact]

@@ -84,8 +84,8 @@ public class OptionsTests : EngineTest
 		MenuKit.Press(KeyCode.Return);
 	}
 
-	// A4: the sound slider sets sfxVol on closing, the brightness slider lights the scene as it
-	// moves; leaving the pane keeps both in PlayerConfig.dat.
+	// A4: the sound slider sets sfxVol on closing (a sound made after takes it), the brightness
+	// slider lights the scene as it moves; leaving the pane keeps both in PlayerConfig.dat.
 	[Fact]
 	public void SlidersSetVolumeAndBrightnessAndSaveThem()
 	{
@@ -101,6 +101,7 @@ public class OptionsTests : EngineTest
 
 		Slide();
 		Assert.InRange(gm.sfxVol, 0.65f, 0.75f);
+		Assert.Equal(gm.sfxVol, Make<SetVolume>("Sfx", v => v.aSource = v.gameObject.AddComponent<AudioSource>()).aSource.volume);
 		MenuKit.Press(KeyCode.DownArrow);
 		Slide();
 		Assert.InRange(gm.brightness, 3.5f, 4f);

@@ -104,7 +104,8 @@ public class SaveTests : EngineTest
 	}
 
 	// A12: with Steam running, the user name shows on the main menu, a new slot goes to cloud
-	// storage and is read back into the label, an achievement and the death count are stored.
+	// storage and is read back into the label; an achievement, the death count and the test
+	// script's count are stored.
 	[Fact]
 	public void SteamShowsUserKeepsSlotInCloudAndStoresAchievement()
 	{
@@ -134,6 +135,10 @@ public class SaveTests : EngineTest
 			gm.KillPlayer();
 			SteamUserStats.GetStat("Deaths", out int deaths);
 			Assert.Equal(1, deaths);
+			Make<SteamHandler>("SteamTest", h => h.bTest = true);
+			PlayerLoop.Step(1);
+			SteamUserStats.GetStat("Count", out int count);
+			Assert.Equal(1, count);
 		}
 		finally
 		{

@@ -136,7 +136,7 @@ public class PlayerTests : EngineTest
 	public void LevelLoadSpawnsSquishAtTheStartAndTheCameraFollowsWithinItsLimits()
 	{
 		Boot();
-		level = () => Part<FollowCam>(null, "Backdrop");
+		level = () => { Part<FollowCam>(null, "Backdrop"); Part<AckirdCam>(null, "Sky"); };
 		GameObject player = LoadLevel();
 
 		Assert.Equal("Squish", player.name);
@@ -151,6 +151,8 @@ public class PlayerTests : EngineTest
 		PlayerLoop.Step();
 		Assert.Equal(20f, cam.transform.position.x, 3);
 		Assert.Equal(10f, cam.transform.position.y, 3);
+		PlayerLoop.Step();
+		Assert.Equal(cam.transform.position, GameObject.Find("Sky").transform.position);
 	}
 
 	[Fact]
@@ -209,6 +211,8 @@ public class PlayerTests : EngineTest
 		Checkpoint second = null;
 		DamageVolume spikes = null, trap = null;
 		PowerGelStealer stealer = null;
+		DamageEnemy log = null;
+		ResetEnemy volume = null;
 		level = () =>
 		{
 			second = CheckpointAt(10f);
@@ -217,6 +221,17 @@ public class PlayerTests : EngineTest
 			trap.gameObject.AddComponent<BoxCollider>();
 			stealer = Part<PowerGelStealer>(Part<Broadcaster>(null, "Enemies").transform, "Stealer");
 			stealer.gameObject.AddComponent<BoxCollider>();
+			log = Make<DamageEnemy>("Log", d =>
+			{
+				d.transform.SetParent(stealer.transform.parent);
+				d.bStay = d.bAlwaysAlive = true;
+				d.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+				d.gameObject.AddComponent<AudioSource>();
+				d.rRotator = d.gameObject.AddComponent<Rotator>();
+			});
+			volume = Part<ResetEnemy>(null, "LogVolume");
+			volume.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+			volume.enemy = log.transform;
 		};
 		GameObject player = LoadLevel();
 
@@ -226,6 +241,7 @@ public class PlayerTests : EngineTest
 		Assert.Equal(2, CharAttrib.cAttrib.GetHealth());
 		trap.Disable();
 		stealer.Disable();
+		log.transform.position = new Vector3(9f, -20f, 0f);	// rolled away
 
 		Die(player, spikes);
 		Assert.Equal(3, CharAttrib.cAttrib.GetHealth());
@@ -233,6 +249,20 @@ public class PlayerTests : EngineTest
 		Assert.True(gm.bInputActive);
 		Assert.True(trap.GetDamageStat() && trap.GetComponent<Collider>().enabled);
 		Assert.True(stealer.GetComponent<Collider>().enabled);
+		Assert.Equal(Vector3.zero, log.transform.position);
+
+		// The log rolls away again and the player leaves its volume: it is put back
+		log.transform.position = new Vector3(9f, -20f, 0f);
+		PlayerLoop.Trigger("OnTriggerExit", player, volume.gameObject);
+		Assert.Equal(Vector3.zero, log.transform.position);
+
+		// Falling out of view below the camera takes all health: fade and respawn
+		player.transform.position = new Vector3(10f, -40f, 0f);
+		player.GetComponentInChildren<KillMe>().SendMessage("OnBecameInvisible");
+		PlayerLoop.Step(15);
+		Assert.Equal(0, CharAttrib.cAttrib.GetHealth());
+		PlayerLoop.Step(150);
+		Assert.Equal(3, CharAttrib.cAttrib.GetHealth());
 	}
 
 	[Fact]
@@ -311,7 +341,11 @@ public class PlayerTests : EngineTest
 	{
 		Boot();
 		PowerG gel = null, mega = null;
-		level = () => { gel = Gel(false); mega = Gel(true); };
+		BarrierController barrier = null;
+		level = () => { gel = Gel(false); mega = Gel(true); barrier = Part<BarrierController>(null, "Barrier"); barrier.mBarrier = new Material(); };
+		var meter = Make<MegaMeterHUD>("MegaMeter", h => h.megaMeter = Parts<GUITexture>(h.transform, 10));
+		UnityEngine.Object.DontDestroyOnLoad(meter.gameObject);
+		PlayerLoop.Step();
 		GameObject player = LoadLevel();
 		CharAttrib a = CharAttrib.cAttrib;
 		SFXHandler sfx = player.GetComponentInChildren<SFXHandler>();
@@ -330,9 +364,14 @@ public class PlayerTests : EngineTest
 		Assert.Contains(a.soundSFX[1], player.GetComponent<AudioSource>().oneShots);
 		Assert.True(a.vfxHandler.partEmit[0].isPlaying && sfx.sfx[1].isPlaying);
 		Assert.True(player.GetComponent<Rigidbody>().velocity.x > 0f);	// driven forward
+		Assert.Equal(a.GetMegaTimer() + 1, meter.megaMeter.Count(g => g.enabled));
+		PlayerLoop.Step(100);
+		Assert.True(barrier.mBarrier.color.a > 0.5f);	// the barrier shows
 
-		PlayerLoop.Step(150);
+		PlayerLoop.Step(50);
 		Assert.False(a.GetMegaMode() || a.megaCollider.enabled || a.megaBall.enabled);
+		PlayerLoop.Step(20);
+		Assert.True(barrier.mBarrier.color.a < 0.01f);
 	}
 
 	[Fact]
@@ -344,10 +383,25 @@ public class PlayerTests : EngineTest
 		PlayerLoop.MakePrefab(dummy);
 		dummy.SetActive(true);
 		PowerGelStealer stealer = null;
+		PrissyStealer prissy = null;
 		PowerG[] gels = null;
 		level = () =>
 		{
-			stealer = Part<PowerGelStealer>(null, "Stealer");
+			prissy = Make<PrissyStealer>("Prissy", p =>
+			{
+				p.transform.position = new Vector3(8f, 0f, 0f);
+				p.gameObject.AddComponent<Rigidbody>().useGravity = false;	// held on its ground
+				p.gameObject.AddComponent<BoxCollider>();
+				p.gameObject.AddComponent<Animator>();
+				p.gameObject.AddComponent<AudioSource>();
+				p.referenceTransform = p.transform;
+				p.aura = Part<ParticleSystem>(p.transform, "Aura");
+				p.transformAura = Part<ParticleSystem>(p.transform, "TransformAura");
+				p.normalForm = Part<SkinnedMeshRenderer>(p.transform, "Normal");
+				p.neutralForm = Part<SkinnedMeshRenderer>(p.transform, "Neutral");
+				p.speed = 5f;
+			});
+			stealer = prissy.pStealer = Part<PowerGelStealer>(prissy.transform, "Stealer");
 			stealer.gameObject.AddComponent<SphereCollider>().isTrigger = true;
 			stealer.pGel = dummy.transform;
 			stealer.transform.position = new Vector3(8f, 0f, 0f);
@@ -369,6 +423,12 @@ public class PlayerTests : EngineTest
 		Assert.True(Vector3.Distance(stolen.transform.position, stealer.transform.position) < from);
 		PlayerLoop.Step(30);
 		Assert.True(stolen == null);
+		Assert.True(prissy.transform.position.x < 8f);	// it walks, carrying its stealer
+
+		prissy.Neutral();	// as the mega mode's neutralizer does
+		Assert.False(stealer.GetComponent<Collider>().enabled);
+		prissy.Reset();
+		Assert.True(stealer.GetComponent<Collider>().enabled);
 	}
 
 	[Fact]
@@ -389,6 +449,31 @@ public class PlayerTests : EngineTest
 		Input.SetKey(KeyCode.Space, true);
 		PlayerLoop.Step();
 		Assert.True(sfx.sfx[0].isPlaying);
+
+		// The animations' events: steps alternate their two clips, the body fades back in
+		SquishSFX steps = player.GetComponent<SquishSFX>();
+		player.SendMessage("Step");
+		player.SendMessage("Step");
+		Assert.Equal(new[] { steps.steps2, steps.steps }, player.GetComponent<AudioSource>().oneShots.TakeLast(2));
+		Material body = a.bodyMesh[0].material;
+		body.SetFloat("_HeadVis", 1f);
+		player.SendMessage("NoBody");
+		Assert.Equal(0f, body.GetFloat("_HeadVis"));
+		player.SendMessage("FadeInHead");
+		PlayerLoop.Step(40);
+		Assert.InRange(body.GetFloat("_HeadVis"), 0.63f, 0.66f);
+		Assert.Equal(0f, body.GetFloat("_FeetVis"));
+
+		// A fast fall: wind streaks; the camera renders in wireframe
+		ParticleSystem wind = player.GetComponentInChildren<WindStreakHandler>().GetComponent<ParticleSystem>();
+		player.GetComponent<Rigidbody>().velocity = new Vector3(0f, -30f, 0f);
+		PlayerLoop.Step();
+		Assert.True(wind.isPlaying && wind.emission.enabled && wind.GetComponent<Renderer>().enabled);
+		cam.gameObject.AddComponent<Wireframe>();
+		cam.SendMessage("OnPreRender");
+		Assert.True(GL.wireframe);
+		cam.SendMessage("OnPostRender");
+		Assert.False(GL.wireframe);
 
 		a.KillInPlace();
 		PlayerLoop.Step();

@@ -77,6 +77,11 @@ internal static class TestScenes
 		streaks.player = t;
 		streaks.cMotion = m;
 		Part<ParticleSystem>(t, "Dust").gameObject.AddComponent<DustController>();
+		Part<KillMe>(t, "Body").squishMain = go.GetComponent<Rigidbody>();
+		var steps = go.AddComponent<SquishSFX>();	// the animations' events
+		steps.aSource = go.GetComponent<AudioSource>();
+		steps.steps = new AudioClip { name = "step" }; steps.steps2 = new AudioClip { name = "step2" };
+		go.AddComponent<BodyFader>().body = a.bodyMesh[0];
 		Resources.Add("Squish", go);
 		go.SetActive(true);	// a prefab saved active: its clones wake
 		return go;

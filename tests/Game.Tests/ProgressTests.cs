@@ -155,18 +155,25 @@ public class ProgressTests : EngineTest
 	}
 
 	// C1: five shards orbit the player, count on the HUD, then settle into the merger's slots and
-	// merge into one crystal.
+	// merge into one crystal, which its animation drops and purifies; a shard darkens the crystal it
+	// hits, a cloud engulfs the merger; a respawn puts the shards back in place.
 	[Fact]
 	public void ShardsOrbitThenMerge()
 	{
 		Level(20);
+		Broadcaster level = Make<Broadcaster>("Level");
+		CrystalFade dark = Make<CrystalFade>("DarkCrystal", f => { f.gameObject.AddComponent<SphereCollider>(); f.rotScript = f.gameObject.AddComponent<Rotator>(); Fill(f, 0); });
+		dark.mesh.material.SetColor("_ReflectColor", Color.white);
+		Engulf cloud = Make<Engulf>("Cloud", e => { e.gameObject.AddComponent<AudioSource>(); e.gameObject.AddComponent<SphereCollider>(); Fill(e, 0); });
+		var em = cloud.pSystem.emission;
+		em.rateOverTime = 10f;
 		CrystalMerger merger = Make<CrystalMerger>("Merger", m =>
 		{
 			m.transform.position = new Vector3(20f, 0f, 0f);
 			m.gameObject.AddComponent<BoxCollider>();
 			m.slots = new Transform[5];
 			for (int i = 0; i < 5; i++) m.slots[i] = Point(m, "Slot" + i, new Vector3(20f + i, 2f, 0f));
-			m.mergedCrystal = new GameObject("Merged");
+			m.mergedCrystal = Make<DropCrystal>("Merged", d => Fill(d, 1)).gameObject;
 			m.mergedCrystal.SetActive(false);
 		}, "Merger");
 		CrystalShard[] shards = new CrystalShard[5];
@@ -182,8 +189,11 @@ public class ProgressTests : EngineTest
 				s.gameObject.AddComponent<MeshRenderer>();
 				s.aura = new GameObject("Aura");
 				s.sfx = new AudioClip[2];
+				s.tRenderer = Child<TrailRenderer>(s, "Trail");
 			});
 		}
+		CrystalShardData data = Make<CrystalShardData>("Shards", d => { d.transform.SetParent(level.transform); d.shards = shards; });
+		foreach (CrystalShard s in shards) s.transform.SetParent((s.cData = data).transform);
 
 		foreach (CrystalShard s in shards) Touch(s, player);
 		PlayerLoop.Step(5);
@@ -191,14 +201,30 @@ public class ProgressTests : EngineTest
 		Assert.All(shards, s => Assert.Same(player.transform, s.transform.parent));
 
 		foreach (CrystalShard s in shards) Touch(s, merger);
+		Touch(shards[0], dark);
+		Touch(cloud, merger);
 		PlayerLoop.Step(200);
 		Assert.True(merger.mergedCrystal.activeSelf);
+		Assert.True(dark.impactPulse.activeSelf && dark.darkPulse.activeSelf);
+		Assert.True(dark.mesh.material.GetColor("_ReflectColor").b <= 0.02f);
+		Assert.True(cloud.pSystem.emission.rateOverTime.constant <= 0f && cloud.transform.position.x > 0f);
 		for (int i = 0; i < 5; i++)
 		{
 			Assert.Null(shards[i].transform.parent);
 			Assert.True(Vector3.Distance(merger.slots[i].position, shards[i].transform.position) <= 0.05f);
 			Assert.False(shards[i].GetComponent<MeshRenderer>().enabled);
 		}
+
+		DropCrystal drop = merger.mergedCrystal.GetComponent<DropCrystal>();
+		drop.newMaterial.name = "Pure";
+		drop.SendMessage("Detach");	// the animation's events
+		drop.SendMessage("Purify");
+		PlayerLoop.Step(15);
+		Assert.True(drop.crystal.parent == null && drop.anim.isPlaying && drop.particleEffect.gameObject.activeSelf);
+		Assert.Equal("Pure (Instance)", drop.meshes[0].material.name);
+
+		level.Broadcast();	// respawn
+		for (int i = 0; i < 5; i++) Assert.Equal(new Vector3((i + 1) * 3f, 0f, 0f), shards[i].transform.position);
 	}
 
 	// C2: the HUD clock counts seconds and its sprite steps from gold to silver to bronze to none;

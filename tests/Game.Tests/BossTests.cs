@@ -16,7 +16,7 @@ public class BossTests : EngineTest
 	// The level's cast: the game master with its camera, the player it spawned, the poisoned elder.
 	void Cast()
 	{
-		master = Make<GameMaster>("GameMaster", g => { g.enabled = false; g.playerCam = Make<MultiCamController>("Camera", c => c.enabled = false); });
+		master = Make<GameMaster>("GameMaster", g => { g.enabled = false; g.gInput = g.gameObject.AddComponent<PlayerInput>(); g.gInput.enabled = false; g.playerCam = Make<MultiCamController>("Camera", c => c.enabled = false); });
 		player = Make<CharAttrib>("Squish", c => { c.enabled = false; c.gameObject.AddComponent<Rigidbody>().isKinematic = true; c.gameObject.AddComponent<SphereCollider>(); c.SetHealth(3); c.formList = new[] { Part<MeshRenderer>("Body", c.transform).transform }; }, "Player");
 		typeof(GameMaster).GetField("player", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(master, player.transform);
 		elder = Make<Mzeendia>("Elder", m => { m.gameObject.AddComponent<AudioSource>(); m.anim = m.gameObject.AddComponent<Animator>(); m.sfx = new[] { new AudioClip() }; m.transEffect = Prefab("Cure"); m.bossSkin = Part<SkinnedMeshRenderer>("ElderSkin", m.transform); m.bPoison = true; });

@@ -17,6 +17,14 @@ static class MenuKit
 		gm.playerCam = Child<MultiCamController>(go, "Camera");
 		gm.circleFade = Child<CircleIn>(go, "CircleIn");
 		gm.circleFade.circle = gm.circleFade.gameObject.AddComponent<Image>();
+		var ls = new GameObject("LoadingScreen");
+		ls.SetActive(false);
+		LoadingScreenText lst = ls.AddComponent<LoadingScreenText>();
+		lst.levelName = Child<GUIText>(ls, "LevelName");
+		lst.crystalRun = Child<GUIText>(ls, "CrystalRun");
+		lst.squish = Child<MeshRenderer>(ls, "Squish").transform;
+		lst.squishGeo = new Transform[0];
+		gm.lsPrefab = Prefab(ls);
 		foreach (FieldInfo f in typeof(GameMaster).GetFields())
 			if (f.FieldType == typeof(Text) || f.FieldType == typeof(Image))
 				f.SetValue(gm, Child(go, f.Name, f.FieldType));

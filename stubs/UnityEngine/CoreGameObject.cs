@@ -90,6 +90,7 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type componentType)
         {
+            if (componentType == typeof(Transform)) return trans;	// an object has one Transform
             foreach (object a in componentType.GetCustomAttributes(true))
                 if (a.GetType().Name == "RequireComponent")
                     foreach (FieldInfo f in a.GetType().GetFields())

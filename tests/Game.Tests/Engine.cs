@@ -24,7 +24,7 @@ public abstract class EngineTest : IDisposable
 	}
 
 	// Builds an object inactive, lets the test set its fields, then activates it, as a scene load does.
-	protected static T Make<T>(string name, Action<T> setup = null, string tag = null) where T : Component
+	internal static T Make<T>(string name, Action<T> setup = null, string tag = null) where T : Component
 	{
 		var go = new GameObject(name);
 		go.SetActive(false);

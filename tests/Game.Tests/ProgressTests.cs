@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static TestScenes;
 
 // Section C: collecting, the level clock, finishing a level, portals, the secret orb and the hub.
 public class ProgressTests : EngineTest
@@ -11,76 +12,10 @@ public class ProgressTests : EngineTest
 	GameMaster gm;
 	CharAttrib player;
 
-	// The boot scene's game master (input, camera rig, HUD texts and images) and its save named
-	// Slot1; then scene `index` loads and the game master spawns the player at its start.
 	void Level(int index)
 	{
-		string[] names = new string[57];
-		for (int i = 0; i < names.Length; i++) names[i] = "Level" + i;
-		names[3] = "MainMenu";
-		names[4] = "WorldLevel";
-		SceneManager.SetBuildScenes(names);
-		SceneManager.BuildScene = scene => TestScenes.SpawnPoint("Start", new Vector3(0f, 1f, 0f));
-		TestScenes.Squish();
-		gm = Make<GameMaster>("GameMaster", g =>
-		{
-			g.gameObject.AddComponent<MakePermanent>().bPermanent = true;
-			g.gInput = g.gameObject.AddComponent<PlayerInput>();
-			g.playerCam = Child<MultiCamController>(g, "Main Camera");
-			g.playerCam.gameObject.AddComponent<Camera>();
-			g.playerCam.tag = "MainCamera";
-			Fill(g, 1);
-		}, "GameMaster");
-		PlayerLoop.Step(1);
-		gm.gameSave.name = "Slot1";
-		SceneManager.Load(index);
-		PlayerLoop.Step(1);
-		gm.Respawn();
-		PlayerLoop.Step(1);
+		gm = TestScenes.Level(index);
 		player = CharAttrib.cAttrib;
-	}
-
-	static T Child<T>(Component parent, string name, Vector3 position = default) where T : Component
-	{
-		return Point(parent, name, position).gameObject.AddComponent<T>();
-	}
-
-	// Gives every empty engine-typed public field a blank placeholder, as the host's `new` does:
-	// components and objects on children of c (objects inactive), assets new, arrays n long.
-	static void Fill(Component c, int n)
-	{
-		foreach (FieldInfo f in c.GetType().GetFields())
-		{
-			Type t = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
-			if (f.GetValue(c) != null || t.Assembly != typeof(GameObject).Assembly || t.IsAbstract || !typeof(UnityEngine.Object).IsAssignableFrom(t)) continue;
-			if (!f.FieldType.IsArray)
-			{
-				f.SetValue(c, Blank(c, t, f.Name));
-				continue;
-			}
-			Array a = Array.CreateInstance(t, n);
-			for (int i = 0; i < n; i++) a.SetValue(Blank(c, t, f.Name + i), i);
-			f.SetValue(c, a);
-		}
-	}
-
-	static UnityEngine.Object Blank(Component c, Type t, string name)
-	{
-		Transform p = Point(c, name, c.transform.position);
-		if (t == typeof(GameObject)) p.gameObject.SetActive(false);
-		if (t == typeof(GameObject)) return p.gameObject;
-		if (t == typeof(Transform)) return p;
-		if (typeof(Component).IsAssignableFrom(t)) return p.gameObject.AddComponent(t);
-		UnityEngine.Object.DestroyImmediate(p.gameObject);
-		return (UnityEngine.Object)Activator.CreateInstance(t, true);
-	}
-
-	static Transform Point(Component parent, string name, Vector3 position)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.SetParent(parent.transform);
-		go.transform.position = position;
-		return go.transform;
 	}
 
 	void Touch(Component a, Component b)

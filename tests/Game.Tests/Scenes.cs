@@ -1,5 +1,7 @@
 using System;
+using System.Reflection;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 // Parts of scenes shared by the test classes.
 internal static class TestScenes
@@ -95,5 +97,77 @@ internal static class TestScenes
 		cp.anim = cp.gameObject.AddComponent<Animator>();
 		cp.particle = cp.gameObject.AddComponent<ParticleSystem>();
 		return cp;
+	}
+
+	// The boot scene's game master (input, camera rig, HUD texts and images) and its save named
+	// Slot1; then scene `index` loads and the game master spawns the player at its start.
+	internal static GameMaster Level(int index)
+	{
+		string[] names = new string[57];
+		for (int i = 0; i < names.Length; i++) names[i] = "Level" + i;
+		names[3] = "MainMenu";
+		names[4] = "WorldLevel";
+		SceneManager.SetBuildScenes(names);
+		SceneManager.BuildScene = scene => SpawnPoint("Start", new Vector3(0f, 1f, 0f));
+		Squish();
+		GameMaster gm = EngineTest.Make<GameMaster>("GameMaster", g =>
+		{
+			g.gameObject.AddComponent<MakePermanent>().bPermanent = true;
+			g.gInput = g.gameObject.AddComponent<PlayerInput>();
+			g.playerCam = Child<MultiCamController>(g, "Main Camera");
+			g.playerCam.gameObject.AddComponent<Camera>();
+			g.playerCam.tag = "MainCamera";
+			Fill(g, 1);
+		}, "GameMaster");
+		PlayerLoop.Step(1);
+		gm.gameSave.name = "Slot1";
+		SceneManager.Load(index);
+		PlayerLoop.Step(1);
+		gm.Respawn();
+		PlayerLoop.Step(1);
+		return gm;
+	}
+
+	internal static T Child<T>(Component parent, string name, Vector3 position = default) where T : Component
+	{
+		return Point(parent, name, position).gameObject.AddComponent<T>();
+	}
+
+	// Gives every empty engine-typed public field a blank placeholder, as the host's `new` does:
+	// components and objects on children of c (objects inactive), assets new, arrays n long.
+	internal static void Fill(Component c, int n)
+	{
+		foreach (FieldInfo f in c.GetType().GetFields())
+		{
+			Type t = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+			if (f.GetValue(c) != null || t.Assembly != typeof(GameObject).Assembly || t.IsAbstract || !typeof(UnityEngine.Object).IsAssignableFrom(t)) continue;
+			if (!f.FieldType.IsArray)
+			{
+				f.SetValue(c, Blank(c, t, f.Name));
+				continue;
+			}
+			Array a = Array.CreateInstance(t, n);
+			for (int i = 0; i < n; i++) a.SetValue(Blank(c, t, f.Name + i), i);
+			f.SetValue(c, a);
+		}
+	}
+
+	internal static UnityEngine.Object Blank(Component c, Type t, string name)
+	{
+		Transform p = Point(c, name, c.transform.position);
+		if (t == typeof(GameObject)) p.gameObject.SetActive(false);
+		if (t == typeof(GameObject)) return p.gameObject;
+		if (t == typeof(Transform)) return p;
+		if (typeof(Component).IsAssignableFrom(t)) return p.gameObject.AddComponent(t);
+		UnityEngine.Object.DestroyImmediate(p.gameObject);
+		return (UnityEngine.Object)Activator.CreateInstance(t, true);
+	}
+
+	internal static Transform Point(Component parent, string name, Vector3 position)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent.transform);
+		go.transform.position = position;
+		return go.transform;
 	}
 }

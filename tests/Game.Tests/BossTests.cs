@@ -1,31 +1,44 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Each boss fought from its arena trigger to defeat. The rest of the level is held still: the game
-// master and the player's own scripts are built but not run (their Awake names them), the host
-// places the player, delivers the contacts and plays each animator's transitions.
+// Each boss fought from its arena trigger to defeat, in level 5 with the player the game master
+// spawned; the host delivers the contacts and plays each animator's transitions.
 public class BossTests : EngineTest
 {
 	GameMaster master;
 	CharAttrib player;
 	Mzeendia elder;
 
-	// The level's cast: the game master with its camera, the player it spawned, the poisoned elder.
+	// The level's cast: the game master and the player it spawned, the poisoned elder with its
+	// speech and its attunement lights.
 	void Cast()
 	{
-		master = Make<GameMaster>("GameMaster", g => { g.enabled = false; g.gInput = g.gameObject.AddComponent<PlayerInput>(); g.gInput.enabled = false; g.playerCam = Make<MultiCamController>("Camera", c => c.enabled = false); });
-		player = Make<CharAttrib>("Squish", c => { c.enabled = false; c.gameObject.AddComponent<Rigidbody>().isKinematic = true; c.gameObject.AddComponent<SphereCollider>(); c.SetHealth(3); c.formList = new[] { Part<MeshRenderer>("Body", c.transform).transform }; }, "Player");
-		typeof(GameMaster).GetField("player", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(master, player.transform);
-		elder = Make<Mzeendia>("Elder", m => { m.gameObject.AddComponent<AudioSource>(); m.anim = m.gameObject.AddComponent<Animator>(); m.sfx = new[] { new AudioClip() }; m.transEffect = Prefab("Cure"); m.bossSkin = Part<SkinnedMeshRenderer>("ElderSkin", m.transform); m.bPoison = true; });
+		master = TestScenes.Level(5);
+		player = CharAttrib.cAttrib;
+		elder = Make<Mzeendia>("Elder", m =>
+		{
+			m.gameObject.AddComponent<AudioSource>(); m.anim = m.gameObject.AddComponent<Animator>(); m.sfx = new[] { new AudioClip() };
+			m.transEffect = Prefab("Cure"); m.bossSkin = Part<SkinnedMeshRenderer>("ElderSkin", m.transform); m.bPoison = true;
+			m.speech = Prefab("Speech", go =>
+			{
+				Dialogue d = go.AddComponent<Dialogue>();
+				d.bPlayOnAwake = true; d.lineTime = 0.5f; d.lines = new[] { Part<Transform>("Line", go.transform).gameObject };
+			});
+			m.activator = Prefab("Activator", go => go.AddComponent<LightActivator>().orbs = new[] { Part<Light>("Orb", go.transform) }).GetComponent<LightActivator>();
+			m.magicLocs = new[] { Point("Circle", 0f, 0f) };
+		});
 	}
 
-	static GameObject Prefab(string name)
+	// An asset, built inactive so its scripts wake only in the clones.
+	static GameObject Prefab(string name, Action<GameObject> setup = null)
 	{
 		var go = new GameObject(name);
+		go.SetActive(false);
+		setup?.Invoke(go);
 		PlayerLoop.MakePrefab(go);
+		go.SetActive(true);
 		return go;
 	}
 
@@ -92,6 +105,7 @@ public class BossTests : EngineTest
 		elder.transform.parent = boss.transform;
 		UliziniTriggers events = Make<UliziniTriggers>("Plants", t => { t.gameObject.AddComponent<AudioSource>(); t.pEffect = new GameObject("PlantAura"); t.sfx = Clips(3); });
 		events.pEffect.SetActive(false);
+		player.SetKinematic(true);	// held where the host puts it
 		player.transform.position = new Vector3(30f, 0f, 0f);
 		PlayerLoop.Step(1);
 
@@ -179,8 +193,6 @@ public class BossTests : EngineTest
 	public void JelatinousWalksItsPathAttacksAndFallsToMegaContact()
 	{
 		Cast();
-		Camera cam = Make<Camera>("MainCamera", null, "MainCamera");
-		cam.transform.position = new Vector3(15f, 5f, -10f);
 		Jelatinous jelly = Make<Jelatinous>("Jelatinous", j =>
 		{
 			j.gameObject.AddComponent<Rigidbody>().useGravity = false;
@@ -221,7 +233,7 @@ public class BossTests : EngineTest
 		PlayerLoop.Trigger("OnTriggerEnter", jelly.gameObject, player.gameObject);
 		Assert.Equal(2, player.GetHealth());
 
-		typeof(CharAttrib).GetField("bMegaMode", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(player, true);
+		player.ForceMegaMode(10f, true);	// a mega spring plant
 		for (int hp = 2; hp >= 0; hp--)
 		{
 			PlayerLoop.Trigger("OnTriggerEnter", jelly.gameObject, player.gameObject);
@@ -239,7 +251,6 @@ public class BossTests : EngineTest
 	public void NonandoChargesFiresSpikesAndIsCuredAfterThreePhases()
 	{
 		Cast();
-		player.ActivateAltController();
 		// The wall behind the player, 3 units on, is where each charge is aimed.
 		Vector3 wall = Vector3.zero;
 		GameObject solid = Body("Wall", "Solid");
@@ -271,6 +282,14 @@ public class BossTests : EngineTest
 		Action animator = Transitions(boss.anim, false, "bAttack>Attack", "bDamage>Damage", "bVulnerable>Vulnerable", "bSpikeAttack>SpikeAttack", "bNeutral>ExitingTurn", "bEntrance>Entrance", "bMoving>Moving", "bIdle>Idle");
 		PlayerLoop.Step(1);
 
+		// The player, in its alternate form, held where the host puts it.
+		void Hold(Vector3 at)
+		{
+			player.transform.position = at;
+			player.SetKinematic(true);
+			player.ActivateAltController();
+		}
+
 		// A charge ends on the wall; half a second later the player's hit counts.
 		void Round(int health, Vector3 next)
 		{
@@ -279,16 +298,17 @@ public class BossTests : EngineTest
 			Run(0.6f, animator);
 			PlayerLoop.Trigger("OnTriggerEnter", boss.gameObject, player.gameObject);
 			Assert.Equal(health, boss.iHealth);
-			player.transform.position = next;
+			Hold(next);
 			wall = Vector3.zero;
 		}
 
-		player.transform.position = new Vector3(2f, 4f, 0f);
 		PlayerLoop.Trigger("OnTriggerEnter", arena.gameObject, player.gameObject);
 		Assert.True(arena.anim.isPlaying);
 		boss.anim.currentStateName = "Moving";
 		PlayerLoop.Trigger("OnTriggerEnter", tail.gameObject, Body("Rider", "Avatar"));
 		Assert.Single(tail.GetComponent<AudioSource>().oneShots);
+		Run(2.6f, animator);	// the entrance holds the player in its default form, then lets it go
+		Hold(new Vector3(2f, 4f, 0f));
 
 		Round(2, new Vector3(20f, 4f, 0f));
 		Assert.True(Until(() => boss.phase1Door.IsPlaying("PhaseDoorOpen"), 5f, animator));
@@ -408,7 +428,7 @@ public class BossTests : EngineTest
 	{
 		Cast();
 		Farook boss = FarookArena(out ActivateBoss arena, out Torns thorn, out _, out _);
-		EnemyContainer enemies = Make<EnemyContainer>("Enemies", e => { e.bManual = true; e.enemyList = new Enemy[] { boss, arena }; });
+		Make<ResetEnemies>("Enemies", e => e.enemies = new Enemy[] { boss, arena });
 		Action animator = Transitions(boss.anim, false, "bStatic>Static", "bIdle>Idle", "bDamage>Damage", "bConfused>Confused", "bAngry>Angry");
 		PlayerLoop.Step(1);
 		PlayerLoop.Trigger("OnTriggerEnter", arena.gameObject, player.gameObject);
@@ -420,7 +440,7 @@ public class BossTests : EngineTest
 		Run(0.5f, animator);
 
 		// The player falls: the checkpoint resets the level's enemies.
-		enemies.Reset();
+		master.Respawn();
 		Assert.False(boss.gameObject.activeSelf);
 		Assert.Equal(3, boss.iHealth);
 		Assert.True(elder.bPoison);

@@ -1,86 +1,64 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static TestScenes;
 
-// Section D of the jobs: the enemies, each through the Enemy base, with a player as a level holds it.
+// Section D of the jobs: the enemies, each through the Enemy base, with the player the game master
+// spawns in level 5.
 public class EnemyTests : EngineTest
 {
-	// ---- helpers: the game master and player state the enemies read ----
+	GameMaster gm;
+	CharAttrib player;
 
-	static FieldInfo Field(object o, string name)
+	// Level 5 loads and the game master spawns the player at its start, (0, 1.5, 0).
+	void Player()
 	{
-		for (System.Type t = o.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			if (f != null) return f;
-		}
-		return null;
+		gm = Level(5);
+		player = CharAttrib.cAttrib;
 	}
 
-	static void Set(object o, string name, object value) { Field(o, name).SetValue(o, value); }
-
-	static T Get<T>(object o, string name) { return (T)Field(o, name).GetValue(o); }
-
-	// A part of a built object: an active child holding one component.
-	static T Part<T>(string name, Transform parent, string tag = null) where T : Component
+	void Player(Vector3 position)
 	{
-		var go = new GameObject(name);
-		if (tag != null) go.tag = tag;
-		if (parent != null) go.transform.parent = parent;
-		return go.AddComponent<T>();
+		Player();
+		player.transform.position = position;
 	}
 
-	// The game master (its own loop off) and a player as GameMaster.CreatePlayer hands it over:
-	// CharAttrib and CharMotion woken, their frames off, the master pointing at the player.
-	static CharAttrib Player(Vector3 position)
-	{
-		GameMaster gm = Make<GameMaster>("GameMaster", g => g.enabled = false, "GameMaster");
-		var go = new GameObject("Player");
-		go.SetActive(false);
-		go.tag = "Player";
-		go.transform.position = position;
-		go.AddComponent<SphereCollider>();
-		go.AddComponent<Rigidbody>();
-		AudioSource src = go.AddComponent<AudioSource>();
-		CharMotion cm = go.AddComponent<CharMotion>();
-		cm.enabled = false;
-		CharAttrib ca = go.AddComponent<CharAttrib>();
-		ca.enabled = false;
-		ca.cMotion = cm;
-		ca.formList = new[] { Part<MeshRenderer>("Body", go.transform).transform };
-		ca.soundSFX = new AudioClip[10];
-		go.SetActive(true);
-		Set(ca, "aSource", src);
-		Set(gm, "player", go.transform);
-		Set(gm, "cMotion", cm);
-		ca.SetHealth(6);
-		ca.bNormal = true;
-		ca.SetFormSilent(1);
-		return ca;
-	}
+	// A mega gel's call: mega mode for a while.
+	static void Mega(CharAttrib ca) { ca.ForceMegaMode(); }
 
-	static void Mega(CharAttrib ca) { Set(ca, "bMegaMode", true); }
-
-	// Form 2 water, 3 spike, 4 balloon, with the alternate controller on.
+	// Form 2 water, 3 spike, 4 balloon: a seed's form, taken at once as with the trigger held.
 	static void Form(CharAttrib ca, int form)
 	{
-		ca.SetFormSilent(form);
-		ca.ActivateAltController();
-		ca.bNormal = false;
+		ca.SetForm(form);
+		ca.SwitchForm();
+	}
+
+	// The floor under the player's start, which it stands on: the host's ground for the rays, and
+	// the contact.
+	void Floor()
+	{
+		var floor = Part<BoxCollider>(null, "Floor", "Solid");
+		Physics.hostGeometry = (o, d, max) =>
+		{
+			float dist = (o.y - 1f) / -d.y;
+			return d.y < 0f && dist >= 0f && dist <= max ? new RaycastHit(o + d * dist, Vector3.up, dist, floor.transform) : (RaycastHit?)null;
+		};
+		player.GetComponent<Rigidbody>().velocity = Vector3.zero;
+		player.transform.position = new Vector3(0f, 1.5f, 0f);
+		PlayerLoop.Collide("OnCollisionEnter", player.gameObject, floor.gameObject, new Vector3(0f, 1f, 0f), Vector3.up);
+	}
+
+	// A tap of the jump key; the jump goes off on the next physics step.
+	static void Jump()
+	{
+		Input.SetKey(KeyCode.Space, true);
+		PlayerLoop.Step(1);
+		Input.SetKey(KeyCode.Space, false);
+		PlayerLoop.Step(1);
 	}
 
 	static void Touch(Component a, Component b, string message = "OnTriggerEnter")
 	{
 		PlayerLoop.Trigger(message, a.gameObject, b.gameObject);
-	}
-
-	// The two steps of GameMaster.Respawn that reach the enemies: the registered enemy list and
-	// the level's broadcaster (ResetLevel).
-	static void RespawnEnemies()
-	{
-		Enemy list = Get<Enemy>(GameMaster.gMaster, "enemyList");
-		if (list != null) list.Reset();
-		typeof(GameMaster).GetMethod("ResetLevel", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(GameMaster.gMaster, null);
 	}
 
 	static BreakableCrystal Crystal<T>(string name, string shellTag = null) where T : BreakableCrystal
@@ -90,7 +68,7 @@ public class EnemyTests : EngineTest
 			c.gameObject.AddComponent<AudioSource>();
 			c.gameObject.AddComponent<BoxCollider>();
 			c.crystalMesh = c.gameObject.AddComponent<MeshRenderer>();
-			c.crystalColliders = new Collider[] { Part<BoxCollider>("Shell", c.transform, shellTag) };
+			c.crystalColliders = new Collider[] { Part<BoxCollider>(c.transform, "Shell", shellTag) };
 			c.pieces = new GameObject("Pieces");
 			c.pieces.transform.parent = c.transform;
 			c.pieces.SetActive(false);
@@ -103,8 +81,8 @@ public class EnemyTests : EngineTest
 	[Fact]
 	public void MegaContactNeutralizesAnEnemyAndTheRespawnResetRestoresIt()
 	{
-		CharAttrib player = Player(Vector3.zero);
-		SphereCollider mega = Part<SphereCollider>("MegaCollider", player.transform);
+		Player();
+		Collider mega = player.megaCollider;	// the player's mega collider, which holds the neutralizer
 		mega.gameObject.AddComponent<MegaModeNeutralizer>();
 		BreakableCrystal crystal = Crystal<BreakableCrystal>("Crystal", "Enemy");
 		Make<ResetEnemies>("Enemies", r => r.enemies = new Enemy[] { crystal });
@@ -120,7 +98,7 @@ public class EnemyTests : EngineTest
 		Assert.False(crystal.crystalColliders[0].enabled);
 		Assert.Single(crystal.GetComponent<AudioSource>().oneShots);
 
-		RespawnEnemies();
+		gm.Respawn();
 		Assert.True(crystal.crystalMesh.enabled);
 		Assert.False(crystal.pieces.activeSelf);
 		Assert.True(crystal.crystalColliders[0].enabled);
@@ -133,13 +111,13 @@ public class EnemyTests : EngineTest
 		DamageEnemy log = Make<DamageEnemy>("Log", d => { d.bStay = true; d.bAlwaysAlive = true; d.gameObject.AddComponent<Rigidbody>(); d.gameObject.AddComponent<SphereCollider>(); });
 		PlayerLoop.Step(1);
 		Touch(player, log);
-		Assert.Equal(4, player.GetHealth());
+		Assert.Equal(1, player.GetHealth());	// 3 - 2
 	}
 
 	[Fact]
 	public void SpikeCrystalBreaksOnlyInMegaModeAndComesBackOnReset()
 	{
-		CharAttrib player = Player(Vector3.zero);
+		Player();
 		DamageVolume spikes = Make<DamageVolume>("Spikes", d => d.gameObject.AddComponent<BoxCollider>());
 		SpikeCrystal crystal = (SpikeCrystal)Crystal<SpikeCrystal>("SpikeCrystal");
 		crystal.dVolume = spikes;
@@ -153,7 +131,7 @@ public class EnemyTests : EngineTest
 		Assert.False(crystal.crystalMesh.enabled);
 		Assert.False(spikes.GetDamageStat());
 
-		RespawnEnemies();
+		gm.Respawn();
 		Assert.True(crystal.crystalMesh.enabled);
 		Assert.True(crystal.crystalColliders[0].enabled);
 		Assert.True(spikes.GetDamageStat());
@@ -164,7 +142,7 @@ public class EnemyTests : EngineTest
 	[Fact]
 	public void AckirdChasesABalloonPlayerAndMegaContactHidesIt()
 	{
-		CharAttrib player = Player(new Vector3(5f, 0f, 0f));
+		Player(new Vector3(5f, 0f, 0f));
 		Form(player, 4);
 		Ackird bird = Make<Ackird>("Ackird", a =>
 		{
@@ -173,9 +151,9 @@ public class EnemyTests : EngineTest
 			a.anim = a.gameObject.AddComponent<Animator>();
 			a.fVariable = 2f;
 			a.bToggle = true;
-			a.sMesh = Part<SkinnedMeshRenderer>("Body", a.transform);
+			a.sMesh = Part<SkinnedMeshRenderer>(a.transform, "Body");
 			a.mMesh = new MeshRenderer[0];
-			a.dVolumes = new Collider[] { Part<BoxCollider>("Beak", a.transform) };
+			a.dVolumes = new Collider[] { Part<BoxCollider>(a.transform, "Beak") };
 			a.pSystem = new GameObject("Feathers");
 			a.pSystem.SetActive(false);
 		});
@@ -207,7 +185,7 @@ public class EnemyTests : EngineTest
 	[Fact]
 	public void CarniplusClosesForWaterFormAndReopensWhenThePlayerLeaves()
 	{
-		CharAttrib player = Player(Vector3.zero);
+		Player();
 		Carniplus plant = Make<Carniplus>("Carniplus", c => c.anim = c.gameObject.AddComponent<Animator>());
 		DamageVolume jaws = Make<DamageVolume>("Jaws", d => d.gameObject.AddComponent<BoxCollider>());
 		CarniplusTrigger zone = Make<CarniplusTrigger>("Zone", t => { t.gameObject.AddComponent<BoxCollider>(); t.cPlus = plant; t.dVolumes = new[] { jaws }; });
@@ -229,7 +207,7 @@ public class EnemyTests : EngineTest
 		Assert.True(jaws.GetDamageStat());
 
 		Assert.False(far.GetStat());	// the handler closes the plants out of reach too
-		player.bNormal = true;
+		player.ActivateDefaultForm();	// the transform key let go
 		PlayerLoop.Step(1);
 		Assert.True(far.GetStat());
 	}
@@ -239,7 +217,7 @@ public class EnemyTests : EngineTest
 	[Fact]
 	public void CarrockiteFacesThePlayerAndMegaContactTurnsItIntoAFlower()
 	{
-		CharAttrib player = Player(new Vector3(-3f, 0f, 0f));
+		Player(new Vector3(-3f, 0f, 0f));
 		Carrockite kite = Make<Carrockite>("Carrockite", k => { k.gameObject.AddComponent<SphereCollider>(); k.anim = k.gameObject.AddComponent<Animator>(); });
 		DamageVolume spikes = Make<DamageVolume>("Spikes", d => d.gameObject.AddComponent<BoxCollider>());
 		CarrockiteForm head = Make<CarrockiteForm>("Head", f =>
@@ -248,11 +226,11 @@ public class EnemyTests : EngineTest
 			f.gameObject.AddComponent<BoxCollider>();
 			f.cKite = kite;
 			f.dVolume = spikes;
-			f.flowerHead = Part<SkinnedMeshRenderer>("Flower", f.transform);
+			f.flowerHead = Part<SkinnedMeshRenderer>(f.transform, "Flower");
 			f.flowerHead.enabled = false;
 			f.flowerHead.SetBlendShapeWeight(0, 100f);
-			f.crystalHead = Part<MeshRenderer>("Crystal", f.transform);
-			f.pEffect = Part<ParticleSystem>("Bloom", f.transform);
+			f.crystalHead = Part<MeshRenderer>(f.transform, "Crystal");
+			f.pEffect = Part<ParticleSystem>(f.transform, "Bloom");
 			f.pEffect.gameObject.SetActive(false);
 		});
 		PlayerLoop.Step(1);
@@ -287,7 +265,7 @@ public class EnemyTests : EngineTest
 	[Fact]
 	public void CarrierAntsWalkGlowNearThePlayerHurtAndShatterInMegaMode()
 	{
-		CharAttrib player = Player(new Vector3(10f, 0f, 0f));
+		Player(new Vector3(10f, 0f, 0f));
 		var antGo = new GameObject("Ant");
 		antGo.SetActive(false);
 		antGo.AddComponent<AudioSource>();
@@ -297,9 +275,9 @@ public class EnemyTests : EngineTest
 		ant.path = new Transform[0];	// as a scene saves it: empty until a path is handed in
 		ant.dangerColor = Color.red;
 		ant.colorChangeRate = 5f;
-		ant.mrCrystal = Part<MeshRenderer>("Crystal", antGo.transform);
-		ant.crystal = Part<ParticleSystem>("Shards", antGo.transform);
-		CrystalAntDamVolume bite = Part<CrystalAntDamVolume>("Bite", antGo.transform);
+		ant.mrCrystal = Part<MeshRenderer>(antGo.transform, "Crystal");
+		ant.crystal = Part<ParticleSystem>(antGo.transform, "Shards");
+		CrystalAntDamVolume bite = Part<CrystalAntDamVolume>(antGo.transform, "Bite");
 		bite.gameObject.AddComponent<BoxCollider>();
 		bite.enemy = ant;
 		bite.iDamage = 2;
@@ -326,12 +304,12 @@ public class EnemyTests : EngineTest
 
 		CrystalAntDamVolume volume = walker.GetComponentInChildren<CrystalAntDamVolume>();
 		Touch(player, volume);
-		Assert.Equal(4, player.GetHealth());
+		Assert.Equal(1, player.GetHealth());	// 3 - 2
 		Mega(player);
 		Touch(player, volume);
 		Assert.False(walker.mrCrystal.enabled);
 		Assert.True(walker.crystal.isPlaying);
-		Assert.Equal(4, player.GetHealth());
+		Assert.Equal(1, player.GetHealth());
 	}
 
 	// ---- D6: blight ring ----
@@ -339,8 +317,9 @@ public class EnemyTests : EngineTest
 	[Fact]
 	public void BlightRingTakesHoldOfThePlayerAndEachJumpShedsABlight()
 	{
-		CharAttrib player = Player(new Vector3(-0.25f, 2f, 0f));
-		Part<Camera>("Camera", null, "MainCamera").transform.position = new Vector3(0f, 0f, -10f);
+		Player();
+		Rigidbody body = player.GetComponent<Rigidbody>();
+		Floor();
 		var ringGo = new GameObject("BlightMaster");
 		ringGo.SetActive(false);
 		ringGo.AddComponent<SphereCollider>();
@@ -348,7 +327,7 @@ public class EnemyTests : EngineTest
 		ring.blight = new Blight[3];
 		for (int i = 0; i < 3; i++)
 		{
-			ring.blight[i] = Part<Blight>("Blight" + i, ringGo.transform);
+			ring.blight[i] = Part<Blight>(ringGo.transform, "Blight" + i);
 			ring.blight[i].gameObject.AddComponent<AudioSource>();
 			ring.blight[i].particle = new GameObject("Burst").transform;
 			ring.blight[i].particle.parent = ring.blight[i].transform;
@@ -366,9 +345,8 @@ public class EnemyTests : EngineTest
 
 		Touch(player, held);
 		Assert.Equal(player.transform, held.transform.parent);
-		Assert.True(Get<bool>(player.cMotion, "bJumpHandicap"));
-		Set(player.cMotion, "bJumpSuccess", true);
-		PlayerLoop.Step(1);
+		Jump();
+		Assert.True(body.velocity.y < 5f);	// the ring weighs the jump down
 		Assert.True(held.blight[2].particle.gameObject.activeSelf);
 		PlayerLoop.Step(1);
 		Assert.False(held.blight[1].particle.gameObject.activeSelf);
@@ -376,11 +354,7 @@ public class EnemyTests : EngineTest
 		Assert.True(held.blight[2] == null);
 		Assert.False(nest.aSource.isPlaying);
 
-		Set(player.cMotion, "bJumpSuccess", false);
-		player.cMotion.bIsGrounded = true;
-		PlayerLoop.Step(1);
-		Set(player.cMotion, "bJumpSuccess", true);
-		PlayerLoop.Step(1);
+		Jump();	// back on the floor: the next jump sheds the next blight
 		Assert.True(held.blight[1].particle.gameObject.activeSelf);
 	}
 
@@ -389,7 +363,7 @@ public class EnemyTests : EngineTest
 	[Fact]
 	public void PrissySapperBouncesThePlayerSpringLaunchesAndWalkerClingsAndAttacks()
 	{
-		CharAttrib player = Player(Vector3.zero);
+		Player();
 		PrissyBellStandard sapper = Make<PrissyBellStandard>("Sapper", s =>
 		{
 			s.gameObject.AddComponent<Rigidbody>();
@@ -397,7 +371,7 @@ public class EnemyTests : EngineTest
 			s.gameObject.AddComponent<AudioSource>();
 			s.gameObject.AddComponent<Animator>();
 			s.rig = new GameObject("Rig").transform;
-			s.damageTrigger = Part<BoxCollider>("Sap", s.transform);
+			s.damageTrigger = Part<BoxCollider>(s.transform, "Sap");
 		});
 		ForceVolume launch = Make<ForceVolume>("Launch", f => f.gameObject.AddComponent<BoxCollider>());
 		PrissySpring spring = Make<PrissySpring>("Spring", p =>
@@ -408,7 +382,7 @@ public class EnemyTests : EngineTest
 			p.anim = p.gameObject.AddComponent<Animator>();
 			p.tPSpring = p.transform;
 			p.forceV = launch;
-			p.vfx = new[] { Part<ParticleSystem>("Poof", p.transform) };
+			p.vfx = new[] { Part<ParticleSystem>(p.transform, "Poof") };
 			p.vfx[0].gameObject.SetActive(false);
 			p.clips = new[] { new AudioClip(), new AudioClip() };
 		});
@@ -421,16 +395,16 @@ public class EnemyTests : EngineTest
 			w.gameObject.AddComponent<Animator>();
 			w.speed = 5f;
 			w.referenceTransform = w.transform;
-			w.neutralForm = Part<SkinnedMeshRenderer>("Neutral", w.transform);
-			w.normalForm = Part<SkinnedMeshRenderer>("Normal", w.transform);
-			w.damageVolume = Part<BoxCollider>("Sting", w.transform);
-			w.transformAura = Part<ParticleSystem>("Aura", w.transform);
+			w.neutralForm = Part<SkinnedMeshRenderer>(w.transform, "Neutral");
+			w.normalForm = Part<SkinnedMeshRenderer>(w.transform, "Normal");
+			w.damageVolume = Part<BoxCollider>(w.transform, "Sting");
+			w.transformAura = Part<ParticleSystem>(w.transform, "Aura");
 		});
 		BossTrigger ambush = Make<BossTrigger>("Ambush", b => { b.gameObject.AddComponent<BoxCollider>(); b.trigger = walker; });
 		PlayerLoop.Step(1);
 
 		Touch(player, sapper);
-		Assert.True(Get<bool>(player.cMotion, "bBasicJump"));
+		Assert.True(player.cMotion.bBasicJump);
 		Assert.False(sapper.bActive);
 		Assert.False(sapper.GetComponent<Collider>().enabled);
 		sapper.Reset();
@@ -459,7 +433,7 @@ public class EnemyTests : EngineTest
 	[Fact]
 	public void PufferInflatesForTheBalloonPushesThePlayerAndLeavesInMegaMode()
 	{
-		CharAttrib player = Player(new Vector3(2f, 0f, 0f));
+		Player(new Vector3(2f, 0f, 0f));
 		Transform home = new GameObject("PufferHome").transform;
 		Puffer puff = Make<Puffer>("Puffer", p =>
 		{
@@ -467,7 +441,7 @@ public class EnemyTests : EngineTest
 			p.gameObject.AddComponent<AudioSource>();
 			p.gameObject.AddComponent<SphereCollider>();
 			p.parent = home;
-			p.pufferSkin = Part<SkinnedMeshRenderer>("Skin", p.transform);
+			p.pufferSkin = Part<SkinnedMeshRenderer>(p.transform, "Skin");
 			p.sfx = new[] { new AudioClip(), new AudioClip() };
 			p.bigColScale = 2f;
 			p.growSpeed = 100f;
@@ -501,28 +475,13 @@ public class EnemyTests : EngineTest
 	[Fact]
 	public void PoppingPufferTurnsTheBalloonBackToTheDefaultForm()
 	{
-		CharAttrib player = Player(new Vector3(2f, 0f, 0f));
-		// The parts of the player the return to the default form reaches.
-		Transform t = player.transform;
-		player.formList = new Transform[7];
-		for (int i = 0; i < 7; i++) player.formList[i] = Part<MeshRenderer>("Form" + i, t).transform;
-		player.vfxHandler = Part<VFXHandler>("VFX", t);
-		player.vfxHandler.enabled = false;
-		player.vfxHandler.partEmit = new ParticleSystem[12];
-		for (int i = 0; i < 12; i++) player.vfxHandler.partEmit[i] = Part<ParticleSystem>("Fx" + i, t);
-		player.spikeBallDetector = Part<Transform>("SpikeDetector", t);
-		player.charCollider = player.gameObject.AddComponent<CapsuleCollider>();
-		player.bcHeadTrigger = Part<BoxCollider>("Head", t);
-		player.bcJumpTrigger = Part<BoxCollider>("Feet", t).gameObject.AddComponent<BasicJumpTrigger>();
-		player.characterMesh = Part<Transform>("Mesh", t);
-		player.cMotion.sphereCollider = player.GetComponent<SphereCollider>();
-		player.cMotion.spikeBallTransformRef = Part<Transform>("SpikeRef", t);
+		Player(new Vector3(2f, 0f, 0f));
 		Puffer puff = Make<Puffer>("Puffer", p =>
 		{
 			p.transform.parent = p.parent = new GameObject("PufferHome").transform;
 			p.gameObject.AddComponent<AudioSource>();
 			p.gameObject.AddComponent<SphereCollider>();
-			p.pufferSkin = Part<SkinnedMeshRenderer>("Skin", p.transform);
+			p.pufferSkin = Part<SkinnedMeshRenderer>(p.transform, "Skin");
 			p.pufferSkin.materials = new[] { new Material(), new Material() };
 			p.sfx = new[] { new AudioClip(), new AudioClip() };
 			p.pushForce = 50f;

@@ -5,28 +5,23 @@ using Steamworks;
 using TFHC_Shader_Samples;
 using UnityEngine;
 using UnityEngine.PostProcessing;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 // Section F: level mechanics and scenery, each run from its start (trigger, Update) to its result.
 public class LevelTests : EngineTest
 {
-	// The player as a level holds it (tag, body, collider, CharMotion) and the game master that drives it;
-	// the master's own Start (config, input) is left out, and its player links set as CreatePlayer sets them.
-	static CharMotion Player()
+	GameMaster gm;
+	CharAttrib player;
+	Rigidbody rb;
+
+	// Level 5 with its spawned player; `scene` builds the level's own objects as the level loads.
+	void Level(Action scene = null)
 	{
-		var go = new GameObject("Squish");
-		go.SetActive(false);
-		go.tag = "Player";
-		go.AddComponent<Rigidbody>().useGravity = false;	// no ground to stand on here
-		go.AddComponent<SphereCollider>();
-		CharMotion m = go.AddComponent<CharMotion>();
-		m.enabled = false;
-		go.SetActive(true);
-		GameMaster gm = Make<GameMaster>("GameMaster", g => g.enabled = false, "GameMaster");
-		Set(gm, "cMotion", m);
-		Set(gm, "player", go.transform);
-		Set(gm, "goPlayer", go);
-		return m;
+		if (scene != null) SceneManager.sceneLoaded += (s, mode) => scene();
+		gm = TestScenes.Level(5);
+		player = CharAttrib.cAttrib;
+		rb = player.GetComponent<Rigidbody>();
 	}
 
 	static T Volume<T>(string name, Action<T> setup = null) where T : Component
@@ -34,26 +29,19 @@ public class LevelTests : EngineTest
 		return Make<T>(name, x => { x.gameObject.AddComponent<BoxCollider>().isTrigger = true; setup?.Invoke(x); });
 	}
 
-	static object Get(object o, string field)
+	// A seed gives the player its form and the held transform key switches into it, as PlayerInput does.
+	void Form(int form)
 	{
-		return o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+		player.SetForm(form);
+		player.SwitchForm();
 	}
 
-	static void Set(object o, string field, object value)
+	// The ground under the player, which holds it (the host's ray answer and the contact), or none.
+	void Ground(bool on)
 	{
-		o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).SetValue(o, value);
-	}
-
-	// CharAttrib on the player, in the given form with its second control layer held (form 5: magnet).
-	static CharAttrib Form(CharMotion player, int form)
-	{
-		CharAttrib a = player.GetComponent<CharAttrib>() ?? player.gameObject.AddComponent<CharAttrib>();
-		a.enabled = false;
-		a.cMotion = player;
-		Set(a, "formType", form);
-		a.bNormal = false;
-		a.ActivateAltController();
-		return a;
+		var floor = GameObject.Find("Floor") ?? Make<BoxCollider>("Floor", null, "Solid").gameObject;
+		Physics.hostGeometry = on ? (o, d, max) => d.y < -0.5f ? new RaycastHit(o + d * 0.5f, Vector3.up, 0.5f, floor.transform) : null : null;
+		PlayerLoop.Collide(on ? "OnCollisionEnter" : "OnCollisionExit", player.gameObject, floor, player.transform.position - Vector3.up * 0.5f, Vector3.up);
 	}
 
 	static void Touch(Component a, Component b, string message = "OnTriggerEnter")
@@ -64,12 +52,12 @@ public class LevelTests : EngineTest
 	[Fact]
 	public void VolumesPushPullKnockBackToggleGravityAndTurnGatesSolid()
 	{
-		CharMotion player = Player();
-		Rigidbody rb = player.GetComponent<Rigidbody>();
+		Level();
 		ForceVolume force = Volume<ForceVolume>("Updraft", v => { v.bActive = true; v.bAllForms = true; v.forceDirection = Vector3.up; v.fForceStrength = 50f; });
 		var windDir = new GameObject("WindDir");
 		WindEffect wind = Volume<WindEffect>("Wind", w => { w.bX = true; w.maxForce = 50f; w.startPos = new GameObject("Start").transform; w.windDirection = windDir.transform; });
-		player.transform.position = new Vector3(1f, 0f, 0f);
+		wind.startPos.position = player.transform.position - Vector3.right;
+		Ground(true);
 		PlayerLoop.Step(1);
 
 		Touch(force, player, "OnTriggerStay");
@@ -92,11 +80,11 @@ public class LevelTests : EngineTest
 		Assert.True(rb.velocity.z < 0f && rb.velocity.x == 0f);
 
 		GravityVolume grav = Volume<GravityVolume>("Gravity");
-		player.bIsGrounded = true;
 		rb.useGravity = true;
 		Touch(grav, player);
 		Assert.False(rb.useGravity);
-		player.bJump = true;
+		Input.SetKey(KeyCode.Space, true);	// jumps
+		PlayerLoop.Step(1);
 		Touch(grav, player, "OnTriggerStay");
 		Assert.True(rb.useGravity);
 
@@ -109,9 +97,8 @@ public class LevelTests : EngineTest
 	[Fact]
 	public void MagnetFormRidesRailsPullsAndPushesShardsAndOpensDoors()
 	{
-		CharMotion player = Player();
-		Form(player, 5);
-		Rigidbody rb = player.GetComponent<Rigidbody>();
+		Level();
+		Form(5);
 		MagTrack rail = Volume<MagTrack>("Rail", t => { t.forceIntensity = 5f; t.aSource = t.gameObject.AddComponent<AudioSource>(); });
 		rail.GetComponent<BoxCollider>().size = new Vector3(10f, 10f, 1f);
 		MagTarget point = Volume<MagTarget>("Point", t => t.gameObject.AddComponent<MeshRenderer>());
@@ -124,22 +111,22 @@ public class LevelTests : EngineTest
 
 		Touch(rail, player, "OnTriggerStay");
 		Assert.Equal(Vector3.right * 5f, rb.velocity);
-		Assert.True(GameMaster.gMaster.GetMagVolume());
-		GameMaster.gMaster.bLeftTrigger = true;
+		Assert.True(gm.GetMagVolume());
+		Input.SetAxis("LTrigger", 1f);
+		PlayerLoop.Step(1);
 		Touch(rail, player, "OnTriggerStay");
 		Assert.Equal(Vector3.right * -5f, rb.velocity);
-		PlayerLoop.Step(1);
 		Assert.Equal(-1f, beam.mat.GetTextureScale("_MainTex").x);	// the beam flips with the polarity
 		Assert.Equal(Color.red, beam.mat.GetColor("_Color"));
 
 		Touch(point, player);
-		Assert.Same(point.transform, GameMaster.gMaster.GetMagLocation());
+		Assert.Same(point.transform, gm.GetMagLocation());
 
 		Touch(shard, player);
 		PlayerLoop.Step(5);
 		Rigidbody shardBody = shard.GetComponent<Rigidbody>();
 		Assert.True(shardBody.velocity.z < 0f);
-		GameMaster.gMaster.bLeftTrigger = false;
+		Input.SetAxis("LTrigger", 0f);
 		PlayerLoop.Step(20);
 		Assert.True(shardBody.velocity.z > 0f);
 		Assert.Equal(Color.blue, beam.mat.GetColor("_Color"));
@@ -152,9 +139,8 @@ public class LevelTests : EngineTest
 	[Fact]
 	public void LightRunCarriesTheOrbFadesLightsInAndOutAndTheAnglerAppearsAndAttacks()
 	{
-		CharMotion player = Player();
-		Form(player, 1);
-		GameMaster.gMaster.bInvincible = true;
+		Level();
+		Form(1);
 		Light world = new GameObject("World").AddComponent<Light>();
 		Light runLight = Make<Light>("RunLight", l => l.gameObject.AddComponent<LightRunFader>(), "Light");
 		LightRnLightMill mill = Make<LightRnLightMill>("Mill", m => { m.pSystem = m.gameObject.AddComponent<ParticleSystem>(); m.meshes = new[] { m.gameObject.AddComponent<MeshRenderer>() }; m.worldLight = world; m.intensity = 2f; });
@@ -189,6 +175,7 @@ public class LevelTests : EngineTest
 		Assert.True(runLight.intensity <= 0f);
 		Assert.Equal(0f, mill.meshes[0].material.GetFloat("_ReflInten"));
 		Assert.Equal(orb.transform.position, angler.transform.position);
+		Assert.Equal(0, player.GetHealth());	// it took the player
 		Assert.False(shadow.GetComponent<Collider>().enabled);
 
 		KillAngler kill = Volume<KillAngler>("Safe", k => k.dAngler = angler);
@@ -199,7 +186,7 @@ public class LevelTests : EngineTest
 	[Fact]
 	public void MagFaderLightsTheMagnetAreaHoldsThenFadesAndTurnsTheTracksOff()
 	{
-		Player();
+		Level();
 		Light main = new GameObject("Main").AddComponent<Light>();
 		MagTrack track = Make<MagTrack>("Track", t => t.aSource = t.gameObject.AddComponent<AudioSource>());
 		MagFader fader = Make<MagFader>("Fader", f =>
@@ -224,9 +211,7 @@ public class LevelTests : EngineTest
 	[Fact]
 	public void PlatformsSlideFromACheckpointFollowTheFormAndPorousWallsLetWaterPass()
 	{
-		CharMotion player = Player();
-		CharAttrib attrib = Form(player, 1);
-		attrib.bNormal = true;
+		Level();
 		var platform = new GameObject("Platform");
 		MoveTo slide = Make<MoveTo>("Slide", m =>
 		{
@@ -261,12 +246,12 @@ public class LevelTests : EngineTest
 		Assert.False(wall.GetComponent<Collider>().isTrigger);
 		Assert.Equal(0.9f, plane.GetComponent<BoxCollider>().size.x, 3);
 
-		Form(player, 2);
+		Form(2);
 		PlayerLoop.Step(100);
 		Assert.InRange(lift.transform.position.y, 3.98f, 4f);
 		Assert.InRange(lift.connectors[1].position.y, 1.99f, 2f);
 		Assert.True(wall.GetComponent<Collider>().isTrigger);
-		Form(player, 1).bNormal = true;
+		player.ActivateDefaultForm();	// the transform key let go
 		PlayerLoop.Step(100);
 		Assert.InRange(lift.transform.position.y, 0f, 0.02f);
 		Assert.False(wall.GetComponent<Collider>().isTrigger);
@@ -277,9 +262,8 @@ public class LevelTests : EngineTest
 	[Fact]
 	public void SpringPlantGrowsThenLaunchesVinesGrowAndGrindersChangeSpeed()
 	{
-		CharMotion player = Player();
-		Form(player, 2);
-		Rigidbody rb = player.GetComponent<Rigidbody>();
+		Level();
+		Form(2);
 		Transform stalk = new GameObject("Stalk").transform;
 		SpringPlant plant = Volume<SpringPlant>("Plant", p =>
 		{
@@ -333,12 +317,8 @@ public class LevelTests : EngineTest
 	[Fact]
 	public void CameraZoneChangesTheCameraLimitsAndGivesThemBackOnExit()
 	{
-		CharMotion player = Player();
-		Make<LevelInfo>("LevelInfo", l => { l.iCameraYMin = 0f; l.iCameraYMax = 10f; l.iCameraEndMax = 100; }, "LevelInfo");
-		MultiCamController cam = Make<MultiCamController>("Camera");
-		GameMaster.gMaster.playerCam = cam;
-		GameMaster.gMaster.LoadLevelDefaults();
-		cam.LoadLevelSettings();
+		Level(() => Make<LevelInfo>("LevelInfo", l => { l.iCameraYMin = 0f; l.iCameraYMax = 10f; l.iCameraEndMax = 100; }, "LevelInfo"));
+		MultiCamController cam = gm.playerCam;
 		CameraConstaint zone = Volume<CameraConstaint>("Zone", z => { z.cameraYPosMin = 5f; z.cameraYPosMax = 20f; z.cameraXPosMin = 30f; z.cameraXPosMax = 40f; z.bEnableXConstraint = true; z.bUpdateOnExit = true; });
 		PlayerLoop.Step(1);
 
@@ -350,7 +330,7 @@ public class LevelTests : EngineTest
 	[Fact]
 	public void ZonesSwapAmbientLightMeshesAndColliders()
 	{
-		CharMotion player = Player();
+		Level();
 		RenderSettings.ambientLight = Color.white;
 		RenderVolume dark = Volume<RenderVolume>("Dark", r => r.cAltColor = Color.black);
 		MeshRenderer wall = new GameObject("Wall").AddComponent<MeshRenderer>();
@@ -389,7 +369,7 @@ public class LevelTests : EngineTest
 	[Fact]
 	public void DoorsOpenOnceGuideTrailsRunAndSpawnersOpenAndSpawn()
 	{
-		CharMotion player = Player();
+		Level();
 		Animation doorAnim = new GameObject("DoorAnim").AddComponent<Animation>();
 		TriggerAnim door = Volume<TriggerAnim>("Door", d => d.anim = new[] { doorAnim });
 		var trail = new GameObject("Trail");
@@ -399,7 +379,6 @@ public class LevelTests : EngineTest
 		goal.position = new Vector3(20f, 0f, 0f);
 		Revert round = Make<Revert>("Round");
 		PathMaker path = Volume<PathMaker>("Path", p => { p.transform.SetParent(round.transform); p.speed = 10f; p.targets = new[] { goal }; p.particleTrail = trail; });
-		Make<Camera>("Camera", null, "MainCamera");
 		var squishy = new GameObject("Squishy");
 		squishy.tag = "Enemy";
 		PlayerLoop.MakePrefab(squishy);
@@ -423,7 +402,7 @@ public class LevelTests : EngineTest
 		Assert.Single(GameObject.FindGameObjectsWithTag("Enemy"));
 		PlayerLoop.Step(60);
 		Assert.True(path.partInst == null);
-		round.GameReset();
+		gm.ResetGameVariables();
 		Touch(path, player);
 		PlayerLoop.Step(50);
 		Assert.InRange(path.partInst.position.x, 9.5f, 10.5f);
@@ -441,9 +420,7 @@ public class LevelTests : EngineTest
 	[Fact]
 	public void SceneryTurnsFadesGlowsTimesOutAndTheTopUnlocks()
 	{
-		CharMotion player = Player();
-		Rigidbody rb = player.GetComponent<Rigidbody>();
-		rb.velocity = new Vector3(5f, 0f, 0f);
+		Level();
 		Rotator wheel = Make<Rotator>("Wheel", x => { x.speed = 10f; x.rotation = Vector3.up; });
 		RotateObject top = Make<RotateObject>("Top");
 		LevelInfo info = Make<LevelInfo>("LevelInfo", l => { l.iCameraEndMax = 100; l.iTimeLimit = 10; });
@@ -467,7 +444,7 @@ public class LevelTests : EngineTest
 		FadeMaterial sign = Make<FadeMaterial>("Sign", f => { f.shaderProperty = "_Emission"; f.gameObject.AddComponent<MeshRenderer>(); });
 		GlitchTop glitch = Volume<GlitchTop>("Glitch");
 		DustController dust = Make<DustController>("Dust", d => d.gameObject.AddComponent<ParticleSystem>());
-		Form(player, 1);
+		Form(1);
 		var wall = new GameObject("Wall");
 		wall.tag = "Solid";
 		wall.AddComponent<BoxCollider>();
@@ -480,13 +457,15 @@ public class LevelTests : EngineTest
 		SteamManager.Initialized = true;
 		PlayerLoop.Step(1);
 
+		rb.velocity = new Vector3(5f, 0f, 0f);
 		Touch(flower, player);
 		PlayerLoop.Trigger("OnTriggerEnter", grass.gameObject, body);
 		Touch(trap, player);
+		Assert.Equal(Vector3.zero, rb.velocity);
 		Touch(glitch, player);
 		PlayerLoop.Trigger("OnTriggerEnter", dart.gameObject, wall);
 		sign.Activate(1f);
-		player.bIsGrounded = true;
+		Ground(true);
 		PlayerLoop.Step(49);
 		Assert.InRange(wheel.transform.eulerAngles.y, 9.9f, 10.3f);
 		Assert.InRange(top.transform.eulerAngles.y, 14.9f, 15.3f);
@@ -498,7 +477,6 @@ public class LevelTests : EngineTest
 		Assert.Equal(new Vector3(2f, 2f, 1f), aura.transform.localScale);
 		Assert.Equal(new Vector3(2f, 2f, 2f), nest.transform.GetChild(0).localScale);
 		Assert.True(spark == null && debris == null && trap == null);
-		Assert.Equal(Vector3.zero, rb.velocity);
 		Assert.False(flash.gameObject.activeSelf);
 		Assert.True(sign.GetComponent<Renderer>().material.GetFloat("_Emission") >= 1f);
 		SteamUserStats.GetAchievement("TheTop", out bool theTop);
@@ -509,8 +487,8 @@ public class LevelTests : EngineTest
 		Assert.Equal(DepthTextureMode.Depth, cam.depthTextureMode);
 		Assert.True(rock != null);
 
-		GameMaster.gMaster.bLeftTrigger = true;
-		player.bIsGrounded = false;
+		Input.SetAxis("LTrigger", 1f);
+		Ground(false);
 		PlayerLoop.Step(200);
 		Assert.True(ribbon.GetComponent<Renderer>().material.GetTextureScale("_MainTex").x < 0f);
 		Assert.False(flower.bActive);
@@ -538,7 +516,7 @@ public class LevelTests : EngineTest
 		Console.SetOut(console);
 
 		Assert.Contains("1.0", log.ToString());
-		Assert.InRange((int)Get(yields, "counter"), 49, 51);
+		Assert.InRange((int)typeof(YieldTest).GetField("counter", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(yields), 49, 51);	// its only effect
 		Assert.Equal(0.12f, wheel.motionVectorRenderer.material.GetFloat("_MotionAmount"), 3);
 		Assert.NotEqual(Vector3.zero, mover.transform.position);
 		Assert.True(mover.transform.position.magnitude <= mover.BoundingVolume.magnitude);

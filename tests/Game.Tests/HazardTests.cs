@@ -1,35 +1,16 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 // Section D, jobs D9-D15: hazards and creatures through the Enemy base, each built as a scene holds it.
 public class HazardTests : EngineTest
 {
-	// The player as the hazards read it: tagged "Player", with a collider, a body, CharAttrib and CharMotion
-	// (their Start belongs to a level and is not run here), and the game master that hands its transform on.
-	static CharAttrib Player(Vector3 at, int health = 3)
+	// Level 5 loads and the game master spawns the player; the hazards then meet it at `at`.
+	static CharAttrib Player(Vector3 at)
 	{
-		GameObject go = new GameObject("Squish");
-		go.SetActive(false);
-		go.tag = "Player";
-		go.transform.position = at;
-		go.AddComponent<SphereCollider>();
-		go.AddComponent<Rigidbody>().useGravity = false;
-		GameObject body = Child(go, "Body");
-		body.AddComponent<MeshRenderer>();
-		CharAttrib attrib = go.AddComponent<CharAttrib>();
-		attrib.enabled = false;
-		attrib.formList = new[] { body.transform };
-		CharMotion motion = go.AddComponent<CharMotion>();
-		motion.enabled = false;
-		go.SetActive(true);
-		attrib.SetHealth(health);
-		PlayerInput input = Make<PlayerInput>("Input", i => i.enabled = false);
-		GameMaster gm = Make<GameMaster>("GameMaster", g => { g.enabled = false; g.gInput = input; });
-		typeof(GameMaster).GetField("player", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(gm, go.transform);
-		typeof(GameMaster).GetField("cMotion", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(gm, motion);
-		return attrib;
+		TestScenes.Level(5);
+		CharAttrib.cAttrib.transform.position = at;
+		return CharAttrib.cAttrib;
 	}
 
 	static GameObject Child(GameObject parent, string name)
@@ -139,6 +120,7 @@ public class HazardTests : EngineTest
 	public void D10_SithrackRunsAtThePlayerBitesAndIdlesAfter()
 	{
 		CharAttrib player = Player(new Vector3(10, 0, 0));
+		player.GetComponent<Rigidbody>().isKinematic = true;	// stands on the Sithrack's ground (no floor here: it would fall)
 		Sithrack s = Sithrack(Vector3.zero);
 		PlayerLoop.Step();
 		PlayerLoop.Trigger("OnTriggerEnter", player.gameObject, s.gameObject);
@@ -434,6 +416,7 @@ public class HazardTests : EngineTest
 	[Fact]
 	public void D14_RollingCrystalRollsWithSoundAndFallsSilentAtRest()
 	{
+		TestScenes.Level(5);	// its sound reads the game master's sfx volume (0.5 on a fresh config)
 		RollingCrystal roller = Make<RollingCrystal>("Roller", r =>
 		{
 			r.gameObject.AddComponent<SphereCollider>();
@@ -458,7 +441,7 @@ public class HazardTests : EngineTest
 		PlayerLoop.Trigger("OnTriggerEnter", hum.gameObject, ground);
 		PlayerLoop.Step(5);
 		Assert.True(roller.aSource.enabled);
-		Assert.Equal(0.5f, roller.aSource.volume);
+		Assert.Equal(0.25f, roller.aSource.volume);
 		Assert.NotEqual(Quaternion.identity, roller.rollingRock.rotation);	// the model rolls
 		AudioSource loop = hum.GetComponent<AudioSource>();
 		Assert.Single(loop.oneShots);	// impact

@@ -120,7 +120,7 @@ public class HazardTests : EngineTest
 	public void D10_SithrackRunsAtThePlayerBitesAndIdlesAfter()
 	{
 		CharAttrib player = Player(new Vector3(10, 0, 0));
-		player.GetComponent<Rigidbody>().isKinematic = true;	// stands on the Sithrack's ground (no floor here: it would fall)
+		player.GetComponent<Rigidbody>().isKinematic = true;	// held at the Sithrack's height: no floor stops its fall, and the chase is the Sithrack's motion
 		Sithrack s = Sithrack(Vector3.zero);
 		PlayerLoop.Step();
 		PlayerLoop.Trigger("OnTriggerEnter", player.gameObject, s.gameObject);

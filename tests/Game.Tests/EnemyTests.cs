@@ -32,21 +32,6 @@ public class EnemyTests : EngineTest
 		ca.SwitchForm();
 	}
 
-	// The floor under the player's start, which it stands on: the host's ground for the rays, and
-	// the contact.
-	void Floor()
-	{
-		var floor = Part<BoxCollider>(null, "Floor", "Solid");
-		Physics.hostGeometry = (o, d, max) =>
-		{
-			float dist = (o.y - 1f) / -d.y;
-			return d.y < 0f && dist >= 0f && dist <= max ? new RaycastHit(o + d * dist, Vector3.up, dist, floor.transform) : (RaycastHit?)null;
-		};
-		player.GetComponent<Rigidbody>().velocity = Vector3.zero;
-		player.transform.position = new Vector3(0f, 1.5f, 0f);
-		PlayerLoop.Collide("OnCollisionEnter", player.gameObject, floor.gameObject, new Vector3(0f, 1f, 0f), Vector3.up);
-	}
-
 	// A tap of the jump key; the jump goes off on the next physics step.
 	static void Jump()
 	{
@@ -319,7 +304,7 @@ public class EnemyTests : EngineTest
 	{
 		Player();
 		Rigidbody body = player.GetComponent<Rigidbody>();
-		Floor();
+		Floor(player.gameObject);
 		var ringGo = new GameObject("BlightMaster");
 		ringGo.SetActive(false);
 		ringGo.AddComponent<SphereCollider>();

@@ -5,7 +5,6 @@ using Steamworks;
 using TFHC_Shader_Samples;
 using UnityEngine;
 using UnityEngine.PostProcessing;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 // Section F: level mechanics and scenery, each run from its start (trigger, Update) to its result.
@@ -18,8 +17,7 @@ public class LevelTests : EngineTest
 	// Level 5 with its spawned player; `scene` builds the level's own objects as the level loads.
 	void Level(Action scene = null)
 	{
-		if (scene != null) SceneManager.sceneLoaded += (s, mode) => scene();
-		gm = TestScenes.Level(5);
+		gm = TestScenes.Level(5, scene);
 		player = CharAttrib.cAttrib;
 		rb = player.GetComponent<Rigidbody>();
 	}
@@ -36,7 +34,8 @@ public class LevelTests : EngineTest
 		player.SwitchForm();
 	}
 
-	// The ground under the player, which holds it (the host's ray answer and the contact), or none.
+	// The ground under the player, which holds it (the host's ray answer and the contact), or none. It
+	// moves with the player, unlike TestScenes.Floor: the stand-in's body sinks through a fixed floor.
 	void Ground(bool on)
 	{
 		var floor = GameObject.Find("Floor") ?? Make<BoxCollider>("Floor", null, "Solid").gameObject;

@@ -2,62 +2,33 @@ using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 using static TestScenes;
 
-// Section B: the player in a level. The boot scene's game master and camera are built as a scene
-// would hold them, the "Squish" prefab is handed to Resources, and level 5 holds the start point.
+// Section B: the player in a level: TestScenes.Level's game master, camera and "Squish" prefab, and
+// level 5 with its start point.
 public class PlayerTests : EngineTest
 {
 	GameMaster gm;
 	MultiCamController cam;
-	Action level;	// a test's own objects, built with the level
 
-	// Scene 0: the permanent game master with its input, HUD and fade image, and the camera rig.
-	void Boot()
+	// Level 5 with its start at x 2, its camera limits and the test's own objects; the game master
+	// respawns the player at the start, as its level loader does.
+	GameObject LoadLevel(Action level = null)
 	{
-		SceneManager.SetBuildScenes(new[] { "Boot", "", "", "MainMenu", "WorldLevel", "Level5" });
-		SceneManager.BuildScene = scene =>
+		gm = Level(5, () =>
 		{
-			if (scene.buildIndex != 5) return;
-			SpawnPoint("Start", new Vector3(2f, 1f, 0f));
-			var go = new GameObject("LevelInfo");
-			go.SetActive(false);
-			go.tag = "LevelInfo";
-			var info = go.AddComponent<LevelInfo>();
-			info.bDefaultHUD = true;
-			info.iCameraYDist = 2; info.iCameraZDist = 10;
-			info.iCameraStartMin = 0; info.iCameraEndMax = 20; info.iCameraYMin = -50f; info.iCameraYMax = 10f;
-			go.SetActive(true);
+			Make<LevelInfo>("LevelInfo", info =>
+			{
+				info.bDefaultHUD = true;
+				info.iCameraYDist = 2; info.iCameraZDist = 10;
+				info.iCameraStartMin = 0; info.iCameraEndMax = 20; info.iCameraYMin = -50f; info.iCameraYMax = 10f;
+			}, "LevelInfo");
 			level?.Invoke();
-		};
-		Squish();
-
-		var camGo = new GameObject("Main Camera");
-		camGo.tag = "MainCamera";
-		camGo.AddComponent<AudioListener>();
-		cam = camGo.AddComponent<MultiCamController>();
-		UnityEngine.Object.DontDestroyOnLoad(camGo);
-
-		gm = Make<GameMaster>("GameMaster", g =>
-		{
-			Transform t = g.transform;
-			g.gInput = g.gameObject.AddComponent<PlayerInput>();
-			g.playerCam = cam;
-			g.backImage = Part<Image>(t, "Back");
-			g.powerGel = Part<Image>(t, "Gel");
-			g.crystal = Part<Image>(t, "Crystal");
-			g.crystalShard = Part<Image>(t, "Shard");
-			g.clock = Part<Image>(t, "Clock");
-			Text[] x = Parts<Text>(t, 13);
-			g.powerGelCount = x[0]; g.powerGelCountShadow = x[1]; g.clockText = x[2]; g.clockTextShadow = x[3];
-			g.crystalText = x[4]; g.crystalTextShadow = x[5]; g.shardText = x[6]; g.shardTextShadow = x[7];
-			g.shardTextEnd = x[8]; g.shardTextEndShadow = x[9]; g.levelNameFront = x[10]; g.levelNameShadow = x[11];
-			g.buildVersion = x[12];
-		}, "GameMaster");
-		UnityEngine.Object.DontDestroyOnLoad(gm.gameObject);
-		PlayerLoop.Step();
+		}, 2f);
+		cam = gm.playerCam;
+		PlayerLoop.Step(29);
+		return gm.GetPlayerTransform().gameObject;
 	}
 
 	// A checkpoint other than the start, tagged SpawnPoint like every spawn point.
@@ -84,35 +55,6 @@ public class PlayerTests : EngineTest
 		return spikes;
 	}
 
-	// The host's world geometry for the rays the scripts cast: planes, each given by a point, the normal
-	// of its open side, its object and the height of its top.
-	static void World(params (Vector3 point, Vector3 normal, Component solid, float top)[] planes)
-	{
-		Physics.hostGeometry = (o, d, max) =>
-		{
-			RaycastHit? best = null;
-			foreach (var p in planes)
-			{
-				float dn = Vector3.Dot(d, p.normal), dist = Vector3.Dot(p.point - o, p.normal) / dn;
-				Vector3 at = o + d * dist;
-				if (dn < 0f && dist >= 0f && dist <= max && at.y <= p.top && (best == null || dist < best.Value.distance))
-					best = new RaycastHit(at, p.normal, dist, p.solid.transform);
-			}
-			return best;
-		};
-	}
-
-	// A floor under the player, which it stands on, and the rest of the world.
-	static BoxCollider Floor(GameObject player, params (Vector3, Vector3, Component, float)[] more)
-	{
-		var floor = Part<BoxCollider>(null, "Floor", "Solid");
-		World(more.Prepend((Vector3.up, Vector3.up, floor, 1f)).ToArray());
-		player.GetComponent<Rigidbody>().velocity = Vector3.zero;
-		player.transform.position = new Vector3(2f, 1.5f, 0f);
-		PlayerLoop.Collide("OnCollisionEnter", player, floor.gameObject, new Vector3(2f, 1f, 0f), Vector3.up);
-		return floor;
-	}
-
 	static PowerG Gel(bool mega)
 	{
 		GameObject go = Part<AudioSource>(null, mega ? "MegaGel" : "Gel").gameObject;
@@ -122,22 +64,10 @@ public class PlayerTests : EngineTest
 		return gel;
 	}
 
-	// The host loads level 5; the game master then respawns the player at the start, as its level loader does.
-	GameObject LoadLevel()
-	{
-		SceneManager.Load(5);
-		PlayerLoop.Step();
-		gm.Respawn();
-		PlayerLoop.Step(30);
-		return gm.GetPlayerTransform().gameObject;
-	}
-
 	[Fact]
 	public void LevelLoadSpawnsSquishAtTheStartAndTheCameraFollowsWithinItsLimits()
 	{
-		Boot();
-		level = () => { Part<FollowCam>(null, "Backdrop"); Part<AckirdCam>(null, "Sky"); };
-		GameObject player = LoadLevel();
+		GameObject player = LoadLevel(() => { Part<FollowCam>(null, "Backdrop"); Part<AckirdCam>(null, "Sky"); });
 
 		Assert.Equal("Squish", player.name);
 		Assert.Equal(2f, player.transform.position.x, 3);
@@ -158,14 +88,13 @@ public class PlayerTests : EngineTest
 	[Fact]
 	public void SquishRunsJumpsSlidesDownAWallJumpsOffItAndClimbsAnEdge()
 	{
-		Boot();
 		GameObject player = LoadLevel();
 		CharMotion m = player.GetComponent<CharMotion>();
 		Rigidbody body = player.GetComponent<Rigidbody>();
 		Animator anim = player.GetComponent<Animator>();
 		anim.currentStateName = "Base.Idle";	// the animator reached the idle the respawn asked for
 		var wall = Part<BoxCollider>(null, "Wall", "Solid");
-		BoxCollider floor = Floor(player, (new Vector3(30f, 0f, 0f), new Vector3(-1f, 0f, 0f), wall, 40f));
+		BoxCollider floor = Floor(player, 2f, (new Vector3(30f, 0f, 0f), new Vector3(-1f, 0f, 0f), wall, 40f));
 
 		// On the ground: the right arrow and the run key
 		Input.SetKey(KeyCode.RightArrow, true);
@@ -207,13 +136,12 @@ public class PlayerTests : EngineTest
 	[Fact]
 	public void HurtToDeathRespawnsAtTheLastCheckpointTouchedWithTheLevelReset()
 	{
-		Boot();
 		Checkpoint second = null;
 		DamageVolume spikes = null, trap = null;
 		PowerGelStealer stealer = null;
 		DamageEnemy log = null;
 		ResetEnemy volume = null;
-		level = () =>
+		Action level = () =>
 		{
 			second = CheckpointAt(10f);
 			spikes = Spikes();
@@ -233,7 +161,7 @@ public class PlayerTests : EngineTest
 			volume.gameObject.AddComponent<BoxCollider>().isTrigger = true;
 			volume.enemy = log.transform;
 		};
-		GameObject player = LoadLevel();
+		GameObject player = LoadLevel(level);
 
 		PlayerLoop.Trigger("OnTriggerEnter", player, second.gameObject);
 		Assert.True(second.anim.GetBool("bOpen"));
@@ -268,11 +196,10 @@ public class PlayerTests : EngineTest
 	[Fact]
 	public void ACheckpointKeepsTheCollectiblesGatheredSoFar()
 	{
-		Boot();
 		Checkpoint second = null;
 		DamageVolume spikes = null;
 		PowerG crystal = null;
-		level = () =>
+		Action level = () =>
 		{
 			second = CheckpointAt(10f);
 			spikes = Spikes();
@@ -281,7 +208,7 @@ public class PlayerTests : EngineTest
 			crystal = go.AddComponent<PowerG>();
 			crystal.bCollectible = true;
 		};
-		GameObject player = LoadLevel();
+		GameObject player = LoadLevel(level);
 
 		crystal.transform.position = player.transform.position;
 		PlayerLoop.Trigger("OnTriggerEnter", player, crystal.gameObject);
@@ -299,9 +226,8 @@ public class PlayerTests : EngineTest
 	[Fact]
 	public void TheTransformKeyChangesFormAndBackAndASeedGivesItsForm()
 	{
-		Boot();
 		SpowerPower seed = null;
-		level = () =>
+		Action level = () =>
 		{
 			var go = new GameObject("SpikeSeed");
 			go.SetActive(false);
@@ -315,7 +241,7 @@ public class PlayerTests : EngineTest
 			seed.aura = Part<ParticleSystem>(go.transform, "AuraParticles");
 			go.SetActive(true);
 		};
-		GameObject player = LoadLevel();
+		GameObject player = LoadLevel(level);
 		CharAttrib a = CharAttrib.cAttrib;
 		CharMotion m = a.cMotion;
 
@@ -339,14 +265,13 @@ public class PlayerTests : EngineTest
 	[Fact]
 	public void GelsCountAndDrainAndAMegaGelGivesMegaModeForAWhile()
 	{
-		Boot();
 		PowerG gel = null, mega = null;
 		BarrierController barrier = null;
-		level = () => { gel = Gel(false); mega = Gel(true); barrier = Part<BarrierController>(null, "Barrier"); barrier.mBarrier = new Material(); };
+		Action level = () => { gel = Gel(false); mega = Gel(true); barrier = Part<BarrierController>(null, "Barrier"); barrier.mBarrier = new Material(); };
 		var meter = Make<MegaMeterHUD>("MegaMeter", h => h.megaMeter = Parts<GUITexture>(h.transform, 10));
 		UnityEngine.Object.DontDestroyOnLoad(meter.gameObject);
 		PlayerLoop.Step();
-		GameObject player = LoadLevel();
+		GameObject player = LoadLevel(level);
 		CharAttrib a = CharAttrib.cAttrib;
 		SFXHandler sfx = player.GetComponentInChildren<SFXHandler>();
 
@@ -377,7 +302,6 @@ public class PlayerTests : EngineTest
 	[Fact]
 	public void AGelStealerTakesGelsThatFlyToIt()
 	{
-		Boot();
 		var dummy = new GameObject("StolenGel");
 		dummy.AddComponent<DummyPowerGel>();
 		PlayerLoop.MakePrefab(dummy);
@@ -385,7 +309,7 @@ public class PlayerTests : EngineTest
 		PowerGelStealer stealer = null;
 		PrissyStealer prissy = null;
 		PowerG[] gels = null;
-		level = () =>
+		Action level = () =>
 		{
 			prissy = Make<PrissyStealer>("Prissy", p =>
 			{
@@ -407,7 +331,7 @@ public class PlayerTests : EngineTest
 			stealer.transform.position = new Vector3(8f, 0f, 0f);
 			gels = new[] { Gel(false), Gel(false), Gel(false) };
 		};
-		GameObject player = LoadLevel();
+		GameObject player = LoadLevel(level);
 		foreach (PowerG g in gels)
 		{
 			g.transform.position = player.transform.position;
@@ -434,11 +358,10 @@ public class PlayerTests : EngineTest
 	[Fact]
 	public void RunningRaisesDustAndStepsAJumpSoundsAndDeathPlaysItsBurst()
 	{
-		Boot();
 		GameObject player = LoadLevel();
 		CharAttrib a = CharAttrib.cAttrib;
 		SFXHandler sfx = player.GetComponentInChildren<SFXHandler>();
-		Floor(player);
+		Floor(player, 2f);
 
 		Input.SetKey(KeyCode.RightArrow, true);
 		PlayerLoop.Step(10);
@@ -483,20 +406,22 @@ public class PlayerTests : EngineTest
 	[Fact]
 	public void LevelPropsStillComeBackAfterManyLevelLoads()
 	{
-		Boot();
 		DamageVolume spikes = null, trap = null;
-		level = () =>
+		Action level = () =>
 		{
 			spikes = Spikes();
 			trap = Part<DamageVolume>(Part<Revert>(null, "Props").transform, "Trap");
 			trap.gameObject.AddComponent<BoxCollider>();
 		};
+		LoadLevel(level);
 		for (int i = 0; i < 12; i++)
 		{
 			SceneManager.Load(5);
 			PlayerLoop.Step();
 		}
-		GameObject player = LoadLevel();
+		gm.Respawn();
+		PlayerLoop.Step(30);
+		GameObject player = gm.GetPlayerTransform().gameObject;
 		trap.Disable();
 
 		Die(player, spikes);

@@ -6,15 +6,18 @@ using UnityEngine.UI;
 // What scene 0 and the menu prefabs hold, built as a scene load would: inactive, fields set, then activated.
 static class MenuKit
 {
-	// The GameMaster object with its PlayerInput, the camera rig, the fade and blank HUD texts and images.
+	// The kept GameMaster object with its PlayerInput, the main camera rig, the fade and blank HUD texts and images.
 	public static GameMaster GameMaster(Action<GameMaster> setup = null)
 	{
 		var go = new GameObject("GameMaster");
 		go.SetActive(false);
+		go.tag = "GameMaster";
 		GameMaster gm = go.AddComponent<GameMaster>();
 		go.AddComponent<MakePermanent>().bPermanent = true;
 		gm.gInput = go.AddComponent<PlayerInput>();
-		gm.playerCam = Child<MultiCamController>(go, "Camera");
+		gm.playerCam = Child<MultiCamController>(go, "Main Camera");
+		gm.playerCam.gameObject.AddComponent<Camera>();
+		gm.playerCam.tag = "MainCamera";
 		gm.circleFade = Child<CircleIn>(go, "CircleIn");
 		gm.circleFade.circle = gm.circleFade.gameObject.AddComponent<Image>();
 		var ls = new GameObject("LoadingScreen");

@@ -100,9 +100,9 @@ internal static class TestScenes
 		return cp;
 	}
 
-	// The boot scene's game master (input, camera rig, HUD texts and images) and its save named
-	// Slot1; then scene `index` loads, with the start at x and the objects `scene` builds, and the
-	// game master spawns the player at its start.
+	// The boot scene's game master (MenuKit's, its other parts blank) and its save named Slot1; then
+	// scene `index` loads, with the start at x and the objects `scene` builds, and the game master
+	// spawns the player at its start.
 	internal static GameMaster Level(int index, Action scene = null, float x = 0f)
 	{
 		string[] names = new string[57];
@@ -116,16 +116,7 @@ internal static class TestScenes
 			scene?.Invoke();
 		};
 		Squish();
-		GameMaster gm = EngineTest.Make<GameMaster>("GameMaster", g =>
-		{
-			g.gameObject.AddComponent<MakePermanent>().bPermanent = true;
-			g.gInput = g.gameObject.AddComponent<PlayerInput>();
-			g.playerCam = Child<MultiCamController>(g, "Main Camera");
-			g.playerCam.gameObject.AddComponent<Camera>();
-			g.playerCam.tag = "MainCamera";
-			Fill(g, 1);
-		}, "GameMaster");
-		PlayerLoop.Step(1);
+		GameMaster gm = MenuKit.GameMaster(g => Fill(g, 1));
 		gm.gameSave.name = "Slot1";
 		SceneManager.Load(index);
 		PlayerLoop.Step(1);

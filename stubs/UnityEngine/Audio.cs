@@ -1,7 +1,11 @@
 // Stand-in for the Unity engine: audio sources and clips, kept as plain data (no sound is played).
 using System.Collections.Generic;
 
-namespace UnityEngine.Audio { }
+namespace UnityEngine.Audio
+{
+	// The scripts name this namespace (using UnityEngine.Audio) but no type of it.
+	internal static class AudioNamespace { }
+}
 
 namespace UnityEngine
 {

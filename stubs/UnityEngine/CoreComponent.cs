@@ -49,7 +49,7 @@ namespace UnityEngine
                 if (enabledValue == value) return;
                 enabledValue = value;
                 if (this is MonoBehaviour mb && mb.awake && gameObject.activeInHierarchy)
-                    mb.Call(value ? "OnEnable" : "OnDisable", null, false);
+                    mb.Call(value ? "OnEnable" : "OnDisable", null);
             }
         }
     }
@@ -100,7 +100,7 @@ namespace UnityEngine
         }
 
         // Calls a message by name; a message that returns IEnumerator runs as a coroutine, as Unity does.
-        internal bool Call(string name, object value, bool report)
+        internal bool Call(string name, object value)
         {
             MethodInfo m = Pick(Methods(GetType(), name), value);
             if (m == null) return false;
@@ -122,26 +122,26 @@ namespace UnityEngine
             {
                 awake = true;
                 PlayerLoop.behaviours.Add(this);
-                Call("Awake", null, false);
+                Call("Awake", null);
                 if (destroyed || !gameObject.activeInHierarchy) return;
             }
-            if (enabledValue) Call("OnEnable", null, false);
+            if (enabledValue) Call("OnEnable", null);
         }
 
         internal void Deactivated()
         {
             if (!awake) return;
-            if (enabledValue) Call("OnDisable", null, false);
+            if (enabledValue) Call("OnDisable", null);
             StopAllCoroutines();
         }
 
         internal void Destroyed(bool active)
         {
             if (destroyed) return;
-            if (active && awake && enabledValue) Call("OnDisable", null, false);
+            if (active && awake && enabledValue) Call("OnDisable", null);
             StopAllCoroutines();
             CancelInvoke();
-            if (awake) Call("OnDestroy", null, false);
+            if (awake) Call("OnDestroy", null);
             PlayerLoop.behaviours.Remove(this);
         }
 

@@ -91,10 +91,8 @@ namespace UnityEngine
         public Component AddComponent(Type componentType)
         {
             if (componentType == typeof(Transform)) return trans;	// an object has one Transform
-            foreach (object a in componentType.GetCustomAttributes(true))
-                if (a.GetType().Name == "RequireComponent")
-                    foreach (FieldInfo f in a.GetType().GetFields())
-                        if (f.GetValue(a) is Type req && GetComponent(req) == null) AddComponent(req);
+            foreach (RequireComponent a in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+                if (GetComponent(a.requiredComponent) == null) AddComponent(a.requiredComponent);
             var c = (Component)Activator.CreateInstance(componentType, true);
             c.gameObject = this;
             components.Add(c);
@@ -140,7 +138,7 @@ namespace UnityEngine
         {
             bool any = false;
             foreach (Component c in components.ToArray())
-                if (c is MonoBehaviour mb && !mb.destroyed) any |= mb.Call(methodName, value, true);
+                if (c is MonoBehaviour mb && !mb.destroyed) any |= mb.Call(methodName, value);
             return any;
         }
 

@@ -127,19 +127,17 @@ namespace UnityEngine
             return go;
         }
 
-        // Copies what Unity would serialize: every field of the engine's own classes, and the public or
-        // [SerializeField] fields of scripts; references into the cloned tree are pointed at the clone.
+        // Copies what Unity would serialize: every field of the engine's own classes, and the public
+        // fields of scripts; references into the cloned tree are pointed at the clone.
         static void CopyFields(Component src, Component dst, Dictionary<Object, Object> map)
         {
-            bool engineType = src.GetType().Assembly == typeof(Object).Assembly;
             if (src is Behaviour b) ((Behaviour)dst).enabledValue = b.enabledValue;
             for (Type type = src.GetType(); type != typeof(Component) && type != typeof(Behaviour) && type != typeof(MonoBehaviour); type = type.BaseType)
             {
                 bool engine = type.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!engine && !f.IsPublic && f.GetCustomAttributes(false).All(a => a.GetType().Name != "SerializeField")) continue;
-                    if (f.IsNotSerialized && !engine) continue;
+                    if (!engine && !f.IsPublic) continue;
                     f.SetValue(dst, CopyValue(f.GetValue(src), map));
                 }
             }

@@ -58,8 +58,6 @@ namespace UnityEngine
         static readonly List<(Object obj, float due)> destroys = new List<(Object, float)>();
         internal static readonly List<Action> endOfFrame = new List<Action>();
         static int fixedSteps, tick;
-        /// <summary>Called by Reset, for the engine parts that keep global state.</summary>
-        public static event Action OnReset;
 
         internal class Invocation { public MonoBehaviour owner; public string method; public float due, rate; }
 
@@ -95,11 +93,10 @@ namespace UnityEngine
             {
                 if (!invokes.Contains(inv) || Time.time < inv.due - 1e-5f || !inv.owner.gameObject.activeInHierarchy) continue;
                 if (inv.rate >= 0) inv.due += inv.rate; else invokes.Remove(inv);
-                if (!inv.owner.Call(inv.method, null, false)) Debug.LogError("Trying to Invoke method: " + inv.owner.GetType().Name + "." + inv.method + " couldn't be called.");
+                if (!inv.owner.Call(inv.method, null)) Debug.LogError("Trying to Invoke method: " + inv.owner.GetType().Name + "." + inv.method + " couldn't be called.");
             }
             Broadcast("LateUpdate");
-            int endTick = ++tick;
-            Resume(co => co.wait is WaitForEndOfFrame && co.waitTick < endTick);
+            Resume(co => co.wait is WaitForEndOfFrame);
             foreach (var d in destroys.ToArray())
                 if (d.due <= Time.time + 1e-5f) { destroys.Remove(d); d.obj.DestroyNow(); }
             foreach (Action a in endOfFrame.ToArray()) { endOfFrame.Remove(a); a(); }
@@ -112,14 +109,14 @@ namespace UnityEngine
                 if (!mb.started && !mb.destroyed && mb.enabledValue && mb.gameObject.activeInHierarchy)
                 {
                     mb.started = true;
-                    mb.Call("Start", null, false);
+                    mb.Call("Start", null);
                 }
         }
 
         static void Broadcast(string message)
         {
             foreach (MonoBehaviour mb in behaviours.ToArray())
-                if (mb.started && !mb.destroyed && mb.enabledValue && mb.gameObject.activeInHierarchy) mb.Call(message, null, false);
+                if (mb.started && !mb.destroyed && mb.enabledValue && mb.gameObject.activeInHierarchy) mb.Call(message, null);
         }
 
         static void Resume(Func<Coroutine, bool> ready)
@@ -201,7 +198,7 @@ namespace UnityEngine
             Resources.assets.Clear();
             Random.Reset();
             SettingsState.Reset();
-            OnReset?.Invoke();
+            RenderReset.Reset();
         }
     }
 }

@@ -140,9 +140,3 @@ namespace UnityEngine.SceneManagement
         }
     }
 }
-
-namespace UnityEngine.Audio
-{
-    // The scripts name this namespace (using UnityEngine.Audio) but no type of it.
-    internal static class AudioNamespace { }
-}

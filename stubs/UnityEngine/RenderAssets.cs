@@ -24,17 +24,14 @@ namespace UnityEngine
 		/// <summary>Host API (not Unity): makes a shader of this name part of the build, so Find returns it.</summary>
 		public static Shader Register(string name)
 		{
-			lock (registered)
-			{
-				if (!registered.TryGetValue(name, out Shader s)) registered[name] = s = new Shader { name = name };
-				return s;
-			}
+			if (!registered.TryGetValue(name, out Shader s)) registered[name] = s = new Shader { name = name };
+			return s;
 		}
 
-		internal static void Clear() { lock (registered) registered.Clear(); }
+		internal static void Clear() => registered.Clear();
 
 		// As in Unity, a shader that is not in the build is not found: null.
-		public static Shader Find(string name) { lock (registered) return name != null && registered.TryGetValue(name, out Shader s) ? s : null; }
+		public static Shader Find(string name) => name != null && registered.TryGetValue(name, out Shader s) ? s : null;
 		public static int PropertyToID(string name) => NameId.Of(name);
 	}
 

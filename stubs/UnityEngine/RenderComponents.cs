@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: renderers, lights, cameras and render settings, kept as plain data (no rendering).
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 
 namespace UnityEngine.Rendering
 {
@@ -124,19 +123,16 @@ namespace UnityEngine
 		public static void Blit(Texture source, RenderTexture dest, Material mat) { }
 	}
 
-	// The render statics go back to their start values when the host resets the engine (PlayerLoop.Reset).
-	static class RenderReset
+	// Not Unity: PlayerLoop.Reset calls this to put the render statics back to their start values.
+	internal static class RenderReset
 	{
-#pragma warning disable CA2255
-		[ModuleInitializer]
-#pragma warning restore CA2255
-		internal static void Hook() => PlayerLoop.OnReset += () =>
+		internal static void Reset()
 		{
 			RenderSettings.ambientLight = default(Color);
 			RenderSettings.skybox = null;
 			Gizmos.color = Color.white;
 			GL.wireframe = false;
 			Shader.Clear();
-		};
+		}
 	}
 }

@@ -167,10 +167,7 @@ public class MultiCamController : MonoBehaviour
 			xMax = levInfo.iCameraEndMax;
 			yMin = levInfo.iCameraYMin;
 			yMax = levInfo.iCameraYMax;
-			xMinCache = xMin;
-			xMaxCache = xMax;
-			yMinCache = yMin;
-			yMaxCache = yMax;
+			CacheRange();
 
 			// Back on the world map, the range it had when the player left it
 			if (levInfo.bWorldLevel)
@@ -184,6 +181,11 @@ public class MultiCamController : MonoBehaviour
 	public void LockCamConstraints()
 	{
 		bCheckpointLock = true;
+		CacheRange();
+	}
+
+	void CacheRange()
+	{
 		xMinCache = xMin;
 		xMaxCache = xMax;
 		yMinCache = yMin;
@@ -245,9 +247,7 @@ public class MultiCamController : MonoBehaviour
 	// Keeps the current view, to come back to on the world map
 	public void SaveCamPos()
 	{
-		vSavedPos = camTrans.position;
-		qSavedRot = camTrans.rotation;
-		bSavedPos = true;
+		SaveCamPos(camTrans);
 	}
 
 	public void SaveCamPos(Transform newPos)

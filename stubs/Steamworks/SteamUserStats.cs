@@ -60,8 +60,7 @@ namespace Steamworks
 
 		internal static void Reset()
 		{
-			s_Stats.Clear();
-			s_Achievements.Clear();
+			ResetAllStats(true);
 		}
 	}
 }

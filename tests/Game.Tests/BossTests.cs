@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestScenes;
 
 // Each boss fought from its arena trigger to defeat, in level 5 with the player the game master
 // spawned; the host delivers the contacts and plays each animator's transitions.
@@ -56,8 +57,6 @@ public class BossTests : EngineTest
 		go.transform.parent = parent;
 		return go.AddComponent<T>();
 	}
-
-	static AudioClip[] Clips(int n) => Enumerable.Range(0, n).Select(i => new AudioClip()).ToArray();
 
 	// The animator's part: while one of the mapped bools ("bool>State") is raised, the transition to
 	// its state is under way (next state), or has landed (current state).

@@ -25,13 +25,6 @@ public class EnemyTests : EngineTest
 	// A mega gel's call: mega mode for a while.
 	static void Mega(CharAttrib ca) { ca.ForceMegaMode(); }
 
-	// Form 2 water, 3 spike, 4 balloon: a seed's form, taken at once as with the trigger held.
-	static void Form(CharAttrib ca, int form)
-	{
-		ca.SetForm(form);
-		ca.SwitchForm();
-	}
-
 	// A tap of the jump key; the jump goes off on the next physics step.
 	static void Jump()
 	{
@@ -39,11 +32,6 @@ public class EnemyTests : EngineTest
 		PlayerLoop.Step(1);
 		Input.SetKey(KeyCode.Space, false);
 		PlayerLoop.Step(1);
-	}
-
-	static void Touch(Component a, Component b, string message = "OnTriggerEnter")
-	{
-		PlayerLoop.Trigger(message, a.gameObject, b.gameObject);
 	}
 
 	static BreakableCrystal Crystal<T>(string name, string shellTag = null) where T : BreakableCrystal

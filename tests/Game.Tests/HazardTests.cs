@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestScenes;
 
 // Section D, jobs D9-D15: hazards and creatures through the Enemy base, each built as a scene holds it.
 public class HazardTests : EngineTest
@@ -27,11 +28,6 @@ public class HazardTests : EngineTest
 		go.tag = tag;
 		go.AddComponent<BoxCollider>();
 		return go;
-	}
-
-	static AudioClip[] Clips(int n)
-	{
-		return Enumerable.Range(0, n).Select(i => new AudioClip()).ToArray();
 	}
 
 	static Sithrack Sithrack(Vector3 at)

@@ -6,6 +6,7 @@ using TFHC_Shader_Samples;
 using UnityEngine;
 using UnityEngine.PostProcessing;
 using Xunit;
+using static TestScenes;
 
 // Section F: level mechanics and scenery, each run from its start (trigger, Update) to its result.
 public class LevelTests : EngineTest
@@ -27,13 +28,6 @@ public class LevelTests : EngineTest
 		return Make<T>(name, x => { x.gameObject.AddComponent<BoxCollider>().isTrigger = true; setup?.Invoke(x); });
 	}
 
-	// A seed gives the player its form and the held transform key switches into it, as PlayerInput does.
-	void Form(int form)
-	{
-		player.SetForm(form);
-		player.SwitchForm();
-	}
-
 	// The ground under the player, which holds it (the host's ray answer and the contact), or none. It
 	// moves with the player, unlike TestScenes.Floor: the stand-in's body sinks through a fixed floor.
 	void Ground(bool on)
@@ -41,11 +35,6 @@ public class LevelTests : EngineTest
 		var floor = GameObject.Find("Floor") ?? Make<BoxCollider>("Floor", null, "Solid").gameObject;
 		Physics.hostGeometry = on ? (o, d, max) => d.y < -0.5f ? new RaycastHit(o + d * 0.5f, Vector3.up, 0.5f, floor.transform) : null : null;
 		PlayerLoop.Collide(on ? "OnCollisionEnter" : "OnCollisionExit", player.gameObject, floor, player.transform.position - Vector3.up * 0.5f, Vector3.up);
-	}
-
-	static void Touch(Component a, Component b, string message = "OnTriggerEnter")
-	{
-		PlayerLoop.Trigger(message, a.gameObject, b.gameObject);
 	}
 
 	[Fact]
@@ -97,7 +86,7 @@ public class LevelTests : EngineTest
 	public void MagnetFormRidesRailsPullsAndPushesShardsAndOpensDoors()
 	{
 		Level();
-		Form(5);
+		Form(player, 5);
 		MagTrack rail = Volume<MagTrack>("Rail", t => { t.forceIntensity = 5f; t.aSource = t.gameObject.AddComponent<AudioSource>(); });
 		rail.GetComponent<BoxCollider>().size = new Vector3(10f, 10f, 1f);
 		MagTarget point = Volume<MagTarget>("Point", t => t.gameObject.AddComponent<MeshRenderer>());
@@ -139,7 +128,7 @@ public class LevelTests : EngineTest
 	public void LightRunCarriesTheOrbFadesLightsInAndOutAndTheAnglerAppearsAndAttacks()
 	{
 		Level();
-		Form(1);
+		Form(player, 1);
 		Light world = new GameObject("World").AddComponent<Light>();
 		Light runLight = Make<Light>("RunLight", l => l.gameObject.AddComponent<LightRunFader>(), "Light");
 		LightRnLightMill mill = Make<LightRnLightMill>("Mill", m => { m.pSystem = m.gameObject.AddComponent<ParticleSystem>(); m.meshes = new[] { m.gameObject.AddComponent<MeshRenderer>() }; m.worldLight = world; m.intensity = 2f; });
@@ -245,7 +234,7 @@ public class LevelTests : EngineTest
 		Assert.False(wall.GetComponent<Collider>().isTrigger);
 		Assert.Equal(0.9f, plane.GetComponent<BoxCollider>().size.x, 3);
 
-		Form(2);
+		Form(player, 2);
 		PlayerLoop.Step(100);
 		Assert.InRange(lift.transform.position.y, 3.98f, 4f);
 		Assert.InRange(lift.connectors[1].position.y, 1.99f, 2f);
@@ -262,7 +251,7 @@ public class LevelTests : EngineTest
 	public void SpringPlantGrowsThenLaunchesVinesGrowAndGrindersChangeSpeed()
 	{
 		Level();
-		Form(2);
+		Form(player, 2);
 		Transform stalk = new GameObject("Stalk").transform;
 		SpringPlant plant = Volume<SpringPlant>("Plant", p =>
 		{
@@ -443,7 +432,7 @@ public class LevelTests : EngineTest
 		FadeMaterial sign = Make<FadeMaterial>("Sign", f => { f.shaderProperty = "_Emission"; f.gameObject.AddComponent<MeshRenderer>(); });
 		GlitchTop glitch = Volume<GlitchTop>("Glitch");
 		DustController dust = Make<DustController>("Dust", d => d.gameObject.AddComponent<ParticleSystem>());
-		Form(1);
+		Form(player, 1);
 		var wall = new GameObject("Wall");
 		wall.tag = "Solid";
 		wall.AddComponent<BoxCollider>();

@@ -18,11 +18,6 @@ public class ProgressTests : EngineTest
 		player = CharAttrib.cAttrib;
 	}
 
-	void Touch(Component a, Component b)
-	{
-		PlayerLoop.Trigger("OnTriggerEnter", a.gameObject, b.gameObject);
-	}
-
 	// C1: a token flies to the player, hides and sets the token flag; a respawn leaves it taken,
 	// a restart (flag cleared) puts it back.
 	[Fact]

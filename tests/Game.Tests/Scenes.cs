@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -14,6 +15,21 @@ internal static class TestScenes
 		go.transform.SetParent(parent, false);
 		return go.AddComponent<T>();
 	}
+
+	// A trigger contact between two objects (OnTriggerEnter unless another message is named).
+	internal static void Touch(Component a, Component b, string message = "OnTriggerEnter")
+	{
+		PlayerLoop.Trigger(message, a.gameObject, b.gameObject);
+	}
+
+	// Form 2 water, 3 spike, 4 balloon, 5 magnet: a seed's form, taken at once as with the transform key held.
+	internal static void Form(CharAttrib player, int form)
+	{
+		player.SetForm(form);
+		player.SwitchForm();
+	}
+
+	internal static AudioClip[] Clips(int n) => Enumerable.Range(0, n).Select(i => new AudioClip()).ToArray();
 
 	internal static T[] Parts<T>(Transform parent, int n) where T : Component
 	{

@@ -23,6 +23,12 @@ public static class Scenes
 		SceneManager.Load(0);
 	}
 
+	// Runs frames until the main menu (3) is active and loaded, or 5000 frames have passed.
+	public static void StepUntilMainMenu()
+	{
+		for (int i = 0; i < 5000 && (SceneManager.GetActiveScene().buildIndex != 3 || GameMaster.gMaster.bLoading); i++) PlayerLoop.Step();
+	}
+
 	public static void Build(Scene scene)
 	{
 		if (scene.buildIndex == 0) BuildBoot();

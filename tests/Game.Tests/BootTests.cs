@@ -14,11 +14,6 @@ public class BootTests : EngineTest
 		return loaded;
 	}
 
-	static void StepUntilMainMenu()
-	{
-		for (int i = 0; i < 1000 && (SceneManager.GetActiveScene().buildIndex != 3 || GameMaster.gMaster.bLoading); i++) PlayerLoop.Step();
-	}
-
 	[Fact]
 	public void BootWritesConfigThenSplashOrAnyKeyLoadsMainMenuAndALaterBootReadsConfig()
 	{
@@ -28,7 +23,7 @@ public class BootTests : EngineTest
 		Assert.True(File.Exists(Path.Combine(dataPath, "PlayerConfig.dat")));
 		Assert.Equal(0.5f, GameMaster.gMaster.sfxVol);
 		GameObject master = GameMaster.gMaster.gameObject, splash = GameObject.Find("Splash");
-		StepUntilMainMenu();
+		Scenes.StepUntilMainMenu();
 		Assert.Equal(new[] { 0, 3 }, loaded);
 		Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
 		Assert.False(splash);
@@ -52,7 +47,7 @@ public class BootTests : EngineTest
 		PlayerLoop.Step(30);
 		Assert.NotNull(Object.FindObjectOfType<LoadingScreenText>());
 		Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
-		StepUntilMainMenu();
+		Scenes.StepUntilMainMenu();
 		Assert.Equal(new[] { 0, 3 }, loaded);
 		Assert.True(Time.frameCount < 150);
 	}

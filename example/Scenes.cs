@@ -210,7 +210,7 @@ public static class Scenes
 		{
 			GameObject go = parent != null ? Child(name, parent) : new GameObject(name);
 			if (type == typeof(GameObject)) return go;
-			return type == typeof(Transform) ? go.transform : go.AddComponent(type);
+			return go.AddComponent(type);
 		}
 		object o = type == typeof(string) ? "" : Activator.CreateInstance(type, true);
 		if (o is UnityEngine.Object uo) uo.name = name;

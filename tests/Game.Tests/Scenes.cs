@@ -200,7 +200,6 @@ internal static class TestScenes
 		Transform p = Point(c, name, c.transform.position);
 		if (t == typeof(GameObject)) p.gameObject.SetActive(false);
 		if (t == typeof(GameObject)) return p.gameObject;
-		if (t == typeof(Transform)) return p;
 		if (typeof(Component).IsAssignableFrom(t)) return p.gameObject.AddComponent(t);
 		UnityEngine.Object.DestroyImmediate(p.gameObject);
 		return (UnityEngine.Object)Activator.CreateInstance(t, true);

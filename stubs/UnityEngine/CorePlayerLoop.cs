@@ -168,9 +168,17 @@ namespace UnityEngine
 
         internal static void ScheduleDestroy(Object obj, float t) { destroys.Add((obj, Time.time + t)); }
 
+        // The engine sends no contact to an object whose colliders (a rigidbody's children's too) are all disabled.
+        static bool Contact(GameObject go)
+        {
+            Collider[] all = go.GetComponent<Rigidbody>() != null ? go.GetComponentsInChildren<Collider>() : go.GetComponents<Collider>();
+            return all.Length == 0 || all.Any(c => c.enabled);
+        }
+
         /// <summary>Delivers a trigger message (OnTriggerEnter, OnTriggerStay, OnTriggerExit) to both objects.</summary>
         public static void Trigger(string message, GameObject a, GameObject b)
         {
+            if (!Contact(a) || !Contact(b)) return;
             Collider ca = a.GetComponent<Collider>(), cb = b.GetComponent<Collider>();
             if (a.activeInHierarchy && b.activeInHierarchy) a.Deliver(message, cb);
             if (a.activeInHierarchy && b.activeInHierarchy) b.Deliver(message, ca);
@@ -179,6 +187,7 @@ namespace UnityEngine
         /// <summary>Delivers a collision message (OnCollisionEnter, Stay, Exit) to both objects, touching at a point.</summary>
         public static void Collide(string message, GameObject a, GameObject b, Vector3 point, Vector3 normal)
         {
+            if (!Contact(a) || !Contact(b)) return;
             Collider ca = a.GetComponent<Collider>(), cb = b.GetComponent<Collider>();
             if (a.activeInHierarchy && b.activeInHierarchy) a.Deliver(message, new Collision(cb, new[] { new ContactPoint(point, normal) }));
             if (a.activeInHierarchy && b.activeInHierarchy) b.Deliver(message, new Collision(ca, new[] { new ContactPoint(point, -normal) }));

@@ -76,6 +76,15 @@ public class BossTests : EngineTest
 		}
 	}
 
+	// The thorn the boss dissolved grows again (its grower's attack): only a grown thorn's collider is on.
+	static void Regrow(Torns thorn, Action animator)
+	{
+		if (thorn.GetComponent<Collider>().enabled) return;
+		Assert.True(Until(() => !thorn.GetComponent<Collider>().enabled && thorn.skin.GetBlendShapeWeight(0) >= 100f, 1f, animator));
+		thorn.Attack();
+		Assert.True(Until(() => thorn.GetComponent<Collider>().enabled, 1f, animator));
+	}
+
 	static bool Until(Func<bool> done, float seconds, params Action[] host)
 	{
 		for (int i = 0; i < Mathf.RoundToInt(seconds / 0.02f) && !done(); i++)
@@ -197,6 +206,7 @@ public class BossTests : EngineTest
 			j.gameObject.AddComponent<Rigidbody>().useGravity = false;
 			j.gameObject.AddComponent<AudioSource>();
 			j.trigger = j.gameObject.AddComponent<BoxCollider>();
+			j.gameObject.AddComponent<SphereCollider>();	// its body, which the attacks touch through
 			j.damageImpact = Prefab("Impact"); j.sign = new GameObject("Sign"); j.sfx = Clips(2);
 			j.elderOne = elder; j.springPlants = new Transform[0];
 			j.camUpdate = new GameObject("CamUpdate").AddComponent<BoxCollider>();
@@ -406,9 +416,11 @@ public class BossTests : EngineTest
 
 		for (int hp = 2; hp >= 0; hp--)
 		{
+			Regrow(thorn, animator);
 			PlayerLoop.Trigger("OnTriggerEnter", thorn.gameObject, ball);	// stunned on a thorn
 			Assert.NotNull(GameObject.Find("Impact(Clone)"));
 			Assert.True(Until(() => boss.bNormal, 1f, animator));	// unrolled, confused
+			Regrow(thorn, animator);
 			PlayerLoop.Trigger("OnTriggerEnter", thorn.gameObject, ball);	// hit inside the window
 			Assert.Equal(hp, boss.iHealth);
 			if (hp > 0) Assert.True(Until(() => !boss.bNormal, 5f, animator));	// rolls at it again
@@ -434,6 +446,7 @@ public class BossTests : EngineTest
 		Run(0.5f, animator);
 		PlayerLoop.Trigger("OnTriggerEnter", thorn.gameObject, boss.gameObject);
 		Assert.True(Until(() => boss.bNormal, 1f, animator));
+		Regrow(thorn, animator);
 		PlayerLoop.Trigger("OnTriggerEnter", thorn.gameObject, boss.gameObject);
 		Assert.Equal(2, boss.iHealth);
 		Run(0.5f, animator);

@@ -130,8 +130,8 @@ public class ProgressTests : EngineTest
 		Assert.Equal("5", gm.shardText.text);
 		Assert.All(shards, s => Assert.Same(player.transform, s.transform.parent));
 
-		foreach (CrystalShard s in shards) Touch(s, merger);
 		Touch(shards[0], dark);
+		foreach (CrystalShard s in shards) Touch(s, merger);
 		Touch(cloud, merger);
 		PlayerLoop.Step(200);
 		Assert.True(merger.mergedCrystal.activeSelf);

@@ -49,7 +49,7 @@ public static class Scenes
 			if (f.GetValue(gm) == null && (f.FieldType == typeof(Text) || f.FieldType == typeof(Image) || f.FieldType == typeof(Sprite)))
 				f.SetValue(gm, Blank(f.FieldType, f.Name, gm.refHUD.transform));
 		gm.buildVersion.gameObject.AddComponent<SetBuildVersion>();
-		GameObject cam = Child("Main Camera", root.transform, typeof(Camera), typeof(AudioListener), typeof(AudioSource));
+		GameObject cam = Child("MainCamera", root.transform, typeof(Camera), typeof(AudioListener), typeof(AudioSource));
 		cam.tag = "MainCamera";
 		gm.playerCam = cam.AddComponent<MultiCamController>();
 		gm.circleFade = Child("CircleFade", root.transform).AddComponent<CircleIn>();
@@ -133,6 +133,7 @@ public static class Scenes
 		ih.lMusic = Child("Music", intro.transform).AddComponent<LevelMusic>();
 		ih.lMusic.levelMusic = (AudioSource)Blank(typeof(AudioSource), "Track1", ih.lMusic.transform);
 		ih.lMusic.levelMusic2 = (AudioSource)Blank(typeof(AudioSource), "Track2", ih.lMusic.transform);
+		ih.lMusic.levelMusic2.volume = 0f;	// the track it crossfades into starts silent
 		ih.lMusic.fadeRate = 1f;
 		ih.acControllers = new[] { (Animator)Blank(typeof(Animator), "Actor", intro.transform) };
 		ih.camAC = (Animator)Blank(typeof(Animator), "IntroCam", intro.transform);
@@ -161,6 +162,24 @@ public static class Scenes
 		cp.anim = spawn.AddComponent<Animator>();
 		cp.particle = spawn.AddComponent<ParticleSystem>();
 		spawn.SetActive(true);
+	}
+
+	/// <summary>The host's world geometry for the rays the scripts cast: planes, each given by a point, the normal
+	/// of its open side, its object and the height of its top.</summary>
+	public static void World(params (Vector3 point, Vector3 normal, Component solid, float top)[] planes)
+	{
+		Physics.hostGeometry = (o, d, max) =>
+		{
+			RaycastHit? best = null;
+			foreach (var p in planes)
+			{
+				float dn = Vector3.Dot(d, p.normal), dist = Vector3.Dot(p.point - o, p.normal) / dn;
+				Vector3 at = o + d * dist;
+				if (dn < 0f && dist >= 0f && dist <= max && at.y <= p.top && (best == null || dist < best.Value.distance))
+					best = new RaycastHit(at, p.normal, dist, p.solid.transform);
+			}
+			return best;
+		};
 	}
 
 	static menuPane Pane(GameObject go, Type type)

@@ -141,30 +141,12 @@ internal static class TestScenes
 		return gm;
 	}
 
-	// The host's world geometry for the rays the scripts cast: planes, each given by a point, the normal
-	// of its open side, its object and the height of its top.
-	internal static void World(params (Vector3 point, Vector3 normal, Component solid, float top)[] planes)
-	{
-		Physics.hostGeometry = (o, d, max) =>
-		{
-			RaycastHit? best = null;
-			foreach (var p in planes)
-			{
-				float dn = Vector3.Dot(d, p.normal), dist = Vector3.Dot(p.point - o, p.normal) / dn;
-				Vector3 at = o + d * dist;
-				if (dn < 0f && dist >= 0f && dist <= max && at.y <= p.top && (best == null || dist < best.Value.distance))
-					best = new RaycastHit(at, p.normal, dist, p.solid.transform);
-			}
-			return best;
-		};
-	}
-
 	// A floor at height 1 under the player, put on it at x: the host's ground for the rays, and the
 	// contact; `more` is the rest of the world.
 	internal static BoxCollider Floor(GameObject player, float x = 0f, params (Vector3, Vector3, Component, float)[] more)
 	{
 		var floor = Part<BoxCollider>(null, "Floor", "Solid");
-		World(more.Prepend((Vector3.up, Vector3.up, floor, float.MaxValue)).ToArray());
+		Scenes.World(more.Prepend((Vector3.up, Vector3.up, floor, float.MaxValue)).ToArray());
 		player.GetComponent<Rigidbody>().velocity = Vector3.zero;
 		player.transform.position = new Vector3(x, 1.5f, 0f);
 		PlayerLoop.Collide("OnCollisionEnter", player, floor.gameObject, new Vector3(x, 1f, 0f), Vector3.up);

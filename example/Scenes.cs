@@ -43,6 +43,7 @@ public static class Scenes
 		GameMaster gm = root.AddComponent<GameMaster>();
 		gm.gInput = root.AddComponent<PlayerInput>();
 		root.AddComponent<MakePermanent>().bPermanent = true;
+		root.AddComponent<SteamManager>();
 		gm.refHUD = Child("HUD", root.transform);
 		// Every HUD text, image and clock sprite of the game master gets its own blank.
 		foreach (FieldInfo f in typeof(GameMaster).GetFields())

@@ -126,11 +126,11 @@ public class CSlider : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// currentLength changes only when the player moves the slider, and it stays 0 until then.
+	/// The fill the bar shows, whether or not the player has moved it.
 	/// </summary>
 	public float GetVolume()
 	{
-		return currentLength * barRatio;
+		return sliderTexture.pixelInset.width * barRatio;
 	}
 
 	public virtual void Resize()

@@ -2083,15 +2083,6 @@ public class GameMaster : MonoBehaviour
         }
 
        
-        if (SteamManager.Initialized)
-        {
-            string updateString = JsonUtility.ToJson(gameSave);
-            byte[] data = new byte[updateString.Length];
-            data = System.Text.Encoding.ASCII.GetBytes(updateString);
-            SteamAPICall_t writeCall = SteamRemoteStorage.FileWriteAsync(name, data, (uint)data.Length);
-            OnRemoteStorageFileWriteAsyncCompleteCallResult.Set(writeCall);
-        }
-
         // Save game save for local storage
         if (name != null && name.Length > 0)
         {
@@ -2101,6 +2092,15 @@ public class GameMaster : MonoBehaviour
             FileStream file = File.Open(Application.persistentDataPath + "/" + name + ".dat", FileMode.Create);
             bf.Serialize(file, gameSave);
             file.Close();
+        }
+
+        if (SteamManager.Initialized)
+        {
+            string updateString = JsonUtility.ToJson(gameSave);
+            byte[] data = new byte[updateString.Length];
+            data = System.Text.Encoding.ASCII.GetBytes(updateString);
+            SteamAPICall_t writeCall = SteamRemoteStorage.FileWriteAsync(name, data, (uint)data.Length);
+            OnRemoteStorageFileWriteAsyncCompleteCallResult.Set(writeCall);
         }
         
     }

@@ -12,7 +12,7 @@ public class MoveDirectionalLight : MonoBehaviour {
         target = transform.position + new Vector3(lInfo.iCameraEndMax * 2, 0, 0);
         // The per-frame step is fixed once from the first frame's deltaTime and is not recomputed
         // in Update.
-        speed = (lInfo.iCameraEndMax / lInfo.iTimeLimit) * Time.deltaTime * 2;
+        speed = ((float)lInfo.iCameraEndMax / lInfo.iTimeLimit) * Time.deltaTime * 2;
     }
 	
 	// Update is called once per frame

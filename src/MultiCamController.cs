@@ -106,6 +106,7 @@ public class MultiCamController : MonoBehaviour
 		LoadLevelSettings();
 		SetExtraCam(bExtraLevel);
 		SetAudioListener(true);
+		SetBrightness(GameMaster.gMaster.brightness);
 		bCamMotion = true;
 	}
 

@@ -279,6 +279,8 @@ public class PrissySpring : Enemy
                 {
 
                     bWalk = true;
+
+                    bSwitcher = true;
                 }
             }
             else

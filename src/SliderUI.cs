@@ -124,7 +124,7 @@ public class SliderUI : MonoBehaviour {
 	public float GetVolume()
 	{
 		// Full bar gives 1, empty gives 0.
-		return (currentLength * barRatio);
+		return (sliderTexture.pixelInset.width * barRatio);
 	}
 	public virtual void Resize()
 	{

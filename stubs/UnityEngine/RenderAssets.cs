@@ -81,10 +81,15 @@ namespace UnityEngine
 		void SetTextureScale(int id, Vector2 value) => scales[id] = value;
 	}
 
+	// Colours kept by name. Not Unity's: the copy a renderer takes (the engine copies a block's values) and
+	// ToString, which the host prints.
 	public sealed class MaterialPropertyBlock
 	{
-		Dictionary<int, Color> colors = new Dictionary<int, Color>();
-		public void SetColor(string name, Color value) => colors[NameId.Of(name)] = value;
+		Dictionary<string, Color> colors = new Dictionary<string, Color>();
+		public MaterialPropertyBlock() { }
+		internal MaterialPropertyBlock(MaterialPropertyBlock from) { colors = new Dictionary<string, Color>(from.colors); }
+		public void SetColor(string name, Color value) => colors[name] = value;
+		public override string ToString() => "[" + string.Join(" ", System.Linq.Enumerable.Select(colors, c => c.Key + "=" + c.Value)) + "]";
 	}
 
 	public class Texture : Object

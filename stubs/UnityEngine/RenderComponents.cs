@@ -12,7 +12,6 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		Material[] mats = new Material[0];
-		MaterialPropertyBlock block;
 		public bool enabled { get; set; } = true;
 		public Rendering.ShadowCastingMode shadowCastingMode { get; set; } = Rendering.ShadowCastingMode.On;
 
@@ -41,7 +40,9 @@ namespace UnityEngine
 			return m;
 		}
 
-		public void SetPropertyBlock(MaterialPropertyBlock properties) => block = properties;
+		/// <summary>Host API (not Unity): a copy of the block last given to SetPropertyBlock, as the engine copies its values.</summary>
+		public MaterialPropertyBlock propertyBlock { get; private set; }
+		public void SetPropertyBlock(MaterialPropertyBlock properties) => propertyBlock = new MaterialPropertyBlock(properties);
 	}
 
 	public class MeshRenderer : Renderer { }

@@ -387,9 +387,14 @@ public class EnemyTests : EngineTest
 		Touch(player, springTop);
 		Assert.True(launch.bActive);
 		Assert.Contains(spring.clips[1], spring.GetComponent<AudioSource>().oneShots);
+		spring.anim.nextStateName = "Spring";
+		PlayerLoop.Step(1);
+		spring.anim.nextStateName = "Walk";	// the walk after the spring, in the same loop
+		PlayerLoop.Step(1);
 		Mega(player);
 		Touch(player, springTop);
 		Assert.True(spring.vfx[0].gameObject.activeSelf);
+		Assert.True(spring.IsAlive());	// bDead: neutralized
 		Assert.Contains(spring.clips[0], spring.GetComponent<AudioSource>().oneShots);
 
 		PlayerLoop.Step(5);

@@ -411,7 +411,7 @@ public class LevelTests : EngineTest
 		Level();
 		Rotator wheel = Make<Rotator>("Wheel", x => { x.speed = 10f; x.rotation = Vector3.up; });
 		RotateObject top = Make<RotateObject>("Top");
-		LevelInfo info = Make<LevelInfo>("LevelInfo", l => { l.iCameraEndMax = 100; l.iTimeLimit = 10; });
+		LevelInfo info = Make<LevelInfo>("LevelInfo", l => { l.iCameraEndMax = 5; l.iTimeLimit = 2; });
 		MoveDirectionalLight sun = Make<MoveDirectionalLight>("Sun", m => m.lInfo = info);
 		Transform petal = new GameObject("Petal").transform;
 		FlowerScript flower = Volume<FlowerScript>("Flower", f => { f.rotation = Vector3.up; f.localTrans = new[] { petal }; });
@@ -457,7 +457,7 @@ public class LevelTests : EngineTest
 		PlayerLoop.Step(49);
 		Assert.InRange(wheel.transform.eulerAngles.y, 9.9f, 10.3f);
 		Assert.InRange(top.transform.eulerAngles.y, 14.9f, 15.3f);
-		Assert.InRange(sun.transform.position.x, 19.9f, 20.5f);
+		Assert.InRange(sun.transform.position.x, 4.9f, 5.2f);
 		Assert.NotEqual(0f, petal.eulerAngles.y);
 		Assert.Equal(new[] { rustle[1] }, grass.aSource.oneShots);
 		Assert.InRange(ribbon.GetComponent<Renderer>().material.GetTextureOffset("_MainTex").x, 0.49f, 0.51f);

@@ -99,6 +99,11 @@ public class OptionsTests : EngineTest
 		MenuKit.Show(pane);
 		PlayerLoop.Step(1);
 
+		float saved = gm.sfxVol;
+		pane.InputOn();
+		MenuKit.Press(KeyCode.Return);
+		MenuKit.Press(KeyCode.Return);	// closed unmoved: the volume the bar shows
+		Assert.Equal(saved, gm.sfxVol);
 		Slide();
 		Assert.InRange(gm.sfxVol, 0.65f, 0.75f);
 		Assert.Equal(gm.sfxVol, Make<SetVolume>("Sfx", v => v.aSource = v.gameObject.AddComponent<AudioSource>()).aSource.volume);
@@ -113,6 +118,12 @@ public class OptionsTests : EngineTest
 		gm.LoadConfig();
 		Assert.Equal(sfx, gm.sfxVol);
 		Assert.Equal(bright, gm.brightness);
+
+		// A later boot on that config lights the first level it plays.
+		PlayerLoop.Reset();
+		Application.SetPersistentDataPath(dataPath);
+		TestScenes.Level(5);
+		Assert.Equal(bright * 0.1f, RenderSettings.ambientLight.r, 4);
 	}
 
 	// A display entry; the toggles show their state in gState.

@@ -119,6 +119,8 @@ public class SaveTests : EngineTest
 
 			MenuKit.Press(KeyCode.Return);
 			Assert.True(SteamRemoteStorage.FileExists("SlotA"));
+			gm.Load("SlotA");
+			Assert.Equal("SlotA", gm.gameSave.name);	// the cloud holds the new named slot
 			gm.gameSave.gameInfo[5].bComplete = true;
 			gm.Save();
 			slots.Load();

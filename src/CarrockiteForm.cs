@@ -27,8 +27,10 @@ public class CarrockiteForm : Enemy
         if (collider.CompareTag("Player"))
         {
             // Any other player contact does nothing here. Damage comes from dVolume.
-            if(CharAttrib.cAttrib.GetMegaMode() || (CharAttrib.cAttrib.GetForm() == 3 && CharAttrib.cAttrib.AltControllerIsOn()))
+            if(!bToggle && (CharAttrib.cAttrib.GetMegaMode() || (CharAttrib.cAttrib.GetForm() == 3 && CharAttrib.cAttrib.AltControllerIsOn())))
             {
+                // bToggle records the shatter until Reset.
+                bToggle = true;
                 aSource.PlayOneShot(shatter, aSource.volume * GameMaster.gMaster.sfxVol);
                 dVolume.Disable();
                 flowerHead.GetComponent<Renderer>().enabled = true;
@@ -53,6 +55,7 @@ public class CarrockiteForm : Enemy
 
     public override void Reset()
     {
+        bToggle = false;
         crystalHead.GetComponent<Renderer>().enabled = true;
         pEffect.gameObject.SetActive(false);
         dVolume.Enable();

@@ -277,6 +277,11 @@ public class DamageEnemy : Enemy
             localTrans.position = originalPos;
             localTrans.gameObject.SetActive(true);
             rRotator.Resume();
+            // Hiding stopped the lifetime and pause loops; they start again with a new lifetime.
+            StopCoroutine("TimeToKill");
+            StopCoroutine("DetectPause");
+            count = 0;
+            Start();
         }
     }
 }

@@ -85,6 +85,9 @@ public class PhysicsOnTouch : Enemy {
 
     public override void Reset()
     {
+        // A drop still waiting on its delay is called off.
+        StopCoroutine("DelayPhysics");
+
         if(GameMaster.gMaster.bHardReset)
         {
             bEnable = true;
@@ -216,7 +219,8 @@ public class PhysicsOnTouch : Enemy {
         GetComponent<Rigidbody>().velocity = Vector3.zero;
         GetComponent<Rigidbody>().isKinematic = true;
 
-        aSource.Stop();
+        if (aSource != null)
+            aSource.Stop();
     }
 
     void ResetSpecial()

@@ -245,9 +245,10 @@ public class PrissyBell : Enemy
 				// Rotation of object along the surface
 				if (positionDir == 1)
 				{
-					// Swapping normal x and y gives a vector tangent to the surface; the sign
-					// picks the walking side. A floor normal (0,1,0) gives (1,0,0) or (-1,0,0).
-					direction = new Vector3(hitObj.normal.y, hitObj.normal.x, hitObj.normal.z);
+					// Swapping normal x and y and negating one gives a vector tangent to the
+					// surface; the sign picks the walking side. A floor normal (0,1,0) gives
+					// (1,0,0) or (-1,0,0).
+					direction = new Vector3(hitObj.normal.y, -hitObj.normal.x, hitObj.normal.z);
 				}
 				else
 				{

@@ -408,11 +408,11 @@ public class PrissySpring : Enemy
         }
     }
     /// <summary>
-    /// Returns bDead, so it is true once the creature has been neutralized.
+    /// False once the creature has been neutralized, until Reset.
     /// </summary>
     public override bool IsAlive()
     {
-        return bDead;
+        return !bDead;
     }
 
     public void Hide()

@@ -60,13 +60,13 @@ public class PugeRock : MonoBehaviour {
         }
 
         // Distance is measured in 3D from the start point, so the rise counts toward travelDist.
-        while (Vector3.Distance(this.transform.position, origPos) < travelDist)
+        while (Vector3.Distance(this.transform.position, origPos) < Mathf.Abs(travelDist))
         {
 
             yield return new WaitForFixedUpdate();
 
 
-            this.transform.position += this.transform.right * Time.deltaTime * speed;
+            this.transform.position += this.transform.right * Mathf.Sign(travelDist) * Time.deltaTime * speed;
         }
 
 
@@ -92,7 +92,8 @@ public class PugeRock : MonoBehaviour {
         if (dir)
         {
 
-            // Flips the sign of travelDist; Move compares a distance, which is never negative.
+            // Flips the sign of travelDist, which turns Move's slide; Move compares the distance
+            // with its size.
             travelDist *= -1;
 
 

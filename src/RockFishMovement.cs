@@ -21,12 +21,12 @@ public class RockFishMovement : Enemy {
     public bool bFlower;
 
 	/// <summary>
-	/// Snaps to ground within 4 units below; if nothing is hit restPos stays at zero and Reset
-	/// moves it there.
+	/// Snaps to ground within 4 units below; if nothing is hit restPos stays where it was placed.
 	/// </summary>
 	void Awake () 
     {
 
+        restPos = transform.position;
 
         RaycastHit hit;
 

@@ -21,10 +21,10 @@ public class SeedFader : MonoBehaviour {
 
         while(parts[0].material.GetFloat("_Opacity") > 0)
         {
-            for (int a = 0; a < parts.Length; a++)
+            for (int a = parts.Length - 1; a >= 0; a--)
             {
                 // All parts take part 0's value as their base, so they stay in step even if they
-                // started out different.
+                // started out different; part 0 goes last, so the others read it before its step.
                 parts[a].material.SetFloat("_Opacity", parts[0].material.GetFloat("_Opacity") - Time.deltaTime * fadeSpeed);
             }
 

@@ -79,9 +79,10 @@ public class Sithrack : Enemy
         if (collider.CompareTag("Player") && bAlive)
         {
             player = collider.transform;
-            // bReactivate is set while the player stays in the trigger, so a re-entry during that
-            // time does not start a second set of chase coroutines.
-            if (!bReactivate)
+            // A re-entry cancels the pending idle; bReactivate (set while the player stays in the
+            // trigger) and a running chase keep it from starting a second set of chase coroutines.
+            StopCoroutine("DelayIdle");
+            if (!bReactivate && !bMove)
             {
                 SetToActive();
             }

@@ -53,6 +53,7 @@ public class SpikeTrigger : Enemy
         // bRunOnce limits arming to once until Reset.
         if(collider.CompareTag("Player") && bEntered && bRunOnce)
         {
+            bRunOnce = false;
             StartCoroutine("DelaySpike");
         }
     }

@@ -14,6 +14,7 @@ namespace UnityEngine
 		internal static float Clamp01(float value) => Clamp(value, 0f, 1f);
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 		public static int RoundToInt(float f) => (int)Math.Round(f);
+		public static float Sign(float f) => f >= 0f ? 1f : -1f;
 		// Text as Unity prints it: fixed decimals, no "-0.0".
 		internal static string Fmt(float v, int decimals) { string s = v.ToString("F" + decimals, System.Globalization.CultureInfo.InvariantCulture); return s.TrimStart('-').Trim('0', '.') == "" ? s.TrimStart('-') : s; }
 	}

@@ -81,10 +81,16 @@ public class EnemyTests : EngineTest
 		crystal.Damage();
 		Assert.False(crystal.IsAlive());
 
-		DamageEnemy log = Make<DamageEnemy>("Log", d => { d.bStay = true; d.bAlwaysAlive = true; d.gameObject.AddComponent<Rigidbody>(); d.gameObject.AddComponent<SphereCollider>(); });
+		DamageEnemy log = Make<DamageEnemy>("Log", d => { d.bStay = true; d.iVariable = 1; d.rRotator = d.gameObject.AddComponent<Rotator>(); d.gameObject.AddComponent<Rigidbody>(); d.gameObject.AddComponent<SphereCollider>(); });
 		PlayerLoop.Step(1);
 		Touch(player, log);
 		Assert.Equal(1, player.GetHealth());	// 3 - 2
+		PlayerLoop.Step(60);
+		Assert.False(log.gameObject.activeSelf);	// a second's life, then hidden
+		log.Reset();
+		Assert.True(log.gameObject.activeSelf);
+		PlayerLoop.Step(60);
+		Assert.False(log.gameObject.activeSelf);	// and another second after the reset
 	}
 
 	[Fact]
@@ -391,10 +397,11 @@ public class EnemyTests : EngineTest
 		PlayerLoop.Step(1);
 		spring.anim.nextStateName = "Walk";	// the walk after the spring, in the same loop
 		PlayerLoop.Step(1);
+		Assert.True(spring.IsAlive());
 		Mega(player);
 		Touch(player, springTop);
 		Assert.True(spring.vfx[0].gameObject.activeSelf);
-		Assert.True(spring.IsAlive());	// bDead: neutralized
+		Assert.False(spring.IsAlive());	// neutralized
 		Assert.Contains(spring.clips[0], spring.GetComponent<AudioSource>().oneShots);
 
 		PlayerLoop.Step(5);
@@ -404,6 +411,13 @@ public class EnemyTests : EngineTest
 		Touch(player, ambush);
 		Assert.True(walker.damageVolume.enabled);
 		Assert.True(walker.GetComponent<Rigidbody>().isKinematic);
+
+		walker.positionDir = 1;	// heading right, on a slope that rises to the right
+		walker.Reset();
+		Scenes.World((walker.transform.position + Vector3.down * 0.5f, new Vector3(-0.6f, 0.8f, 0f), launch, float.MaxValue));
+		PlayerLoop.Collide("OnCollisionEnter", walker.gameObject, launch.gameObject, Vector3.zero, Vector3.up);
+		PlayerLoop.Step(5);
+		Assert.True(walker.GetComponent<Rigidbody>().velocity.y > 0f);	// up along the slope, not into it
 	}
 
 	// ---- D8: Puffer ----

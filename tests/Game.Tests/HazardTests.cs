@@ -110,6 +110,12 @@ public class HazardTests : EngineTest
 		Assert.False(thrown.rock.GetComponent<Collider>().enabled);
 		PlayerLoop.Step(55);
 		Assert.True(thrown == null);
+
+		PlayerLoop.Trigger("OnTriggerEnter", fist.gameObject, ground);	// the next rock, sent the other way
+		PugeRock back = Object.FindObjectsOfType<PugeRock>().Single();
+		back.Direction(true);
+		PlayerLoop.Step(20);
+		Assert.True(back.transform.position.x > -3f && back.pieces[0].isKinematic);	// slides back, still whole
 	}
 
 	[Fact]
@@ -146,6 +152,15 @@ public class HazardTests : EngineTest
 		Assert.Equal(Vector3.zero, s.transform.position);
 		Assert.True(s.mesh.enabled && s.damageCol[0].enabled);
 		Assert.False(s.vfx.gameObject.activeSelf);
+
+		player.transform.position = new Vector3(200, 0, 0);	// far off; it leaves and comes back within two seconds
+		PlayerLoop.Trigger("OnTriggerEnter", player.gameObject, s.gameObject);
+		PlayerLoop.Step(10);
+		PlayerLoop.Trigger("OnTriggerExit", player.gameObject, s.gameObject);
+		PlayerLoop.Step(10);
+		PlayerLoop.Trigger("OnTriggerEnter", player.gameObject, s.gameObject);
+		PlayerLoop.Step(100);
+		Assert.True(s.localRigid.velocity.x > 0f);	// still running at it: no idle from the first leave
 	}
 
 	[Fact]
@@ -471,7 +486,13 @@ public class HazardTests : EngineTest
 		stopper.AddComponent<BoxCollider>().isTrigger = true;
 		stopper.AddComponent<StopFallingSlab>();
 		Rigidbody rb = block.GetComponent<Rigidbody>();
+		PhysicsOnTouch mute = Make<PhysicsOnTouch>("Mute", b => b.gameObject.AddComponent<BoxCollider>());	// no audio
 		PlayerLoop.Step();
+		PlayerLoop.Collide("OnCollisionEnter", player.gameObject, block.gameObject, new Vector3(0, 0.5f, 0), Vector3.up);
+		PlayerLoop.Step(10);
+		block.Reset();	// a respawn while the drop waits calls it off
+		PlayerLoop.Step(30);
+		Assert.True(rb.isKinematic);
 		PlayerLoop.Collide("OnCollisionEnter", player.gameObject, block.gameObject, new Vector3(0, 0.5f, 0), Vector3.up);
 		PlayerLoop.Step(20);
 		Assert.True(rb.isKinematic);
@@ -487,6 +508,8 @@ public class HazardTests : EngineTest
 		float y = block.transform.position.y;
 		PlayerLoop.Step(10);
 		Assert.Equal(y, block.transform.position.y);
+		mute.Stop();	// the slab stop's call on a block without a sound
+		Assert.True(mute.GetComponent<Rigidbody>().isKinematic);
 		block.Reset();
 		Assert.Equal(0f, block.transform.position.y);
 

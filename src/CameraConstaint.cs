@@ -91,13 +91,16 @@ public class CameraConstaint : MonoBehaviour {
 				{
 					if (!bBlocker)
 					{
-						// This overwrites the cache taken on enter, so with bOnStay the saved
-						// values are the zone's own range and exit restores those.
-						cameraYMaxCache = GameMaster.gMaster.GetCamYMax(); 	
-						cameraYMinCache = GameMaster.gMaster.GetCamYMin();
+						// The range is cached only when the camera does not already show the
+						// zone's own range (as it does after the enter), so exit restores the earlier one.
+						if (GameMaster.gMaster.GetCamYMax() != cameraYPosMax || GameMaster.gMaster.GetCamYMin() != cameraYPosMin)
+						{
+							cameraYMaxCache = GameMaster.gMaster.GetCamYMax(); 	
+							cameraYMinCache = GameMaster.gMaster.GetCamYMin();
 
-						cameraXMaxCache = GameMaster.gMaster.GetCamXMax();
-						cameraXMinCache = GameMaster.gMaster.GetCamXMin();
+							cameraXMaxCache = GameMaster.gMaster.GetCamXMax();
+							cameraXMinCache = GameMaster.gMaster.GetCamXMin();
+						}
 
 						GameMaster.gMaster.SetCamYMax(cameraYPosMax);
 						GameMaster.gMaster.SetCamYMin(cameraYPosMin);
@@ -110,11 +113,14 @@ public class CameraConstaint : MonoBehaviour {
 					}
 				}
 				else{
-					cameraYMaxCache = GameMaster.gMaster.GetCamYMax(); 	
-					cameraYMinCache = GameMaster.gMaster.GetCamYMin();
+					if (GameMaster.gMaster.GetCamYMax() != cameraYPosMax || GameMaster.gMaster.GetCamYMin() != cameraYPosMin)
+					{
+						cameraYMaxCache = GameMaster.gMaster.GetCamYMax(); 	
+						cameraYMinCache = GameMaster.gMaster.GetCamYMin();
 
-					cameraXMaxCache = GameMaster.gMaster.GetCamXMax();
-					cameraXMinCache = GameMaster.gMaster.GetCamXMin();
+						cameraXMaxCache = GameMaster.gMaster.GetCamXMax();
+						cameraXMinCache = GameMaster.gMaster.GetCamXMin();
+					}
 
 					GameMaster.gMaster.SetCamYMax(cameraYPosMax);
 					GameMaster.gMaster.SetCamYMin(cameraYPosMin);

@@ -62,7 +62,7 @@ public class ForceVolume : MonoBehaviour {
 
     void OnTriggerStay(Collider collider)
     {
-        // Balloon-tagged colliders are accepted here, but OnTriggerExit only handles Player.
+        // Balloon-tagged colliders are accepted here and in OnTriggerExit.
         if (collider.CompareTag("Player") || collider.CompareTag("PlayerBalloon"))
         {
             if (bActive)
@@ -183,7 +183,7 @@ public class ForceVolume : MonoBehaviour {
 
     void OnTriggerExit(Collider collider)
     {
-        if (collider.CompareTag("Player"))
+        if (collider.CompareTag("Player") || collider.CompareTag("PlayerBalloon"))
         {
             CharAttrib.cAttrib.ForceVolumeExit();
 
@@ -206,7 +206,7 @@ public class ForceVolume : MonoBehaviour {
             }
 
             // Gravity is restored on the rigidbody regardless of bDisableGravity.
-            collider.GetComponent<Rigidbody>().useGravity = true;
+            GameMaster.gMaster.GetCharRBody().useGravity = true;
 
             GameMaster.gMaster.ForceRunOffDisabled();
         }

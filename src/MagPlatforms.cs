@@ -82,9 +82,9 @@ public class MagPlatforms : Enemy
 	// If the player leaves, close the doors
 	void OnTriggerExit(Collider collider)
 	{
-		// Leaving while the door is opening or open starts closing; the Open loop stops because
-		// bOpened is set.
-		if(bOpened || bOpening)
+		// Leaving while the door is opening or open starts closing, unless it is already closing;
+		// the Open loop stops because bOpened is set.
+		if((bOpened || bOpening) && !bClosing)
 		{
 			if(collider.CompareTag("Player"))
 			{
@@ -160,9 +160,12 @@ public class MagPlatforms : Enemy
 	{
 		bOpened = false;
 		bClosed = true;
+		bOpening = false;
+		bClosing = false;
 
-		// Reset does not stop running coroutines; it only snaps the door back and clears the
-		// flags.
+		// A running Open is stopped; a running Close ends as bClosed is set. Then the door snaps
+		// back.
+		StopCoroutine("Open");
 		doorTrans.rotation = Quaternion.Euler(origVRot);
 
 		meshMat.SetFloat("_ReflInten", 0.25f);

@@ -59,6 +59,7 @@ public class MagTrack : MonoBehaviour
 			{
 				if(aSource.isPlaying)
 				{
+					StopCoroutine("FadeOutSound");
 					StartCoroutine("FadeOutSound");
 				}
 
@@ -76,6 +77,7 @@ public class MagTrack : MonoBehaviour
 			GameMaster.gMaster.SetMagVolume(false);
 			GameMaster.gMaster.EnablePlayerGrav();
 
+			StopCoroutine("FadeOutSound");
 			StartCoroutine("FadeOutSound");
 
 			// Exiting while still magnetised keeps 1.5 times the current velocity.

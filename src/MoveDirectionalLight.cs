@@ -10,13 +10,11 @@ public class MoveDirectionalLight : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         target = transform.position + new Vector3(lInfo.iCameraEndMax * 2, 0, 0);
-        // The per-frame step is fixed once from the first frame's deltaTime and is not recomputed
-        // in Update.
-        speed = ((float)lInfo.iCameraEndMax / lInfo.iTimeLimit) * Time.deltaTime * 2;
+        speed = ((float)lInfo.iCameraEndMax / lInfo.iTimeLimit) * 2;
     }
 	
 	// Update is called once per frame
 	void Update () {
-        transform.position = Vector3.MoveTowards(transform.position, target, speed);
+        transform.position = Vector3.MoveTowards(transform.position, target, speed * Time.deltaTime);
     }
 }

@@ -46,9 +46,10 @@ public class PathMaker : MonoBehaviour {
                 if (index >= targets.Length)
                 {
                     
-                    // After the last target the lap restarts. Emission goes to zero, the old copy
-                    // is removed after 5 seconds, and a new copy starts here.
+                    // After the last target the lap restarts. The old copy's emission goes to zero,
+                    // it is removed after 5 seconds, and a new copy starts here.
                     index = 0;
+                    em = partInst.GetComponent<ParticleSystem>().emission;
                     em.rateOverTime = 0;
                     Destroy(partInst.gameObject, 5.0f);
                     go = Instantiate(particleTrail, transform.position, Quaternion.identity);

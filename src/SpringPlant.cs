@@ -168,7 +168,7 @@ public class SpringPlant : MonoBehaviour {
             else if (collider.CompareTag("Player") && bGrowable)
             {
                 // Only form 2 grows a growable plant; the same touch does not also launch it.
-                if (CharAttrib.cAttrib.GetForm() == 2 && CharAttrib.cAttrib.AltControllerIsOn() && !bGrown)
+                if (CharAttrib.cAttrib.GetForm() == 2 && CharAttrib.cAttrib.AltControllerIsOn() && !bGrown && !bGrowing)
                 {
                     StartCoroutine("Grow");
                 }
@@ -195,7 +195,7 @@ public class SpringPlant : MonoBehaviour {
                 // The bGrowing check stops a second Grow coroutine from starting while one runs.
                 StartCoroutine("Grow");
             }
-            else if (collider.CompareTag("Player") && bGrown && CharAttrib.cAttrib.GetForm() < 3 && CharAttrib.cAttrib.AltControllerIsOn())
+            else if (collider.CompareTag("Player") && bGrown && CharAttrib.cAttrib.GetForm() < 3 && CharAttrib.cAttrib.AltControllerIsOn() && !anim.IsPlaying("Push"))
             {
                 //do force stuff
                 Trigger(collider);
@@ -214,7 +214,7 @@ public class SpringPlant : MonoBehaviour {
             }
             else if (collider.CompareTag("Player") && bGrowable)
             {
-                if (CharAttrib.cAttrib.GetForm() == 2 && CharAttrib.cAttrib.AltControllerIsOn() && !bGrown)
+                if (CharAttrib.cAttrib.GetForm() == 2 && CharAttrib.cAttrib.AltControllerIsOn() && !bGrown && !bGrowing)
                 {
                     StartCoroutine("Grow");
                 }

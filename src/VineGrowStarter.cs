@@ -205,7 +205,11 @@ public class VineGrowStarter : Enemy {
         }
 
         // A fresh cutoff lets GrowVine run again after this Reset.
-        sMesh.material.SetFloat ("_CutOff", 0f);                // reset vine mesh materal fade
+        if (sMesh != null) {
+
+            sMesh.material.SetFloat ("_CutOff", 0f);            // reset vine mesh materal fade
+
+        }
 
         // Runs on every Reset. At scale zero the loop exits at once, but bClose still drives the
         // Close animator state.

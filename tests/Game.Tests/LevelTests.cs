@@ -81,6 +81,16 @@ public class LevelTests : EngineTest
 		Touch(gate, player);
 		Assert.False(gate.blockCollider.isTrigger);
 		Assert.False(other.enabled);
+
+		Form(player, 4);	// the balloon form's own collider leaves a volume that turned gravity off
+		Collider balloon = Part<SphereCollider>(player.transform, "BalloonHit", "PlayerBalloon");
+		ForceVolume lift = Volume<ForceVolume>("Lift", v => { v.bActive = true; v.bBalloon = true; v.bDisableGravity = true; v.forceDirection = Vector3.up; });
+		Touch(lift, balloon, "OnTriggerStay");
+		Touch(lift, balloon, "OnTriggerExit");
+		player.ActivateDefaultForm();
+		Ground(false);
+		PlayerLoop.Step(1);
+		Assert.True(rb.useGravity);
 	}
 	[Fact]
 	public void MagnetFormRidesRailsPullsAndPushesShardsAndOpensDoors()
@@ -264,8 +274,11 @@ public class LevelTests : EngineTest
 		Assert.Equal(0.1f, stalk.localScale.x, 3);
 
 		Touch(plant, player);
+		PlayerLoop.Step(1);
+		Touch(plant, player, "OnTriggerStay");	// still growing: no second Grow
 		PlayerLoop.Step(150);
 		Assert.True(stalk.localScale.x > 2f);
+		Assert.Single(plant.GetComponent<AudioSource>().oneShots);
 		Assert.False(plant.forceV.bActive);
 		rb.velocity = Vector3.one;
 		Touch(plant, player);
@@ -301,17 +314,25 @@ public class LevelTests : EngineTest
 		Assert.InRange(vine.transform.position.y, 3.9f, 4f);
 		Assert.InRange(tip.transform.position.y, 5.9f, 6f);
 		Assert.InRange(grinder.transform.eulerAngles.y, 29f, 31.5f);
+
+		VineGrowStarter bud = Volume<VineGrowStarter>("Bud", b => { b.gameObject.AddComponent<AudioSource>(); b.anim = bulbAnim; b.bulb = new GameObject("BudHead").transform; });
+		Make<ResetEnemies>("Enemies", r => r.enemies = new Enemy[] { bud });	// a bud with no skinned mesh
+		PlayerLoop.Step(1);
+		gm.Respawn();
+		PlayerLoop.Step(20);
+		Assert.True(bud.bulb.localScale.x <= 0f);
 	}
 	[Fact]
 	public void CameraZoneChangesTheCameraLimitsAndGivesThemBackOnExit()
 	{
 		Level(() => Make<LevelInfo>("LevelInfo", l => { l.iCameraYMin = 0f; l.iCameraYMax = 10f; l.iCameraEndMax = 100; }, "LevelInfo"));
 		MultiCamController cam = gm.playerCam;
-		CameraConstaint zone = Volume<CameraConstaint>("Zone", z => { z.cameraYPosMin = 5f; z.cameraYPosMax = 20f; z.cameraXPosMin = 30f; z.cameraXPosMax = 40f; z.bEnableXConstraint = true; z.bUpdateOnExit = true; });
+		CameraConstaint zone = Volume<CameraConstaint>("Zone", z => { z.cameraYPosMin = 5f; z.cameraYPosMax = 20f; z.cameraXPosMin = 30f; z.cameraXPosMax = 40f; z.bEnableXConstraint = true; z.bUpdateOnExit = true; z.bOnStay = true; });
 		PlayerLoop.Step(1);
 
 		Touch(zone, player);
 		Assert.Equal((5f, 20f, 30f, 40f), (cam.yMin, cam.yMax, cam.xMin, cam.xMax));
+		Touch(zone, player, "OnTriggerStay");
 		Touch(zone, player, "OnTriggerExit");
 		Assert.Equal((0f, 10f, 0f, 100f), (cam.yMin, cam.yMax, cam.xMin, cam.xMax));
 	}
@@ -394,10 +415,13 @@ public class LevelTests : EngineTest
 		Touch(path, player);
 		PlayerLoop.Step(50);
 		Assert.InRange(path.partInst.position.x, 9.5f, 10.5f);
+		Transform lap = path.partInst;
 		Assert.Equal(2, GameObject.FindGameObjectsWithTag("Enemy").Length);
 		PlayerLoop.Step(100);
 		Assert.Equal(2, GameObject.FindGameObjectsWithTag("Enemy").Length);
 		Assert.True(spawner.anim.IsPlaying("Close"));
+		Assert.Equal(0f, lap.GetComponent<ParticleSystem>().emission.rateOverTime.constant);	// the lap's copy stops
+		Assert.Equal(10f, path.partInst.GetComponent<ParticleSystem>().emission.rateOverTime.constant);
 
 		Touch(cutscene, player);
 		Assert.False(cutscene.pfx.activeSelf);
@@ -457,6 +481,10 @@ public class LevelTests : EngineTest
 		PlayerLoop.Step(49);
 		Assert.InRange(wheel.transform.eulerAngles.y, 9.9f, 10.3f);
 		Assert.InRange(top.transform.eulerAngles.y, 14.9f, 15.3f);
+		Assert.InRange(sun.transform.position.x, 4.9f, 5.2f);
+		gm.PauseGameLite();
+		PlayerLoop.Step(10);
+		gm.UnPauseGameLite();
 		Assert.InRange(sun.transform.position.x, 4.9f, 5.2f);
 		Assert.NotEqual(0f, petal.eulerAngles.y);
 		Assert.Equal(new[] { rustle[1] }, grass.aSource.oneShots);

@@ -11,15 +11,20 @@ public class ResolutionPicker : MonoBehaviour
     private int index;
     private Color origColor;
     private int cacheRez;
+    private int cacheHeight;
     private bool bAnalog;
 
     void Awake()
     {
         origColor = gtResolutions.color;
         sResolution = Screen.resolutions;
-        // Only the width is cached, so a resolution change keeps DelayResize waiting only if the
-        // width changes.
+        // The size is cached, so DelayResize waits until the width or the height changes.
         cacheRez = Screen.width;
+        cacheHeight = Screen.height;
+        // The list starts at the displayed current resolution.
+        for (int i = 0; i < sResolution.Length; i++)
+            if (sResolution[i].width == Screen.width && sResolution[i].height == Screen.height)
+                index = i;
 
         gtResolutions.text = Screen.width.ToString() + "x" + Screen.height.ToString();
     }
@@ -45,8 +50,7 @@ public class ResolutionPicker : MonoBehaviour
 
         if (Input.GetKeyDown(KeyCode.Return))
         {
-            // index starts at 0, so confirming without navigating applies the first listed
-            // resolution.
+            // index starts at the current resolution, so confirming without navigating keeps it.
             Screen.SetResolution(sResolution[index].width, sResolution[index].height, Screen.fullScreen);
             StartCoroutine("DelayResize");
             Deactivate();
@@ -120,16 +124,17 @@ public class ResolutionPicker : MonoBehaviour
     }
 
     /// <summary>
-    /// SetResolution takes effect in a later frame, so this waits for the width to change before
-    /// rescaling the UI. If the chosen width equals the current width, the loop keeps waiting.
+    /// SetResolution takes effect in a later frame, so this waits for the size to change before
+    /// rescaling the UI. If the chosen resolution is the current one, the loop keeps waiting.
     /// </summary>
     IEnumerator DelayResize()
     {
-        while (Screen.width == cacheRez)
+        while (Screen.width == cacheRez && Screen.height == cacheHeight)
         {
             yield return new WaitForEndOfFrame();
         }
         cacheRez = Screen.width;
+        cacheHeight = Screen.height;
         mPane.Resize();
         GameMaster.gMaster.ResizeUI();
     }

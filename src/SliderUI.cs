@@ -42,8 +42,8 @@ public class SliderUI : MonoBehaviour {
 			cachedBarLength = sliderTexture.pixelInset.width;
 		
 		barLength = cachedBarLength * scaleWidth;
-		// Reciprocal used by GetVolume; a 200px bar at scale 1.5 gives barLength 300 and barRatio
-		// 1/300.
+		// Reciprocal used by GetVolume and GetVibrance; a 200px bar at scale 1.5 gives barLength
+		// 300 and barRatio 1/300.
 		barRatio = 1 / barLength;
 	}
 
@@ -135,17 +135,17 @@ public class SliderUI : MonoBehaviour {
 			cachedBarLength = sliderTexture.pixelInset.width;
 
 		barLength = scaleWidth * cachedBarLength;
+		barRatio = 1 / barLength;
 
-		// A zero x is taken as "not yet cached", so an element authored at x = 0 re-captures its
-		// current, already scaled inset each call.
-		if (fillRect.x == 0)
+		// A zero width is taken as "not yet cached".
+		if (fillRect.width == 0)
 		{
 			if (localTexture == null)
 				localTexture = transform.GetComponent<GUITexture> ();
 
 			fillRect = localTexture.pixelInset;  
 		}
-		if (borderRect.x == 0)
+		if (borderRect.width == 0)
 			borderRect = sliderTexture.pixelInset;
 		
 

@@ -53,10 +53,10 @@ public class UserInputHandler : MonoBehaviour
 	public void Resize()
 	{
 		//Fixes this since it's deleting the original frame when called again.
-		if (origBG1.x == 0)
+		if (origBG1.width == 0)
 			origBG1 = background1.pixelInset;
 
-		if (origBG2.x == 0)
+		if (origBG2.width == 0)
 			origBG2 = background2.pixelInset;
 
 		float scaleWidth = Screen.width / 1280.0f;

@@ -12,8 +12,8 @@ public class VibranceSlider : SliderUI
 	{
 		base.Awake ();
 		// Initial fill from stored brightness; brightness 10 fills the bar, then the width is
-		// capped at 200.
-		float newWidth = Mathf.Clamp (GameMaster.gMaster.brightness * 0.1f * barLength, 0, 200);
+		// capped at the bar length.
+		float newWidth = Mathf.Clamp (GameMaster.gMaster.brightness * 0.1f * barLength, 0, barLength);
 		sliderTexture.pixelInset = new Rect (sliderTexture.pixelInset.x, sliderTexture.pixelInset.y, newWidth, sliderTexture.pixelInset.height);
 	}
 
@@ -72,9 +72,9 @@ public class VibranceSlider : SliderUI
 
 	public float GetVibrance()
 	{
-		// Width times 0.05: a 200px fill gives 10, the scale stored brightness uses via the 0.1
+		// Fill fraction times 10: a full bar gives 10, the scale stored brightness uses via the 0.1
 		// factor.
-		return (currentLength * 0.05f);
+		return (currentLength * barRatio * 10f);
 	}
 
 	private void SetVibrance()
@@ -105,6 +105,7 @@ public class VibranceSlider : SliderUI
     public override void Activate()
     {
         base.Activate();
+        StopCoroutine("FadeIn");
         // Backdrop is optional; the fade runs only when one is set.
         if(backdrop != null)
             StartCoroutine("FadeOut");
@@ -113,6 +114,7 @@ public class VibranceSlider : SliderUI
     public override void Deactivate()
     {
         base.Deactivate();
+        StopCoroutine("FadeOut");
         if(backdrop != null)
             StartCoroutine("FadeIn");
     }

@@ -188,6 +188,8 @@ public class menuPane : MonoBehaviour
 
 	public virtual void Load ()
 	{
+		// A pending DelayOff from the last Unload would disable the entries enabled here.
+		StopCoroutine ("DelayOff");
 		for (int a = 0; a < menuElements.Length; a++)
 		{
 			menuElements[a].Enable();
@@ -211,7 +213,7 @@ public class menuPane : MonoBehaviour
 		menuAnim.SetBool("SwoopOut",true);
 		// Entries stay visible 0.4s so the swoop-out can play before they disable.
 		StartCoroutine ("DelayOff");
-	    if (bPauseMenu && !bHoldBackground)
+	    if (bPauseMenu && !bHoldBackground && background != null)
             StartCoroutine("FadeOut");
 
 	}
@@ -365,8 +367,8 @@ public class menuPane : MonoBehaviour
 		}
 		if (background != null)
 		{
-			// Zero x marks an uncached rect, like the sliders.
-			if (origRect.x == 0)
+			// Zero width marks an uncached rect, like the sliders.
+			if (origRect.width == 0)
 			{
 				origRect = background.pixelInset;
 			}

@@ -12,6 +12,8 @@ public class MenuTests : EngineTest
 		MenuKit.GameMaster();
 		menuPane main = MenuKit.Pane("MainMenu");
 		main.gameObject.tag = "GUI";
+		main.background = main.gameObject.AddComponent<GUITexture>();
+		main.background.pixelInset = new Rect(0, 0, 1280, 720);
 		menuPane options = MenuKit.Pane("Options", main.transform);
 		MenuKit.Entry<menuElement>(options, "Sound");
 		options.menuParent = main;
@@ -56,6 +58,9 @@ public class MenuTests : EngineTest
 		MenuKit.Press(KeyCode.Escape);
 		Assert.True(sub.menuAnim.GetBool("SwoopOut"));
 		Assert.True(pane.menuAnim.GetBool("SwoopIn"));
+		PlayerLoop.Step(25);	// back within 0.4 s: the entries stay on, the background at screen size
+		Assert.True(pane.menuElements[0].gText.enabled);
+		Assert.Equal(1920f, pane.background.pixelInset.width);
 
 		sub.InputOff();
 		pane.InputOn();

@@ -58,16 +58,28 @@ public class OptionsTests : EngineTest
 		gm.kcJump2 = KeyCode.Space;
 		gm.LoadConfig();
 		Assert.Equal(KeyCode.J, gm.kcJump2);
+
+		// The binding row's boxes, designed at x 0, keep their size over two resizes.
+		UserInputHandler row = Make<UserInputHandler>("Row", u =>
+		{
+			u.background1 = new GameObject("Left").AddComponent<GUITexture>();
+			u.background2 = new GameObject("Right").AddComponent<GUITexture>();
+			u.background1.pixelInset = u.background2.pixelInset = new Rect(0, 10, 100, 20);
+		});
+		row.Resize();
+		row.Resize();
+		Assert.Equal(150f, row.background1.pixelInset.width);
+		Assert.Equal(150f, row.background2.pixelInset.width);
 	}
 
 	T Slider<T>(string name) where T : SliderUI
 	{
 		var go = new GameObject(name);
 		go.transform.SetParent(pane.transform);
-		go.AddComponent<GUITexture>().pixelInset = new Rect(10, 10, 200, 20);
+		go.AddComponent<GUITexture>().pixelInset = new Rect(0, 10, 200, 20);
 		T s = go.AddComponent<T>();
 		s.sliderTexture = new GameObject(name + "Fill").AddComponent<GUITexture>();
-		s.sliderTexture.pixelInset = new Rect(10, 10, 200, 20);
+		s.sliderTexture.pixelInset = new Rect(0, 10, 200, 20);
 		s.sliderSpeed = 150f;
 		s.mPane = pane;
 		return s;
@@ -95,6 +107,7 @@ public class OptionsTests : EngineTest
 		((VolumeSlider)sound.vSlider).bSFX = true;
 		VibranceElement light = MenuKit.Entry<VibranceElement>(pane, "Brightness");
 		light.vSlider = Slider<VibranceSlider>("BrightSlider");
+		GUITexture backdrop = ((VibranceSlider)light.vSlider).backdrop = new GameObject("Backdrop").AddComponent<GUITexture>();
 		MenuKit.Show(options);
 		MenuKit.Show(pane);
 		PlayerLoop.Step(1);
@@ -109,8 +122,24 @@ public class OptionsTests : EngineTest
 		Assert.Equal(gm.sfxVol, Make<SetVolume>("Sfx", v => v.aSource = v.gameObject.AddComponent<AudioSource>()).aSource.volume);
 		MenuKit.Press(KeyCode.DownArrow);
 		Slide();
-		Assert.InRange(gm.brightness, 3.5f, 4f);
+		Assert.InRange(gm.brightness, 2.25f, 2.75f);
 		Assert.Equal(gm.brightness * 0.1f, RenderSettings.ambientLight.r, 4);
+		float fill = light.vSlider.sliderTexture.pixelInset.width;
+		pane.Resize();	// the bar keeps the fill the brightness was read from
+		Assert.Equal(fill, light.vSlider.sliderTexture.pixelInset.width, 3);
+		PlayerLoop.Step(30);
+		MenuKit.Press(KeyCode.Return);
+		MenuKit.Press(KeyCode.Return);	// opened and closed at once: the backdrop fades back in
+		PlayerLoop.Step(30);
+		Assert.True(backdrop.color.a >= 1f);
+
+		float vol = gm.sfxVol;
+		Screen.SetResolution(1280, 720, true);
+		pane.Resize();
+		MenuKit.Press(KeyCode.UpArrow);
+		MenuKit.Press(KeyCode.Return);
+		MenuKit.Press(KeyCode.Return);	// closed unmoved on the rescaled bar
+		Assert.Equal(vol, gm.sfxVol, 3);
 
 		Leave();
 		float sfx = gm.sfxVol, bright = gm.brightness;
@@ -136,12 +165,8 @@ public class OptionsTests : EngineTest
 		return e;
 	}
 
-	// A5: the resolution list moves on and applies, fullscreen, vsync and quality switch on
-	// Return; leaving the pane keeps them in PlayerConfig.dat.
-	[Fact]
-	public void DisplaySettingsApplyAndSave()
+	ResolutionElement Resolution()
 	{
-		GameMaster gm = OptionsScene();
 		ResolutionElement rez = MenuKit.Entry<ResolutionElement>(pane, "Resolution");
 		rez.gTexts = new GUIText[0];
 		var picker = new GameObject("Picker");
@@ -149,6 +174,16 @@ public class OptionsTests : EngineTest
 		rez.rPicker = picker.AddComponent<ResolutionPicker>();
 		rez.rPicker.mPane = pane;
 		rez.rPicker.gtResolutions = picker.AddComponent<GUIText>();
+		return rez;
+	}
+
+	// A5: the resolution list starts at the current one, moves on and applies, fullscreen, vsync
+	// and quality switch on Return; leaving the pane keeps them in PlayerConfig.dat.
+	[Fact]
+	public void DisplaySettingsApplyAndSave()
+	{
+		GameMaster gm = OptionsScene();
+		ResolutionElement rez = Resolution();
 		Toggle<FullscreenElement>("Fullscreen");
 		Toggle<VsyncElement>("Vsync");
 		QualityElement quality = Toggle<QualityElement>("Quality");
@@ -158,7 +193,10 @@ public class OptionsTests : EngineTest
 
 		pane.InputOn();
 		MenuKit.Press(KeyCode.Return);
-		MenuKit.Press(KeyCode.RightArrow);
+		MenuKit.Press(KeyCode.Return);	// confirmed unmoved: the resolution shown
+		Assert.Equal(1920, Screen.width);
+		MenuKit.Press(KeyCode.Return);
+		MenuKit.Press(KeyCode.LeftArrow);
 		Assert.Equal("1600x900", rez.rPicker.gtResolutions.text);
 		MenuKit.Press(KeyCode.Return);
 		Assert.Equal(1600, Screen.width);
@@ -181,5 +219,26 @@ public class OptionsTests : EngineTest
 		gm.LoadConfig();
 		Assert.False(Screen.fullScreen);
 		Assert.Equal(0, QualitySettings.vSyncCount);
+	}
+
+	// A5 in a 1920x900 window: 1920x1080, of the same width, rescales the menu for its height.
+	[Fact]
+	public void SameWidthResolutionRescalesTheMenu()
+	{
+		Screen.SetResolution(1920, 900, false);
+		OptionsScene();
+		ResolutionElement rez = Resolution();
+		rez.gText.fontSize = 20;
+		MenuKit.Show(options);
+		MenuKit.Show(pane);
+		PlayerLoop.Step(1);
+
+		pane.InputOn();
+		MenuKit.Press(KeyCode.Return);
+		MenuKit.Press(KeyCode.LeftArrow);
+		MenuKit.Press(KeyCode.Return);
+		PlayerLoop.Step(2);
+		Assert.Equal(1080, Screen.height);
+		Assert.Equal(30, rez.gText.fontSize);
 	}
 }

@@ -251,17 +251,17 @@ public class InputElement : menuElement
         }
     }
     /// <summary>
-    /// A zero field means Awake has not stored it yet, so it is read from the component now. A
-    /// field whose designed value really is zero is re-read on every call, and from then on it
-    /// holds the scaled value.
+    /// A zero field means Awake has not stored it yet, so it is read from the component now; a
+    /// background counts as stored once its width is. A text offset whose designed value really is
+    /// zero is re-read on every call, and from then on it holds the scaled value.
     /// </summary>
     public override void Resize()
     {
-        if (origBG1.y == 0)
+        if (origBG1.width == 0)
         {
             origBG1 = background1.pixelInset;
         }
-        if (origBG2.x == 0)
+        if (origBG2.width == 0)
         {
             origBG2 = background2.pixelInset;
         }

@@ -181,6 +181,7 @@ public class Farook : Enemy
                         else
                         {
                             bDirectionChange = false;
+                            StartCoroutine("DelayDirectionSwitch");
                         }
                     }
                 }
@@ -768,6 +769,7 @@ public class Farook : Enemy
         detector.enabled = false;
         iHealth = 3;
         transform.position = origPos;
+        bDirectionChange = true;
         bIntro = true;
         bPhase1 = true;
         bPhase2 = false;

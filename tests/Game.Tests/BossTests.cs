@@ -463,4 +463,42 @@ public class BossTests : EngineTest
 		Assert.True(boss.bPhase1);
 		Assert.False(boss.bNormal);
 	}
+
+	[Fact]
+	public void InPhase2FarookTurnsOnAThornAheadAgainAfterOneBehindAndAfterARespawn()
+	{
+		Cast();
+		Farook boss = FarookArena(out ActivateBoss arena, out Torns thorn, out _, out TornsGrower late);
+		Make<ResetEnemies>("Enemies", e => e.enemies = new Enemy[] { boss, arena });
+		Torns side = Make<Torns>("Side", t => { t.gameObject.AddComponent<MeshRenderer>(); t.gameObject.AddComponent<BoxCollider>(); t.tg = late; }, "Enemy");
+		Action animator = Transitions(boss.anim, false, "bStatic>Static", "bIdle>Idle", "bDamage>Damage", "bConfused>Confused", "bAngry>Angry");
+		Rigidbody rb = boss.GetComponent<Rigidbody>();
+		PlayerLoop.Step(1);
+		// A thorn that the detector reaches first, then the ball, ahead of the roll or behind it.
+		void Touch(float ahead)
+		{
+			side.transform.position = boss.transform.position + new Vector3(Math.Sign(rb.velocity.x) * ahead, 0f, 0f);
+			PlayerLoop.Trigger("OnTriggerEnter", boss.detector.gameObject, side.gameObject);
+			PlayerLoop.Trigger("OnTriggerEnter", boss.gameObject, side.gameObject);
+		}
+		for (int life = 0; life < 2; life++)
+		{
+			PlayerLoop.Trigger("OnTriggerEnter", arena.gameObject, player.gameObject);
+			Run(0.5f, animator);
+			Regrow(thorn, animator);
+			PlayerLoop.Trigger("OnTriggerEnter", thorn.gameObject, boss.gameObject);
+			Assert.True(Until(() => boss.bNormal, 1f, animator));
+			Regrow(thorn, animator);
+			PlayerLoop.Trigger("OnTriggerEnter", thorn.gameObject, boss.gameObject);
+			Assert.True(Until(() => boss.bPhase2 && !boss.bNormal, 5f, animator));
+			Run(0.2f, animator);
+			bool forward = boss.bForward;
+			Touch(-1f);
+			Assert.Equal(forward, boss.bForward);
+			Run(2.1f, animator);
+			Touch(1f);
+			Assert.NotEqual(forward, boss.bForward);
+			master.Respawn();	// while the turn's delay runs
+		}
+	}
 }

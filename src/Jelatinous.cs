@@ -420,6 +420,7 @@ public class Jelatinous : Enemy
     /// </summary>
     public override void Reset()
     {
+        StopCoroutine("CheckEndPath");
         if (GameMaster.gMaster.bLevelReset)
             bCheckPoint = false;
 

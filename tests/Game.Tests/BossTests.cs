@@ -209,6 +209,7 @@ public class BossTests : EngineTest
 			j.gameObject.AddComponent<SphereCollider>();	// its body, which the attacks touch through
 			j.damageImpact = Prefab("Impact"); j.sign = new GameObject("Sign"); j.sfx = Clips(2);
 			j.elderOne = elder; j.springPlants = new Transform[0];
+			j.plant = Part<MeshRenderer>("Seed", null).gameObject.AddComponent<SpowerPower>(); j.plant.aura = Part<ParticleSystem>("SeedAura", j.plant.transform); j.plant.mrSeeds = new Transform[0];
 			j.camUpdate = new GameObject("CamUpdate").AddComponent<BoxCollider>();
 			j.skin = Part<SkinnedMeshRenderer>("Skin", j.transform);
 			j.mecanimAnimation = j.gameObject.AddComponent<Animator>();
@@ -224,7 +225,17 @@ public class BossTests : EngineTest
 		Action animator = Transitions(jelly.mecanimAnimation, true, "Damage>Damage", "Moving>JellyPush");
 		Action mini = Transitions(jelly.miniMecaAnimation, true, "bDamage>Damage", "bMoving>Moving");
 		Rigidbody rb = jelly.GetComponent<Rigidbody>();
+		Make<ResetEnemies>("Enemies", e => e.enemies = new Enemy[] { jelly });
 		PlayerLoop.Step(1);
+
+		// The player reaches the lair while the boss walks its first leg, and falls: the reset boss
+		// waits for the path to be walked again.
+		PlayerLoop.Trigger("OnTriggerEnter", jelly.gameObject, player.gameObject);
+		PlayerLoop.Trigger("OnTriggerEnter", lair.gameObject, player.gameObject);
+		Run(0.2f, animator, mini);
+		master.Respawn();
+		Run(1f, animator, mini);
+		Assert.Equal(Vector3.zero, rb.velocity);
 
 		// Each entry of the player moves it one leg, the last leg closes its trigger.
 		foreach (Transform leg in jelly.pathLocations)

@@ -68,6 +68,8 @@ public class OkitaController : Enemy {
 
         iHealthCache = iHealth;
 
+        cacheSpeed = traverseSpeed;
+
         origPos = transform.position;
 
         bAggressive = false;
@@ -179,8 +181,7 @@ public class OkitaController : Enemy {
         else
         {
             bMoveTo = false;
-            // Restores the speed saved by ChangeSpeed; if ChangeSpeed was never called, cacheSpeed
-            // is zero and the boss stops moving on the next trip.
+            // Restores the speed saved by ChangeSpeed, or the starting speed if it was never called.
             ResetSpeed();
         }
     }

@@ -181,6 +181,11 @@ public class BossTests : EngineTest
 		{
 			BossPath point = path[i % 3];
 			Assert.True(Until(() => Vector3.Distance(okita.transform.position, point.transform.position) < 0.3f, 3f, animator));
+			if (i == 0)
+			{
+				Run(0.1f, animator);
+				Assert.Equal(20f, okita.traverseSpeed);	// the entry's trip, with no speed of its own, kept the boss's
+			}
 			PlayerLoop.Trigger("OnTriggerEnter", point.gameObject, okita.gameObject);
 			Assert.Equal(Math.Min(i + 1, 3), okita.GetAttackCounter());
 		}

@@ -215,6 +215,7 @@ public class Nonando : Enemy {
         bMoving = false;
         bStaging = false;
         bAttacking = false;
+        bPushing = false;
         localRig.isKinematic = true;
         sCollider.isTrigger = true;
         localTrans.rotation = Quaternion.Euler(Vector3.zero);

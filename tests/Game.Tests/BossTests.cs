@@ -303,6 +303,7 @@ public class BossTests : EngineTest
 		});
 		elder.transform.parent = boss.transform;
 		RockBossTrigger arena = Make<RockBossTrigger>("Arena", r => { r.gameObject.AddComponent<BoxCollider>(); r.boss = boss; r.anim = r.gameObject.AddComponent<Animation>(); r.bToggle = true; });
+		Make<ResetEnemies>("Enemies", e => e.enemies = new Enemy[] { boss, arena });
 		TailSoundTrigger tail = Make<TailSoundTrigger>("Tail", t => { t.gameObject.AddComponent<AudioSource>(); t.gameObject.AddComponent<BoxCollider>(); t.anim = boss.anim; t.boss = boss; t.sfx = new AudioClip(); });
 		Action animator = Transitions(boss.anim, false, "bAttack>Attack", "bDamage>Damage", "bVulnerable>Vulnerable", "bSpikeAttack>SpikeAttack", "bNeutral>ExitingTurn", "bEntrance>Entrance", "bMoving>Moving", "bIdle>Idle");
 		PlayerLoop.Step(1);
@@ -335,6 +336,13 @@ public class BossTests : EngineTest
 		Run(2.6f, animator);	// the entrance holds the player in its default form, then lets it go
 		Hold(new Vector3(2f, 4f, 0f));
 
+		Round(2, new Vector3(2f, 4f, 0f));
+		// The player falls while it is pushed away: the checkpoint resets the boss, and the first hit
+		// of the fight counts again.
+		master.Respawn();
+		PlayerLoop.Trigger("OnTriggerEnter", arena.gameObject, player.gameObject);
+		Run(2.6f, animator);
+		Hold(new Vector3(2f, 4f, 0f));
 		Round(2, new Vector3(20f, 4f, 0f));
 		Assert.True(Until(() => boss.phase1Door.IsPlaying("PhaseDoorOpen"), 5f, animator));
 		Round(1, new Vector3(40f, 4f, 0f));

@@ -110,11 +110,10 @@ public class Ulizini : Enemy {
 
         yield return new WaitForSeconds(1.5f);
 
-        // Moves 10 units per second; the 0.1 stop distance assumes a frame step under that size,
-        // otherwise it can go back and forth around the point.
+        // Moves 10 units per second and stops on the point, whatever the frame step.
         while (Vector3.Distance(localTrans.position,deathLoc.position) > 0.1f)
         {
-            localTrans.position += Vector3.Normalize(deathLoc.position - localTrans.position) * Time.deltaTime * 10;
+            localTrans.position = Vector3.MoveTowards(localTrans.position, deathLoc.position, Time.deltaTime * 10);
             yield return new WaitForEndOfFrame();
         }
 

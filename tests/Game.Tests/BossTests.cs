@@ -129,6 +129,7 @@ public class BossTests : EngineTest
 		Assert.True(events.pEffect.activeSelf);
 		Assert.Single(events.aSource.oneShots);
 
+		Time.timeScale = 1f / 0.6f;	// from here on each frame is a thirty-frames-a-second one
 		PlayerLoop.Trigger("OnTriggerEnter", boss.gameObject, Body("Bolt", "Finish"));
 		Assert.Equal(0, boss.iHealth);
 		Assert.True(Until(() => !elder.bPoison, 3f));

@@ -99,7 +99,7 @@ public class BossPath : MonoBehaviour {
 	public void Reset()
 	{
 		bEnabled = false;
-		// bImmediateMoveDelay is not cleared here.
+		bImmediateMoveDelay = false;
 		bDelayed = false;
 	}
 

@@ -20,7 +20,7 @@ public class BossThumps : MonoBehaviour
             // in Farook.
             if (boss.bNormal)
             {
-                aSource.PlayOneShot(thumps[Random.Range(0, 1)], aSource.volume * GameMaster.gMaster.sfxVol);
+                aSource.PlayOneShot(thumps[Random.Range(0, thumps.Length)], aSource.volume * GameMaster.gMaster.sfxVol);
             }
         }
     }

@@ -543,6 +543,7 @@ public class Farook : Enemy
     {
         if (bForward)
         {
+            rBody.AddForce(-surfaceNormal * 9.81f, ForceMode.Acceleration);
             // (up.y, -up.x, up.z) is reference.up turned -90° in the XY plane, the surface
             // tangent: up (0,1,0) gives (1,0,0). Unity's Vector3 == is approximate, so small drift
             // is not treated as off course.

@@ -31,7 +31,7 @@ public class Mzeendia : MonoBehaviour {
 	private bool bHeadRotActive;
 	private bool bRotHead; // to stop head rotation during animation
 
-	public float zLook; // increases depth for bosses behind fog, need to change if they go out different direction
+	public float zLook = -2.0f; // increases depth for bosses behind fog, need to change if they go out different direction
 	private bool bLookInRange; // to check if player is within trigger
 
 	public SkinnedMeshRenderer bossSkin;
@@ -55,10 +55,6 @@ public class Mzeendia : MonoBehaviour {
 			Transformation();
 		} else {
 
-			// Non-ending bosses always start with this depth, so a value set in the inspector is
-			// replaced.
-			zLook = -2.0f;
-			
 			// Look at player, look towards enemy player when enable
 			if (!(player = GameMaster.gMaster.GetPlayerTransform())) { // if not found
 				// Head rotation stays off until a player transform exists, since LateUpdate reads
@@ -125,14 +121,15 @@ public class Mzeendia : MonoBehaviour {
 			StartCoroutine("WorldLevel");
 
 		} else {
+			StopCoroutine("Normal");
 			StartCoroutine("Normal");
 		}
 
 	}
 	
 	/// <summary>
-	/// OnEnable runs before Start, and Start starts Normal again through SetBehaviour, so a
-	/// non-world boss runs two Normal loops at once.
+	/// OnEnable runs before Start, and Start restarts Normal through SetBehaviour, so a non-world
+	/// boss runs one Normal loop.
 	/// </summary>
 	void OnEnable() {
 		if (!bWorld) {

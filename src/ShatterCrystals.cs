@@ -53,7 +53,8 @@ public class ShatterCrystals : MonoBehaviour {
 
     IEnumerator DelayShatter1() {
         yield return new WaitForSeconds(0.5f);
-        // Scales the source volume by the global setting, e.g. 0.8 * 0.5 plays at 0.4.
+        // Scales the source volume by the global setting; PlayOneShot applies the source volume
+        // again, e.g. 0.8 * 0.8 * 0.5 plays at 0.32.
         aSource.PlayOneShot(sfx, aSource.volume * GameMaster.gMaster.sfxVol);
 
         //disable crystals

@@ -478,6 +478,8 @@ public class TornsGrower : Enemy {
 
         bEnable = true;                                             // Enabe
 
+        StopCoroutine ("GlowOff");
+
         StartCoroutine ("GlowOn");                                  // Turn on glow
 
     }
@@ -485,6 +487,8 @@ public class TornsGrower : Enemy {
     public void Disable () {                                        // Turn off this grower - called from other switch script
 
         bEnable = false;                                            // Disable
+
+        StopCoroutine ("GlowOn");
 
         StartCoroutine ("GlowOff");                                 // Turn off glow
 

@@ -36,7 +36,7 @@ public class Ulizini : Enemy {
         {
             bMove = false;
         }
-        else if (collider.CompareTag("Finish"))
+        else if (collider.CompareTag("Finish") && iHealth > 0)
         {
             // Each hit takes the full 3 health, so one hit defeats it; UpdateHealth already
             // disables the volume and starts the death move.
@@ -157,6 +157,8 @@ public class Ulizini : Enemy {
 
     public override void Reset()
     {
+        StopCoroutine("MoveToDeathLoc");
+        mzee.transform.parent = transform;
         bossSkin.enabled = true;
         foreach (GameObject aura in auraEffect) { aura.SetActive(true); }
 

@@ -129,6 +129,7 @@ public class BossTests : EngineTest
 		Assert.True(events.pEffect.activeSelf);
 		Assert.Single(events.aSource.oneShots);
 
+		Time.timeScale = 1f / 0.6f;	// from here on each frame is a thirty-frames-a-second one
 		PlayerLoop.Trigger("OnTriggerEnter", boss.gameObject, Body("Bolt", "Finish"));
 		Assert.Equal(0, boss.iHealth);
 		Assert.True(Until(() => !elder.bPoison, 3f));
@@ -181,6 +182,11 @@ public class BossTests : EngineTest
 		{
 			BossPath point = path[i % 3];
 			Assert.True(Until(() => Vector3.Distance(okita.transform.position, point.transform.position) < 0.3f, 3f, animator));
+			if (i == 0)
+			{
+				Run(0.1f, animator);
+				Assert.Equal(20f, okita.traverseSpeed);	// the entry's trip, with no speed of its own, kept the boss's
+			}
 			PlayerLoop.Trigger("OnTriggerEnter", point.gameObject, okita.gameObject);
 			Assert.Equal(Math.Min(i + 1, 3), okita.GetAttackCounter());
 		}
@@ -209,6 +215,7 @@ public class BossTests : EngineTest
 			j.gameObject.AddComponent<SphereCollider>();	// its body, which the attacks touch through
 			j.damageImpact = Prefab("Impact"); j.sign = new GameObject("Sign"); j.sfx = Clips(2);
 			j.elderOne = elder; j.springPlants = new Transform[0];
+			j.plant = Part<MeshRenderer>("Seed", null).gameObject.AddComponent<SpowerPower>(); j.plant.aura = Part<ParticleSystem>("SeedAura", j.plant.transform); j.plant.mrSeeds = new Transform[0];
 			j.camUpdate = new GameObject("CamUpdate").AddComponent<BoxCollider>();
 			j.skin = Part<SkinnedMeshRenderer>("Skin", j.transform);
 			j.mecanimAnimation = j.gameObject.AddComponent<Animator>();
@@ -224,7 +231,17 @@ public class BossTests : EngineTest
 		Action animator = Transitions(jelly.mecanimAnimation, true, "Damage>Damage", "Moving>JellyPush");
 		Action mini = Transitions(jelly.miniMecaAnimation, true, "bDamage>Damage", "bMoving>Moving");
 		Rigidbody rb = jelly.GetComponent<Rigidbody>();
+		Make<ResetEnemies>("Enemies", e => e.enemies = new Enemy[] { jelly });
 		PlayerLoop.Step(1);
+
+		// The player reaches the lair while the boss walks its first leg, and falls: the reset boss
+		// waits for the path to be walked again.
+		PlayerLoop.Trigger("OnTriggerEnter", jelly.gameObject, player.gameObject);
+		PlayerLoop.Trigger("OnTriggerEnter", lair.gameObject, player.gameObject);
+		Run(0.2f, animator, mini);
+		master.Respawn();
+		Run(1f, animator, mini);
+		Assert.Equal(Vector3.zero, rb.velocity);
 
 		// Each entry of the player moves it one leg, the last leg closes its trigger.
 		foreach (Transform leg in jelly.pathLocations)
@@ -287,6 +304,7 @@ public class BossTests : EngineTest
 		});
 		elder.transform.parent = boss.transform;
 		RockBossTrigger arena = Make<RockBossTrigger>("Arena", r => { r.gameObject.AddComponent<BoxCollider>(); r.boss = boss; r.anim = r.gameObject.AddComponent<Animation>(); r.bToggle = true; });
+		Make<ResetEnemies>("Enemies", e => e.enemies = new Enemy[] { boss, arena });
 		TailSoundTrigger tail = Make<TailSoundTrigger>("Tail", t => { t.gameObject.AddComponent<AudioSource>(); t.gameObject.AddComponent<BoxCollider>(); t.anim = boss.anim; t.boss = boss; t.sfx = new AudioClip(); });
 		Action animator = Transitions(boss.anim, false, "bAttack>Attack", "bDamage>Damage", "bVulnerable>Vulnerable", "bSpikeAttack>SpikeAttack", "bNeutral>ExitingTurn", "bEntrance>Entrance", "bMoving>Moving", "bIdle>Idle");
 		PlayerLoop.Step(1);
@@ -319,6 +337,13 @@ public class BossTests : EngineTest
 		Run(2.6f, animator);	// the entrance holds the player in its default form, then lets it go
 		Hold(new Vector3(2f, 4f, 0f));
 
+		Round(2, new Vector3(2f, 4f, 0f));
+		// The player falls while it is pushed away: the checkpoint resets the boss, and the first hit
+		// of the fight counts again.
+		master.Respawn();
+		PlayerLoop.Trigger("OnTriggerEnter", arena.gameObject, player.gameObject);
+		Run(2.6f, animator);
+		Hold(new Vector3(2f, 4f, 0f));
 		Round(2, new Vector3(20f, 4f, 0f));
 		Assert.True(Until(() => boss.phase1Door.IsPlaying("PhaseDoorOpen"), 5f, animator));
 		Round(1, new Vector3(40f, 4f, 0f));
@@ -462,5 +487,43 @@ public class BossTests : EngineTest
 		Assert.True(boss.gameObject.activeSelf);
 		Assert.True(boss.bPhase1);
 		Assert.False(boss.bNormal);
+	}
+
+	[Fact]
+	public void InPhase2FarookTurnsOnAThornAheadAgainAfterOneBehindAndAfterARespawn()
+	{
+		Cast();
+		Farook boss = FarookArena(out ActivateBoss arena, out Torns thorn, out _, out TornsGrower late);
+		Make<ResetEnemies>("Enemies", e => e.enemies = new Enemy[] { boss, arena });
+		Torns side = Make<Torns>("Side", t => { t.gameObject.AddComponent<MeshRenderer>(); t.gameObject.AddComponent<BoxCollider>(); t.tg = late; }, "Enemy");
+		Action animator = Transitions(boss.anim, false, "bStatic>Static", "bIdle>Idle", "bDamage>Damage", "bConfused>Confused", "bAngry>Angry");
+		Rigidbody rb = boss.GetComponent<Rigidbody>();
+		PlayerLoop.Step(1);
+		// A thorn that the detector reaches first, then the ball, ahead of the roll or behind it.
+		void Touch(float ahead)
+		{
+			side.transform.position = boss.transform.position + new Vector3(Math.Sign(rb.velocity.x) * ahead, 0f, 0f);
+			PlayerLoop.Trigger("OnTriggerEnter", boss.detector.gameObject, side.gameObject);
+			PlayerLoop.Trigger("OnTriggerEnter", boss.gameObject, side.gameObject);
+		}
+		for (int life = 0; life < 2; life++)
+		{
+			PlayerLoop.Trigger("OnTriggerEnter", arena.gameObject, player.gameObject);
+			Run(0.5f, animator);
+			Regrow(thorn, animator);
+			PlayerLoop.Trigger("OnTriggerEnter", thorn.gameObject, boss.gameObject);
+			Assert.True(Until(() => boss.bNormal, 1f, animator));
+			Regrow(thorn, animator);
+			PlayerLoop.Trigger("OnTriggerEnter", thorn.gameObject, boss.gameObject);
+			Assert.True(Until(() => boss.bPhase2 && !boss.bNormal, 5f, animator));
+			Run(0.2f, animator);
+			bool forward = boss.bForward;
+			Touch(-1f);
+			Assert.Equal(forward, boss.bForward);
+			Run(2.1f, animator);
+			Touch(1f);
+			Assert.NotEqual(forward, boss.bForward);
+			master.Respawn();	// while the turn's delay runs
+		}
 	}
 }

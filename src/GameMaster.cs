@@ -217,7 +217,7 @@ public class GameMaster : MonoBehaviour
         // one to overwrite
         if (gMaster != null)
         {
-            Destroy(gMaster);
+            Destroy(gameObject);
         }
         else
         // This level becomes the new master game master
@@ -225,6 +225,11 @@ public class GameMaster : MonoBehaviour
             gMaster = this;
         }
         SceneManager.sceneLoaded += LevelLoaded;
+    }
+
+    void OnDestroy()
+    {
+        SceneManager.sceneLoaded -= LevelLoaded;
     }
 
     void Start()

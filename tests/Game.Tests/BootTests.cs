@@ -51,4 +51,18 @@ public class BootTests : EngineTest
 		Assert.Equal(new[] { 0, 3 }, loaded);
 		Assert.True(Time.frameCount < 150);
 	}
+
+	// A scene's own game master meets the kept one: the newcomer goes, the kept one stays and alone
+	// answers the loads.
+	[Fact]
+	public void ASecondGameMasterGoesAndTheKeptOneAloneAnswersLoads()
+	{
+		GameMaster gm = TestScenes.Level(5);
+		GameObject second = MenuKit.GameMaster().gameObject;
+		Assert.True(GameMaster.gMaster);
+		Assert.False(second);
+		SceneManager.Load(5);
+		PlayerLoop.Step();
+		Assert.True(gm.GetCharRBody());	// its own player, not one the gone master spawned over it
+	}
 }

@@ -74,6 +74,8 @@ public class CreditsScroll : MonoBehaviour
 	{
 		if(bEnd)
 		{
+			// Stops the scroll so it does not start a second fade-out when it ends.
+			StopCoroutine("ScrollText");
 			StartCoroutine("FadeOutMusic");
 		}
 		else

@@ -227,4 +227,31 @@ public class MenuTests : EngineTest
 		Assert.True(main.menuAnim.GetBool("SwoopIn"));
 		Assert.True(music.levelMusic.isPlaying);
 	}
+
+	// A8: the ending's credits, skipped by a key shortly before they end, stop scrolling: one
+	// fade-out of their music, one return to the main menu.
+	[Fact]
+	public void EndCreditsSkippedNearTheirEndFadeOutOnce()
+	{
+		var names = new string[57];
+		names[3] = "MainMenu";
+		UnityEngine.SceneManagement.SceneManager.SetBuildScenes(names);
+		MenuKit.GameMaster();
+		UnityEngine.SceneManagement.SceneManager.Load(56);
+		GameObject prefab = MenuKit.Credits();
+		prefab.GetComponent<CreditsScroll>().creditsEnd = 10f;	// ends 1.5 s in on the 1920 wide screen
+		CreditsScroll roll = ((GameObject)Object.Instantiate(prefab)).GetComponent<CreditsScroll>();
+		roll.bEnd = true;
+		AudioSource music = roll.GetComponent<AudioSource>();
+		PlayerLoop.Step(55);
+		MenuKit.Press(KeyCode.K);
+		float y = roll.credits.position.y;
+		PlayerLoop.Step(20);
+		float volume = music.volume;
+		PlayerLoop.Step();
+		Assert.Equal(y, roll.credits.position.y);
+		Assert.Equal(volume - 0.015f, music.volume, 4);
+		PlayerLoop.Step(200);
+		Assert.Equal(3, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
+	}
 }

@@ -98,7 +98,7 @@ public class FadeScreen : MonoBehaviour {
 	public void FadeToBlack () {
 		GameMaster.gMaster.EnableExtraCam ();
 
-		Black();
+		BlackZero();
 		GameMaster.gMaster.bFading = true;
 		FadeOut ();
 	}

@@ -34,6 +34,13 @@ public class BootTests : EngineTest
 		Assert.False(guide.GetComponent<MeshRenderer>());
 		GameMaster.gMaster.sfxVol = 0.25f;
 		GameMaster.gMaster.SaveConfig();
+		// The fade screen's fade to black ends black with the fade flag down.
+		FadeScreen fade = Object.FindObjectOfType<FadeScreen>();
+		fade.fadeTexture.texture = new Texture2D();
+		fade.FadeToBlack();
+		PlayerLoop.Step(60);
+		Assert.Equal(1f, fade.fadeTexture.color.a);
+		Assert.False(GameMaster.gMaster.bFading);
 
 		// Later run: the config is read; any key skips the splash to the loading screen and the main menu.
 		PlayerLoop.Reset();

@@ -171,6 +171,8 @@ public class LevelMusic : MonoBehaviour {
     public void Stop () {
 
         StopAllCoroutines ();
+
+        bFading = false;
         
         levelMusic.Stop ();
 
@@ -192,9 +194,18 @@ public class LevelMusic : MonoBehaviour {
     }
     public void UpdateVolume () {
 
-        levelMusic.volume = GameMaster.gMaster.musicVol * musicVol;
+        // A stopped source at volume 0 stays there, so it is still free for the next track.
+        if (levelMusic.isPlaying || levelMusic.volume != 0) {
 
-        levelMusic2.volume = GameMaster.gMaster.musicVol * musicVol;
+            levelMusic.volume = GameMaster.gMaster.musicVol * musicVol;
+
+        }
+
+        if (levelMusic2.isPlaying || levelMusic2.volume != 0) {
+
+            levelMusic2.volume = GameMaster.gMaster.musicVol * musicVol;
+
+        }
 
     }
 

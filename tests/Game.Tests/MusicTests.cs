@@ -68,4 +68,26 @@ public class MusicTests : EngineTest
 		PlayerLoop.Step(1);
 		Assert.Same(cave, world.levelMusic.clip);
 	}
+	// A11: a track change still crossfades after the player changes the music volume, and after
+	// the music is stopped late in a crossfade.
+	[Fact]
+	public void TrackChangesAfterAVolumeChangeOrAStopMidCrossfade()
+	{
+		GameMaster gm = MenuKit.GameMaster();
+		LevelMusic music = Music("Music", m => m.bPlayOnLoad = true);
+		PlayerLoop.Step(30);
+		gm.musicVol = 0.8f;
+		gm.UpdateLevelMusic();	// as the music slider does on close
+		AudioClip cave = new AudioClip(), boss = new AudioClip();
+		music.FadeInTrack(cave);
+		PlayerLoop.Step(23);
+		Assert.Same(cave, music.levelMusic2.clip);
+		Assert.True(music.levelMusic2.isPlaying && music.bFading);	// late in the crossfade
+
+		music.Stop();
+		music.FadeInTrack(boss);
+		PlayerLoop.Step(40);
+		Assert.Same(boss, music.levelMusic.clip);
+		Assert.Equal(0.8f, music.levelMusic.volume, 3);
+	}
 }

@@ -25,7 +25,7 @@ public class GameDataHandler : MonoBehaviour {
         BinaryFormatter bf = new BinaryFormatter();                                 //create binary converter as needed
         // FileMode.Create overwrites an existing save of the same name; Load builds the same path,
         // so Load(gData.name) reads it back.
-        FileStream file = File.Open(Application.persistentDataPath + "/" + gData.name + ".dat", FileMode.Create);  //open the new save data file in appropraiate place for platform and system named a certain thing
+        using FileStream file = File.Open(Application.persistentDataPath + "/" + gData.name + ".dat", FileMode.Create);  //open the new save data file in appropraiate place for platform and system named a certain thing
         bf.Serialize(file, gData);                                                  //turn the current gameData info into a binary file to be saved for later
         file.Close();                                                               //then wrap it up
 
@@ -39,7 +39,7 @@ public class GameDataHandler : MonoBehaviour {
             BinaryFormatter bf = new BinaryFormatter();                                                                 //then let's convert it back to the gameData format from binary to we can use it
             // Set before Deserialize so every type in the stream goes through the binder.
             bf.Binder = new SaveDataBinder();
-            FileStream file = File.Open(Application.persistentDataPath + "/" + name + ".dat", FileMode.Open);          //open existing save game data file
+            using FileStream file = File.Open(Application.persistentDataPath + "/" + name + ".dat", FileMode.Open);          //open existing save game data file
             // A SerializationException from the binder is not caught here and reaches the caller.
             GameData gData = (GameData)bf.Deserialize(file);                                                            //desearialize it --convert binary into the gameData format
             file.Close();                                                                                               //then wrap it up

@@ -1984,7 +1984,7 @@ public class GameMaster : MonoBehaviour
         pConfig.screenWidth = Screen.width;
 
         BinaryFormatter bf = new BinaryFormatter();
-        FileStream file = File.Open(Application.persistentDataPath + "/PlayerConfig.dat", FileMode.Create);
+        using FileStream file = File.Open(Application.persistentDataPath + "/PlayerConfig.dat", FileMode.Create);
 
         bf.Serialize(file, pConfig);
         file.Close();
@@ -1996,7 +1996,7 @@ public class GameMaster : MonoBehaviour
         if (File.Exists(Application.persistentDataPath + "/PlayerConfig.dat"))
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(Application.persistentDataPath + "/PlayerConfig.dat", FileMode.Open);
+            using FileStream file = File.Open(Application.persistentDataPath + "/PlayerConfig.dat", FileMode.Open);
 
             pConfig = (PlayerConfig)bf.Deserialize(file);
             file.Close();
@@ -2094,7 +2094,7 @@ public class GameMaster : MonoBehaviour
             gameSave = new GameData();
             gameSave.name = name;
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(Application.persistentDataPath + "/" + name + ".dat", FileMode.Create);
+            using FileStream file = File.Open(Application.persistentDataPath + "/" + name + ".dat", FileMode.Create);
             bf.Serialize(file, gameSave);
             file.Close();
         }
@@ -2141,7 +2141,7 @@ public class GameMaster : MonoBehaviour
             
             // Save game save for local storage
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(Application.persistentDataPath + "/" + gameSave.name + ".dat", FileMode.Create);
+            using FileStream file = File.Open(Application.persistentDataPath + "/" + gameSave.name + ".dat", FileMode.Create);
             bf.Serialize(file, gameSave);
             file.Close();
         }
@@ -2165,7 +2165,7 @@ public class GameMaster : MonoBehaviour
         else if (File.Exists(Application.persistentDataPath + "/" + name + ".dat"))
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(Application.persistentDataPath + "/" + name + ".dat", FileMode.Open);
+            using FileStream file = File.Open(Application.persistentDataPath + "/" + name + ".dat", FileMode.Open);
             gameSave = (GameData)bf.Deserialize(file);
             file.Close();
             
@@ -2199,7 +2199,7 @@ public class GameMaster : MonoBehaviour
         else if (File.Exists(Application.persistentDataPath + "/" + name + ".dat"))
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(Application.persistentDataPath + "/" + name + ".dat", FileMode.Open);
+            using FileStream file = File.Open(Application.persistentDataPath + "/" + name + ".dat", FileMode.Open);
             temp = (GameData)bf.Deserialize(file);
             file.Close();
         }

@@ -13,7 +13,9 @@ public class HelpInfoHandler : MonoBehaviour {
 
     void OnEnable()
     {
-        // The coroutine starts again on each enable. Its loop never exits by itself.
+        // The coroutine starts again on each enable, in place of the one a disabled component
+        // keeps running. Its loop never exits by itself.
+        StopCoroutine("InterfaceTrigger");
         StartCoroutine("InterfaceTrigger");
     }
 

@@ -34,6 +34,13 @@ public class BootTests : EngineTest
 		Assert.False(guide.GetComponent<MeshRenderer>());
 		GameMaster.gMaster.sfxVol = 0.25f;
 		GameMaster.gMaster.SaveConfig();
+		// The fade screen's fade to black ends black with the fade flag down.
+		FadeScreen fade = Object.FindObjectOfType<FadeScreen>();
+		fade.fadeTexture.texture = new Texture2D();
+		fade.FadeToBlack();
+		PlayerLoop.Step(60);
+		Assert.Equal(1f, fade.fadeTexture.color.a);
+		Assert.False(GameMaster.gMaster.bFading);
 
 		// Later run: the config is read; any key skips the splash to the loading screen and the main menu.
 		PlayerLoop.Reset();
@@ -50,5 +57,19 @@ public class BootTests : EngineTest
 		Scenes.StepUntilMainMenu();
 		Assert.Equal(new[] { 0, 3 }, loaded);
 		Assert.True(Time.frameCount < 150);
+	}
+
+	// A scene's own game master meets the kept one: the newcomer goes, the kept one stays and alone
+	// answers the loads.
+	[Fact]
+	public void ASecondGameMasterGoesAndTheKeptOneAloneAnswersLoads()
+	{
+		GameMaster gm = TestScenes.Level(5);
+		GameObject second = MenuKit.GameMaster().gameObject;
+		Assert.True(GameMaster.gMaster);
+		Assert.False(second);
+		SceneManager.Load(5);
+		PlayerLoop.Step();
+		Assert.True(gm.GetCharRBody());	// its own player, not one the gone master spawned over it
 	}
 }

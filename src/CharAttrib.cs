@@ -132,6 +132,7 @@ public class CharAttrib : MonoBehaviour
 		if(cAttrib != null)
 		{
 			Destroy(cAttrib);
+			cAttrib = this;
 		}
 		else
 		{

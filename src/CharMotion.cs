@@ -370,6 +370,7 @@ public class CharMotion : MonoBehaviour
 			else //dead
 			{
 				bForceMegaMode = false;
+				bForceMegaModeAlt = false;
 				fForceMMTimeLimit = 0;
 				CharAttrib.cAttrib.DeactivateMegaMode();
 			}
@@ -1708,6 +1709,7 @@ public class CharMotion : MonoBehaviour
 	public void DisabledForceMegaMode()
     {
 		bForceMegaMode = false;
+		bForceMegaModeAlt = false;
 		fForceMMTimeLimit = 0f;
     }
 

@@ -36,6 +36,6 @@ public class DustController : MonoBehaviour {
         }
         // Alpha uses the same speed ratio, so dust fades out as the player slows down.
         mDustPart.startColor = new Color(mDustPart.startColor.color.r, mDustPart.startColor.color.g, mDustPart.startColor.color.b,
-            255f * (CharAttrib.cAttrib.GetPlayerMagnitude() / CharAttrib.cAttrib.GetRunClamp()));
+            CharAttrib.cAttrib.GetPlayerMagnitude() / CharAttrib.cAttrib.GetRunClamp());
     }
 }

@@ -155,6 +155,7 @@ public class PlayerInput : MonoBehaviour {
 		// keyboard input
 		if(Input.GetKeyDown (GameMaster.gMaster.kcJump) || Input.GetKeyDown (GameMaster.gMaster.kcJump2) || Input.GetButtonDown("A") )
 		{
+			bJump = true;
 			cMotion.JumpEnabled();
 			GameMaster.gMaster.SetJump(true);
 		}
@@ -174,7 +175,7 @@ public class PlayerInput : MonoBehaviour {
 			cMotion.RunEnabled();
 		}
 		
-		else if(Input.GetKeyUp (GameMaster.gMaster.kcRun) || Input.GetKeyDown (GameMaster.gMaster.kcRun2))
+		else if(Input.GetKeyUp (GameMaster.gMaster.kcRun) || Input.GetKeyUp (GameMaster.gMaster.kcRun2))
 		{
 			bRun = false;
 			cMotion.RunDisabled();

@@ -51,7 +51,7 @@ public class PowerG : MonoBehaviour
 		while (true) 
 		{
 			yield return new WaitForSeconds (3);	//spawn rate
-			if (bAdd == false) 
+			if (bAdd == false && bMove == false) 
 			{
 				Reset ();
 			}

@@ -96,7 +96,7 @@ public class ScoreCounter : MonoBehaviour {
 
             GameMaster.gMaster.Save();
         }
-        else if (collider.CompareTag("Player")) // normal
+        else if (!bEndGame && collider.CompareTag("Player")) // normal
         {
             GameMaster.gMaster.ResetCheckpointCount();
             GameMaster.gMaster.LevelEndTriggered();
@@ -143,13 +143,13 @@ public class ScoreCounter : MonoBehaviour {
 
             completionTime = GameMaster.gMaster.GetLevelTime();
 
-            // A gold badge already saved is kept; otherwise this run must be strictly under gold
-            // time, while ScoreCard uses at-or-under.
+            // A gold badge already saved is kept; otherwise this run must be at or under gold
+            // time, as ScoreCard uses.
             if (GameMaster.gMaster.gameSave.gameInfo[SceneManager.GetActiveScene().buildIndex].bTime)
             {
                 bTime = true;
             }
-            else if (completionTime < GameMaster.gMaster.levInfo.goldTime)
+            else if (completionTime <= GameMaster.gMaster.levInfo.goldTime)
             {
                 bTime = true;
             }

@@ -239,6 +239,10 @@ public class SpowerPower : MonoBehaviour {
         transform.GetComponent<Renderer>().material = dead;
 
         aura.gameObject.SetActive(false);
+
+        auraMesh.enabled = false;
+
+        bAlive = false;
     }
 
     void Reset()

@@ -75,6 +75,8 @@ public class Token : Collectible {
 				StartCoroutine("DestroyParticle", p);
 			}
 
+			bActive = false;
+
 			//enable token flag
 			GameMaster.gMaster.bTokens = true;
 

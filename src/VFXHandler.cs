@@ -38,7 +38,7 @@ public class VFXHandler : MonoBehaviour {
         // moved it to the wrist.
         this.dustCloudPos = this.partEmit[6].transform.localPosition;
         this.cAttrib      = CharAttrib.cAttrib;
-        this.defaultPOS   = transform.position;
+        this.defaultPOS   = transform.localPosition;
         player            = cMotion.transform;
     }
 
@@ -179,13 +179,12 @@ public class VFXHandler : MonoBehaviour {
 
     private void WindStreaks() {
         em = partEmit[3].emission;
-        // Streaks start only above speed 20 and only while emission was off, so on the next call
-        // they fall into the else branch and switch off again.
+        // Streaks start above speed 20 while emission is off, and stay on until the speed drops to 20.
         if (player.GetComponent<Rigidbody>().velocity.magnitude > 20f && !em.enabled) {
             this.partEmit[3].Play();
             em.enabled = true;
             this.partEmit[3].GetComponent<Renderer>().enabled = true;
-        } else {
+        } else if (player.GetComponent<Rigidbody>().velocity.magnitude <= 20f) {
             em.enabled = false;
             this.partEmit[3].GetComponent<Renderer>().enabled = false;
         }
@@ -196,9 +195,9 @@ public class VFXHandler : MonoBehaviour {
                              * partEmit[3].transform.rotation;
             partEmit[3].transform.rotation = Quaternion.Slerp(partEmit[3].transform.rotation, toRotation, Time.deltaTime * 25f);
             if (player.localScale.x > 0f) {
-                partEmit[3].transform.rotation.eulerAngles.Set(partEmit[3].transform.rotation.eulerAngles.x, 270f, 180f);
+                partEmit[3].transform.rotation = Quaternion.Euler(partEmit[3].transform.rotation.eulerAngles.x, 270f, 180f);
             } else if (player.localScale.x < 0f) {
-                partEmit[3].transform.rotation.eulerAngles.Set(partEmit[3].transform.rotation.eulerAngles.x, 90f, 180f);
+                partEmit[3].transform.rotation = Quaternion.Euler(partEmit[3].transform.rotation.eulerAngles.x, 90f, 180f);
             }
         }
     }

@@ -16,7 +16,7 @@ public class WindStreakHandler : MonoBehaviour
 
 	void Awake()
 	{
-		defaultPOS = transform.position;
+		defaultPOS = transform.localPosition;
 		pSystem = transform.GetComponent<ParticleSystem>();
 		localTrans = transform;
 		em = pSystem.emission;
@@ -50,11 +50,11 @@ public class WindStreakHandler : MonoBehaviour
 		
 		if(player.localScale.x > 0.0f)
 		{
-			localTrans.rotation.eulerAngles.Set(localTrans.rotation.eulerAngles.x, 270.0f, 180.0f);
+			localTrans.rotation = Quaternion.Euler(localTrans.rotation.eulerAngles.x, 270.0f, 180.0f);
 		}
 		else if(player.localScale.x < 0.0f)
 		{
-			localTrans.rotation.eulerAngles.Set(localTrans.rotation.eulerAngles.x, 90.0f, 180.0f);
+			localTrans.rotation = Quaternion.Euler(localTrans.rotation.eulerAngles.x, 90.0f, 180.0f);
 		}
 	}
 

@@ -131,6 +131,11 @@ public class PlayerTests : EngineTest
 		body.velocity = Vector3.zero;
 		PlayerLoop.Step();
 		Assert.True(m.bEdgeClimb && anim.GetBool("bJumpClimb") && body.velocity.y > 15f);
+
+		// The run key let go: the game no longer counts the player as running
+		Input.SetKey(KeyCode.X, false);
+		PlayerLoop.Step();
+		Assert.False(gm.IsRunning());
 	}
 
 	[Fact]
@@ -260,6 +265,13 @@ public class PlayerTests : EngineTest
 		PlayerLoop.Step();
 		Assert.True(a.GetBNormal() && a.charCollider.enabled && !a.formList[3].gameObject.activeSelf);
 		Assert.Equal(0.5f, m.GetColliderRadius());
+
+		// A seed put out, as a boss's reset does, gives no form
+		seed.Deactivate();
+		a.SetForm(2);
+		PlayerLoop.Trigger("OnTriggerEnter", player, seed.gameObject);
+		Assert.Equal(2, a.GetForm());
+		Assert.False(seed.auraMesh.enabled);
 	}
 
 	[Fact]
@@ -283,6 +295,8 @@ public class PlayerTests : EngineTest
 		PlayerLoop.Step(50);
 		Assert.Equal("0", gm.powerGelCount.text);
 
+		a.ForceMegaMode(0.1f, true);	// a mega spring's run, with stick control, runs out
+		PlayerLoop.Step(10);
 		PlayerLoop.Trigger("OnTriggerEnter", player, mega.gameObject);
 		PlayerLoop.Step();
 		Assert.True(a.GetMegaMode() && a.megaCollider.enabled && a.megaBall.enabled && a.trail.enabled);
@@ -392,6 +406,9 @@ public class PlayerTests : EngineTest
 		player.GetComponent<Rigidbody>().velocity = new Vector3(0f, -30f, 0f);
 		PlayerLoop.Step();
 		Assert.True(wind.isPlaying && wind.emission.enabled && wind.GetComponent<Renderer>().enabled);
+		Assert.Equal(new Vector2(270f, 180f), new Vector2(wind.transform.eulerAngles.y, wind.transform.eulerAngles.z));	// the side-on facing
+		PlayerLoop.Step();
+		Assert.True(a.vfxHandler.partEmit[3].GetComponent<Renderer>().enabled);	// the streaks stay
 		cam.gameObject.AddComponent<Wireframe>();
 		cam.SendMessage("OnPreRender");
 		Assert.True(GL.wireframe);

@@ -225,7 +225,8 @@ public class ProgressTests : EngineTest
 		Assert.Equal(4, SceneManager.GetActiveScene().buildIndex);
 	}
 
-	// C3: the final pad saves the level and its crystal transformation loads the ending scene.
+	// C3: the final pad saves the level and its crystal transformation loads the ending scene; a
+	// dead player on it finishes nothing.
 	[Fact]
 	public void FinalPadLoadsTheEndScene()
 	{
@@ -237,6 +238,11 @@ public class ProgressTests : EngineTest
 			s.cTransform = crystal;
 		});
 
+		gm.levInfo = Make<LevelInfo>("LevelInfo", null, "LevelInfo");
+		player.KillInPlace();
+		Touch(pad, player);
+		Assert.False(gm.EndGame() || gm.gameSave.gameInfo[55].bComplete);
+		PlayerLoop.Step(200);
 		Touch(pad, player);
 		Assert.True(gm.EndGame());
 		Assert.True(gm.ReadFile("Slot1").gameInfo[55].bComplete);

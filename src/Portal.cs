@@ -373,6 +373,10 @@ public class Portal : MonoBehaviour
 				StartCoroutine ("FadeTextOut");
 			}
 		}
+		else if (collider.CompareTag ("Player") && bLevelOpen == false)
+		{
+			StartCoroutine ("FadeTextOut");
+		}
 	}
 
 	public void ActivatePortal () //should be open

@@ -27,7 +27,8 @@ public class PowerG : MonoBehaviour
 
 	
 	/// <summary>
-	/// Respawn runs only for renewable items, restoring a taken one at the next 3-second tick.
+	/// Respawn runs only for renewable items, restoring a taken one at the next 3-second tick after
+	/// its flight.
 	/// </summary>
 	void Awake ()
 	{

@@ -27,7 +27,8 @@ public class PowerG : MonoBehaviour
 
 	
 	/// <summary>
-	/// Respawn runs only for renewable items, restoring a taken one at the next 3-second tick.
+	/// Respawn runs only for renewable items, restoring a taken one at the next 3-second tick after
+	/// its flight.
 	/// </summary>
 	void Awake ()
 	{
@@ -51,7 +52,7 @@ public class PowerG : MonoBehaviour
 		while (true) 
 		{
 			yield return new WaitForSeconds (3);	//spawn rate
-			if (bAdd == false) 
+			if (bAdd == false && bMove == false) 
 			{
 				Reset ();
 			}

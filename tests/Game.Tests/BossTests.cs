@@ -215,7 +215,7 @@ public class BossTests : EngineTest
 			j.gameObject.AddComponent<SphereCollider>();	// its body, which the attacks touch through
 			j.damageImpact = Prefab("Impact"); j.sign = new GameObject("Sign"); j.sfx = Clips(2);
 			j.elderOne = elder; j.springPlants = new Transform[0];
-			j.plant = Part<MeshRenderer>("Seed", null).gameObject.AddComponent<SpowerPower>(); j.plant.aura = Part<ParticleSystem>("SeedAura", j.plant.transform); j.plant.mrSeeds = new Transform[0];
+			j.plant = Part<MeshRenderer>("Seed", null).gameObject.AddComponent<SpowerPower>(); j.plant.aura = Part<ParticleSystem>("SeedAura", j.plant.transform); j.plant.auraMesh = Part<MeshRenderer>("SeedAuraMesh", j.plant.transform); j.plant.mrSeeds = new Transform[0];
 			j.camUpdate = new GameObject("CamUpdate").AddComponent<BoxCollider>();
 			j.skin = Part<SkinnedMeshRenderer>("Skin", j.transform);
 			j.mecanimAnimation = j.gameObject.AddComponent<Animator>();

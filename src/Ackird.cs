@@ -77,7 +77,7 @@ public class Ackird : Enemy
 		while(bActive)
 		{
 			nfo = anim.GetCurrentAnimatorStateInfo(0);
-			if(CharAttrib.cAttrib.AltControllerIsOn() && CharAttrib.cAttrib.GetForm() == 4)
+			if(CharAttrib.cAttrib.AltControllerIsOn() && CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.BALLOON)
 			{
 				bAlert = true;
 				// direction stays normalised, so the chase speed is fVariable units per second.

@@ -19,7 +19,7 @@ public class CarniplusHandler : MonoBehaviour {
     {
         if (CharAttrib.cAttrib != null)
         {
-            if (CharAttrib.cAttrib.GetForm() == 2 && CharAttrib.cAttrib.AltControllerIsOn() && bAttack)
+            if (CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.WATER && CharAttrib.cAttrib.AltControllerIsOn() && bAttack)
             {
                 foreach (Enemy car in carniplus)
                 {

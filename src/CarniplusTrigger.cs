@@ -11,7 +11,7 @@ public class CarniplusTrigger : MonoBehaviour
     {
         // In form 2 with the alternate controller the player may pass: the plant closes and its
         // damage volumes go off.
-        if (CharAttrib.cAttrib.GetForm() == 2 && CharAttrib.cAttrib.AltControllerIsOn() && collider.CompareTag("Player"))
+        if (CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.WATER && CharAttrib.cAttrib.AltControllerIsOn() && collider.CompareTag("Player"))
         {
             if (cPlus.GetStat())
             {

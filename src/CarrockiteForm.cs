@@ -27,7 +27,7 @@ public class CarrockiteForm : Enemy
         if (collider.CompareTag("Player"))
         {
             // Any other player contact does nothing here. Damage comes from dVolume.
-            if(!bToggle && (CharAttrib.cAttrib.GetMegaMode() || (CharAttrib.cAttrib.GetForm() == 3 && CharAttrib.cAttrib.AltControllerIsOn())))
+            if(!bToggle && (CharAttrib.cAttrib.GetMegaMode() || (CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.SPIKE && CharAttrib.cAttrib.AltControllerIsOn())))
             {
                 // bToggle records the shatter until Reset.
                 bToggle = true;

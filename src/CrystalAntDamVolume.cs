@@ -26,7 +26,7 @@ public class CrystalAntDamVolume : MonoBehaviour
                 enemy.Neutral();
                 transform.GetComponent<Collider>().enabled = false;
             }
-            else if(bEnable && (CharAttrib.cAttrib.GetForm() == 3 && CharAttrib.cAttrib.AltControllerIsOn()))
+            else if(bEnable && (CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.SPIKE && CharAttrib.cAttrib.AltControllerIsOn()))
             {
                 enemy.Neutral();
                 transform.GetComponent<Collider>().enabled = false;

@@ -86,7 +86,7 @@ public class PrissyBellStandard : Enemy
 
 			// If the player is in form 3 with the alternate controller on, neutralize
 			// Else, make the player jump
-			else if (CharAttrib.cAttrib.GetForm() == 3 && CharAttrib.cAttrib.AltControllerIsOn())
+			else if (CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.SPIKE && CharAttrib.cAttrib.AltControllerIsOn())
 			{
 				Neutral();
 			}

@@ -10,7 +10,7 @@ public class PrissySpringTrigger : MonoBehaviour {
 
             // && binds tighter than ||: mega mode alone neutralizes, or form 3 with the alt
             // controller on.
-            if (CharAttrib.cAttrib.GetMegaMode() || CharAttrib.cAttrib.GetForm() == 3 && CharAttrib.cAttrib.AltControllerIsOn())
+            if (CharAttrib.cAttrib.GetMegaMode() || CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.SPIKE && CharAttrib.cAttrib.AltControllerIsOn())
             {
 
                 pSpring.Neutral();

@@ -8,7 +8,7 @@ public class PufferTrigger : MonoBehaviour {
 
 		if(collider.CompareTag("Player")){		//when any part of the player enters the triggervolume
 			// Form 4 with the alt controller on attacks on entry as well as while staying.
-			if(CharAttrib.cAttrib.GetForm() == 4 && CharAttrib.cAttrib.AltControllerIsOn()){		//if the character is turned into a puffer or condition method is ready
+			if(CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.BALLOON && CharAttrib.cAttrib.AltControllerIsOn()){		//if the character is turned into a puffer or condition method is ready
 				puff.Attack();					//call the attack method
 			}
 		}
@@ -18,7 +18,7 @@ public class PufferTrigger : MonoBehaviour {
 	void OnTriggerStay(Collider collider){
 
 		if(collider.CompareTag("Player")){			//when any part of the player is within the triggervolume
-			if(CharAttrib.cAttrib.GetForm() == 4 && CharAttrib.cAttrib.AltControllerIsOn()){	//if the character is turned into a puffer or condition method is ready
+			if(CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.BALLOON && CharAttrib.cAttrib.AltControllerIsOn()){	//if the character is turned into a puffer or condition method is ready
 				puff.Attack();											//call the attack method
 			}
 			else		if(collider.CompareTag("Player")){

@@ -55,7 +55,7 @@ public class Sponge : Enemy {
 
 	void OnTriggerStay(Collider collider)
     {
-		if(collider.CompareTag("Player") && bActive && CharAttrib.cAttrib.GetForm() == 2 && CharAttrib.cAttrib.AltControllerIsOn())
+		if(collider.CompareTag("Player") && bActive && CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.WATER && CharAttrib.cAttrib.AltControllerIsOn())
         {
 			player = collider.transform;
 			bActive = false;

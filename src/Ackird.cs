@@ -22,7 +22,7 @@ public class Ackird : Enemy
 	Vector3 origPos;
 	Quaternion origRot;
 	Transform playerTrans;
-	AnimatorStateInfo nfo;
+	AnimatorStateInfo stateInfo;
 	bool bPerched;
 	bool bFlying;
 	bool bFlyIdle;
@@ -76,7 +76,7 @@ public class Ackird : Enemy
 	{
 		while(bActive)
 		{
-			nfo = anim.GetCurrentAnimatorStateInfo(0);
+			stateInfo = anim.GetCurrentAnimatorStateInfo(0);
 			if(CharAttrib.cAttrib.AltControllerIsOn() && CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.BALLOON)
 			{
 				bAlert = true;
@@ -245,10 +245,10 @@ public class Ackird : Enemy
 	void AnimationHandler()
 	{
 		// Reads the next state, so a switch counts as done once the transition target matches.
-		nfo = anim.GetNextAnimatorStateInfo(0);
+		stateInfo = anim.GetNextAnimatorStateInfo(0);
 		if(bPerched)
 		{
-			if(nfo.IsName("Perched"))
+			if(stateInfo.IsName("Perched"))
 			{
 				ResetAnim();
 				bAnimSwitch = false;
@@ -263,7 +263,7 @@ public class Ackird : Enemy
 		{
 			if(bFlying)
 			{
-				if(nfo.IsName("Flying") || nfo.IsName("Attack"))
+				if(stateInfo.IsName("Flying") || stateInfo.IsName("Attack"))
 				{
 					ResetAnim();
 					bAnimSwitch = false;
@@ -287,7 +287,7 @@ public class Ackird : Enemy
 			{
 				if(bFlyIdle)
 				{
-					if(nfo.IsName("FlyIdle"))
+					if(stateInfo.IsName("FlyIdle"))
 					{
 						ResetAnim();
 						bAnimSwitch = false;

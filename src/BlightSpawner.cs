@@ -28,7 +28,7 @@ public class BlightSpawner : Enemy
 		if(bNoSpawn)
 		{
 			// Spawns 0.25 units left and 2 units above the spawner.
-			blight = (GameObject)Instantiate(bMaster, transform.position + new Vector3(-0.25f, 2, 0), Quaternion.identity);
+			blight = Instantiate(bMaster, transform.position + new Vector3(-0.25f, 2, 0), Quaternion.identity);
 			blight.GetComponent<BlightMaster>().SetSpawner(transform);
 			bNoSpawn = false;
 		}

@@ -59,7 +59,7 @@ public class CarrierAntSpawner : MonoBehaviour {
     {
         counter++;
 
-        cAnt = (GameObject)(Instantiate(prefab, transform.position, Quaternion.Euler(vRotation)));
+        cAnt = Instantiate(prefab, transform.position, Quaternion.Euler(vRotation));
 
         cAnt.GetComponent<CarrierAnt>().SetPaths(path);
         cAnt.GetComponent<CarrierAnt>().ActivateTurning(secRotation);

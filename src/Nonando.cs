@@ -285,7 +285,7 @@ public class Nonando : Enemy {
             // previous value.
             if(Physics.Raycast(GameMaster.gMaster.GetPlayerTransform().position, Vector3.Normalize(GameMaster.gMaster.GetPlayerTransform().position - localTrans.position), out hit, 15f)) {
                 targetLoc = hit.point;
-                GameObject targImpact = (GameObject)Instantiate(targetParticle,
+                GameObject targImpact = Instantiate(targetParticle,
                                                    hit.point + 0.1f * hit.normal,
                                                    Quaternion.identity);
                 targImpact.transform.rotation = Quaternion.FromToRotation(targImpact.transform.forward, hit.normal);
@@ -325,7 +325,7 @@ public class Nonando : Enemy {
             if(Physics.Raycast(GameMaster.gMaster.GetPlayerTransform().position, Vector3.Normalize(GameMaster.gMaster.GetPlayerTransform().position - localTrans.position), out hit, 15f) && attackCounter % 2 == 0) {
                 targetLoc = hit.point;
                 attackCounter++;
-                GameObject targImpact = (GameObject)Instantiate(targetParticle,
+                GameObject targImpact = Instantiate(targetParticle,
                                                    hit.point + 0.1f * hit.normal,
                                                    Quaternion.identity);
                 targImpact.transform.rotation = Quaternion.FromToRotation(targImpact.transform.forward, hit.normal);
@@ -381,7 +381,7 @@ public class Nonando : Enemy {
             if(Physics.Raycast(GameMaster.gMaster.GetPlayerTransform().position, Vector3.Normalize(GameMaster.gMaster.GetPlayerTransform().position - localTrans.position), out hit, 15f) && attackCounter % 2 == 0) {
                 targetLoc = hit.point;
                 attackCounter++;
-                GameObject targImpact = (GameObject)Instantiate(targetParticle,
+                GameObject targImpact = Instantiate(targetParticle,
                                                    hit.point + 0.1f * hit.normal,
                                                    Quaternion.identity);
                 targImpact.transform.rotation = Quaternion.FromToRotation(targImpact.transform.forward, hit.normal);

@@ -43,7 +43,7 @@ public class Jelatinous : Enemy
     private bool bColorFade;
     private bool bDead;
     private AudioSource aSource;
-    private AnimatorStateInfo nextState;
+    private AnimatorStateInfo currentState;
     private Transform localTrans;
     private bool bCheckPoint;
     private Vector3 checkPointPOS = new Vector3(201f, 56f, 0);
@@ -145,8 +145,7 @@ public class Jelatinous : Enemy
         {
             // Turns the body so its up axis faces the travel direction; the flag is cleared so
             // this happens once per call.
-            Quaternion newRot = Quaternion.FromToRotation(localTrans.up, direction) * localTrans.rotation;
-            localTrans.rotation = newRot;
+            localTrans.rotation = Quaternion.FromToRotation(localTrans.up, direction) * localTrans.rotation;
             bRotate = false;
             yield return new WaitForEndOfFrame();
         }
@@ -325,13 +324,13 @@ public class Jelatinous : Enemy
 
     void JellyAnimation()
     {
-        nextState = mecanimAnimation.GetCurrentAnimatorStateInfo(0);
+        currentState = mecanimAnimation.GetCurrentAnimatorStateInfo(0);
 
         if (bDamage)
         {
             // Once the Damage state is playing the bool is cleared so the state does not
             // retrigger.
-            if (nextState.IsName("Damage"))
+            if (currentState.IsName("Damage"))
             {
                 mecanimAnimation.SetBool("Damage", false);
             }
@@ -353,7 +352,7 @@ public class Jelatinous : Enemy
         }
         else if (GetComponent<Rigidbody>().velocity.magnitude < 1.5f && !bAttack)
         {
-            if (nextState.IsName("Idle"))
+            if (currentState.IsName("Idle"))
             {
                 mecanimAnimation.SetBool("Idle", false);
             }
@@ -366,7 +365,7 @@ public class Jelatinous : Enemy
         }
         else if ((GetComponent<Rigidbody>().velocity.magnitude > 0) || bMove)
         {
-            if (nextState.IsName("JellyPush"))
+            if (currentState.IsName("JellyPush"))
             {
                 mecanimAnimation.SetBool("Moving", false);
             }
@@ -381,13 +380,13 @@ public class Jelatinous : Enemy
 
     void MiniAnimation()
     {
-        nextState = miniMecaAnimation.GetCurrentAnimatorStateInfo(0);
+        currentState = miniMecaAnimation.GetCurrentAnimatorStateInfo(0);
 
         if (bDamage)
         {
             // bDamage is cleared here rather than in JellyAnimation, so the main animator sees the
             // flag until the mini animator has entered its Damage state.
-            if (nextState.IsName("Damage"))
+            if (currentState.IsName("Damage"))
             {
                 bDamage = false;
                 miniMecaAnimation.SetBool("bDamage", false);
@@ -401,7 +400,7 @@ public class Jelatinous : Enemy
         }
         else if ((GetComponent<Rigidbody>().velocity.magnitude > 0) || bMove)
         {
-            if (nextState.IsName("Moving"))
+            if (currentState.IsName("Moving"))
             {
                 miniMecaAnimation.SetBool("bMoving", false);
             }

@@ -406,7 +406,7 @@ public class OkitaController : Enemy {
     /// Called by BossPath. It stores where to return and which path to resume once fVulnerableTime
     /// has passed.
     /// </summary>
-    public void Rest(Vector3 origin, BossPath bPath)
+    public void Rest(Vector3 origin, BossPath path)
     {
         leftTentacle.gameObject.SetActive(false);
         rightTentacle.gameObject.SetActive(false);
@@ -414,7 +414,7 @@ public class OkitaController : Enemy {
         bVulnerable = true;
 
         cachedPos = origin;
-        bossPath = bPath;
+        bossPath = path;
 
         //time stamping when vulnerablility starts
         fVulnerableTimeStamp = Time.time;

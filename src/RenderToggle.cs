@@ -5,7 +5,7 @@ public class RenderToggle : MonoBehaviour
     /// <summary>
     /// Visible() returns this; Hide sets it false and UnHide sets it true, so true means shown.
     /// </summary>
-    bool bHide;                                 //whether the GFX are hidden
+    bool bVisible;                              //whether the GFX are shown
 
     public Renderer[] children;           //in case I need GFX manipulation for >1
     public Renderer[] hideOther;          //meant for puffer minigame
@@ -18,7 +18,7 @@ public class RenderToggle : MonoBehaviour
         // otherwise it starts false.
         if (children.Length == 1)              //GFX manipulation with just 1
         {
-            bHide = transform.GetComponent<Renderer>().enabled;    //flag if hidden
+            bVisible = transform.GetComponent<Renderer>().enabled; //flag if shown
         }
     }
     #endregion
@@ -41,7 +41,7 @@ public class RenderToggle : MonoBehaviour
             }
         }
 
-        bHide = false;                                  //tell that koi is invisible and touch proof
+        bVisible = false;                               //tell that koi is invisible and touch proof
     }
 
 
@@ -57,13 +57,13 @@ public class RenderToggle : MonoBehaviour
                 children[i].enabled = true;
             }
         }
-        bHide = true;                                               //tell that koi is visible again
+        bVisible = true;                                            //tell that koi is visible again
     }
 
 
     public bool Visible()                       //for outsources
     {
-        return bHide;
+        return bVisible;
     }
 
 }

@@ -96,7 +96,7 @@ public class ForceVolume : MonoBehaviour {
                     GameMaster.gMaster.ForceRunOffEnabled();
                     GameMaster.gMaster.GetCharRBody().AddForce(direction * fForceStrength);
                 }
-                else if (bBalloon && CharAttrib.cAttrib.GetForm() == 4 && CharAttrib.cAttrib.AltControllerIsOn())
+                else if (bBalloon && CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.BALLOON && CharAttrib.cAttrib.AltControllerIsOn())
                 {
                     GameMaster.gMaster.ForceRunOffEnabled();
                     GameMaster.gMaster.GetCharRBody().AddForce(direction * fForceStrength);

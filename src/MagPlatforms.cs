@@ -57,7 +57,7 @@ public class MagPlatforms : Enemy
 		if(collider.CompareTag("Player"))
 		{
 			//Check if the player is stablized
-			if(CharAttrib.cAttrib.GetForm() == 5 && CharAttrib.cAttrib.AltControllerIsOn() && !bOpening && !bOpened)
+			if(CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.MAGNET && CharAttrib.cAttrib.AltControllerIsOn() && !bOpening && !bOpened)
 			{
 				bClosing = false;
 				bClosed = true;

@@ -29,7 +29,7 @@ public class MagShard : Enemy
 			if(player == null)
 				player = collider.transform;
 
-			if(CharAttrib.cAttrib.GetForm() == 5 && CharAttrib.cAttrib.AltControllerIsOn() && !bActive)
+			if(CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.MAGNET && CharAttrib.cAttrib.AltControllerIsOn() && !bActive)
 			{
 				bActive = true;
 				// The body is kinematic while idle and is only released to physics while active.
@@ -43,7 +43,7 @@ public class MagShard : Enemy
 	{
 		if(collider.CompareTag("Player"))
 		{
-			if(CharAttrib.cAttrib.GetForm() == 5 && CharAttrib.cAttrib.AltControllerIsOn() && !bActive)
+			if(CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.MAGNET && CharAttrib.cAttrib.AltControllerIsOn() && !bActive)
 			{
 				bActive = true;
 				localTrans.GetComponent<Rigidbody>().isKinematic = false;

@@ -39,7 +39,7 @@ public class MagTarget : MonoBehaviour
 	{
 		if(collider.CompareTag("Player"))
 		{
-			if(CharAttrib.cAttrib.GetForm() == 5 && CharAttrib.cAttrib.AltControllerIsOn())
+			if(CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.MAGNET && CharAttrib.cAttrib.AltControllerIsOn())
 			{
 				GameMaster.gMaster.SetMagField(true);
 			}

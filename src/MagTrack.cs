@@ -24,7 +24,7 @@ public class MagTrack : MonoBehaviour
 		{
 			// The left trigger drives the player along -right; the next branch drives along
 			// +right.
-			if(CharAttrib.cAttrib.AltControllerIsOn() && CharAttrib.cAttrib.GetForm() == 5 && GameMaster.gMaster.bLeftTrigger && !collider.GetComponent<Rigidbody>().isKinematic)
+			if(CharAttrib.cAttrib.AltControllerIsOn() && CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.MAGNET && GameMaster.gMaster.bLeftTrigger && !collider.GetComponent<Rigidbody>().isKinematic)
 			{
 				if(IsInside(collider))
 				{
@@ -40,7 +40,7 @@ public class MagTrack : MonoBehaviour
 					collider.GetComponent<Rigidbody>().velocity = -localTrans.right * forceIntensity;
 				}
 			}
-			else if(CharAttrib.cAttrib.AltControllerIsOn() && CharAttrib.cAttrib.GetForm() == 5 && !GameMaster.gMaster.bLeftTrigger && !collider.GetComponent<Rigidbody>().isKinematic)
+			else if(CharAttrib.cAttrib.AltControllerIsOn() && CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.MAGNET && !GameMaster.gMaster.bLeftTrigger && !collider.GetComponent<Rigidbody>().isKinematic)
 			{
 				if(IsInside(collider))
 				{
@@ -55,7 +55,7 @@ public class MagTrack : MonoBehaviour
 				}
 			}
 
-			else if(CharAttrib.cAttrib.GetBNormal() || CharAttrib.cAttrib.GetForm() != 5)
+			else if(CharAttrib.cAttrib.GetBNormal() || CharAttrib.cAttrib.GetForm() != (int)CharState.ALTFORM.MAGNET)
 			{
 				if(aSource.isPlaying)
 				{
@@ -81,7 +81,7 @@ public class MagTrack : MonoBehaviour
 			StartCoroutine("FadeOutSound");
 
 			// Exiting while still magnetised keeps 1.5 times the current velocity.
-			if(!collider.GetComponent<Rigidbody>().isKinematic && CharAttrib.cAttrib.AltControllerIsOn() && CharAttrib.cAttrib.GetForm() == 5)
+			if(!collider.GetComponent<Rigidbody>().isKinematic && CharAttrib.cAttrib.AltControllerIsOn() && CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.MAGNET)
 			{
 				//Add momentum while player is alt
 				collider.GetComponent<Rigidbody>().velocity += collider.GetComponent<Rigidbody>().velocity * 0.5f;

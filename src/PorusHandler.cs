@@ -29,7 +29,7 @@ public class PorusHandler : MonoBehaviour
 		}
 		while (bGameStarter) 
 		{
-			if (CharAttrib.cAttrib.GetForm () == 2 && CharAttrib.cAttrib.AltControllerIsOn ()) 
+			if (CharAttrib.cAttrib.GetForm () == (int)CharState.ALTFORM.WATER && CharAttrib.cAttrib.AltControllerIsOn ()) 
 			{
 				foreach (GameObject porusObj in porus) 
 				{

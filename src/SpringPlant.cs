@@ -168,7 +168,7 @@ public class SpringPlant : MonoBehaviour {
             else if (collider.CompareTag("Player") && bGrowable)
             {
                 // Only form 2 grows a growable plant; the same touch does not also launch it.
-                if (CharAttrib.cAttrib.GetForm() == 2 && CharAttrib.cAttrib.AltControllerIsOn() && !bGrown && !bGrowing)
+                if (CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.WATER && CharAttrib.cAttrib.AltControllerIsOn() && !bGrown && !bGrowing)
                 {
                     StartCoroutine("Grow");
                 }
@@ -214,7 +214,7 @@ public class SpringPlant : MonoBehaviour {
             }
             else if (collider.CompareTag("Player") && bGrowable)
             {
-                if (CharAttrib.cAttrib.GetForm() == 2 && CharAttrib.cAttrib.AltControllerIsOn() && !bGrown && !bGrowing)
+                if (CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.WATER && CharAttrib.cAttrib.AltControllerIsOn() && !bGrown && !bGrowing)
                 {
                     StartCoroutine("Grow");
                 }

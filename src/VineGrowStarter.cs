@@ -2,7 +2,7 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Bulb that grows its vine. A flower-form player with the alt controller on activates it, once per
+/// Bulb that grows its vine. A water-form player with the alt controller on activates it, once per
 /// Reset. With bTurnOn it acts as a footstep that grows the vine on any player contact.
 /// </summary>
 public class VineGrowStarter : Enemy {
@@ -57,13 +57,13 @@ public class VineGrowStarter : Enemy {
 	}
 
     /// <summary>
-    /// This path does not check bTurnOn, so a footstep in flower form can also bloom here.
+    /// This path does not check bTurnOn, so a footstep in water form can also bloom here.
     /// </summary>
     void OnTriggerEnter (Collider collider) {
 
         if (!bActivated) {                                      // Check if already activated                          
 
-            if (collider.CompareTag ("Player") && CharAttrib.cAttrib.AltControllerIsOn () && CharAttrib.cAttrib.GetForm () == 2) {                         // Check if player is in flower form
+            if (collider.CompareTag ("Player") && CharAttrib.cAttrib.AltControllerIsOn () && CharAttrib.cAttrib.GetForm () == (int)CharState.ALTFORM.WATER) {                         // Check if player is in water form
 
 
                 if (extra != null) {
@@ -143,7 +143,7 @@ public class VineGrowStarter : Enemy {
 
         } else if (!bActivated) {
 
-            if (collider.CompareTag ("Player") && CharAttrib.cAttrib.AltControllerIsOn () && CharAttrib.cAttrib.GetForm () == 2) {
+            if (collider.CompareTag ("Player") && CharAttrib.cAttrib.AltControllerIsOn () && CharAttrib.cAttrib.GetForm () == (int)CharState.ALTFORM.WATER) {
 
                 StartCoroutine ("Bloom");
 

@@ -11,8 +11,8 @@ public class DistresGuluckSwitcher : MonoBehaviour
 	void Start()
 	{
 		// Random.Range with ints excludes the max, so every index of gulucks can be chosen.
-		GameObject newObj = (GameObject)Instantiate(gulucks[Random.Range(0, gulucks.Length)], guluckPos.position, Quaternion.Euler(new Vector3(-90, 0, 0)));
-		newObj.transform.localScale = new Vector3(2, 2, 2);
-		newObj.transform.parent = transform;
+		GameObject guluck = Instantiate(gulucks[Random.Range(0, gulucks.Length)], guluckPos.position, Quaternion.Euler(new Vector3(-90, 0, 0)));
+		guluck.transform.localScale = new Vector3(2, 2, 2);
+		guluck.transform.parent = transform;
 	}
 }

@@ -75,17 +75,17 @@ public class LightAttach : Enemy {
 			// While paused, nothing decays, but the 0.1 s wait still runs.
 			if(!GameMaster.gMaster.bPause){
 				aura.intensity -= auraDecay;
-				Color colorCache = shieldMat.GetColor(material_Tint);
-				float aCache = colorCache.a- colorDecay;
-				shieldMat.SetColor(material_Tint, new Color(colorCache.r,colorCache.g,colorCache.b,aCache));
+				Color tint = shieldMat.GetColor(material_Tint);
+				float alpha = tint.a- colorDecay;
+				shieldMat.SetColor(material_Tint, new Color(tint.r,tint.g,tint.b,alpha));
 				// bToggle limits Appear to once per pickup. Reset re-arms it.
-				if(aCache < .3f && bToggle && dAngler != null){
+				if(alpha < .3f && bToggle && dAngler != null){
 					bToggle = false;
 					dAngler.Appear();
 				}
-				if (aCache <= 0){
+				if (alpha <= 0){
 					// Alpha is clamped to 0 and the loop ends, after which the angler attacks.
-					shieldMat.SetColor(material_Tint, new Color(colorCache.r,colorCache.g,colorCache.b,0));
+					shieldMat.SetColor(material_Tint, new Color(tint.r,tint.g,tint.b,0));
 					bActive = false;
 					if(worldLight != null){
 						StartCoroutine("FadeOutWL");
@@ -141,8 +141,7 @@ public class LightAttach : Enemy {
 			// takes its place.
 			if(collider.transform.FindChild("ForceField"))
 			{
-				GameObject force = collider.transform.FindChild("ForceField").transform.gameObject;
-				force.GetComponent<LightAttach>().KillRoutine();
+				collider.transform.FindChild("ForceField").transform.gameObject.GetComponent<LightAttach>().KillRoutine();
 			}
 			if(dAngler != null)
 				dAngler.Reset(this);

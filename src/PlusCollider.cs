@@ -4,19 +4,19 @@ public class PlusCollider : MonoBehaviour {
 
 	//this is only needed to fix a bug in unity physics regarding adjacent planes and sphere colliders
 	
-	BoxCollider bCollider;		//stationary plane
+	BoxCollider boxCollider;		//stationary plane
 	
 
 	void Start () {
-		bCollider = GetComponent<BoxCollider>();
+		boxCollider = GetComponent<BoxCollider>();
 	}
 
 
 	void FixedUpdate () {
 		// Each physics step the box x size flips between 1 and 0.9.
-		if(bCollider.size.x == 1f)												//constantly alternate the x dimension slightly
-			bCollider.size = new Vector3(0.9f, 1f, 1f);
+		if(boxCollider.size.x == 1f)												//constantly alternate the x dimension slightly
+			boxCollider.size = new Vector3(0.9f, 1f, 1f);
 		else
-			bCollider.size = new Vector3(1f, 1f, 1f);
+			boxCollider.size = new Vector3(1f, 1f, 1f);
 	}
 }

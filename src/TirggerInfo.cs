@@ -6,39 +6,39 @@ using UnityEngine;
 /// </summary>
 public class TirggerInfo : MonoBehaviour {
 
-    string enterCollider;
+    string enterTag;
 
-    string exitCollider;
+    string exitTag;
 
-    string stayCollider;
+    string stayTag;
 
     void OnTriggerEnter(Collider collider)
     {
-        enterCollider = collider.tag;
+        enterTag = collider.tag;
     }
 
     void OnTriggerStay(Collider collider)
     {
-        stayCollider = collider.tag;
+        stayTag = collider.tag;
     }
 
     void OnTriggerExit(Collider collider)
     {
-        exitCollider = collider.tag;
+        exitTag = collider.tag;
     }
 
     public string Exit()
     {
-        return exitCollider;
+        return exitTag;
     }
 
     public string Stay()
     {
-        return stayCollider;
+        return stayTag;
     }
 
     public string Enter()
     {
-        return enterCollider;
+        return enterTag;
     }
 }

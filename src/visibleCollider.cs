@@ -7,7 +7,7 @@ public class visibleCollider : MonoBehaviour {
 
     Vector2[] points;
 
-    Vector3 _t;
+    Vector3 colliderPos;
 
     /// <summary>
     /// Points and position are read once, so later edits or moves are not drawn. Lines use only x
@@ -17,7 +17,7 @@ public class visibleCollider : MonoBehaviour {
     {
         thisCollider = GetComponent("EdgeCollider2D") as EdgeCollider2D;
         points = thisCollider.points;
-        _t = thisCollider.transform.position;
+        colliderPos = thisCollider.transform.position;
     }
 
     void OnDrawGizmos()
@@ -26,6 +26,6 @@ public class visibleCollider : MonoBehaviour {
 
         // A collider with fewer than two points draws nothing.
         for (int i = 0; i < (points.Length - 1); i++)
-            Gizmos.DrawLine(new Vector3(points[i].x + _t.x, points[i].y + _t.y), new Vector3(points[i + 1].x + _t.x, points[i + 1].y + _t.y));
+            Gizmos.DrawLine(new Vector3(points[i].x + colliderPos.x, points[i].y + colliderPos.y), new Vector3(points[i + 1].x + colliderPos.x, points[i + 1].y + colliderPos.y));
     }
 }

@@ -27,8 +27,7 @@ public class PathMaker : MonoBehaviour {
     IEnumerator Active()
     {
         
-        GameObject go = Instantiate(particleTrail, transform.position, Quaternion.identity);
-        partInst = go.transform;
+        partInst = Instantiate(particleTrail, transform.position, Quaternion.identity).transform;
         index = 0;
 
         while (bActive)
@@ -52,8 +51,7 @@ public class PathMaker : MonoBehaviour {
                     em = partInst.GetComponent<ParticleSystem>().emission;
                     em.rateOverTime = 0;
                     Destroy(partInst.gameObject, 5.0f);
-                    go = Instantiate(particleTrail, transform.position, Quaternion.identity);
-                    partInst = go.transform;
+                    partInst = Instantiate(particleTrail, transform.position, Quaternion.identity).transform;
                     
                 }
             }

@@ -14,7 +14,7 @@ public class CutsceneTests : EngineTest
 		return MenuKit.GameMaster();
 	}
 
-	// A10: a new game starts the intro; after its first second, holding a key 2 s skips to the
+	// A new game starts the intro; after its first second, holding a key 2 s skips to the
 	// new game's world map.
 	[Fact]
 	public void IntroSkipsToNewGameWhenAKeyIsHeld()
@@ -39,7 +39,7 @@ public class CutsceneTests : EngineTest
 		return TestScenes.Part<T>(parent.transform, name);
 	}
 
-	// A10: the other intro cutscenes, run by their animation events: Play fades to their shots,
+	// The other intro cutscenes, run by their animation events: Play fades to their shots,
 	// listener and music; a key held 2 s once input is allowed skips both to the new game.
 	[Fact]
 	public void IntroCutscenesPlayOnTheirEventsAndSkipOnAHeldKey()
@@ -94,7 +94,7 @@ public class CutsceneTests : EngineTest
 		Assert.Equal("WorldLevel", gm.GetLoadedLevel());
 	}
 
-	// A10: the crystal's transformation loads the ending; there the launcher fades in and starts
+	// The crystal's transformation loads the ending; there the launcher fades in and starts
 	// the cutscene, which shows "The End", runs its camera shots and ends on the credits.
 	[Fact]
 	public void EndingShowsTheEndRunsItsShotsAndRollsCredits()

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using static TestScenes;
 
-// Section D of the jobs: the enemies, each through the Enemy base, with the player the game master
+// The enemies, each through the Enemy base, with the player the game master
 // spawns in level 5.
 public class EnemyTests : EngineTest
 {
@@ -49,7 +49,7 @@ public class EnemyTests : EngineTest
 		});
 	}
 
-	// ---- D1: Enemy base ----
+	// ---- Enemy base ----
 
 	[Fact]
 	public void MegaContactNeutralizesAnEnemyAndTheRespawnResetRestoresIt()
@@ -116,7 +116,7 @@ public class EnemyTests : EngineTest
 		Assert.True(spikes.GetDamageStat());
 	}
 
-	// ---- D2: Ackird flyer ----
+	// ---- Ackird flyer ----
 
 	[Fact]
 	public void AckirdChasesABalloonPlayerAndMegaContactHidesIt()
@@ -159,7 +159,7 @@ public class EnemyTests : EngineTest
 		Assert.True(bird.dVolumes[0].enabled);
 	}
 
-	// ---- D3: Carniplus plant ----
+	// ---- Carniplus plant ----
 
 	[Fact]
 	public void CarniplusClosesForWaterFormAndReopensWhenThePlayerLeaves()
@@ -191,7 +191,7 @@ public class EnemyTests : EngineTest
 		Assert.True(far.GetStat());
 	}
 
-	// ---- D4: Carrockite turret ----
+	// ---- Carrockite turret ----
 
 	[Fact]
 	public void CarrockiteFacesThePlayerAndMegaContactTurnsItIntoAFlower()
@@ -239,7 +239,7 @@ public class EnemyTests : EngineTest
 		Assert.True(spikes.GetDamageStat());
 	}
 
-	// ---- D5: carrier ants ----
+	// ---- Carrier ants ----
 
 	[Fact]
 	public void CarrierAntsWalkGlowNearThePlayerHurtAndShatterInMegaMode()
@@ -291,7 +291,7 @@ public class EnemyTests : EngineTest
 		Assert.Equal(1, player.GetHealth());
 	}
 
-	// ---- D6: blight ring ----
+	// ---- Blight ring ----
 
 	[Fact]
 	public void BlightRingTakesHoldOfThePlayerAndEachJumpShedsABlight()
@@ -337,7 +337,7 @@ public class EnemyTests : EngineTest
 		Assert.True(held.blight[1].particle.gameObject.activeSelf);
 	}
 
-	// ---- D7: Prissy bells and springs ----
+	// ---- Prissy bells and springs ----
 
 	[Fact]
 	public void PrissySapperBouncesThePlayerSpringLaunchesAndWalkerClingsAndAttacks()
@@ -420,7 +420,7 @@ public class EnemyTests : EngineTest
 		Assert.True(walker.GetComponent<Rigidbody>().velocity.y > 0f);	// up along the slope, not into it
 	}
 
-	// ---- D8: Puffer ----
+	// ---- Puffer ----
 
 	[Fact]
 	public void PufferInflatesForTheBalloonPushesThePlayerAndLeavesInMegaMode()

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static TestScenes;
 
-// Section D, jobs D9-D15: hazards and creatures through the Enemy base, each built as a scene holds it.
+// Hazards and creatures through the Enemy base, each built as a scene holds it.
 public class HazardTests : EngineTest
 {
 	// Level 5 loads and the game master spawns the player; the hazards then meet it at `at`.
@@ -50,7 +50,7 @@ public class HazardTests : EngineTest
 	}
 
 	[Fact]
-	public void D09_PugeShieldsNearPunchesFarAndItsRocksSlideAndShatter()
+	public void PugeShieldsNearPunchesFarAndItsRocksSlideAndShatter()
 	{
 		CharAttrib player = Player(new Vector3(-5, 0, 0));
 		GameObject rock = new GameObject("PugeRock");
@@ -119,7 +119,7 @@ public class HazardTests : EngineTest
 	}
 
 	[Fact]
-	public void D10_SithrackRunsAtThePlayerBitesAndIdlesAfter()
+	public void SithrackRunsAtThePlayerBitesAndIdlesAfter()
 	{
 		CharAttrib player = Player(new Vector3(10, 0, 0));
 		player.GetComponent<Rigidbody>().isKinematic = true;	// held at the Sithrack's height: no floor stops its fall, and the chase is the Sithrack's motion
@@ -164,7 +164,7 @@ public class HazardTests : EngineTest
 	}
 
 	[Fact]
-	public void D11_SpooterSpitsInRangeAndItsProjectilesHurtAndBurst()
+	public void SpooterSpitsInRangeAndItsProjectilesHurtAndBurst()
 	{
 		CharAttrib player = Player(new Vector3(20, 0, 0));
 		GameObject spit = new GameObject("Spit");
@@ -213,7 +213,7 @@ public class HazardTests : EngineTest
 	}
 
 	[Fact]
-	public void D12_RockFishJumpsWithDamageOnAndShowsItsNeutralMeshAfter()
+	public void RockFishJumpsWithDamageOnAndShowsItsNeutralMeshAfter()
 	{
 		CharAttrib player = Player(new Vector3(1, 0, 0));
 		RockFishMovement fish = Make<RockFishMovement>("RockFish", f =>
@@ -258,7 +258,7 @@ public class HazardTests : EngineTest
 	}
 
 	[Fact]
-	public void D13_SpikeyFruitGrowsFallsAndBreaksOnThePlayer()
+	public void SpikeyFruitGrowsFallsAndBreaksOnThePlayer()
 	{
 		CharAttrib player = Player(new Vector3(0, -3, 0));
 		SpikeyFruit fruit = Make<SpikeyFruit>("Fruit", f =>
@@ -300,7 +300,7 @@ public class HazardTests : EngineTest
 	}
 
 	[Fact]
-	public void D13_SpongeSqueezesAWaterFormPlayerAndHurts()
+	public void SpongeSqueezesAWaterFormPlayerAndHurts()
 	{
 		CharAttrib player = Player(new Vector3(2, 0, 0));
 		Sponge sponge = Make<Sponge>("Sponge", s =>
@@ -327,7 +327,7 @@ public class HazardTests : EngineTest
 	}
 
 	[Fact]
-	public void D13_SpikesAppearAfterThePlayerPassesAndFlipWhileStoodOn()
+	public void SpikesAppearAfterThePlayerPassesAndFlipWhileStoodOn()
 	{
 		CharAttrib player = Player(Vector3.zero);
 		SpikeTrigger trap = Make<SpikeTrigger>("Filaments", t =>
@@ -385,7 +385,7 @@ public class HazardTests : EngineTest
 	}
 
 	[Fact]
-	public void D14_FallingRockShakesFallsAndReturns()
+	public void FallingRockShakesFallsAndReturns()
 	{
 		CharAttrib player = Player(new Vector3(0, 1, 0));
 		Material stone = new Material { name = "Stone" }, fade = new Material { name = "Fade" };
@@ -425,7 +425,7 @@ public class HazardTests : EngineTest
 	}
 
 	[Fact]
-	public void D14_RollingCrystalRollsWithSoundAndFallsSilentAtRest()
+	public void RollingCrystalRollsWithSoundAndFallsSilentAtRest()
 	{
 		TestScenes.Level(5);	// its sound reads the game master's sfx volume (0.5 on a fresh config)
 		RollingCrystal roller = Make<RollingCrystal>("Roller", r =>
@@ -469,7 +469,7 @@ public class HazardTests : EngineTest
 	}
 
 	[Fact]
-	public void D14_BlockDropsAfterATouchAndStopsOnTheSlabStop()
+	public void BlockDropsAfterATouchAndStopsOnTheSlabStop()
 	{
 		CharAttrib player = Player(new Vector3(0, 1, 0));
 		PhysicsOnTouch block = Make<PhysicsOnTouch>("Block", b =>
@@ -521,7 +521,7 @@ public class HazardTests : EngineTest
 	}
 
 	[Fact]
-	public void D14_CloudsDriftAndFadeOnTouchAndComeBackOnReset()
+	public void CloudsDriftAndFadeOnTouchAndComeBackOnReset()
 	{
 		CharAttrib player = Player(Vector3.zero);
 		Transform rain = new GameObject("Rain").transform;
@@ -545,7 +545,7 @@ public class HazardTests : EngineTest
 	}
 
 	[Fact]
-	public void D15_SithrackStopsOffScreenAndResumesInView()
+	public void SithrackStopsOffScreenAndResumesInView()
 	{
 		CharAttrib player = Player(new Vector3(20, 0, 0));
 		Sithrack s = Sithrack(Vector3.zero);

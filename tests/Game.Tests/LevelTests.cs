@@ -8,7 +8,7 @@ using UnityEngine.PostProcessing;
 using Xunit;
 using static TestScenes;
 
-// Section F: level mechanics and scenery, each run from its start (trigger, Update) to its result.
+// Level mechanics and scenery, each run from its start (trigger, Update) to its result.
 public class LevelTests : EngineTest
 {
 	GameMaster gm;

@@ -4,7 +4,7 @@ using Xunit;
 
 public class MenuTests : EngineTest
 {
-	// A2: any key fades the title and brings in the menu prefab; arrows wrap the highlight, the
+	// Any key fades the title and brings in the menu prefab; arrows wrap the highlight, the
 	// second jump key opens a linked pane, Escape goes back to the parent, then to the title.
 	[Fact]
 	public void TitleOpensMenuThatNavigatesAndGoesBack()
@@ -78,7 +78,7 @@ public class MenuTests : EngineTest
 		return icon;
 	}
 
-	// A9: a key shows the keyboard icons, the stick a second later the gamepad ones; a sign
+	// A key shows the keyboard icons, the stick a second later the gamepad ones; a sign
 	// shown afterwards picks the version of the device used last.
 	[Fact]
 	public void HelpIconsFollowTheInputDevice()
@@ -115,7 +115,7 @@ public class MenuTests : EngineTest
 		Assert.False(alt[1].gameObject.activeSelf);
 	}
 
-	// A7: Escape pauses (time stops, pause menu in), Resume goes on; paused again, Main Menu saves
+	// Escape pauses (time stops, pause menu in), Resume goes on; paused again, Main Menu saves
 	// the slot and loads the main menu.
 	[Fact]
 	public void PauseMenuResumesThenSavesToMainMenu()
@@ -151,7 +151,7 @@ public class MenuTests : EngineTest
 		Assert.Equal("MainMenu", gm.GetLoadedLevel());
 	}
 
-	// A7 in a level: losing focus pauses; Restart Level fades and puts the player back at the
+	// In a level: losing focus pauses; Restart Level fades and puts the player back at the
 	// start with time running; paused again, World Map loads the world map.
 	[Fact]
 	public void PauseInALevelRestartsItThenGoesToTheWorldMap()
@@ -196,7 +196,7 @@ public class MenuTests : EngineTest
 		Assert.Equal("WorldLevel", gm.GetLoadedLevel());
 	}
 
-	// A8: Credits scrolls the credits with their music while the menu music pauses; a key in the
+	// Credits scrolls the credits with their music while the menu music pauses; a key in the
 	// first second is ignored, a later one fades out and brings the menu and its music back.
 	[Fact]
 	public void CreditsScrollAndReturnToTheMenuOnAKey()
@@ -233,7 +233,7 @@ public class MenuTests : EngineTest
 		Assert.True(music.levelMusic.isPlaying);
 	}
 
-	// A8: the ending's credits, skipped by a key shortly before they end, stop scrolling: one
+	// The ending's credits, skipped by a key shortly before they end, stop scrolling: one
 	// fade-out of their music, one return to the main menu.
 	[Fact]
 	public void EndCreditsSkippedNearTheirEndFadeOutOnce()

@@ -18,7 +18,7 @@ public class MusicTests : EngineTest
 		return m;
 	}
 
-	// A11: world music fades in on load, a music zone crossfades to its track, death pauses it and
+	// World music fades in on load, a music zone crossfades to its track, death pauses it and
 	// respawn plays it again; the zone's index kept in the save picks the world track next time.
 	[Fact]
 	public void MusicFadesCrossfadesPausesAndKeepsItsIndex()
@@ -68,7 +68,7 @@ public class MusicTests : EngineTest
 		PlayerLoop.Step(1);
 		Assert.Same(cave, world.levelMusic.clip);
 	}
-	// A11: a track change still crossfades after the player changes the music volume, and after
+	// A track change still crossfades after the player changes the music volume, and after
 	// the music is stopped late in a crossfade.
 	[Fact]
 	public void TrackChangesAfterAVolumeChangeOrAStopMidCrossfade()

@@ -24,7 +24,7 @@ public class OptionsTests : EngineTest
 		MenuKit.Press(KeyCode.Escape);
 	}
 
-	// A6: the jump row listens, a key pressed on the secondary box becomes kcJump2 and its label,
+	// The jump row listens, a key pressed on the secondary box becomes kcJump2 and its label,
 	// and leaving the pane writes it into PlayerConfig.dat.
 	[Fact]
 	public void RebindKeyIsSavedWithTheConfig()
@@ -96,7 +96,7 @@ public class OptionsTests : EngineTest
 		MenuKit.Press(KeyCode.Return);
 	}
 
-	// A4: the sound slider sets sfxVol on closing (a sound made after takes it), the brightness
+	// The sound slider sets sfxVol on closing (a sound made after takes it), the brightness
 	// slider lights the scene as it moves; leaving the pane keeps both in PlayerConfig.dat.
 	[Fact]
 	public void SlidersSetVolumeAndBrightnessAndSaveThem()
@@ -177,7 +177,7 @@ public class OptionsTests : EngineTest
 		return rez;
 	}
 
-	// A5: the resolution list starts at the current one, moves on and applies, fullscreen, vsync
+	// The resolution list starts at the current one, moves on and applies, fullscreen, vsync
 	// and quality switch on Return; leaving the pane keeps them in PlayerConfig.dat.
 	[Fact]
 	public void DisplaySettingsApplyAndSave()
@@ -221,7 +221,7 @@ public class OptionsTests : EngineTest
 		Assert.Equal(0, QualitySettings.vSyncCount);
 	}
 
-	// A5 in a 1920x900 window: 1920x1080, of the same width, rescales the menu for its height.
+	// In a 1920x900 window: 1920x1080, of the same width, rescales the menu for its height.
 	[Fact]
 	public void SameWidthResolutionRescalesTheMenu()
 	{

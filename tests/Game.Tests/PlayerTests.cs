@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using static TestScenes;
 
-// Section B: the player in a level: TestScenes.Level's game master, camera and "Squish" prefab, and
+// The player in a level: TestScenes.Level's game master, camera and "Squish" prefab, and
 // level 5 with its start point.
 public class PlayerTests : EngineTest
 {

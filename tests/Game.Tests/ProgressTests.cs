@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 using static TestScenes;
 
-// Section C: collecting, the level clock, finishing a level, portals, the secret orb and the hub.
+// Collecting, the level clock, finishing a level, portals, the secret orb and the hub.
 public class ProgressTests : EngineTest
 {
 	GameMaster gm;
@@ -18,7 +18,7 @@ public class ProgressTests : EngineTest
 		player = CharAttrib.cAttrib;
 	}
 
-	// C1: a token flies to the player, hides and sets the token flag; a respawn leaves it taken,
+	// A token flies to the player, hides and sets the token flag; a respawn leaves it taken,
 	// a restart (flag cleared) puts it back.
 	[Fact]
 	public void TokenIsCollectedAndComesBackOnRestart()
@@ -57,7 +57,7 @@ public class ProgressTests : EngineTest
 		Assert.Equal(new Vector3(6f, 0f, 0f), token.transform.position);
 	}
 
-	// C1: a crystal flies to the player and adds a power gel, a level crystal also counts toward
+	// A crystal flies to the player and adds a power gel, a level crystal also counts toward
 	// the level's 50, both on the HUD.
 	[Fact]
 	public void CrystalsCountOnTheHud()
@@ -84,7 +84,7 @@ public class ProgressTests : EngineTest
 		Assert.False(levelCrystal.GetComponent<Collider>().enabled);
 	}
 
-	// C1: five shards orbit the player, count on the HUD, then settle into the merger's slots and
+	// Five shards orbit the player, count on the HUD, then settle into the merger's slots and
 	// merge into one crystal, which its animation drops and purifies; a shard darkens the crystal it
 	// hits, a cloud engulfs the merger; a respawn puts the shards back in place.
 	[Fact]
@@ -157,7 +157,7 @@ public class ProgressTests : EngineTest
 		for (int i = 0; i < 5; i++) Assert.Equal(new Vector3((i + 1) * 3f, 0f, 0f), shards[i].transform.position);
 	}
 
-	// C2: the HUD clock counts seconds and its sprite steps from gold to silver to bronze to none;
+	// The HUD clock counts seconds and its sprite steps from gold to silver to bronze to none;
 	// the level's countdown timer runs from the level's limit.
 	[Fact]
 	public void ClockRunsAndShowsTheMedalTime()
@@ -189,7 +189,7 @@ public class ProgressTests : EngineTest
 		Assert.Equal(56, timer.GetTime());
 	}
 
-	// C3: at the goal the run goes into the slot file, the score card counts the time up and gives
+	// At the goal the run goes into the slot file, the score card counts the time up and gives
 	// the gold medal, then the world map loads.
 	[Fact]
 	public void FinishingALevelSavesItShowsTheScoreCardAndLoadsTheWorldMap()
@@ -225,7 +225,7 @@ public class ProgressTests : EngineTest
 		Assert.Equal(4, SceneManager.GetActiveScene().buildIndex);
 	}
 
-	// C3: the final pad saves the level and its crystal transformation loads the ending scene; a
+	// The final pad saves the level and its crystal transformation loads the ending scene; a
 	// dead player on it finishes nothing.
 	[Fact]
 	public void FinalPadLoadsTheEndScene()
@@ -252,7 +252,7 @@ public class ProgressTests : EngineTest
 		Assert.Equal(56, SceneManager.GetActiveScene().buildIndex);
 	}
 
-	// C4: a locked portal shows its requirement; with enough crystals the run key unlocks it (in
+	// A locked portal shows its requirement; with enough crystals the run key unlocks it (in
 	// the slot file), the unlocker's animation opens it, the player inside raises its stones, and
 	// alt + jump takes the player into it and loads the level its object is named after.
 	[Fact]
@@ -325,7 +325,7 @@ public class ProgressTests : EngineTest
 		Assert.Equal(7, SceneManager.GetActiveScene().buildIndex);
 	}
 
-	// C5: a secret orb found but not yet shown is revealed to the camera and marked shown in the
+	// A secret orb found but not yet shown is revealed to the camera and marked shown in the
 	// slot file; an orb not found hides.
 	[Fact]
 	public void FoundSecretOrbIsRevealedOnceAndAHiddenOneStaysAway()
@@ -358,7 +358,7 @@ public class ProgressTests : EngineTest
 		Assert.False(saved.gameInfo[15].bShown);
 	}
 
-	// C6: a hub speaker plays the story line of the furthest milestone, its lines one after the
+	// A hub speaker plays the story line of the furthest milestone, its lines one after the
 	// other; on leaving it stops, and the next visit plays a random game line.
 	[Fact]
 	public void HubDialoguePlaysTheStoryThenGameLines()
@@ -392,7 +392,7 @@ public class ProgressTests : EngineTest
 		Assert.False(story.gameObject.activeSelf);
 	}
 
-	// C6: a bolt defeats Ulizini, which moves to its death spot and cures its elder: the elder
+	// A bolt defeats Ulizini, which moves to its death spot and cures its elder: the elder
 	// turns from the poisoned skin to its own, speaks, then sends its lights to the attunement
 	// circle and the sign shows.
 	[Fact]
@@ -456,7 +456,7 @@ public class ProgressTests : EngineTest
 		return d;
 	}
 
-	// Issue 11: finishing the level of the game's first token earns "TokenFirst".
+	// Finishing the level of the game's first token earns "TokenFirst".
 	[Fact]
 	public void FirstTokenEarnsItsAchievement()
 	{

@@ -35,7 +35,7 @@ public class SaveTests : EngineTest
 		return gm;
 	}
 
-	// A3: a new slot is written on the local path and starts the intro; its progress is read back
+	// A new slot is written on the local path and starts the intro; its progress is read back
 	// into the label, then the slot is deleted through the prompt.
 	[Fact]
 	public void SlotIsSavedReadBackAndDeleted()
@@ -60,7 +60,7 @@ public class SaveTests : EngineTest
 		Assert.Equal("SlotA", slotA.gText.text);
 	}
 
-	// A3: an existing slot is loaded at its saved world position and the world map is asked for.
+	// An existing slot is loaded at its saved world position and the world map is asked for.
 	[Fact]
 	public void ExistingSlotLoadsAtSavedPosition()
 	{
@@ -103,7 +103,7 @@ public class SaveTests : EngineTest
 		Assert.Throws<System.Runtime.Serialization.SerializationException>(() => handler.Load("SlotC"));
 	}
 
-	// A12: with Steam running, the user name shows on the main menu, a new slot goes to cloud
+	// With Steam running, the user name shows on the main menu, a new slot goes to cloud
 	// storage and is read back into the label; an achievement, the death count and the test
 	// script's count are stored.
 	[Fact]

@@ -86,7 +86,7 @@ namespace UnityEngine
             }
             Broadcast("Update");
             Resume(co => co.waitFrame < Time.frameCount && (co.wait == null
-                || co.wait is WaitForSeconds w && Time.time >= co.waitUntil
+                || co.wait is WaitForSeconds && Time.time >= co.waitUntil
                 || co.wait is Coroutine c && c.done
                 || co.wait is AsyncOperation op && op.isDone));
             foreach (Invocation inv in invokes.ToArray())

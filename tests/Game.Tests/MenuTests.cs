@@ -245,7 +245,7 @@ public class MenuTests : EngineTest
 		UnityEngine.SceneManagement.SceneManager.Load(56);
 		GameObject prefab = MenuKit.Credits();
 		prefab.GetComponent<CreditsScroll>().creditsEnd = 10f;	// ends 1.5 s in on the 1920 wide screen
-		CreditsScroll roll = ((GameObject)Object.Instantiate(prefab)).GetComponent<CreditsScroll>();
+		CreditsScroll roll = Object.Instantiate(prefab).GetComponent<CreditsScroll>();
 		roll.bEnd = true;
 		AudioSource music = roll.GetComponent<AudioSource>();
 		PlayerLoop.Step(55);

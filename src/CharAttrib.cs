@@ -474,15 +474,15 @@ public class CharAttrib : MonoBehaviour
 
 	/// Sets the player's current form to the form index passed as a parameter. Out-of-bounds / invalid values set this to 0 (ball form)
 	/// 
-	/// @param formType Value corresponding to changing form
-	public void SetAltConType(int formType)
+	/// @param altType Value corresponding to changing form
+	public void SetAltConType(int altType)
 	{							//priliminary work for 2nd layer of action
 		// Accepted range is 0 to 6. Anything outside it falls back to 0.
-		if(formType > 6 || formType < 0)
+		if(altType > 6 || altType < 0)
 			altForm = 0;
 		else
 		{
-			altForm = formType;
+			altForm = altType;
 		}
 	}
 
@@ -1180,9 +1180,9 @@ public class CharAttrib : MonoBehaviour
 		}
 	}
 
-	public void ForceMegaMode(float iTime)
+	public void ForceMegaMode(float fTime)
 	{
-		cMotion.ForcedMegaMode (iTime);
+		cMotion.ForcedMegaMode (fTime);
 		
 		if(!bMegaMode)
 		{
@@ -1198,9 +1198,9 @@ public class CharAttrib : MonoBehaviour
 		}
 	}
 
-	public void ForceMegaMode(float iTime, bool stat)
+	public void ForceMegaMode(float fTime, bool stat)
 	{
-		cMotion.ForcedMegaMode (iTime, stat);
+		cMotion.ForcedMegaMode (fTime, stat);
 		
 		if(!bMegaMode)
 		{

@@ -64,7 +64,7 @@ void DefaultDir()
 void ForcedMegaMode()
 - sets the players object to mega mode status, also sets the initial timestamp and turns the bool to true
 
-void ForcedMegaMode(float iTime)
+void ForcedMegaMode(float fTime)
 - sets the players object to mega mode status, also sets the initial timestamp based on input value and turns the bool to true
 
 void DisabledForceMegaMode()
@@ -1104,7 +1104,7 @@ public class CharMotion : MonoBehaviour
 	Vector3 CalculateMovement()
 	{
 		RaycastHit hit;
-		Vector3 v1 = Vector3.zero;
+		Vector3 moveDir = Vector3.zero;
 		float hitDistance = sphereCollider.radius * 3;
 
 		if (Physics.Raycast(charTrans.position, -spikeBallTransformRef.up, out hit, hitDistance)) 
@@ -1181,11 +1181,11 @@ public class CharMotion : MonoBehaviour
 					// Rotating the normal by 90 degrees gives the slope tangent, so input moves
 					// along the surface. For a flat floor with normal (0,1,0), left gives (-1,0,0)
 					// and right gives (1,0,0).
-					v1 = new Vector3(-hit.normal.y, hit.normal.x, hit.normal.z);
+					moveDir = new Vector3(-hit.normal.y, hit.normal.x, hit.normal.z);
 				}
 				else if (vAnalog.x > 0)
 				{
-					v1 = new Vector3(hit.normal.y, -hit.normal.x, hit.normal.z);
+					moveDir = new Vector3(hit.normal.y, -hit.normal.x, hit.normal.z);
 				}
 
 				//basically a catch for when an enemy pop above or below you, I think (this may be buggy)
@@ -1207,9 +1207,9 @@ public class CharMotion : MonoBehaviour
 						{
 							// A tangent of straight down would turn all speed into a fall, so that
 							// case keeps the current velocity.
-							if (v1.y != -1)
+							if (moveDir.y != -1)
 							{
-								rBody.velocity = v1 * rBody.velocity.magnitude;
+								rBody.velocity = moveDir * rBody.velocity.magnitude;
 							}
 							
 						}
@@ -1219,9 +1219,9 @@ public class CharMotion : MonoBehaviour
 					{
 						if (rBody.velocity.x > 0)
 						{
-							if (v1.y != -1)
+							if (moveDir.y != -1)
 							{
-								rBody.velocity = v1 * rBody.velocity.magnitude;
+								rBody.velocity = moveDir * rBody.velocity.magnitude;
 							}
 							
 						}
@@ -1232,7 +1232,7 @@ public class CharMotion : MonoBehaviour
 			}
 			else //stuff when they arent on a surface
 			{
-				v1 = new Vector3(vAnalog.x, 0, 0);
+				moveDir = new Vector3(vAnalog.x, 0, 0);
 				surfaceNormal = Vector3.zero;
 
 				//resets the rotation while not in contact with any surface
@@ -1258,7 +1258,7 @@ public class CharMotion : MonoBehaviour
 			spikeBallTransformRef.rotation = Quaternion.Euler(Vector3.zero);
 
 			//stuff below used for keeping sphere rotating when pressed, is a duplicate from above
-			v1 = new Vector3(vAnalog.x, 0, 0);
+			moveDir = new Vector3(vAnalog.x, 0, 0);
 			surfaceNormal = Vector3.zero;
 		}
 
@@ -1272,7 +1272,7 @@ public class CharMotion : MonoBehaviour
 		surfaceNormal = hit.normal;
 
 		//return the movement vector
-		return v1;
+		return moveDir;
 	}
 
 	//Cloned from the CalculateMovement() and fixed/modified to work/mechanics to feel a little more normal
@@ -1280,7 +1280,7 @@ public class CharMotion : MonoBehaviour
     {
 
 		RaycastHit hit;
-		Vector3 v1 = Vector3.zero;
+		Vector3 moveDir = Vector3.zero;
 		float hitDistance = sphereCollider.radius + 0.5f;
 
 		SurfaceAlign(spikeCollisionNormal);
@@ -1304,17 +1304,17 @@ public class CharMotion : MonoBehaviour
 		}
 
 
-		// If both raycasts miss, hit is default and its normal is zero, so v1 stays zero here and
+		// If both raycasts miss, hit is default and its normal is zero, so moveDir stays zero here and
 		// only the normalize below runs on it.
-		Vector3 buffer = hit.normal;
+		Vector3 hitNormal = hit.normal;
 
 		if (vAnalog.x < 0)
         {
-			v1 = new Vector3(-buffer.y, buffer.x, spikeCollisionNormal.z);
+			moveDir = new Vector3(-hitNormal.y, hitNormal.x, spikeCollisionNormal.z);
 		}
 		else if (vAnalog.x > 0)
         {
-			v1 = new Vector3(buffer.y, -buffer.x, spikeCollisionNormal.z);
+			moveDir = new Vector3(hitNormal.y, -hitNormal.x, spikeCollisionNormal.z);
 		}
 
 		if (bIsGrounded)
@@ -1322,17 +1322,17 @@ public class CharMotion : MonoBehaviour
 			rBody.AddForce(spikeCollisionNormal * Physics.gravity.y, ForceMode.Acceleration);
 		}
 
-		v1 = Vector3.Normalize(v1);
+		moveDir = Vector3.Normalize(moveDir);
 
 		// On a ceiling the rounded normal y is negative, and the tangent flips so input still
 		// moves the ball the way the stick points.
 		if(Mathf.RoundToInt(hit.normal.y) < 0)
         {
-			v1 = -v1;
+			moveDir = -moveDir;
         }		
 
 		//only if we are on the ground does this stuff matter
-		if(v1 != Vector3.Normalize(rBody.velocity) && bIsGrounded)
+		if(moveDir != Vector3.Normalize(rBody.velocity) && bIsGrounded)
         {
 			//surface normal matters again
 			if(Vector3.Distance(charTrans.position, hit.point) > sphereCollider.radius + 0.25f)
@@ -1349,14 +1349,14 @@ public class CharMotion : MonoBehaviour
 			}
 			// Velocity turns toward the tangent at a rate of 10 per second, so a change in
 			// direction is spread over several frames instead of snapping.
-			rBody.velocity = Vector3.Lerp(rBody.velocity, v1 * rBody.velocity.magnitude, Time.deltaTime * 10);
+			rBody.velocity = Vector3.Lerp(rBody.velocity, moveDir * rBody.velocity.magnitude, Time.deltaTime * 10);
 		}
 
 		// Stick values under 0.1 count as released, and a grounded spikeball stops dead.
 		if(Mathf.Abs(vAnalog.x) < 0.1f && bIsGrounded)
         {
 			rBody.velocity = Vector3.zero;
-			v1 = Vector3.zero;
+			moveDir = Vector3.zero;
         }
 
 		if (bDisableGravity)
@@ -1364,7 +1364,7 @@ public class CharMotion : MonoBehaviour
 			rBody.useGravity = false;
 		}
 
-		return v1;
+		return moveDir;
 	}
 
 	//sets character closer to zero so the animation is more seemless
@@ -1427,19 +1427,16 @@ public class CharMotion : MonoBehaviour
         {
 			// Only surfaces under 40 degrees rotate the normal-form reference, so walls do not tip
 			// it.
-			Quaternion q1 = Quaternion.FromToRotation(-charTrans.up, -normal) * charTrans.rotation;
-			spikeBallTransformRef.rotation = q1;
+			spikeBallTransformRef.rotation = Quaternion.FromToRotation(-charTrans.up, -normal) * charTrans.rotation;
 		}
 		else if(CharAttrib.cAttrib.GetForm() <= 2 && CharAttrib.cAttrib.AltControllerIsOn()) //seeker and wings controls
 		{
-			Quaternion q1 = Quaternion.FromToRotation(-charTrans.up, -normal) * charTrans.rotation;
-			spikeBallTransformRef.rotation = q1;
+			spikeBallTransformRef.rotation = Quaternion.FromToRotation(-charTrans.up, -normal) * charTrans.rotation;
 		}
 		else if (CharAttrib.cAttrib.GetForm() == 3 && CharAttrib.cAttrib.AltControllerIsOn()) //spikeball controls
 		{
 			//simple rotations
-			Quaternion q1 = Quaternion.FromToRotation(-spikeBallTransformRef.up, -normal) * spikeBallTransformRef.rotation;
-			spikeBallTransformRef.rotation = q1;
+			spikeBallTransformRef.rotation = Quaternion.FromToRotation(-spikeBallTransformRef.up, -normal) * spikeBallTransformRef.rotation;
 		}
 	}
 
@@ -1595,9 +1592,9 @@ public class CharMotion : MonoBehaviour
 		bJumpHandicap = false;
 	}
 
-	public void SetJumpHandicap(float jumpH)
+	public void SetJumpHandicap(float jumpHandicap)
     {
-		fJumpHandicapValue = jumpH;
+		fJumpHandicapValue = jumpHandicap;
     }
 
 	//basically a pogo stick
@@ -1681,7 +1678,7 @@ public class CharMotion : MonoBehaviour
 		fForceMMTimeLimit += 3f;
     }
 
-	public void ForcedMegaMode(float iTime)
+	public void ForcedMegaMode(float fTime)
 	{
 		if (!bForceMegaMode)
 		{
@@ -1690,10 +1687,10 @@ public class CharMotion : MonoBehaviour
 			bForceMegaMode = true;
 		}
 
-		fForceMMTimeLimit += iTime;
+		fForceMMTimeLimit += fTime;
 	}
 
-	public void ForcedMegaMode(float iTime, bool stat)
+	public void ForcedMegaMode(float fTime, bool stat)
 	{
 		if (!bForceMegaMode)
 		{
@@ -1703,7 +1700,7 @@ public class CharMotion : MonoBehaviour
 		bForceMegaModeAlt = stat;
 		fForceMMTimeStamp = Time.time;
 		// Unlike the other overloads, this one restarts the timer and replaces the limit.
-		fForceMMTimeLimit = iTime;
+		fForceMMTimeLimit = fTime;
 	}
 
 	public void DisabledForceMegaMode()
@@ -1772,7 +1769,7 @@ public class CharMotion : MonoBehaviour
 			return (Vector3.Normalize(new Vector3(magMovement.x, magMovement.y, 0)));
 		}
 
-		Vector3 fDir;
+		Vector3 vDir;
 		Vector3 vInput = new Vector3(vAnalog.x, vAnalog.y, 0);
 
 		if (magLocation != null)
@@ -1784,30 +1781,30 @@ public class CharMotion : MonoBehaviour
 			{
 				if (GameMaster.gMaster.bLeftTrigger)
 				{
-					fDir = Vector3.Normalize(magLocation.position - charTrans.position + vInput); //neg for new controls
+					vDir = Vector3.Normalize(magLocation.position - charTrans.position + vInput); //neg for new controls
 				}
 				else
 				{
-					fDir = Vector3.Normalize(charTrans.position - magLocation.position + vInput); //neg for new controls
+					vDir = Vector3.Normalize(charTrans.position - magLocation.position + vInput); //neg for new controls
 				}
 			}
 			else
 			{
-				fDir = Vector3.zero;
+				vDir = Vector3.zero;
 			}
 		}
 		else
 		{
-			fDir = Vector3.zero;
+			vDir = Vector3.zero;
 		}
 
 		if (GameMaster.gMaster.bLeftTrigger)
 		{
-			return 2 * fDir;
+			return 2 * vDir;
 		}
 		else
 		{
-			return fDir;
+			return vDir;
 		}
 	}
 

@@ -25,7 +25,7 @@ public class MecanimController : MonoBehaviour {
     private static readonly int anim_bJumpClimb = Animator.StringToHash("bJumpClimb");
     private static readonly int anim_power = Animator.StringToHash("bPower");
 
-    private AnimatorStateInfo nextState;
+    private AnimatorStateInfo currentState;
 
     private bool bIsFalling;
     private bool bIdle;
@@ -68,19 +68,19 @@ public class MecanimController : MonoBehaviour {
     /// clears it, so each transition fires only once.
     /// </summary>
     private void UpdateAnimator() {
-        nextState = animator.GetCurrentAnimatorStateInfo(0);
+        currentState = animator.GetCurrentAnimatorStateInfo(0);
 
         //POWER INTRO DISPATCHER\\
         if (bPowerIntro) {
             // Stays in this branch until delayPowerAnim clears bPowerIntro, and restarts the bool
             // only if the animator leaves the Power state first.
-            if (!nextState.IsName("OtherMechanics.Power")) {
+            if (!currentState.IsName("OtherMechanics.Power")) {
                 Reset();
                 animator.SetBool(anim_power, true);
                 StartCoroutine("delayPowerAnim");
             }
         } else if (GameMaster.gMaster.bLookBack) {
-            if (nextState.IsName("OtherMechanics.LookBack")) {
+            if (currentState.IsName("OtherMechanics.LookBack")) {
                 this.animator.SetBool(anim_lookBack, false);
             } else {
                 Reset();
@@ -88,14 +88,14 @@ public class MecanimController : MonoBehaviour {
                 this.animator.SetBool(anim_lookBack, true);
             }
         } else if (CharAttrib.cAttrib.GetHealth() == 0) {
-            if (nextState.IsName("OtherMechanics.Death")) {
+            if (currentState.IsName("OtherMechanics.Death")) {
                 this.animator.SetBool(anim_death, false);
             } else {
                 Reset();
                 this.animator.SetBool(anim_death, true);
             }
         } else if (!this.cMotion.bIsGrounded && this.cMotion.bEdgeClimb) {
-            if (nextState.IsName("JumpingMechanics.ClimbJump")) {
+            if (currentState.IsName("JumpingMechanics.ClimbJump")) {
                 this.animator.SetBool(anim_bJumpClimb, false);
                 // Clears the climb request once the climb state has started, so it does not
                 // retrigger.
@@ -105,7 +105,7 @@ public class MecanimController : MonoBehaviour {
                 this.animator.SetBool(anim_bJumpClimb, true);
             }
         } else if (this.cMotion.bIsGrounded && this.bIdle) {
-            if (nextState.IsName("Base.Idle")) {
+            if (currentState.IsName("Base.Idle")) {
                 bIdle = false;
                 this.animator.SetBool(anim_idle, false);
             } else {
@@ -115,14 +115,14 @@ public class MecanimController : MonoBehaviour {
         } else if (GameMaster.gMaster.bInputActive) {
             if (CharAttrib.cAttrib.GetForm() == 4 && CharAttrib.cAttrib.AltControllerIsOn()
             && !this.cMotion.bIsGrounded && GameMaster.gMaster.GetRightTriggerStat()) {
-                if (nextState.IsName("FallingMechanics.Fly")) {
+                if (currentState.IsName("FallingMechanics.Fly")) {
                     this.animator.SetBool(anim_fly, false);
                 } else {
                     Reset();
                     this.animator.SetBool(anim_fly, true);
                 }
             } else if (this.bIdleAnim) {
-                if (nextState.IsName("OtherMechanics.EndLevel")) {
+                if (currentState.IsName("OtherMechanics.EndLevel")) {
                     this.animator.SetBool(anim_levelComplete, false);
                     this.bIdleAnim = false;
                 } else {
@@ -130,7 +130,7 @@ public class MecanimController : MonoBehaviour {
                     this.animator.SetBool(anim_levelComplete, true);
                 }
             } else if (this.cMotion.bWallJump && !this.cMotion.bIsGrounded) {
-                if (nextState.IsName("JumpingMechanics.WallJump")) {
+                if (currentState.IsName("JumpingMechanics.WallJump")) {
                     this.animator.SetBool(anim_wallJump, false);
                 } else {
                     Reset();
@@ -138,7 +138,7 @@ public class MecanimController : MonoBehaviour {
                 }
             } else if (!this.cMotion.bIsGrounded && this.cMotion.rBody.velocity.y > 1f
                        && !this.cMotion.bWallSlide && !this.cMotion.bWallJump) { //Jump
-                if (nextState.IsName("JumpingMechanics.Jump")) {
+                if (currentState.IsName("JumpingMechanics.Jump")) {
                     this.animator.SetBool(anim_jump, false);
                 } else {
                     Reset();
@@ -146,7 +146,7 @@ public class MecanimController : MonoBehaviour {
                 }
             } else if (!this.cMotion.bIsGrounded && this.cMotion.rBody.velocity.y < -1f
                        && !this.cMotion.bTorso) { //Falling
-                if (nextState.IsName("FallingMechanics.Falling")) {
+                if (currentState.IsName("FallingMechanics.Falling")) {
                     this.animator.SetBool(anim_falling, false);
                 } else {
                     Reset();
@@ -157,14 +157,14 @@ public class MecanimController : MonoBehaviour {
                 }
             } else if (this.cMotion.bWallSlide && this.cMotion.colDirection != 0f
                        && !this.cMotion.bIsGrounded) {
-                if (nextState.IsName("JumpingMechanics.WallSlide")) {
+                if (currentState.IsName("JumpingMechanics.WallSlide")) {
                     this.animator.SetBool(anim_wallSlide, false);
                 } else {
                     Reset();
                     this.animator.SetBool(anim_wallSlide, true);
                 }
             } else if (this.cMotion.bIsGrounded && Mathf.Abs(this.cMotion.vAnalog.x) > 0.25f && !this.cMotion.bRun) { //Walk transition
-                if (nextState.IsName("GroundMechanics.Walk")) {
+                if (currentState.IsName("GroundMechanics.Walk")) {
                     this.animator.SetBool(anim_walk, false);
                     this.bIsFalling = false;
                 } else {
@@ -173,7 +173,7 @@ public class MecanimController : MonoBehaviour {
                 }
             } else if (Mathf.Abs(this.cMotion.vAnalog.x) > 0.25f && this.cMotion.bIsGrounded
                        && this.bIsFalling && this.cMotion.bRun) { //Fall To Run transition
-                if (nextState.IsName("FallingMechanics.FallToRun")) {
+                if (currentState.IsName("FallingMechanics.FallToRun")) {
                     this.animator.SetBool(anim_fallRun, false);
                     this.bIsFalling = false;
                 } else {
@@ -182,7 +182,7 @@ public class MecanimController : MonoBehaviour {
                 }
             } else if (this.cMotion.bIsGrounded && Mathf.Abs(this.cMotion.vAnalog.x) < 0.1f
                        && this.cMotion.rBody.velocity.magnitude > 1f) {
-                if (nextState.IsName("GroundMechanics.Walk")) {
+                if (currentState.IsName("GroundMechanics.Walk")) {
                     this.animator.SetBool(anim_walk, false);
                     this.bIsFalling = false;
                 } else {
@@ -191,7 +191,7 @@ public class MecanimController : MonoBehaviour {
                 }
             } else if (this.cMotion.bIsGrounded && Mathf.Abs(this.cMotion.vAnalog.x) > 0.25f
                        && this.cMotion.bRun && !CharAttrib.cAttrib.GetMegaMode()) { //Run transition
-                if (nextState.IsName("GroundMechanics.Run")) {
+                if (currentState.IsName("GroundMechanics.Run")) {
                     this.animator.SetBool(anim_run, false);
                     this.bIsFalling = false;
                 } else {
@@ -200,7 +200,7 @@ public class MecanimController : MonoBehaviour {
                 }
             } else if (Mathf.Abs(this.cMotion.vAnalog.x) > 0.25f
                        && CharAttrib.cAttrib.GetMegaMode() && this.cMotion.bRun) { //Mega mode transition
-                if (nextState.IsName("GroundMechanics.MegaMode")) {
+                if (currentState.IsName("GroundMechanics.MegaMode")) {
                     this.animator.SetBool(anim_megaMode, false);
                 } else {
                     Reset();
@@ -208,7 +208,7 @@ public class MecanimController : MonoBehaviour {
                 }
             } else if (Mathf.Abs(this.cMotion.vAnalog.x) < 0.25f && this.cMotion.bIsGrounded
                        && this.bIsFalling) { //Fall To Idle transition
-                if (nextState.IsName("FallingMechanics.FallToIdle")) {
+                if (currentState.IsName("FallingMechanics.FallToIdle")) {
                     this.animator.SetBool(anim_fallIdle, false);
                     this.bIsFalling = false;
                 } else {
@@ -218,7 +218,7 @@ public class MecanimController : MonoBehaviour {
             } else if (Mathf.Abs(this.cMotion.vAnalog.x) < 0.25f
                        && this.cMotion.bIsGrounded && !GameMaster.gMaster.bLookBack) { //Idle transition
                 // EndLevel counts as idle, so the idle flourish is not cut short.
-                if (nextState.IsName("Base.Idle") || nextState.IsName("OtherMechanics.EndLevel")) {
+                if (currentState.IsName("Base.Idle") || currentState.IsName("OtherMechanics.EndLevel")) {
                     this.animator.SetBool(anim_idle, false);
                 } else {
                     Reset();

@@ -11,14 +11,14 @@ public class BasicJumpTrigger : MonoBehaviour {
 	void OnTriggerEnter(Collider collider)
 	{
 		// Any Solid contact in the normal state allows a jump, even before Activate.
-		if((((collider.CompareTag("Solid")))) && (CharAttrib.cAttrib.GetBNormal())){
+		if(collider.CompareTag("Solid") && CharAttrib.cAttrib.GetBNormal()){
 			cMotion.bLegalJump = true;
 		}
 	}
 	
 	void OnTriggerStay(Collider collider)
 	{
-		if((((collider.CompareTag("Solid")))) && (CharAttrib.cAttrib.GetBNormal()) && bActive)
+		if(collider.CompareTag("Solid") && CharAttrib.cAttrib.GetBNormal() && bActive)
 		{
 			cMotion.bLegalJump = true;
 		}

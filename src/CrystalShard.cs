@@ -54,7 +54,7 @@ public class CrystalShard : Enemy
 
 			if(glitter != null)
 			{
-				GameObject newPart = (GameObject)Instantiate(glitter, transform.position, Quaternion.identity);
+				GameObject newPart = Instantiate(glitter, transform.position, Quaternion.identity);
 				StartCoroutine("DestroyParticle", newPart);
 			}
 		}

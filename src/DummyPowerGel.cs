@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Stand-in gel spawned by a PowerGelStealer: it flies to the given target and is gone.
+/// Dummy gel spawned by a PowerGelStealer: it flies to the given target and is gone.
 /// </summary>
 public class DummyPowerGel : MonoBehaviour {
 

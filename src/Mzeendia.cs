@@ -215,8 +215,7 @@ public class Mzeendia : MonoBehaviour {
 	// light up the attunement circle
 	IEnumerator ActivateSequence() {
 
-        GameObject gob = Instantiate(speech, new Vector3(0.5f, 0.5f, 0), Quaternion.Euler(Vector3.zero)) as GameObject;
-        dialogue = gob.GetComponent<Dialogue>(); // wait until dialogue finish
+        dialogue = Instantiate(speech, new Vector3(0.5f, 0.5f, 0), Quaternion.Euler(Vector3.zero)).GetComponent<Dialogue>(); // wait until dialogue finish
         // The speech prefab must carry a Dialogue; the sequence waits until it stops speaking.
         while (dialogue.bSpeaking) {
             yield return new WaitForEndOfFrame();
@@ -227,7 +226,7 @@ public class Mzeendia : MonoBehaviour {
 		// This short wait lets the Activate animation begin before the activator appears.
 		yield return new WaitForSeconds(0.75f);
 
-        LightActivator la = Instantiate(activator, localTrans.position, Quaternion.identity) as LightActivator;
+        LightActivator la = Instantiate(activator, localTrans.position, Quaternion.identity);
         la.AssignTargets(magicLocs);
         if (sign != null) { // set custom activator sign, if world level needs it
             la.sign = sign;

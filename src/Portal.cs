@@ -114,8 +114,7 @@ public class Portal : MonoBehaviour
 		}
 		levelLock.enabled = true;
 		window.gameObject.SetActive (true);
-		GameObject gob = Instantiate (guide, transform.position, Quaternion.Euler (Vector3.zero)) as GameObject;
-		guideRef = gob.GetComponent<ParticleSystem> ();
+		guideRef = Instantiate (guide, transform.position, Quaternion.Euler (Vector3.zero)).GetComponent<ParticleSystem> ();
 		yield return new WaitForSeconds (2f);
 		GameMaster.gMaster.FadeToBlack ();
 		while (GameMaster.gMaster.bFading) 
@@ -191,14 +190,12 @@ public class Portal : MonoBehaviour
 			if (GameMaster.gMaster.gameSave.gameInfo [levelIndex].bSecret == true 
 				&& GameMaster.gMaster.gameSave.gameInfo [levelIndex].bLevelUnlocked == false) 
 			{
-				GameObject gob = Instantiate (guide, transform.position, Quaternion.Euler (Vector3.zero)) as GameObject;
-				guideRef = gob.GetComponent<ParticleSystem> ();
+				guideRef = Instantiate (guide, transform.position, Quaternion.Euler (Vector3.zero)).GetComponent<ParticleSystem> ();
 			}
 		}else if (GameMaster.gMaster.gameSave.gameInfo[levelIndex].bLevelUnlocked == false 
 			&& GameMaster.gMaster.gameSave.collectTotal >= levelCrystalsRequirement) 
 		{
-			GameObject gob = Instantiate (guide, transform.position, Quaternion.Euler (Vector3.zero)) as GameObject;
-			guideRef = gob.GetComponent<ParticleSystem> ();
+			guideRef = Instantiate (guide, transform.position, Quaternion.Euler (Vector3.zero)).GetComponent<ParticleSystem> ();
 		}
 		// Getting .material makes a per-portal instance, so texture and colour changes below do
 		// not affect other portals.

@@ -105,7 +105,7 @@ public class PowerG : MonoBehaviour
 			{
 				if (glitter != null)	//glitter prefab spawned when mega gel is picked up
 				{
-					GameObject gO = Instantiate (glitter, localTrans.position, Quaternion.identity) as GameObject;
+					GameObject gO = Instantiate (glitter, localTrans.position, Quaternion.identity);
 					StartCoroutine ("DestroyParticle", gO);
 				}
 				aSource.PlayOneShot (sfx, aSource.volume * GameMaster.gMaster.sfxVol);
@@ -122,7 +122,7 @@ public class PowerG : MonoBehaviour
 			{
 				if (glitter != null) 
 				{
-					GameObject gO = Instantiate (glitter, localTrans.position, Quaternion.identity) as GameObject;
+					GameObject gO = Instantiate (glitter, localTrans.position, Quaternion.identity);
 					StartCoroutine ("DestroyParticle", gO);
 				}
 				player = collider.transform;

@@ -11,7 +11,7 @@ public class PowerGelStealer : MonoBehaviour
 	public Transform pGel;
 	public bool bTouching;
 	Vector3 playerPos;
-	Transform target;
+	Transform dummyGel;
 	bool bEnable;
 
 	void Start()
@@ -27,8 +27,8 @@ public class PowerGelStealer : MonoBehaviour
 			if (CharAttrib.cAttrib.GetPowerGels() != 0)
 			{
 				CharAttrib.cAttrib.SetPowerGels(-1);
-				target = Instantiate<Transform>(pGel, playerPos, Quaternion.identity);
-				target.GetComponent<DummyPowerGel>().SetPlayer(transform);
+				dummyGel = Instantiate<Transform>(pGel, playerPos, Quaternion.identity);
+				dummyGel.GetComponent<DummyPowerGel>().SetPlayer(transform);
 			}
 
 			yield return new WaitForSeconds(0.5f);
@@ -42,8 +42,8 @@ public class PowerGelStealer : MonoBehaviour
 		{
 			playerPos = collider.transform.position;
 			CharAttrib.cAttrib.SetPowerGels(-1);
-			target = Instantiate<Transform>(pGel, playerPos, Quaternion.identity);
-			target.GetComponent<DummyPowerGel>().SetPlayer(transform);
+			dummyGel = Instantiate<Transform>(pGel, playerPos, Quaternion.identity);
+			dummyGel.GetComponent<DummyPowerGel>().SetPlayer(transform);
 			bTouching = true;
 			StartCoroutine("Steal");
 		}

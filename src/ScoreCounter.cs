@@ -337,8 +337,7 @@ public class ScoreCounter : MonoBehaviour {
 
         yield return new WaitForSeconds(1f);
 
-        GameObject gob = Instantiate(scoreCard, Camera.main.transform.position, Quaternion.identity);
-        gob.GetComponent<ScoreCard>().SetScoreCounter(this);
+        Instantiate(scoreCard, Camera.main.transform.position, Quaternion.identity).GetComponent<ScoreCard>().SetScoreCounter(this);
 
         // Waits with no timeout; if the card never sets the flag, the loading screen never
         // appears.

@@ -71,8 +71,8 @@ public class Token : Collectible {
 			//Glitter trail start
 			if (glitter != null)
 			{
-				GameObject p = Instantiate(glitter, transform.position, Quaternion.identity) as GameObject;
-				StartCoroutine("DestroyParticle", p);
+				GameObject partGO = Instantiate(glitter, transform.position, Quaternion.identity);
+				StartCoroutine("DestroyParticle", partGO);
 			}
 
 			bActive = false;

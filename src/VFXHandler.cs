@@ -211,7 +211,7 @@ public class VFXHandler : MonoBehaviour {
             contactPos.y += 0.1f; //contactPos raise by 0.1 to minimize particle size from water plane -- not good for physics bc player is not on plane
             this.bParticleActive = true;
             //Reference particle GO
-            GameObject splashGO = Instantiate(this.partPrefab[0], contactPos, Quaternion.Euler(-90, 0, 0)) as GameObject;
+            GameObject splashGO = Instantiate(this.partPrefab[0], contactPos, Quaternion.Euler(-90, 0, 0));
             // Started by name, so the coroutine can be stopped by this same string.
             StartCoroutine("DestroyParticle", splashGO); //Destroy the GameObject after one second of particle being played
         }

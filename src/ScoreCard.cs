@@ -84,12 +84,12 @@ public class ScoreCard : MonoBehaviour
 
         // Only the three medal thresholds are written here; the player's time is filled in by the
         // count-up animation.
-        AdjustToScreen(linfo);
+        ShowMedalTimes(linfo);
 
         StartCoroutine("StartAnimation");
     }
 
-    void AdjustToScreen(LevelInfo info)
+    void ShowMedalTimes(LevelInfo info)
     {
         goldText.text = info.goldTime.ToString();
         silverText.text = info.silverTime.ToString();

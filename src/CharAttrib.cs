@@ -726,7 +726,7 @@ public class CharAttrib : MonoBehaviour
 		vfxHandler.StopParticle (8);
 
 		//Play corrisponfing material effects
-		if (form == 2)
+		if (form == (int)CharState.ALTFORM.WATER)
 		{
 
 			if (aSource.gameObject.activeSelf == true)
@@ -735,7 +735,7 @@ public class CharAttrib : MonoBehaviour
 			}
 			SetColors(1);
 		}
-		else if(form == 3)
+		else if(form == (int)CharState.ALTFORM.SPIKE)
 		{
 			charCollider.center = new Vector3(0,-0.25f,0);
 		    charCollider.height = 1.5f;
@@ -745,7 +745,7 @@ public class CharAttrib : MonoBehaviour
 			}
 			SetColors(2);
 		}
-		else if (form == 4)
+		else if (form == (int)CharState.ALTFORM.BALLOON)
 		{
 
 			if (aSource.gameObject.activeSelf == true)
@@ -754,7 +754,7 @@ public class CharAttrib : MonoBehaviour
 			}
 			SetColors(3);
 		}
-		else if (form == 5)
+		else if (form == (int)CharState.ALTFORM.MAGNET)
 		{
 
 			if (aSource.gameObject.activeSelf == true)
@@ -1222,7 +1222,7 @@ public class CharAttrib : MonoBehaviour
 		// the current form is the balloon (4).
 		if (bForceVolumeExit == true)
 		{
-			if (formType == 4)
+			if (formType == (int)CharState.ALTFORM.BALLOON)
 			{
 		   		cMotion.EnableClamp();
 			}
@@ -1239,19 +1239,19 @@ public class CharAttrib : MonoBehaviour
 
 		RigidConstraints(0); 	//reset conlllstraints
     
-		if (formType == 1)
+		if (formType == (int)CharState.ALTFORM.BALL)
 		{
 			  ActivateBallForm(formType);
 		}
-		else if (formType == 2)
+		else if (formType == (int)CharState.ALTFORM.WATER)
 		{
 			ActivateWaterForm(formType);
 		}
-		else if (formType == 3)
+		else if (formType == (int)CharState.ALTFORM.SPIKE)
 		{
 			ActivateSpikeForm(formType);
 		}
-		else if (formType == 4)
+		else if (formType == (int)CharState.ALTFORM.BALLOON)
 		{
 	   		// The balloon form can only be entered while airborne. On the ground this call does
 	   		// nothing for form 4.
@@ -1260,7 +1260,7 @@ public class CharAttrib : MonoBehaviour
 			  ActivateBalloonForm(formType);
 			}
 		}
-		else if (formType == 5)
+		else if (formType == (int)CharState.ALTFORM.MAGNET)
 		{
 			  ActivateMagnetForm(formType);
 		}
@@ -1429,7 +1429,7 @@ public class CharAttrib : MonoBehaviour
 		// SetForm(1) sets the colours and form type before the body is rebuilt by
 		// ActivateDefaultForm.
 		ResetPowerGels();
-		SetForm(1);		//set form to 1
+		SetForm((int)CharState.ALTFORM.BALL);		//set form to 1
 		ActivateDefaultForm();
 		ResetHealth();
 		vfxHandler.Reset();

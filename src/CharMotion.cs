@@ -235,12 +235,12 @@ public class CharMotion : MonoBehaviour
 
 		// The spikeball only aligns to surfaces on landing. While grounded, CalculateSpikeMovement
 		// handles alignment.
-		if (!bIsGrounded && CharAttrib.cAttrib.GetForm() == 3 && CharAttrib.cAttrib.AltControllerIsOn())
+		if (!bIsGrounded && CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.SPIKE && CharAttrib.cAttrib.AltControllerIsOn())
 		{
 			SurfaceAlign(spikeCollisionNormal);
 		}
 
-		if (CharAttrib.cAttrib.GetForm() == 4 && CharAttrib.cAttrib.AltControllerIsOn())
+		if (CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.BALLOON && CharAttrib.cAttrib.AltControllerIsOn())
         {
 			CharAttrib.cAttrib.DeactivateBubble();
 		}
@@ -377,7 +377,7 @@ public class CharMotion : MonoBehaviour
 		}
 
 		//Speed control for alt controller
-		if (CharAttrib.cAttrib.GetForm() == 3 && CharAttrib.cAttrib.AltControllerIsOn())
+		if (CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.SPIKE && CharAttrib.cAttrib.AltControllerIsOn())
 		{
 
 			if (Mathf.Abs(vAnalog.x) > Mathf.Abs(vAnalog.y))
@@ -425,15 +425,15 @@ public class CharMotion : MonoBehaviour
 		{
 			movement = CalculateMovement() * speed * 1.25f;
 		}
-		else if(CharAttrib.cAttrib.GetForm() == 4 && CharAttrib.cAttrib.AltControllerIsOn()) //balloon controls
+		else if(CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.BALLOON && CharAttrib.cAttrib.AltControllerIsOn()) //balloon controls
 		{
 			movement = new Vector3(vAnalog.x * speed, CharAttrib.cAttrib.GetJumpIntensity() * 0.4F, 0f);
 		}
-		else if(CharAttrib.cAttrib.GetForm() == 3 && CharAttrib.cAttrib.AltControllerIsOn()) //spikeball controls
+		else if(CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.SPIKE && CharAttrib.cAttrib.AltControllerIsOn()) //spikeball controls
 		{
 			movement = CalculateSpikeMovement() * speed; //and new function here for his movement and maintenance of horizonal momentum
 		}
-		else if (CharAttrib.cAttrib.GetForm() == 5 && CharAttrib.cAttrib.AltControllerIsOn()) //magnet controls
+		else if (CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.MAGNET && CharAttrib.cAttrib.AltControllerIsOn()) //magnet controls
 		{
 			movement = CalculateMovement() * speed + (MagnetForce() * magForce);
 		}
@@ -519,7 +519,7 @@ public class CharMotion : MonoBehaviour
 		}
 
 		//Add force
-		if (CharAttrib.cAttrib.GetForm() == 3 && CharAttrib.cAttrib.AltControllerIsOn()) //force for the spikeball use;
+		if (CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.SPIKE && CharAttrib.cAttrib.AltControllerIsOn()) //force for the spikeball use;
 		{
 			rBody.AddForce(movement, ForceMode.Acceleration);
 		}
@@ -628,7 +628,7 @@ public class CharMotion : MonoBehaviour
 		{
 			bRun = true;
 		}
-		else if (CharAttrib.cAttrib.GetForm() == 3 && CharAttrib.cAttrib.AltControllerIsOn() & !bForceRunOff)
+		else if (CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.SPIKE && CharAttrib.cAttrib.AltControllerIsOn() & !bForceRunOff)
 		{
 			bRun = true;
 		}
@@ -681,39 +681,39 @@ public class CharMotion : MonoBehaviour
 	//basically changes the collider on the form switch
 	public void UpdateCollider(int form)
 	{
-		if (form == 0)
+		if (form == (int)CharState.ALTFORM.NONE)
 		{
 			sphereCollider.center = Vector3.zero;
 			sphereCollider.radius = 0.5f;
 			spikeCollisionNormal = new Vector3(0, 1, 0);
 			spikeBallTransformRef.rotation = Quaternion.Euler(Vector3.zero);
 		}
-		else if (form == 1)
+		else if (form == (int)CharState.ALTFORM.BALL)
 		{
 			sphereCollider.center = Vector3.zero;
 			sphereCollider.radius = 0.65f;
 			spikeCollisionNormal = new Vector3(0, 1, 0);
 			spikeBallTransformRef.rotation = Quaternion.Euler(Vector3.zero);
 		}
-		else if (form == 2)
+		else if (form == (int)CharState.ALTFORM.WATER)
 		{
 			sphereCollider.center = Vector3.zero;
 			sphereCollider.radius = 0.75f;
 			spikeCollisionNormal = new Vector3(0, 1, 0);
 			spikeBallTransformRef.rotation = Quaternion.Euler(Vector3.zero);
 		}
-		else if (form == 3)
+		else if (form == (int)CharState.ALTFORM.SPIKE)
 		{
 			sphereCollider.center = Vector3.zero;
 			sphereCollider.radius = 0.9f;
 		}
-		else if(form == 4)
+		else if(form == (int)CharState.ALTFORM.BALLOON)
         {
 			sphereCollider.radius = 0.5f;
 			spikeCollisionNormal = new Vector3(0, 1, 0);
 			spikeBallTransformRef.rotation = Quaternion.Euler(Vector3.zero);
 		}
-		else if (form == 5)
+		else if (form == (int)CharState.ALTFORM.MAGNET)
 		{
 			sphereCollider.center = Vector3.zero;
 			sphereCollider.radius = 0.75f;
@@ -746,7 +746,7 @@ public class CharMotion : MonoBehaviour
             {
 				rBody.drag = 5;
             }
-			else if(CharAttrib.cAttrib.GetForm() == 4 && CharAttrib.cAttrib.AltControllerIsOn())
+			else if(CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.BALLOON && CharAttrib.cAttrib.AltControllerIsOn())
             {
 				rBody.drag = 1;
             }
@@ -762,7 +762,7 @@ public class CharMotion : MonoBehaviour
 	{
 		// Balloon form enters mega mode at speed 18. Other forms need 24. Both need more than 5
 		// power gels.
-		if(CharAttrib.cAttrib.GetForm() == 4 && CharAttrib.cAttrib.AltControllerIsOn() && rBody.velocity.magnitude > 18 && CharAttrib.cAttrib.GetPowerGels() > 5)
+		if(CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.BALLOON && CharAttrib.cAttrib.AltControllerIsOn() && rBody.velocity.magnitude > 18 && CharAttrib.cAttrib.GetPowerGels() > 5)
         {
 			bMegaOn = true;
 			CharAttrib.cAttrib.ActivateMegaMode();
@@ -928,7 +928,7 @@ public class CharMotion : MonoBehaviour
 				rBody.velocity = velocity;
 			}
 		}
-		else if (CharAttrib.cAttrib.GetForm() == 1 && CharAttrib.cAttrib.AltControllerIsOn())
+		else if (CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.BALL && CharAttrib.cAttrib.AltControllerIsOn())
 		{
 			if (CharAttrib.cAttrib.GetMegaMode())
 			{
@@ -945,7 +945,7 @@ public class CharMotion : MonoBehaviour
 				rBody.velocity = velocity;
 			}
 		}
-		else if (CharAttrib.cAttrib.GetForm() == 2 && CharAttrib.cAttrib.AltControllerIsOn())
+		else if (CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.WATER && CharAttrib.cAttrib.AltControllerIsOn())
 		{
 			if (CharAttrib.cAttrib.GetMegaMode())
 			{
@@ -962,7 +962,7 @@ public class CharMotion : MonoBehaviour
 				rBody.velocity = velocity;
 			}
 		}
-		else if (CharAttrib.cAttrib.GetForm() == 3 && CharAttrib.cAttrib.AltControllerIsOn())
+		else if (CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.SPIKE && CharAttrib.cAttrib.AltControllerIsOn())
 		{
 			// The mega check below can never be true inside this branch, so grounded spikeball
 			// speed is capped only at 20 when running and 15.4 when walking.
@@ -1003,7 +1003,7 @@ public class CharMotion : MonoBehaviour
 
 		}
 
-		else if (CharAttrib.cAttrib.GetForm() == 4 && CharAttrib.cAttrib.AltControllerIsOn())
+		else if (CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.BALLOON && CharAttrib.cAttrib.AltControllerIsOn())
 		{
 			if (CharAttrib.cAttrib.GetMegaMode())
 			{
@@ -1020,7 +1020,7 @@ public class CharMotion : MonoBehaviour
 				rBody.velocity = velocity;
 			}
 		}
-		else if (CharAttrib.cAttrib.GetForm() == 5 && CharAttrib.cAttrib.AltControllerIsOn())
+		else if (CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.MAGNET && CharAttrib.cAttrib.AltControllerIsOn())
         {
 			if (GameMaster.gMaster.GetMagVolume())
 			{
@@ -1055,7 +1055,7 @@ public class CharMotion : MonoBehaviour
 	void ClampSpeed(float maxSpeed)
 	{
 		Vector3 velocity = rBody.velocity;
-		if (CharAttrib.cAttrib.GetForm() == 4 && CharAttrib.cAttrib.AltControllerIsOn())
+		if (CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.BALLOON && CharAttrib.cAttrib.AltControllerIsOn())
 		{
 			velocity.y = Mathf.Clamp(velocity.y, -25, maxSpeed * 0.75f);
 		}
@@ -1370,7 +1370,7 @@ public class CharMotion : MonoBehaviour
 	//sets character closer to zero so the animation is more seemless
 	void Decelerate(Vector3 movement)
 	{
-		if (CharAttrib.cAttrib.GetForm() == 3 && CharAttrib.cAttrib.AltControllerIsOn())
+		if (CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.SPIKE && CharAttrib.cAttrib.AltControllerIsOn())
 		{
 
 		}
@@ -1433,7 +1433,7 @@ public class CharMotion : MonoBehaviour
 		{
 			spikeBallTransformRef.rotation = Quaternion.FromToRotation(-charTrans.up, -normal) * charTrans.rotation;
 		}
-		else if (CharAttrib.cAttrib.GetForm() == 3 && CharAttrib.cAttrib.AltControllerIsOn()) //spikeball controls
+		else if (CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.SPIKE && CharAttrib.cAttrib.AltControllerIsOn()) //spikeball controls
 		{
 			//simple rotations
 			spikeBallTransformRef.rotation = Quaternion.FromToRotation(-spikeBallTransformRef.up, -normal) * spikeBallTransformRef.rotation;
@@ -1888,7 +1888,7 @@ public class CharMotion : MonoBehaviour
 			yield return new WaitForSecondsRealtime(0.1f);
 			bIsGrounded = false;
 
-            if (CharAttrib.cAttrib.GetForm() == 4 && GameMaster.gMaster.GetRightTriggerStat())
+            if (CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.BALLOON && GameMaster.gMaster.GetRightTriggerStat())
             {
 				CharAttrib.cAttrib.SwitchForm();
 			}

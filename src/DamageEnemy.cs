@@ -101,7 +101,7 @@ public class DamageEnemy : Enemy
         {
             if (bMegaFriendly)
             {
-                if (CharAttrib.cAttrib.GetForm() == 3 && CharAttrib.cAttrib.AltControllerIsOn())
+                if (CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.SPIKE && CharAttrib.cAttrib.AltControllerIsOn())
                 {
                     Neutral();
                     aSource.PlayOneShot(clip, aSource.volume * GameMaster.gMaster.sfxVol);
@@ -147,7 +147,7 @@ public class DamageEnemy : Enemy
         {
             if (bMegaFriendly)
             {
-                if (CharAttrib.cAttrib.GetForm() == 3 && CharAttrib.cAttrib.AltControllerIsOn())
+                if (CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.SPIKE && CharAttrib.cAttrib.AltControllerIsOn())
                 {
                     aSource.PlayOneShot(clip, aSource.volume * GameMaster.gMaster.sfxVol);
                     bDeath = true;
@@ -214,7 +214,7 @@ public class DamageEnemy : Enemy
         {
             CharAttrib.cAttrib.UpdateHealth(-2);
         }
-        else if (bWaterImmune && CharAttrib.cAttrib.GetForm() != 2 && CharAttrib.cAttrib.AltControllerIsOn())
+        else if (bWaterImmune && CharAttrib.cAttrib.GetForm() != (int)CharState.ALTFORM.WATER && CharAttrib.cAttrib.AltControllerIsOn())
         {
             CharAttrib.cAttrib.UpdateHealth(-2);
         }

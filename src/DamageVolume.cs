@@ -50,7 +50,7 @@ public class DamageVolume : MonoBehaviour
                         parentEnemy.Neutral();
                     }
                 }
-                else if(CharAttrib.cAttrib.GetForm() == 3 && CharAttrib.cAttrib.AltControllerIsOn())
+                else if(CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.SPIKE && CharAttrib.cAttrib.AltControllerIsOn())
                 {
                     if (parentEnemy != null)
                     {

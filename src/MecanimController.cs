@@ -113,7 +113,7 @@ public class MecanimController : MonoBehaviour {
                 this.animator.SetBool(anim_idle, true);
             }
         } else if (GameMaster.gMaster.bInputActive) {
-            if (CharAttrib.cAttrib.GetForm() == 4 && CharAttrib.cAttrib.AltControllerIsOn()
+            if (CharAttrib.cAttrib.GetForm() == (int)CharState.ALTFORM.BALLOON && CharAttrib.cAttrib.AltControllerIsOn()
             && !this.cMotion.bIsGrounded && GameMaster.gMaster.GetRightTriggerStat()) {
                 if (currentState.IsName("FallingMechanics.Fly")) {
                     this.animator.SetBool(anim_fly, false);

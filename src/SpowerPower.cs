@@ -100,9 +100,9 @@ public class SpowerPower : MonoBehaviour {
         // Only a live seed changes form, and only when the player is not already in that form.
         if (collider.CompareTag("Player") && bAlive)
         {
-            if (bWater && CharAttrib.cAttrib.GetForm() != 2)
+            if (bWater && CharAttrib.cAttrib.GetForm() != (int)CharState.ALTFORM.WATER)
             {
-                CharAttrib.cAttrib.SetForm(2);
+                CharAttrib.cAttrib.SetForm((int)CharState.ALTFORM.WATER);
 
                 // When the right trigger is held, the new form is applied straight away.
                 if (GameMaster.gMaster.GetRightTriggerStat())
@@ -111,9 +111,9 @@ public class SpowerPower : MonoBehaviour {
                 }
                 
             }
-            else if (bSpike && CharAttrib.cAttrib.GetForm() != 3)
+            else if (bSpike && CharAttrib.cAttrib.GetForm() != (int)CharState.ALTFORM.SPIKE)
             {
-                CharAttrib.cAttrib.SetForm(3);
+                CharAttrib.cAttrib.SetForm((int)CharState.ALTFORM.SPIKE);
 
                 if (GameMaster.gMaster.GetRightTriggerStat())
                 {
@@ -121,9 +121,9 @@ public class SpowerPower : MonoBehaviour {
                 }
           
             }
-            else if (bBalloon && CharAttrib.cAttrib.GetForm() != 4)
+            else if (bBalloon && CharAttrib.cAttrib.GetForm() != (int)CharState.ALTFORM.BALLOON)
             {
-                CharAttrib.cAttrib.SetForm(4);
+                CharAttrib.cAttrib.SetForm((int)CharState.ALTFORM.BALLOON);
 
                 if (GameMaster.gMaster.GetRightTriggerStat())
                 {
@@ -131,9 +131,9 @@ public class SpowerPower : MonoBehaviour {
                 }
                 
             }
-            else if (bMagnetic && CharAttrib.cAttrib.GetForm() != 5)
+            else if (bMagnetic && CharAttrib.cAttrib.GetForm() != (int)CharState.ALTFORM.MAGNET)
             {
-                CharAttrib.cAttrib.SetForm(5);
+                CharAttrib.cAttrib.SetForm((int)CharState.ALTFORM.MAGNET);
 
                 if (GameMaster.gMaster.GetRightTriggerStat())
                 {

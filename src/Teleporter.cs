@@ -117,7 +117,7 @@ public class Teleporter : MonoBehaviour {
 					GameMaster.gMaster.SetCMotionTunnel(true);
 					if (!CharAttrib.cAttrib.AltControllerIsOn())
 					{
-						CharAttrib.cAttrib.SetFormSilent(1);
+						CharAttrib.cAttrib.SetFormSilent((int)CharState.ALTFORM.BALL);
 						CharAttrib.cAttrib.SwitchForm();
 					}
 

@@ -128,27 +128,27 @@ public class VFXHandler : MonoBehaviour {
             }
             this.partEmit[5].Play(); //Factory Jump
         } else if (index == 4) {
-            if (this.cAttrib.GetForm() == 1) {
+            if (this.cAttrib.GetForm() == (int)CharState.ALTFORM.BALL) {
                 this.partEmit[11].transform.position = this.ball.position;
                 this.partEmit[11].Play(); //Factory Bubble Jump
-            } else if (this.cAttrib.GetForm() == 2) {
+            } else if (this.cAttrib.GetForm() == (int)CharState.ALTFORM.WATER) {
                 if (this.cAttrib.AltControllerIsOn()) {
                     this.partEmit[2].transform.position = this.miniBody.position;
                 } else {
                     this.partEmit[2].transform.position = this.ball.position;
                 }
                 this.partEmit[2].Play(); //Jump VFX
-            } else if (this.cAttrib.GetForm() == 3) {
+            } else if (this.cAttrib.GetForm() == (int)CharState.ALTFORM.SPIKE) {
                 if (this.cAttrib.AltControllerIsOn()) {
                     this.partEmit[5].transform.position = this.miniBody.position;
                 } else {
                     this.partEmit[5].transform.position = this.ball.position;
                 }
                 this.partEmit[5].Play(); //Factory Jump
-            } else if (this.cAttrib.GetForm() == 4) {
+            } else if (this.cAttrib.GetForm() == (int)CharState.ALTFORM.BALLOON) {
                 this.partEmit[4].transform.position = this.miniBody.position;
                 this.partEmit[4].Play(); //Bounce
-            } else if (this.cAttrib.GetForm() == 5) {
+            } else if (this.cAttrib.GetForm() == (int)CharState.ALTFORM.MAGNET) {
                 if (this.cAttrib.AltControllerIsOn()) {
                     this.partEmit[9].transform.position = this.miniBody.position;
                 } else {

@@ -14,8 +14,8 @@ public class KillMe : MonoBehaviour {
         if (GameMaster.gMaster != null) {
             // Kills only when the object leaves the view below the camera, is active, and the
             // player is not invincible.
-            if (GameMaster.gMaster.GetCamLocation().y > base.transform.position.y
-                && base.gameObject.activeInHierarchy && !GameMaster.gMaster.bInvincible) {
+            if (GameMaster.gMaster.GetCamLocation().y > transform.position.y
+                && gameObject.activeInHierarchy && !GameMaster.gMaster.bInvincible) {
                 bKill = true;
                 StartCoroutine("KillDelay");
             }

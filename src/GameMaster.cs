@@ -114,7 +114,7 @@ public class GameMaster : MonoBehaviour
     public bool bLevelReset;
 
     // Timer variables
-    private int fTimer;
+    private int iTimer;
     private bool bTimer;
 
     // Checkpoint collectible counter
@@ -135,7 +135,7 @@ public class GameMaster : MonoBehaviour
     // Camera constraints
     public bool bLookBack;
     public Vector2 xCamConstraint, yCamConstraint;
-    private Vector2 xCheckCamConstraint, yCHeckCamConstraint;
+    private Vector2 xCheckCamConstraint, yCheckCamConstraint;
     public bool bSkipCounter, bScoreCard, bLoadScreenLoaded;
 
     // Level broadcaster
@@ -554,7 +554,7 @@ public class GameMaster : MonoBehaviour
         Respawn();
         yield return new WaitForSecondsRealtime(0.5f);
         bInputDelay = false;
-        FadeIn();;
+        FadeIn();
     }
 
     // If player choses to restart level, the screen will fade to
@@ -611,7 +611,7 @@ public class GameMaster : MonoBehaviour
         {
             bLevelReset = true;
             RestartCheckpoint();
-            fTimer = 0;
+            iTimer = 0;
             clockText.text = "0";
             clockTextShadow.text = "0";
             bTimerReset = false;
@@ -1233,7 +1233,7 @@ public class GameMaster : MonoBehaviour
 
         //Finish the loading process
         bLoading = false;
-        fTimer = 0;
+        iTimer = 0;
     }
 
     // Returns from World map level to main menu
@@ -1542,8 +1542,7 @@ public class GameMaster : MonoBehaviour
         }
         else if (levelMusic == null && GameObject.FindGameObjectWithTag("Music") != null)
         {
-            GameObject temp = GameObject.FindGameObjectWithTag("Music");
-            levelMusic = temp.GetComponent<LevelMusic>();
+            levelMusic = GameObject.FindGameObjectWithTag("Music").GetComponent<LevelMusic>();
             levelMusic.UpdateVolume();
         }
     }
@@ -2102,8 +2101,7 @@ public class GameMaster : MonoBehaviour
         if (SteamManager.Initialized)
         {
             string updateString = JsonUtility.ToJson(gameSave);
-            byte[] data = new byte[updateString.Length];
-            data = System.Text.Encoding.ASCII.GetBytes(updateString);
+            byte[] data = System.Text.Encoding.ASCII.GetBytes(updateString);
             SteamAPICall_t writeCall = SteamRemoteStorage.FileWriteAsync(name, data, (uint)data.Length);
             OnRemoteStorageFileWriteAsyncCompleteCallResult.Set(writeCall);
         }
@@ -2131,8 +2129,7 @@ public class GameMaster : MonoBehaviour
         if (SteamManager.Initialized)
         {
             string updateString = JsonUtility.ToJson(gameSave);
-            byte[] data = new byte[updateString.Length];
-            data = System.Text.Encoding.ASCII.GetBytes(updateString);
+            byte[] data = System.Text.Encoding.ASCII.GetBytes(updateString);
             SteamAPICall_t writeCall = SteamRemoteStorage.FileWriteAsync(gameSave.name, data, (uint)data.Length);
             OnRemoteStorageFileWriteAsyncCompleteCallResult.Set(writeCall);
         }
@@ -2155,10 +2152,10 @@ public class GameMaster : MonoBehaviour
         {
             byte[] data = new byte[SteamRemoteStorage.GetFileSize(name)];
             SteamRemoteStorage.FileRead(name, data, data.Length);
-            string span = System.Text.Encoding.ASCII.GetString(data);
+            string json = System.Text.Encoding.ASCII.GetString(data);
 
             // Save information
-            gameSave = JsonUtility.FromJson<GameData>(span);
+            gameSave = JsonUtility.FromJson<GameData>(json);
             vWorldLevelPOS = new Vector3(gameSave.worldPos[0], gameSave.worldPos[1], gameSave.worldPos[2]);
         }
         
@@ -2181,7 +2178,7 @@ public class GameMaster : MonoBehaviour
 
     public GameData ReadFile( string name)
     {
-        GameData temp = new GameData();
+        GameData saveData = new GameData();
 
         if (SteamManager.Initialized)
         {
@@ -2189,10 +2186,10 @@ public class GameMaster : MonoBehaviour
             {
                 byte[] data = new byte[SteamRemoteStorage.GetFileSize(name)];
                 SteamRemoteStorage.FileRead(name, data, data.Length);
-                string span = System.Text.Encoding.ASCII.GetString(data);
+                string json = System.Text.Encoding.ASCII.GetString(data);
 
                 // Save information
-                return JsonUtility.FromJson<GameData>(span);
+                return JsonUtility.FromJson<GameData>(json);
             }
         }
         
@@ -2200,11 +2197,11 @@ public class GameMaster : MonoBehaviour
         {
             BinaryFormatter bf = new BinaryFormatter();
             using FileStream file = File.Open(Application.persistentDataPath + "/" + name + ".dat", FileMode.Open);
-            temp = (GameData)bf.Deserialize(file);
+            saveData = (GameData)bf.Deserialize(file);
             file.Close();
         }
 
-        return temp;
+        return saveData;
     }
 
     // Used for background save to 1-3 to save across levels
@@ -2371,8 +2368,8 @@ public class GameMaster : MonoBehaviour
     {
         xCheckCamConstraint.x = playerCam.xMin;
         xCheckCamConstraint.y = playerCam.xMax;
-        yCHeckCamConstraint.x = playerCam.yMin;
-        yCHeckCamConstraint.y = playerCam.yMax;
+        yCheckCamConstraint.x = playerCam.yMin;
+        yCheckCamConstraint.y = playerCam.yMax;
         captureCamPos = this.GetCamLocation();
     }
 
@@ -2389,11 +2386,11 @@ public class GameMaster : MonoBehaviour
         playerCam.xMaxCache = xCheckCamConstraint.y;
 
         // Save default constraints on the y
-        playerCam.yMin = yCHeckCamConstraint.x;
-        playerCam.yMinCache = yCHeckCamConstraint.x;
+        playerCam.yMin = yCheckCamConstraint.x;
+        playerCam.yMinCache = yCheckCamConstraint.x;
 
-        playerCam.yMax = yCHeckCamConstraint.y;
-        playerCam.yMaxCache = yCHeckCamConstraint.y;
+        playerCam.yMax = yCheckCamConstraint.y;
+        playerCam.yMaxCache = yCheckCamConstraint.y;
     }
     #endregion Camera_Constraint_Settings
 
@@ -2527,13 +2524,13 @@ public class GameMaster : MonoBehaviour
     // Set stats on steam
     public void SteamStats(string aName, int aValue)
     {
-        int temp = 0;
+        int deaths = 0;
         if (SteamManager.Initialized)
         {
-            SteamUserStats.GetStat("Deaths", out temp);
+            SteamUserStats.GetStat("Deaths", out deaths);
             if (aName == "Death")
             {
-                SteamUserStats.SetStat("Deaths", temp + 1);
+                SteamUserStats.SetStat("Deaths", deaths + 1);
                 SteamUserStats.StoreStats();
             }
             SteamUserStats.SetStat(aName, aValue);
@@ -3050,16 +3047,16 @@ public class GameMaster : MonoBehaviour
             // Don't iterate if the level is loading.
             if (!bFading)
             {
-                fTimer++;
+                iTimer++;
             }
 
             // Only Allow 999 seconds
-            if(fTimer > 999)
+            if(iTimer > 999)
             {
-                fTimer = 999;
+                iTimer = 999;
             }
             UpdateClockUI();
-            clockText.text = fTimer.ToString();
+            clockText.text = iTimer.ToString();
             clockTextShadow.text = clockText.text;
         }
     }
@@ -3067,7 +3064,7 @@ public class GameMaster : MonoBehaviour
     // Simple acceessor for castinig particles out for trail failure.
     public int GetLevelTime()
     {
-        return fTimer;
+        return iTimer;
     }
 
     public int GetLevelIndex()
@@ -3088,15 +3085,15 @@ public class GameMaster : MonoBehaviour
         // Make sure level info was found
         if (levInfo != null)
         {
-            if (fTimer <= levInfo.goldTime)
+            if (iTimer <= levInfo.goldTime)
             {
                 clock.sprite = goldClock;
             }
-            else if (fTimer <= levInfo.silverTime)
+            else if (iTimer <= levInfo.silverTime)
             {
                 clock.sprite = silverClock;
             }
-            else if (fTimer <= levInfo.bronzeTime)
+            else if (iTimer <= levInfo.bronzeTime)
             {
                 clock.sprite = bronzeClock;
             }

@@ -140,17 +140,17 @@ public class FadeScreen : MonoBehaviour {
 	}
 
 	void Fader () {
-		Vector4 coldy;
+		Vector4 newColor;
 		// Fading in lowers alpha at 0.8 times speed per step, so it runs slower than fading out at
 		// the same speed.
 		if (bFadeIn) {
-			coldy = new Vector4(fadeTexture.color.r, 
+			newColor = new Vector4(fadeTexture.color.r, 
 			                           fadeTexture.color.g,
 			                           fadeTexture.color.b, 
 			                           fadeTexture.color.a - (speed * 0.8f));
 			// Reaching zero also unpauses the game, so every fade-in ends with gameplay resumed.
-			if (coldy.w <= 0) {
-				coldy.w = 0;
+			if (newColor.w <= 0) {
+				newColor.w = 0;
 				bFading = false;
 				GameMaster.gMaster.bFading = false;
 				GameMaster.gMaster.UnPauseGameLite ();
@@ -159,19 +159,19 @@ public class FadeScreen : MonoBehaviour {
 					fadeTexture.enabled = false;
 				}
 			}
-			fadeTexture.color = coldy;
+			fadeTexture.color = newColor;
 		} else {
-			coldy = new Vector4(fadeTexture.color.r, 
+			newColor = new Vector4(fadeTexture.color.r, 
 			                           fadeTexture.color.g,
 			                           fadeTexture.color.b, 
 			                           fadeTexture.color.a + speed);
 			// Fade-out stops at alpha 1 but leaves the game paused state unchanged.
-			if(coldy.w > 1) {
-				coldy.w = 1;
+			if(newColor.w > 1) {
+				newColor.w = 1;
 				bFading = false;
 				GameMaster.gMaster.bFading = false;
 			}
-			fadeTexture.color = coldy;
+			fadeTexture.color = newColor;
 		}
 	}
 

@@ -52,8 +52,8 @@ public class InputElement : menuElement
         origBG1 = background1.pixelInset;
         origBG2 = background2.pixelInset;        
         gTextOffset = gText.pixelOffset;
-        gTextSize = (int)gText.fontSize;
-        inputSize = (int)input1.fontSize;
+        gTextSize = gText.fontSize;
+        inputSize = input1.fontSize;
         inputOffset1 = input1.pixelOffset;
         inputOffset2 = input2.pixelOffset;
         Resize();
@@ -275,11 +275,11 @@ public class InputElement : menuElement
         }
         if (gTextSize == 0)
         {
-            gTextSize = (int)gText.fontSize;
+            gTextSize = gText.fontSize;
         }
         if (inputSize == 0)
         {
-            inputSize = (int)input1.fontSize;
+            inputSize = input1.fontSize;
         }
         if (inputOffset1.y == 0)
         {
@@ -298,9 +298,9 @@ public class InputElement : menuElement
         gText.pixelOffset = new Vector2(gTextOffset.x * retinaWidth, gTextOffset.y * retinaHeight);
         // Font sizes follow the height factor only, keeping text height in proportion to the
         // screen whatever the aspect ratio.
-        gText.fontSize = (int)((float)gTextSize * retinaHeight);
-        input1.fontSize = (int)((float)inputSize * retinaHeight);
-        input2.fontSize = (int)((float)inputSize * retinaHeight);
+        gText.fontSize = (int)(gTextSize * retinaHeight);
+        input1.fontSize = (int)(inputSize * retinaHeight);
+        input2.fontSize = (int)(inputSize * retinaHeight);
         input1.pixelOffset = new Vector2(inputOffset1.x * retinaWidth, inputOffset1.y * retinaHeight);
         input2.pixelOffset = new Vector2(inputOffset2.x * retinaWidth, inputOffset2.y * retinaHeight);
         if (bResizePulseText)
@@ -325,38 +325,32 @@ public class InputElement : menuElement
     {
         if (bJump)
         {
-            string name = inputKey.ToString();
-            ChangeInputText(name);
+            ChangeInputText(inputKey.ToString());
             GameMaster.gMaster.kcJump = inputKey;
         }
         else if (bRun)
         {
-            string name = inputKey.ToString();
-            ChangeInputText(name);
+            ChangeInputText(inputKey.ToString());
             GameMaster.gMaster.kcRun = inputKey;
         }
         else if (bTransform)
         {
-            string name = inputKey.ToString();
-            ChangeInputText(name);
+            ChangeInputText(inputKey.ToString());
             GameMaster.gMaster.kcTransform = inputKey;
         }
         else if (bAlTrans)
         {
-            string name = inputKey.ToString();
-            ChangeInputText(name);
+            ChangeInputText(inputKey.ToString());
             GameMaster.gMaster.kcAltTrans = inputKey;
         }
         else if (bStart)
         {
-            string name = inputKey.ToString();
-            ChangeInputText(name);
+            ChangeInputText(inputKey.ToString());
             GameMaster.gMaster.kcStart = inputKey;
         }
         else if (bSelect)
         {
-            string name = inputKey.ToString();
-            ChangeInputText(name);
+            ChangeInputText(inputKey.ToString());
             GameMaster.gMaster.kcSelect = inputKey;
         }
         // Ends capture, gives control back to left and right navigation, and lets PulseText finish
@@ -370,38 +364,32 @@ public class InputElement : menuElement
     {
         if (bJump)
         {
-            string name = inputKey.ToString();
-            ChangeInputText(name);
+            ChangeInputText(inputKey.ToString());
             GameMaster.gMaster.kcJump2 = inputKey;
         }
         else if (bRun)
         {
-            string name = inputKey.ToString();
-            ChangeInputText(name);
+            ChangeInputText(inputKey.ToString());
             GameMaster.gMaster.kcRun2 = inputKey;
         }
         else if (bTransform)
         {
-            string name = inputKey.ToString();
-            ChangeInputText(name);
+            ChangeInputText(inputKey.ToString());
             GameMaster.gMaster.kcTransform2 = inputKey;
         }
         else if (bAlTrans)
         {
-            string name = inputKey.ToString();
-            ChangeInputText(name);
+            ChangeInputText(inputKey.ToString());
             GameMaster.gMaster.kcAltTrans2 = inputKey;
         }
         else if (bStart)
         {
-            string name = inputKey.ToString();
-            ChangeInputText(name);
+            ChangeInputText(inputKey.ToString());
             GameMaster.gMaster.kcStart2 = inputKey;
         }
         else if (bSelect)
         {
-            string name = inputKey.ToString();
-            ChangeInputText(name);
+            ChangeInputText(inputKey.ToString());
             GameMaster.gMaster.kcSelect2 = inputKey;
         }
         bInputListener = false;

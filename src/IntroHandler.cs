@@ -91,7 +91,7 @@ public class IntroHandler : MonoBehaviour {
 		while(crystalMat.GetFloat("_ReflectionIntensity") > 0)
 		{
 			crystalMat.SetFloat("_ReflectionIntensity",crystalMat.GetFloat("_ReflectionIntensity") -fadeRate * Time.deltaTime);
-			crystalMat.color = Vector4.Lerp(crystalMat.color,Color.black, Time.deltaTime * fadeRate);;
+			crystalMat.color = Vector4.Lerp(crystalMat.color,Color.black, Time.deltaTime * fadeRate);
 			yield return new WaitForEndOfFrame();
 		}
 	}

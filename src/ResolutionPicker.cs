@@ -6,24 +6,24 @@ public class ResolutionPicker : MonoBehaviour
     public menuPane mPane;
     public GUIText gtResolutions;
     public Color activeColor;
-    private Resolution[] sResolution;
+    private Resolution[] resolutions;
     private bool bActive;
     private int index;
     private Color origColor;
-    private int cacheRez;
+    private int cacheWidth;
     private int cacheHeight;
     private bool bAnalog;
 
     void Awake()
     {
         origColor = gtResolutions.color;
-        sResolution = Screen.resolutions;
+        resolutions = Screen.resolutions;
         // The size is cached, so DelayResize waits until the width or the height changes.
-        cacheRez = Screen.width;
+        cacheWidth = Screen.width;
         cacheHeight = Screen.height;
         // The list starts at the displayed current resolution.
-        for (int i = 0; i < sResolution.Length; i++)
-            if (sResolution[i].width == Screen.width && sResolution[i].height == Screen.height)
+        for (int i = 0; i < resolutions.Length; i++)
+            if (resolutions[i].width == Screen.width && resolutions[i].height == Screen.height)
                 index = i;
 
         gtResolutions.text = Screen.width.ToString() + "x" + Screen.height.ToString();
@@ -51,7 +51,7 @@ public class ResolutionPicker : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.Return))
         {
             // index starts at the current resolution, so confirming without navigating keeps it.
-            Screen.SetResolution(sResolution[index].width, sResolution[index].height, Screen.fullScreen);
+            Screen.SetResolution(resolutions[index].width, resolutions[index].height, Screen.fullScreen);
             StartCoroutine("DelayResize");
             Deactivate();
         }
@@ -79,7 +79,7 @@ public class ResolutionPicker : MonoBehaviour
 
         if (Input.GetButtonDown("A"))
         {
-            Screen.SetResolution(sResolution[index].width, sResolution[index].height, Screen.fullScreen);
+            Screen.SetResolution(resolutions[index].width, resolutions[index].height, Screen.fullScreen);
             StartCoroutine("DelayResize");
             Deactivate();
         }
@@ -94,15 +94,15 @@ public class ResolutionPicker : MonoBehaviour
     /// </summary>
     private void Navigate()
     {
-        if (index > sResolution.Length - 1)
+        if (index > resolutions.Length - 1)
         {
             index = 0;
         }
         else if (index < 0)
         {
-            index = sResolution.Length - 1;
+            index = resolutions.Length - 1;
         }
-        gtResolutions.text = sResolution[index].width + "x" + sResolution[index].height;
+        gtResolutions.text = resolutions[index].width + "x" + resolutions[index].height;
     }
     public void Activate()
     {
@@ -129,11 +129,11 @@ public class ResolutionPicker : MonoBehaviour
     /// </summary>
     IEnumerator DelayResize()
     {
-        while (Screen.width == cacheRez && Screen.height == cacheHeight)
+        while (Screen.width == cacheWidth && Screen.height == cacheHeight)
         {
             yield return new WaitForEndOfFrame();
         }
-        cacheRez = Screen.width;
+        cacheWidth = Screen.width;
         cacheHeight = Screen.height;
         mPane.Resize();
         GameMaster.gMaster.ResizeUI();

@@ -10,7 +10,7 @@ public class RestartLevelElement : menuElement {
         transform.parent.GetComponent<menuPane>().Unload();
         StartCoroutine("FadeBackground");
         // Timer reset applies only to scenes after build index 4.
-        if ((int)UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex > 4)
+        if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex > 4)
         {
             GameMaster.gMaster.ResetTimeOnSpawn();
         }
@@ -21,7 +21,7 @@ public class RestartLevelElement : menuElement {
     IEnumerator FadeOut()
     {
         yield return new WaitForSeconds(1);
-        if ((int)UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex > 4)
+        if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex > 4)
         {
             GameMaster.gMaster.ResetTimeOnSpawn();
         }

@@ -13,9 +13,9 @@ public class VsyncElement : ResolutionElement
 	void Start()
 	{
 		if (GameMaster.gMaster.VsyncStat())
-			gState.text = "On";
+			gState.text = sOn;
 		else
-			gState.text = "Off";
+			gState.text = sOff;
 	}
 	
 	public override void Activate()

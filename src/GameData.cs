@@ -229,15 +229,15 @@ public class GameData
     /// </summary>
     void TimeMaster()
     {
-        int time = 0;
+        int golds = 0;
         for (int i = 0; i < gameInfo.Length; i++)
         {
             if (gameInfo[i].bGold)
             {
-                time += 1;
+                golds += 1;
             }
         }
-        if (time == 41)
+        if (golds == 41)
             GameMaster.gMaster.SteamEvent("Goldman");
     }
 
@@ -247,10 +247,9 @@ public class GameData
     public float PercentComplete()              //get the percent complete
     {
         GameTotal();                            //determine how complete you are
-        // The cast avoids integer division, which would give 0 for any score below 587.
-        float newFloat = (float)gameCompletion;
-        float decComplete = (newFloat / 587) * 100;   //convert the decimal
-        return decComplete;
+        // A float avoids integer division, which would give 0 for any score below 587.
+        float completion = gameCompletion;
+        return (completion / 587) * 100;   //convert the decimal
     }
 
 
@@ -295,100 +294,100 @@ public class GameData
     /// </summary>
     void AreaCompletionTrigger()                          //really this is for an achievement, but applies to game data nevertheless
     {
-        int temp = 0;
+        int areaProgress = 0;
         // Grasslands 5 to 16: ten levels plus 15's token plus 16's completion make 12.
         for (int i = 5; i < 17; i++)                                       //grasslands from the very beginning
         {
             if (gameInfo[i].bToken && gameInfo[i].bCollectible && gameInfo[i].bGold)
             {
-                temp += 1;
+                areaProgress += 1;
             }
             if (i == 15 && gameInfo[i].bToken)
             {
-                temp += 1;
+                areaProgress += 1;
             }
             if (i == 16 && gameInfo[i].bComplete)
             {
-                temp += 1;
+                areaProgress += 1;
             }
         }
-        if (temp == 12)
+        if (areaProgress == 12)
             GameMaster.gMaster.SteamEvent("GrasslandsConquered");
-        temp = 0;
+        areaProgress = 0;
         // Woodlands 17 to 26: eight levels plus 25 and 26 make 10.
         for (int i = 17; i < 27; i++)                                       //Woodlands from the very beginning
         {
             if (gameInfo[i].bToken && gameInfo[i].bCollectible && gameInfo[i].bGold)
             {
-                temp += 1;
+                areaProgress += 1;
             }
             if (i == 25 && gameInfo[i].bToken)
             {
-                temp += 1;
+                areaProgress += 1;
             }
             if (i == 26 && gameInfo[i].bComplete)
             {
-                temp += 1;
+                areaProgress += 1;
             }
         }
-        if (temp == 10)
+        if (areaProgress == 10)
             GameMaster.gMaster.SteamEvent("WoodlandsCompleted");
-        temp = 0;
+        areaProgress = 0;
         // Canyon 27 to 35: seven levels plus 34 and 35 make 9.
         for (int i = 27; i < 36; i++)                                       //Canyon from the very beginning
         {
             if (gameInfo[i].bToken && gameInfo[i].bCollectible && gameInfo[i].bGold)
             {
-                temp += 1;
+                areaProgress += 1;
             }
             if (i == 34 && gameInfo[i].bToken)
             {
-                temp += 1;
+                areaProgress += 1;
             }
             if (i == 35 && gameInfo[i].bComplete)
             {
-                temp += 1;
+                areaProgress += 1;
             }
         }
-        if (temp == 9)
+        if (areaProgress == 9)
             GameMaster.gMaster.SteamEvent("CanyonCompleted");
-        temp = 0;
+        areaProgress = 0;
         // Cloud sea 36 to 45: eight levels plus 44 and 45 make 10.
         for (int i = 36; i < 46; i++)                                       //cloudsea from the very beginning
         {
             if (gameInfo[i].bToken && gameInfo[i].bCollectible && gameInfo[i].bGold)
             {
-                temp += 1;
+                areaProgress += 1;
             }
             if (i == 44 && gameInfo[i].bToken)
             {
-                temp += 1;
+                areaProgress += 1;
             }
             if (i == 45 && gameInfo[i].bComplete)
             {
-                temp += 1;
+                areaProgress += 1;
             }
         }
-        if (temp == 10)
+        if (areaProgress == 10)
             GameMaster.gMaster.SteamEvent("CloudSeaCompleted");
-        temp = 0;
+        areaProgress = 0;
         // Crystal core 46 to 55: eight levels plus 54 and 55 make 10.
         for (int i = 46; i < 56; i++)                                       //Crystal Core from the very beginning
         {
             if (gameInfo[i].bToken && gameInfo[i].bCollectible && gameInfo[i].bGold)
             {
-                temp += 1;
+                areaProgress += 1;
             }
             if (i == 54 && gameInfo[i].bToken)
             {
-                temp += 1;
+                areaProgress += 1;
             }
             if (i == 55 && gameInfo[i].bComplete)
             {
-                temp += 1;
+                areaProgress += 1;
             }
         }
-        if (temp == 10)
+        if (areaProgress == 10)
             GameMaster.gMaster.SteamEvent("CrystalCoreCompleted");
     }
 }

@@ -18,10 +18,10 @@ public class menuElement : MonoBehaviour
 	public bool bAltText;
 	protected Transform localTrans;
 	protected menuPane localMenu;
-	private float pix;
-	private float piy;
-	private float tw;
-	private float th;
+	private float insetX;
+	private float insetY;
+	private float insetWidth;
+	private float insetHeight;
 	private int textSize;
 	private float textYOffset;
 	private float textXOffset;
@@ -39,20 +39,20 @@ public class menuElement : MonoBehaviour
 			// assigned.
 			if (gTexture = localTrans.GetComponent<GUITexture>())
 			{
-				pix =  gTexture.pixelInset.x;
-				piy = gTexture.pixelInset.y;
-				tw = gTexture.pixelInset.width;
-				th = gTexture.pixelInset.height;
+				insetX =  gTexture.pixelInset.x;
+				insetY = gTexture.pixelInset.y;
+				insetWidth = gTexture.pixelInset.width;
+				insetHeight = gTexture.pixelInset.height;
 				origColor = gTexture.color;
 			}
 			
 		}
 		else if (gTexture != null)
 		{
-			pix =  gTexture.pixelInset.x;
-			piy = gTexture.pixelInset.y;
-			tw = gTexture.pixelInset.width;
-			th = gTexture.pixelInset.height;
+			insetX =  gTexture.pixelInset.x;
+			insetY = gTexture.pixelInset.y;
+			insetWidth = gTexture.pixelInset.width;
+			insetHeight = gTexture.pixelInset.height;
 			origColor = gTexture.color;
 		}
 			
@@ -150,7 +150,7 @@ public class menuElement : MonoBehaviour
 	{
 		if(gTexture!= null)
 		{
-			gTexture.pixelInset = new Rect (pix * (Screen.width / 1280f), piy * (Screen.height / 720f), tw * (Screen.width / 1280f), th * (Screen.height / 720f));		
+			gTexture.pixelInset = new Rect (insetX * (Screen.width / 1280f), insetY * (Screen.height / 720f), insetWidth * (Screen.width / 1280f), insetHeight * (Screen.height / 720f));		
 		
 		}
 		if (gText != null)

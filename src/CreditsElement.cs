@@ -8,11 +8,10 @@ public class CreditsElement : menuElement {
     {
 		mPane.Unload ();
         GameMaster.gMaster.FadeOut();
-        GameObject cred = (GameObject)Instantiate(credits, Vector3.zero, Quaternion.identity);
+        GameObject cred = Instantiate(credits, Vector3.zero, Quaternion.identity);
         // The credits receive this element's parent transform as their menu. An object tagged
         // Music with a LevelMusic component must exist.
         cred.GetComponent<CreditsScroll>().SetMenu(transform.parent.transform);
-        LevelMusic music = GameObject.FindGameObjectWithTag("Music").GetComponent<LevelMusic>();
-        music.Pause();
+        GameObject.FindGameObjectWithTag("Music").GetComponent<LevelMusic>().Pause();
     }
 }

@@ -96,8 +96,7 @@ public class CreditsScroll : MonoBehaviour
 		else
 		{
 			mainMenu.GetComponent<menuPane>().Load();
-			LevelMusic LMusic = GameObject.FindGameObjectWithTag("Music").GetComponent<LevelMusic>();
-			LMusic.Play();
+			GameObject.FindGameObjectWithTag("Music").GetComponent<LevelMusic>().Play();
 		}
 		Destroy(gameObject);
 	}

@@ -69,7 +69,7 @@ public class EndCutsceneHandler : MonoBehaviour
 				}
 				// The credits prefab must carry a CreditsScroll component, or cs is null and
 				// PauseMusic throws.
-				CreditsScroll cs = (Instantiate (credits, Vector3.zero, Quaternion.identity) as GameObject).GetComponent<CreditsScroll> ();
+				CreditsScroll cs = Instantiate (credits, Vector3.zero, Quaternion.identity).GetComponent<CreditsScroll> ();
 				GameMaster.gMaster.BackScreenDisable ();
 				cs.PauseMusic ();
 		}

@@ -62,7 +62,7 @@ public class EndGameHandler : MonoBehaviour {
 		}
 		GameMaster.gMaster.bScoreCard = true;		//Activate level scorecard pop up
 
-		GameObject gob = Instantiate (credits, Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject gob = Instantiate (credits, Vector3.zero, Quaternion.identity);
 		// bEnd is set on the spawned credits so CreditsScroll treats this as the end-of-game run.
 		gob.GetComponent <CreditsScroll>().bEnd = true;
 	}

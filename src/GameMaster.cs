@@ -1152,7 +1152,7 @@ public class GameMaster : MonoBehaviour
         bLevelSync = false;
         if (!GameObject.FindGameObjectWithTag("LoadingScreen"))
         {
-            loadingScreen = Instantiate(lsPrefab, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+            loadingScreen = Instantiate(lsPrefab, Vector3.zero, Quaternion.identity);
         }
 
         // Text assignment
@@ -1256,7 +1256,7 @@ public class GameMaster : MonoBehaviour
         // the right flag is set.
         bLoadingFaded = false;
         bLevelSync = false;
-        loadingScreen = Instantiate(lsPrefab, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+        loadingScreen = Instantiate(lsPrefab, Vector3.zero, Quaternion.identity);
 
         // Text assignment
         loadingScreen.GetComponent<LoadingScreenText>().SetName(levelName);
@@ -2249,12 +2249,12 @@ public class GameMaster : MonoBehaviour
         Time.timeScale = 0.0f;
         if (pauseMenuLink == null)
         {
-            pauseMenuLink = Instantiate(pauseMenu, Vector3.zero, Quaternion.identity) as GameObject;
+            pauseMenuLink = Instantiate(pauseMenu, Vector3.zero, Quaternion.identity);
         }
         else
         {
             Destroy(pauseMenuLink);
-            pauseMenuLink = Instantiate(pauseMenu, Vector3.zero, Quaternion.identity) as GameObject;
+            pauseMenuLink = Instantiate(pauseMenu, Vector3.zero, Quaternion.identity);
         }
 
         // Enable genric canvas and turn basic camera's motion off

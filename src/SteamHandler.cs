@@ -11,8 +11,7 @@ public class SteamHandler : MonoBehaviour
     {
         if (SteamManager.Initialized)
         {
-            string name = SteamFriends.GetPersonaName();
-            Debug.Log(name);
+            Debug.Log(SteamFriends.GetPersonaName());
             Debug.Log(SteamUtils.GetAppID());
         }
 

@@ -26,7 +26,7 @@ public class IntroCutscene : MonoBehaviour
 		public int index;
 
 		private bool bActive;
-		private bool bChangeSize;
+		private bool bFadeIn;
 		private float holding;
 		private bool bSkip;
 		private bool bListen;
@@ -54,17 +54,17 @@ public class IntroCutscene : MonoBehaviour
 				}
 				gText.enabled = true;
 				while (bActive) {
-						if (bChangeSize) {
+						if (bFadeIn) {
 								gText.color = new Vector4 (gText.color.r, gText.color.g, gText.color.b, gText.color.a + Time.deltaTime * 1.5f);
 								// Alpha moves 1.5 per second and can pass 1 or 0 slightly before
 								// flipping.
 								if (gText.color.a >= 1) {
-										bChangeSize = false;
+										bFadeIn = false;
 								}
 						} else {
 								gText.color = new Vector4 (gText.color.r, gText.color.g, gText.color.b, gText.color.a - Time.deltaTime * 1.5f);
 								if (gText.color.a <= 0) {
-										bChangeSize = true;
+										bFadeIn = true;
 								}
 						}
 						yield return new WaitForFixedUpdate ();

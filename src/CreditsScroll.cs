@@ -112,9 +112,9 @@ public class CreditsScroll : MonoBehaviour
 		}
 	}
 
-	public void SetMenu(Transform mPane)
+	public void SetMenu(Transform menu)
 	{
-		mainMenu = mPane;
+		mainMenu = menu;
 	}
 
 	IEnumerator FadeInMusic()

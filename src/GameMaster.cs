@@ -471,14 +471,14 @@ public class GameMaster : MonoBehaviour
         if (GameObject.FindGameObjectWithTag("SpawnPoint"))
         {
             GameObject[] spawnPoints = GameObject.FindGameObjectsWithTag("SpawnPoint");
-            foreach (GameObject n in spawnPoints)
+            foreach (GameObject spawnPoint in spawnPoints)
             {
-                if (n.GetComponent<Checkpoint>().priority == 0)
+                if (spawnPoint.GetComponent<Checkpoint>().priority == 0)
                 {
-                    Checkpoint(n.GetComponent<Checkpoint>());
+                    Checkpoint(spawnPoint.GetComponent<Checkpoint>());
                 }
                 else
-                    n.GetComponent<Checkpoint>().Reset();
+                    spawnPoint.GetComponent<Checkpoint>().Reset();
             }
         }
     }

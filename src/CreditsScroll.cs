@@ -96,8 +96,7 @@ public class CreditsScroll : MonoBehaviour
 		else
 		{
 			mainMenu.GetComponent<menuPane>().Load();
-			LevelMusic LMusic = GameObject.FindGameObjectWithTag("Music").GetComponent<LevelMusic>();
-			LMusic.Play();
+			GameObject.FindGameObjectWithTag("Music").GetComponent<LevelMusic>().Play();
 		}
 		Destroy(gameObject);
 	}
@@ -113,9 +112,9 @@ public class CreditsScroll : MonoBehaviour
 		}
 	}
 
-	public void SetMenu(Transform mPane)
+	public void SetMenu(Transform menu)
 	{
-		mainMenu = mPane;
+		mainMenu = menu;
 	}
 
 	IEnumerator FadeInMusic()

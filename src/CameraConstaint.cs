@@ -91,16 +91,7 @@ public class CameraConstaint : MonoBehaviour {
 				{
 					if (!bBlocker)
 					{
-						// The range is cached only when the camera does not already show the
-						// zone's own range (as it does after the enter), so exit restores the earlier one.
-						if (GameMaster.gMaster.GetCamYMax() != cameraYPosMax || GameMaster.gMaster.GetCamYMin() != cameraYPosMin)
-						{
-							cameraYMaxCache = GameMaster.gMaster.GetCamYMax(); 	
-							cameraYMinCache = GameMaster.gMaster.GetCamYMin();
-
-							cameraXMaxCache = GameMaster.gMaster.GetCamXMax();
-							cameraXMinCache = GameMaster.gMaster.GetCamXMin();
-						}
+						CacheRangeUnlessOwn();
 
 						GameMaster.gMaster.SetCamYMax(cameraYPosMax);
 						GameMaster.gMaster.SetCamYMin(cameraYPosMin);
@@ -113,14 +104,7 @@ public class CameraConstaint : MonoBehaviour {
 					}
 				}
 				else{
-					if (GameMaster.gMaster.GetCamYMax() != cameraYPosMax || GameMaster.gMaster.GetCamYMin() != cameraYPosMin)
-					{
-						cameraYMaxCache = GameMaster.gMaster.GetCamYMax(); 	
-						cameraYMinCache = GameMaster.gMaster.GetCamYMin();
-
-						cameraXMaxCache = GameMaster.gMaster.GetCamXMax();
-						cameraXMinCache = GameMaster.gMaster.GetCamXMin();
-					}
+					CacheRangeUnlessOwn();
 
 					GameMaster.gMaster.SetCamYMax(cameraYPosMax);
 					GameMaster.gMaster.SetCamYMin(cameraYPosMin);
@@ -137,6 +121,20 @@ public class CameraConstaint : MonoBehaviour {
 		}
 	}
 	
+	// The range is cached only when the camera does not already show the zone's own range (as it
+	// does after the enter), so exit restores the earlier one.
+	void CacheRangeUnlessOwn()
+	{
+		if (GameMaster.gMaster.GetCamYMax() != cameraYPosMax || GameMaster.gMaster.GetCamYMin() != cameraYPosMin)
+		{
+			cameraYMaxCache = GameMaster.gMaster.GetCamYMax();
+			cameraYMinCache = GameMaster.gMaster.GetCamYMin();
+
+			cameraXMaxCache = GameMaster.gMaster.GetCamXMax();
+			cameraXMinCache = GameMaster.gMaster.GetCamXMin();
+		}
+	}
+
 	void OnTriggerExit(Collider collider){
 		if (collider.CompareTag("Player") && bUpdateOnExit){
 			bOnStayApplied = false;
